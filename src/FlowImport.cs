@@ -1,0 +1,6 @@
+/// <summary>
+/// Has no members, so it carries neither data nor behaviour.
+/// </summary>
+public class FlowImport
+{
+}
