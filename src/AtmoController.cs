@@ -1,8 +1,4 @@
 using System.Collections;
-using ninja.briravex.unity;
-using Orwell.Extensions;
-using Orwell.Menus.Credits.Scripts;
-using Orwell.Player;
 using Orwell.Saving;
 using UnityEngine;
 using UnityEngine.Audio;

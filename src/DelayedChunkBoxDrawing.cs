@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Orwell.Applications.Internet.BrowserElements.Forum;
-using Orwell.Applications.Internet.Websites;
 using TMPro;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DG.Tweening;
-using MouseDelta = MouseInputModule.MouseDelta;
 
 
 public class DragChunkTool : DragTool {

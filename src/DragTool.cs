@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DG.Tweening;
-using MouseDelta = MouseInputModule.MouseDelta;
 
 
 /// <summary>
@@ -100,7 +99,7 @@ public abstract class DragTool : MonoBehaviour {
 		_currentDragInstance = null;
 	}
 
-	public void AbortDrag(float delay)
+	public void AbortDrag(float delay = 0f)
 	{
 		if (m_DraggingIcon != null) 
 			GameObject.Destroy (m_DraggingIcon, delay);

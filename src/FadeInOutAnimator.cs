@@ -50,7 +50,7 @@ public class FadeInOutAnimator : MonoBehaviour
         return -1;
     }
 
-    public IEnumerator FadeAllAtOnce(bool fadeIn, float time, float delayTime, UnityAction callback = null,
+    public IEnumerator FadeAllAtOnce(bool fadeIn, float time, float delayTime = 0f, UnityAction callback = null,
         int specificStartIndex = 0, int specificEndIndex = -1)
     {
         var endIndex = specificEndIndex;
@@ -98,7 +98,7 @@ public class FadeInOutAnimator : MonoBehaviour
             callback();
     }
 
-    public IEnumerator FadeAllOneByOne(bool fadeIn, float time, float delayTime, UnityAction callback = null,
+    public IEnumerator FadeAllOneByOne(bool fadeIn, float time, float delayTime = 0f, UnityAction callback = null,
         int specificStartIndex = 0, int specificEndIndex = -1)
     {
         int endIndex = specificEndIndex;

@@ -131,7 +131,7 @@ public class IngameMenuTool : MonoBehaviour
 		if(show && DragTool.CurrentDragInstance != null)
 		{
 			DragTool.CurrentDragInstance.AbortDrag();
-			Orwell.Applications.ApplicationManager.Profile.OnEndDataChunkDrag();
+			Orwell.Applications.ApplicationManager.Profile.OnEndDataChunkDrag(true);
 		}
 
 		// The logo toggle is hidden while the menu is open because the in-menu logo button takes

@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine.UI;
-using Orwell.Ports.MainMenu;
-using Orwell.Gameplay.Recruiting;
 using UnityEngine.Events;
-using Orwell.Utility.Animation;
 using Orwell.Saving;
 
 /// <summary>

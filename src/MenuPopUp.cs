@@ -1,5 +1,4 @@
 using Orwell.Applications;
-using Orwell.Applications.ApplicationManager;
 using Orwell.Saving;
 using System.Collections;
 using System.Collections.Generic;
@@ -277,7 +276,7 @@ public class MenuPopUp : MonoBehaviour
                 YesButton.targetGraphic.color = YesButtonDefaultColor;
                 NoButton.targetGraphic.color = NoButtonDefaultColor;
 
-                YesButton.onClick.AddListener(LogoutTool.OpenDebriefingWindow);
+                YesButton.onClick.AddListener(ApplicationManager.LogoutTool.OpenDebriefingWindow);
 
                 break;
             case PopUpMode.QuitGame:
@@ -334,7 +333,7 @@ public class MenuPopUp : MonoBehaviour
                     MainProfileIcon.sprite = profilePortrait;
                 }
 
-                YesButton.onClick.AddListener(Listener.OpenPromptedCall);
+                YesButton.onClick.AddListener(ApplicationManager.Listener.OpenPromptedCall);
 
                 // Call and chat prompts use their own button colours; every other mode resets to
                 // the colours captured in Start.
@@ -358,7 +357,7 @@ public class MenuPopUp : MonoBehaviour
                     MainProfileIcon.sprite = profilePortrait;
                 }
 
-                YesButton.onClick.AddListener(Listener.OpenPromptedCall);
+                YesButton.onClick.AddListener(ApplicationManager.Listener.OpenPromptedCall);
 
                 YesButton.targetGraphic.color = _chatYesButtonColor;
                 NoButton.targetGraphic.color = _chatNoButtonColor;

@@ -117,7 +117,7 @@ public class NameResolver : MonoBehaviour
 	/// Entries in additionalNameKnowledge override the known name for their person id. Nothing is
 	/// registered.
 	/// </summary>
-	public string GetUpdatedNames (string text, Dictionary<string, string> additionalNameKnowledge)
+	public string GetUpdatedNames (string text, Dictionary<string, string> additionalNameKnowledge = null)
 	{
 		string result = text;
 		List<NameOccurrence> occurrences = FindNameOccurrences (text);

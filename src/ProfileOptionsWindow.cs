@@ -111,7 +111,7 @@ public class ProfileOptionsWindow : MonoBehaviour
         {
             // check that the episode was played and the story has been completed at least once
             _episodeSlots[i].SetEpisodeAlreadyPlayed(i < dayOnDuty && storyCompleted);
-            _episodeSlots[i].Shrink(forceSetShrinkFlag: false);
+            _episodeSlots[i].Shrink();
         }
 
         // visual cleanup

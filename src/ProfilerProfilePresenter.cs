@@ -586,9 +586,9 @@ public class ProfilerProfilePresenter : MonoBehaviour
 
 			default:
 
-				// Every remaining non-Undefined kind is treated as multi-entry. GetCategroyParent
+				// Every remaining non-Empty kind is treated as multi-entry. GetCategroyParent
 				// returns null for kinds it does not list, which the caller then dereferences.
-				if (category != Person.BaseData.Undefined)
+				if (category != Person.BaseData.Empty)
 					CreateEntriesForCategory(personId, category, fieldData, isCurrentlyDisplayedPerson);
 
 				break;

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions.Tweens;
-using Orwell.Applications.Presenter.GraphNodes;
 
 
 

@@ -77,9 +77,9 @@ public class TeaserScreenTool : MonoBehaviour {
         // Elements 0 to 2 fade in one after another, 0.5 s apart. The rest fade in together once
         // 1.5 s plus the fade duration have passed, and the buttons use that same delay so that
         // they appear with them.
-        StartCoroutine(teaserFades.FadeAllOneByOne(true, _fadeInDuration, subElementDuration: 0.5f, startIndexElement: 0, endIndexElement: 2));
+        StartCoroutine(teaserFades.FadeAllOneByOne(true, _fadeInDuration, 0f, specificStartIndex: 0, specificEndIndex: 2));
 
-        StartCoroutine(teaserFades.FadeAllAtOnce(true, _fadeInDuration, 1.5f + _fadeInDuration, startIndexElement: 2));
+        StartCoroutine(teaserFades.FadeAllAtOnce(true, _fadeInDuration, 1.5f + _fadeInDuration, specificStartIndex: 2));
 
         if (showShopButton) {
             _mainMenuButtonLeft.gameObject.SetActive(true);

@@ -127,7 +127,7 @@ public class TimeTool : MonoBehaviour
         // is added within the same frame.
         if (!SaveGameManager.Instance.UpdatingGameFromSaveGame)
         {
-            TimeBar.StartAnimation(_totalAnimationTime);
+            TimeBar.StartAnimation(_totalAnimationTime, false);
             SaveGameManager.Instance.SaveIsTimeProgressing(true);
         }
         

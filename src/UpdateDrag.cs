@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Orwell.Saving;
 using Orwell.Applications;
-using Orwell.Ui;
 
 
 /// <summary>

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using Elravo.Access;
-using Elravo.Access.Base;
-using Elravo.Access.Draft;
+using Access;
+using Access.Base;
+using Access.Draft;
 
 namespace Elravo
 {
@@ -327,8 +327,8 @@ namespace Elravo
         public struct Layout
         {
             public uint UpdateDrop_DropId;
-            public Elravo.Access.Interop.Native.Reference UpdateDrop_CorrectUpdateProfile;
-            public Elravo.Access.Interop.Native.Reference UpdateDrop_RepeatableIdHub;
+            public Access.Interop.Native.Reference UpdateDrop_CorrectUpdateProfile;
+            public Access.Interop.Native.Reference UpdateDrop_RepeatableIdHub;
         }
         #endregion
         
@@ -525,13 +525,13 @@ namespace Elravo
         public struct Layout
         {
             public sbyte UpdateProfile_Category;
-            public Elravo.Access.Interop.Native.Reference UpdateProfile_Person;
+            public Access.Interop.Native.Reference UpdateProfile_Person;
             public uint UpdateProfile_Text;
             /// <summary>
             /// The list of references is held as a native ListReference in the layout and as the
             /// managed ListReference type in the field above.
             /// </summary>
-            public Elravo.Access.Interop.Native.ListReference UpdateProfile_RemovesProfileUpdates;
+            public Access.Interop.Native.ListReference UpdateProfile_RemovesProfileUpdates;
             public uint UpdateProfile_DropText;
             public uint UpdateProfileGER_Text;
         }

@@ -12,7 +12,6 @@ namespace Elravo
     using Access.Project;
     using Access.Draft;
     
-    using Elravo.TypeEnum;
 
 
 

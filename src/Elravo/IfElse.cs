@@ -10,7 +10,6 @@ namespace Elravo
     using Access.Base;
     using Access.Project;
     
-    using Elravo.TypeEnum;
 
 
 

@@ -10,7 +10,6 @@ namespace Elravo
     using Access.Project;
     using Access.Draft;
     
-    using Elravo.TypeEnum;
 
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using System.IO;
 using System.Runtime.InteropServices;
-using AmbientGame;
 
 namespace Elravo
 {

@@ -120,7 +120,7 @@ namespace Orwell.Applications
 			var windowPresenter = window.GetComponentsInChildren<ChunkWindow> (true) [0];
 
 			windowPresenter.SetDataBackgroundColor (colorScheme);
-			windowPresenter.SetArrowColor (colorScheme);
+			windowPresenter.SetArrowColor (colorScheme, false);
 			windowPresenter.AddHeader (colorScheme);
 
 			_currentWindowUI = window;

@@ -1,5 +1,3 @@
-using BodyPartSelection;
-using ProfileData;
 using System;
 using System.Collections.Generic;
 using TMPro;

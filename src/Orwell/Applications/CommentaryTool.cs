@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using Lean;
 using System.Collections.Generic;
 using System.Linq;
-using UnityAudioManager;
 using UnityEngine.EventSystems;
 using Orwell.Saving;
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Content;
-using Orwell.Forum.Data;
 using TMPro;
 using UnityEngine;
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Orwell.Applications.Listeners;
-using Orwell.Applications.Profiling;
 using Orwell.Documents;
 using Orwell.Saving;
 using UnityEngine;

@@ -2,10 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Orwell.Applications.Presenter;
-using Orwell.Applications.ProfileNetwork.Provider;
-using Orwell.Applications.Tools;
 using Orwell.Documents;
-using Orwell.Networking.SaveGameState;
 using Orwell.Saving;
 using UnityEngine;
 using Input = UnityEngine.Input;
@@ -153,7 +150,7 @@ namespace Orwell.Applications
             IsUploadingData = true;
 
             ApplicationManager.DataChunkEvaluationTool.ShowInfluencerUploadScreen(true);
-            GreyOutTool.GetInstance().ShowOverlay(GreyOutTool.Area.AllButChunkEvaluation, false, showBadgeFriendsScreen:false);
+            GreyOutTool.GetInstance().ShowOverlay(GreyOutTool.Area.AllButChunkEvaluation, false);
             // When resuming from a save game, the drop was already remembered and marked correct,
             // so only the screen and overlay are restored before ticking the flow.
             if(!fromSavegame)

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Orwell.Tutorial;
-using Orwell.Database;
 using Orwell.Documents;
 using Orwell.Applications.Presenter;
 using Orwell.Saving;

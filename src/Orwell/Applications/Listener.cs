@@ -732,7 +732,7 @@ namespace Orwell.Applications
 			{
 			    if (_unviewedBookmarks.TryGetValue(documentId, out Bookmark unviewedBookmark))
 			    {
-			        unviewedBookmark.MarkAsUpToDate();
+			        unviewedBookmark.MarkAsUpToDate(true);
 
 			        if (_unviewedBookmarks.Remove(documentId))
 			        {

@@ -6,13 +6,12 @@ using UnityEngine.UI;
 using Logger = UnityEngine.Debug;
 
 using Orwell.Applications.Presenter;
-using Orwell.Applications.DataManagement;
 using Orwell.Saving;
 
 namespace Orwell.Applications
 {
 	[RequireComponent(typeof(Orwell.Applications.Presenter.WindowPresenter))]
-	[RequireComponent(typeof(Orwell.Applications.ProfilerProfilePresenter))]
+	[RequireComponent(typeof(ProfilerProfilePresenter))]
 	[RequireComponent(typeof(Orwell.Applications.ProfilerRelationshipPresenter))]
 	public class Profile : App, IDataChunkDragHandler
 	{
@@ -168,7 +167,7 @@ namespace Orwell.Applications
 			}
 
 			if (SaveGameManager.Instance.UpdatingGameFromSaveGame == false &&
-				Orwell.Flowcharts.FlowFSMController.GetInstance ().GetCurrentFlowOptions ()._fastForwardMode == false) {
+				FlowFSMController.GetInstance ().GetCurrentFlowOptions ()._fastForwardMode == false) {
 				yield return new WaitForSeconds(0.5f);
 			}
 
@@ -204,7 +203,7 @@ namespace Orwell.Applications
 
 			// In fast-forward mode the person counts as viewed at once, so no "new" markers or
 			// animations are left behind.
-			if(Orwell.Flowcharts.FlowFSMController.GetInstance().GetCurrentFlowOptions()._fastForwardMode) {
+			if(FlowFSMController.GetInstance().GetCurrentFlowOptions()._fastForwardMode) {
 				RemovePersonFromUnviewedList(person);
 				RelationshipPresenter.StopNewPersonAnimation(person);
 				person.WasViewedInProfiler = true;
@@ -311,7 +310,7 @@ namespace Orwell.Applications
 			// this is needed in the case when the user draggs from the influencer a data chunk into the relationship tab
 			// => FlowFSM Tick check if the CurrentPerson is correct => otherwise because it is triggered on App.OnEndDataChunkDrag 
 			// the open profile happens first.
-			Orwell.Flowcharts.FlowFSMController.GetInstance().Tick();
+			FlowFSMController.GetInstance().Tick();
 		}
 
 		private void RemovePersonFromUnviewedList(Person person) {
@@ -395,7 +394,7 @@ namespace Orwell.Applications
 		/// </summary>
 		private IEnumerator ApplyProfileUpdateDelayed(UpdateProfileState state) {
 			if(SaveGameManager.Instance.UpdatingGameFromSaveGame == false &&
-				Orwell.Flowcharts.FlowFSMController.GetInstance ().GetCurrentFlowOptions ()._fastForwardMode == false) {
+				FlowFSMController.GetInstance ().GetCurrentFlowOptions ()._fastForwardMode == false) {
 				yield return new WaitForSeconds(0.5f);
 			}
 
@@ -525,7 +524,7 @@ namespace Orwell.Applications
 				
 			chunk.WasSubmitted = true;
 			// redetermine FSM state after a chunk has been submitted
-			Orwell.Flowcharts.FlowFSMController.GetInstance().Tick();
+			FlowFSMController.GetInstance().Tick();
 
 			// check event case for data chunk submission at the state
 			// -> we need to do this after the actual data chunk submission as the task also needs the "correct" flowcharts state
@@ -557,7 +556,7 @@ namespace Orwell.Applications
 			// schedule end of uploading
 			yield return new WaitForSeconds(delay);
 
-			GreyOutTool.GetInstance().ShowOverlay(GreyOutTool.Area.AllButChunkEvaluation);
+			GreyOutTool.GetInstance().ShowOverlay(GreyOutTool.Area.AllButChunkEvaluation, true);
 
 			Debug.LogError("GamePhaseManager.CurrentPhase: " + GamePhaseManager.CurrentPhase);
 			// Outside the aptitude test phase, CompleteUploading is not called here, so overlays
@@ -619,7 +618,7 @@ namespace Orwell.Applications
 			// without the stamp animation.
 			if(isRecruiterSelectionMode || 
 				SaveGameManager.Instance.UpdatingGameFromSaveGame ||
-				Orwell.Flowcharts.FlowFSMController.GetInstance ().GetCurrentFlowOptions ()._fastForwardMode) {
+				FlowFSMController.GetInstance ().GetCurrentFlowOptions ()._fastForwardMode) {
 				person.IsTarget = true;
 				ProfilePresenter.UpdateTargetPersonIsOpened(person.Id);
 				RelationshipPresenter.SetAsTargetPerson(person);

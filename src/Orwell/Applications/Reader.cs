@@ -796,7 +796,7 @@ namespace Orwell.Applications
 				return;
 			}
 
-			AtmoController.GetInstance().PlayDocumentMusic(_currentWebsite._backgroundMusic);
+			AtmoController.GetInstance().PlayDocumentMusic(_currentWebsite._backgroundMusic, true);
 		}
 
 		private void StopCurrentDocumentMusic()

@@ -1,5 +1,4 @@
 using System.Collections;
-using Orwell.ComputerSecurity;
 using Orwell.Saving;
 using TMPro;
 using UnityEngine;

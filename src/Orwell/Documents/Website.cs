@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Orwell.Applications;
-using Orwell.Planing;
 using Orwell.Saving;
 using UnityEngine;
 using UnityEngine.UI;

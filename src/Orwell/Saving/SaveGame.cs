@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Orwell.Applications;
-using Orwell.Applications.Website;
 
 
 

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.IO.Compression;
 using Orwell.Applications;
 using Orwell.Applications.Presenter;
-using Orwell.Applications.APIMessages;
 using Orwell.Documents;
 using Ionic.Zlib;
 using UnityEngine;
@@ -696,7 +695,7 @@ namespace Orwell.Saving
                     else if (isUploadingInfluencerUpdate)
                     {
                         int minutesToAdd = TimeTool._minutesPerInfluencerUpload - CurrentSession.CurrentTickMinutesPassed;
-						TimeTool.Instance.AddMinutes(minutesToAdd, influencerTime: true);
+						TimeTool.Instance.AddMinutes(minutesToAdd, isInfluencerUpload: true);
                     }
                     
                     UpdateAppLines();
@@ -909,7 +908,7 @@ namespace Orwell.Saving
             SaveGame save = LoadSessionFromFile();
             save.OnBeforeSerialize();
 
-            byte[] byteSG = PlayFabCloudReadWrite.ObjectToByteArray(save);
+            byte[] byteSG = SteamCloudReadWrite.ObjectToByteArray(save);
             if (byteSG != null)
             {
                 string textSG = Convert.ToBase64String(byteSG);

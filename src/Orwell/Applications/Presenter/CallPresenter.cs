@@ -1,16 +1,11 @@
 using System.Linq;
-using Orwell.Applications.Protocol.AdditionalData;
 using Orwell.Documents;
-using Orwell.Flow;
-using Orwell.Interaction;
-using Orwell.Library.MetaData;
 using Orwell.Saving;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using AccessCSAPI;
-using Orwell.Applications.Protocol;
 
 namespace Orwell.Applications.Presenter
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using TMPro;
-using Orwell.Applications.PluginSystem;
 using UnityEngine.UI.Extensions;
 using UnityEngine.UI.Extensions.Tweens;
 using System.Collections;

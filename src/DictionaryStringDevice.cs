@@ -1,0 +1,9 @@
+using Orwell.Documents;
+
+/// <summary>
+/// Serializable insider devices by id.
+/// </summary>
+[System.Serializable]
+public class DictionaryStringDevice : SerializableDictionary<string, InsiderDevice>
+{
+}

@@ -1,0 +1,9 @@
+using Orwell.Documents;
+
+/// <summary>
+/// Serializable documents by id.
+/// </summary>
+[System.Serializable]
+public class DictionaryStringDocument : SerializableDictionary<string, Document>
+{
+}

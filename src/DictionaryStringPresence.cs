@@ -1,0 +1,9 @@
+using Orwell.Documents;
+
+/// <summary>
+/// Serializable online presences by id.
+/// </summary>
+[System.Serializable]
+public class DictionaryStringPresence : SerializableDictionary<string, OnlinePresence>
+{
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Plain text.
+/// </summary>
+[System.Serializable]
+public class TextContentSimple : TextContent
+{
+    public TextContentSimple(string text) : base(text)
+    {
+    }
+}

@@ -1,0 +1,31 @@
+// Stand-in for the Unity engine (UnityEngine.Input and KeyCode): input state that the start or a test sets for a frame.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+        static readonly HashSet<int> buttonsDown = new HashSet<int>(), buttonsUp = new HashSet<int>();
+
+        public static Vector3 mousePosition { get; set; }
+        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
+        public static bool GetMouseButtonDown(int button) => buttonsDown.Contains(button);
+        public static bool GetMouseButtonUp(int button) => buttonsUp.Contains(button);
+
+        // Stand-in only: what the start or a test makes happen in the current frame.
+        public static void PressKey(KeyCode key) => keysDown.Add(key);
+        public static void PressMouseButton(int button) => buttonsDown.Add(button);
+        public static void ReleaseMouseButton(int button) => buttonsUp.Add(button);
+        // Called by the player loop at the end of each frame.
+        public static void EndFrame() { keysDown.Clear(); buttonsDown.Clear(); buttonsUp.Clear(); }
+    }
+}
