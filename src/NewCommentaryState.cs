@@ -1,11 +1,12 @@
+using System.Collections.Generic;
 using Orwell.Applications;
 using Orwell.Saving;
 
 /// <summary>
-/// A commentary: its lines are the states below it, run by a machine of their own that the
-/// CommentaryTool ticks once it shows the commentary. The flow goes on meanwhile; the day's master
-/// machine waits for the lines before it finishes. While loading, or when commentaries are skipped,
-/// the lines run silently along with the flow.
+/// A commentary: its lines are the states below it, run by a machine of their own that starts when
+/// the CommentaryTool shows the commentary and is then ticked along with the flow. The flow goes on
+/// meanwhile; the day's master machine waits for the lines before it finishes. When commentaries are
+/// skipped, or while loading a commentary that was already shown, the lines run silently.
 /// </summary>
 public class NewCommentaryState : FlowState
 {
@@ -16,27 +17,36 @@ public class NewCommentaryState : FlowState
 
 	private OrwellFlowFSM _fsm;
 	private bool _runsSilently;
+	private bool _tickedAlongWithFlow;
+
+	public bool RunsSilently
+	{
+		get { return _runsSilently; }
+	}
 
 	public override void OnEnable()
 	{
 		base.OnEnable();
 		_fsm = null;
 		_runsSilently = false;
+		_tickedAlongWithFlow = false;
 	}
 
 	public override void Execute()
 	{
 		base.Execute();
 		FlowFSMController controller = FlowFSMController.GetInstance();
+		List<FlowState> firstLines = OrwellFlowFSM.GetSubmergeTargets(this, true);
 		_fsm = controller.gameObject.AddComponent<OrwellFlowFSM>();
-		_fsm.Init(OrwellFlowFSM.GetSubmergeTargets(this, true), controller.GetCurrentFlowOptions()._fastForwardMode, controller.TimeBetweenTicks, OnLinesFinished);
+		_fsm.Init(firstLines, controller.GetCurrentFlowOptions()._fastForwardMode, controller.TimeBetweenTicks, OnLinesFinished);
 		controller.SubFSMStarted(_fsm);
 
-		_runsSilently = SaveGameManager.Instance.UpdatingGameFromSaveGame || ApplicationManager.CommentaryTool.SkipCommentaries;
+		SaveGameManager saveGameManager = SaveGameManager.Instance;
+		_runsSilently = ApplicationManager.CommentaryTool.SkipCommentaries
+			|| (saveGameManager.UpdatingGameFromSaveGame && firstLines.Count > 0 && saveGameManager.RequestExecutionFromSession(firstLines[0]._objectId));
 		if (_runsSilently)
 		{
-			controller.AddAdditionalFSMToTick(_fsm);
-			_fsm.Tick();
+			TickFSM();
 		}
 		else
 		{
@@ -44,17 +54,18 @@ public class NewCommentaryState : FlowState
 		}
 	}
 
-	public bool RunsSilently
-	{
-		get { return _runsSilently; }
-	}
-
 	public void TickFSM()
 	{
-		if (_fsm != null)
+		if (_fsm == null)
 		{
-			_fsm.Tick();
+			return;
 		}
+		if (!_tickedAlongWithFlow)
+		{
+			_tickedAlongWithFlow = true;
+			FlowFSMController.GetInstance().AddAdditionalFSMToTick(_fsm);
+		}
+		_fsm.Tick();
 	}
 
 	/// <summary>

@@ -153,7 +153,10 @@ public class OrwellFlowFSM : MonoBehaviour
 		} while (_tickRequested && !_finished);
 		_isTicking = false;
 
-		if (!_finished && _activeStates.Count == 0 && _subFSMsToWaitFor.Count == 0)
+		// While loading, the SaveGameManager moves on to the next day, so a master machine only
+		// finishes once loading has ended.
+		bool loading = SaveGameManager.Instance.UpdatingGameFromSaveGame;
+		if (!_finished && _activeStates.Count == 0 && _subFSMsToWaitFor.Count == 0 && !(IsMasterFlowFSM && loading))
 		{
 			_finished = true;
 			_runningFSMs.Remove(this);
@@ -161,7 +164,7 @@ public class OrwellFlowFSM : MonoBehaviour
 			return;
 		}
 
-		if (progressed && SaveGameManager.Instance.UpdatingGameFromSaveGame)
+		if (progressed && loading)
 		{
 			List<OrwellFlowFSM> others = new List<OrwellFlowFSM>(_runningFSMs);
 			for (int i = 0; i < others.Count; i++)

@@ -1,31 +1,69 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 /// <summary>
-/// The player's input and a text view of the screen, as typed commands: show, click, type, drag, key, wait, quit.
+/// The player's input and a text view of the screen, as typed commands (see README).
 /// </summary>
 public static class Commands
 {
+    const float SettleTime = 0.5f;
+
     public static void Run(TextReader input, TextWriter output)
     {
-        output.WriteLine("Type a command: show | wait <seconds> | quit");
+        output.WriteLine("commands: show | click <path> | type <path> <text> | drag <path> <path> | key <KeyCode> | wait <seconds> | quit");
         string line;
         while ((line = input.ReadLine()) != null)
         {
             var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0) continue;
-            switch (words[0])
-            {
-                case "quit": return;
-                case "show": Show(output); break;
-                case "wait": Host.RunSeconds(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture)); break;
-                default: output.WriteLine("unknown command: " + words[0]); break;
-            }
+            if (words[0] == "quit") return;
+            try { output.WriteLine(Execute(words, output)); }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException) { output.WriteLine("? " + line); }
         }
     }
+
+    static string Execute(string[] words, TextWriter output)
+    {
+        switch (words[0])
+        {
+            case "show": Show(output); return "";
+            case "wait": Host.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture)); return "";
+            case "key":
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                Host.RunSeconds(SettleTime);
+                return "";
+            case "click": return Settle(EventSystem.Click(Find(words[1]), Centre(Find(words[1]))));
+            case "type":
+                var field = Find(words[1]).GetComponent<TMP_InputField>();
+                if (field == null) return "no input field at " + words[1];
+                field.text = words.Length > 2 ? words[2] : "";
+                return Settle(true);
+            case "drag":
+                var parts = words[1..].SelectMany(w => w.Split(' ')).ToArray();
+                GameObject from = Find(parts[0]), to = Find(parts[1]);
+                Input.mousePosition = Centre(to);
+                return Settle(EventSystem.Drag(from, Centre(from), to, Centre(to)));
+        }
+        return "unknown command: " + words[0];
+    }
+
+    static string Settle(bool delivered)
+    {
+        Host.RunSeconds(SettleTime);
+        return delivered ? "" : "no input: the event system is off";
+    }
+
+    static GameObject Find(string path) => GameObject.Find(path) ?? throw new ArgumentException(path);
+
+    static Vector2 Centre(GameObject go) =>
+        go.transform is RectTransform rt ? (Vector2)rt.TransformPoint(rt.rect.center) : (Vector2)go.transform.position;
 
     static void Show(TextWriter output)
     {
@@ -39,7 +77,12 @@ public static class Commands
 
     static void Show(TextWriter output, Transform t, string indent)
     {
-        output.WriteLine(indent + t.name);
+        var text = t.GetComponent<TMP_Text>()?.text ?? t.GetComponent<Text>()?.text ?? t.GetComponent<TMP_InputField>()?.text;
+        var toggle = t.GetComponent<Toggle>();
+        var slider = t.GetComponent<Slider>();
+        output.WriteLine(indent + t.name + (text != null ? ": \"" + text.Replace("\n", "\\n") + "\"" : "")
+            + (t.GetComponent<Button>() != null ? " [button]" : "") + (toggle != null ? " [toggle " + (toggle.isOn ? "on]" : "off]") : "")
+            + (slider != null ? " [slider " + slider.value.ToString(CultureInfo.InvariantCulture) + "]" : ""));
         foreach (Transform child in t) if (child.gameObject.activeSelf) Show(output, child, indent + "  ");
     }
 }

@@ -57,5 +57,19 @@ namespace Game.Tests
 		[Fact]
 		public void AMissingIdRaisesTheWrappersMessage() =>
 			Assert.Equal("Object 0xDEAD could not be found.", Assert.Throws<Exception>(() => new FlowFragment(0xDEADu)).Message);
+
+		[Fact]
+		public void FlowTraversalHelperWalksFromAFragmentToItsTargets()
+		{
+			Fragment(0x521, "A", 0x522, 0x523);
+			Fragment(0x522, "B", 0x523);
+			Fragment(0x523, "C");
+
+			var walk = new FlowTraversalHelper(new NativeRef(0x521));
+			Assert.Equal(new uint[] { 0x522, 0x523 }, walk.Scope.Select(r => r.Id));
+			Assert.Equal(0x521u, walk.AdvanceToTarget(0));
+			Assert.Equal("B", new FlowFragment(walk.CurrentNode).Name);
+			Assert.Equal(0x523u, Assert.Single(walk.Scope).Id);
+		}
 	}
 }

@@ -258,7 +258,7 @@ namespace Orwell.Applications
 
 			// this fixes issues where the last object was dragged from one and then the other closed profile and then back to profile
 			// => the object was deactivated in the other tab (and thus also in the new)
-			foreach(var trans in swipeTabbedPresenter._tabs.GetComponentInChildren<Transform>(true))
+			foreach(Transform trans in swipeTabbedPresenter._tabs.GetComponentInChildren<Transform>(true))
 			{
 				trans.gameObject.SetActive(true);
 			}

@@ -32,7 +32,7 @@ namespace Orwell.Applications
         public float _edgeThickness = 5f;
         public Color _edgeColor = Color.grey;
         public Color _edgeHighlightColor = Color.white;
-        public Color _targetPersonColor = Color.red;
+        public Color _targetPersonColor = new Color(0.9f, 0.2f, 0.2f);
         public float _centeringDuration = 0.3f;
 
         private Dictionary<string, TargetPersonBookmark> _nodes = new Dictionary<string, TargetPersonBookmark>();
@@ -52,7 +52,7 @@ namespace Orwell.Applications
             // Golden-angle spiral: every node gets its own place, the first ones near the centre.
             float angle = _nodesPlaced * 2.39996f;
             float radius = _nodeDistance * Mathf.Sqrt(_nodesPlaced);
-            (go.transform as RectTransform).anchoredPosition = new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
+            (go.transform as RectTransform).anchoredPosition = new Vector2((float)System.Math.Cos(angle) * radius, (float)System.Math.Sin(angle) * radius);
             _nodesPlaced++;
 
             TargetPersonBookmark node = go.GetComponentsInChildren<TargetPersonBookmark>(true)[0];
@@ -182,7 +182,7 @@ namespace Orwell.Applications
             RectTransform edge = go.transform as RectTransform;
             edge.anchoredPosition = (from.anchoredPosition + to.anchoredPosition) / 2f;
             edge.sizeDelta = new Vector2(delta.magnitude, _edgeThickness);
-            edge.localRotation = Quaternion.Euler(0, 0, Mathf.Atan2(delta.y, delta.x) * Mathf.Rad2Deg);
+            edge.localRotation = Quaternion.Euler(0, 0, Mathf.Atan2(delta.y, delta.x) * 180f / Mathf.PI);
 
             Image image = go.GetComponent<Image>();
             image.color = _edgeColor;

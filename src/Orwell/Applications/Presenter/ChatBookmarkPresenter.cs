@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Orwell.Documents;
 using UnityEngine;
 
@@ -21,24 +22,22 @@ namespace Orwell.Applications.Presenter
         {
             List<string> participants = new List<string>(recipients);
             participants.Insert(0, from);
-            return CreateBookmark(id, ownerId, participants, type.ToString(), overhearing);
+            return CreateBookmark(id, ownerId, participants, type.ToString(), type, overhearing);
         }
 
         public Bookmark CreateMailBookmark(string id, string ownerId, string from, string subject, Listener.CommunicationType type, bool overhearing)
         {
             _mailIds.Add(id);
-            return CreateBookmark(id, ownerId, new List<string>() { from }, subject, overhearing);
+            return CreateBookmark(id, ownerId, new List<string>() { from }, subject, type, overhearing);
         }
 
         /// <summary>
-        /// The participants label names everyone taking part, the channel owner included.
+        /// The participants label names everyone taking part, the channel owner included, as the
+        /// communication type shows unknown persons.
         /// </summary>
-        private ChatBookmark CreateBookmark(string id, string ownerId, List<string> participants, string sessionText, bool overhearing)
+        private ChatBookmark CreateBookmark(string id, string ownerId, List<string> participants, string sessionText, Listener.CommunicationType type, bool overhearing)
         {
-            if (!participants.Contains(ownerId))
-            {
-                participants.Add(ownerId);
-            }
+            participants.Add(ownerId);
 
             GameObject go = Instantiate(_bookmarkPrefab);
             go.transform.SetParent(_bookmarkParent, false);
@@ -48,8 +47,9 @@ namespace Orwell.Applications.Presenter
             bookmark._link._documentLinkId = App.AppType.Listener.ToString().ToLower() + ":" + id;
             bookmark._dateLabel.text = ApplicationManager.DateTool.GetDateMMMdd();
             bookmark._sessionLabel.text = sessionText;
-            bookmark._participantsLabel.text = NameResolver.GetPersonsAppendedText(participants);
-            NameResolver.Instance.RegisterAndUpdateNames(bookmark._participantsLabel, NameOccurrence.DocumentType.Chat);
+            bookmark._participantsLabel.text = NameResolver.GetPersonsAppendedText(participants.Distinct().ToList());
+            NameResolver.Instance.RegisterAndUpdateNames(bookmark._participantsLabel, type == Listener.CommunicationType.Chat ? NameOccurrence.DocumentType.Chat
+                : type == Listener.CommunicationType.Mail ? NameOccurrence.DocumentType.Mail : NameOccurrence.DocumentType.Telephone);
             bookmark.SetIncomingImage(overhearing);
 
             _bookmarks.Add(id, bookmark);

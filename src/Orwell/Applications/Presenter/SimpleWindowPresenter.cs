@@ -65,8 +65,8 @@ namespace Orwell.Applications.Presenter
         }
 
         /// <summary>
-        /// Scrolls the target's scroll view so the target is at its top, unless it is in view
-        /// already; waits two frames so freshly opened content is laid out first.
+        /// Scrolls the target's scroll view, if it has one, so the target is at its top, unless it
+        /// is in view already; waits two frames so freshly opened content is laid out first.
         /// </summary>
         public void ScrollRectToTarget(RectTransform target)
         {
@@ -79,6 +79,11 @@ namespace Orwell.Applications.Presenter
             yield return null;
 
             ScrollRect scrollRect = target.GetComponentInParent<ScrollRect>();
+            if (scrollRect == null)
+            {
+                yield break;
+            }
+
             RectTransform content = scrollRect.content;
             float viewHeight = (scrollRect.transform as RectTransform).sizeDelta.y;
             float targetY = -content.InverseTransformPoint(target.position).y;

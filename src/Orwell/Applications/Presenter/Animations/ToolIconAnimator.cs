@@ -54,7 +54,7 @@ namespace Orwell.Applications.Presenter.Animations
             {
                 // Up and down again over the blaze duration.
                 _blazeTimeLeft -= Time.unscaledDeltaTime;
-                float blaze = Mathf.Lerp(1f, _blazeScale, Mathf.Sin(Mathf.PI * Mathf.Clamp01(_blazeTimeLeft / _blazeDuration)));
+                float blaze = Mathf.Lerp(1f, _blazeScale, Mathf.PingPong(2f * Mathf.Clamp01(_blazeTimeLeft / _blazeDuration), 1f));
                 scale = Mathf.Max(scale, blaze);
             }
             transform.localScale = new Vector3(scale, scale, scale);
