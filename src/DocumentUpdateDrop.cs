@@ -110,8 +110,9 @@ public class DocumentUpdateDrop : UpdateDrop
         AudioPlayer.PlaySoundForEvent(correct ? AudioEvent.DropSlotCorrect : AudioEvent.DropSlotError);
         FlowFSMController.GetInstance().Tick();
 
-        // Once a correct state is met, the encryption icon of the document's bookmark goes.
-        bool fulfilled = FulfilledOnce;
+        // Reading FulfilledOnce removes the encryption icon of the document's bookmark once a
+        // correct state is met.
+        _ = FulfilledOnce;
     }
 
     /// <summary>

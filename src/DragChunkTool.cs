@@ -2,7 +2,6 @@ using Orwell.Applications;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using DG.Tweening;
 
 
 public class DragChunkTool : DragTool {

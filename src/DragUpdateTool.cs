@@ -3,7 +3,6 @@ using Orwell.Applications;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using DG.Tweening;
 
 
 /// <summary>

@@ -2,9 +2,6 @@ using System;
 using Access;
 using Access.Base;
 using System.Runtime.InteropServices;
-using Access.Interop.Util;
-using AccessOnline = Access.Online;
-using AccessRemote = Access.Online.Remote;
 using Access.Interop.Native;
 
 

@@ -9,7 +9,6 @@ namespace Elravo
     using Access;
     using Access.Interop;
     using Access.Base;
-    using Access.Project;
     using Access.Draft;
     
 

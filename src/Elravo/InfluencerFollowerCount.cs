@@ -8,7 +8,6 @@ namespace Elravo
     using Access;
     using Access.Interop;
     using Access.Base;
-    using Access.Project;
     
 
 

@@ -7,7 +7,6 @@ namespace Elravo
     using Access;
     using Access.Interop;
     using Access.Base;
-    using Access.Project;
     using Access.Draft;
     
 

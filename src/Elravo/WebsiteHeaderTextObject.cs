@@ -3,7 +3,6 @@ using Access;
 using Access.Base;
 using Access.Interop;
 using Access.Interop.Native;
-using Access.Stubs;
 
 namespace Elravo
 {

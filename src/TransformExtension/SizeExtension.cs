@@ -10,9 +10,8 @@ namespace TransformExtension
         public static void SetSize(this RectTransform rectTransform, Vector2 size)
         {
             Vector2 change = size - rectTransform.rect.size;
-            Vector2 pivot = rectTransform.pivot;
-            rectTransform.offsetMin -= new Vector2(change.x * pivot.x, change.y * pivot.y);
-            rectTransform.offsetMax += new Vector2(change.x * (1f - pivot.x), change.y * (1f - pivot.y));
+            rectTransform.offsetMin -= Vector2.Scale(change, rectTransform.pivot);
+            rectTransform.offsetMax += Vector2.Scale(change, Vector2.one - rectTransform.pivot);
         }
     }
 }

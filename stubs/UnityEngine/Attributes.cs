@@ -32,8 +32,3 @@ namespace UnityEngine
         void OnAfterDeserialize();
     }
 }
-
-namespace UnityEngine.Serialization
-{
-    internal static class SerializationNamespace { }
-}

@@ -88,7 +88,7 @@ namespace EpForceDirectedGraph.cs{
 				forces[edge.Target].y -= dy;
 			}
 
-			float damping = (float)System.Math.Pow(Damping, iTimeStep);
+			float damping = Mathf.Pow(Damping, iTimeStep);
 			foreach (Node node in nodes) {
 				FDGVector3 position = mPositions[node];
 				if (node.Data.label == mCentralNodeLabel) {

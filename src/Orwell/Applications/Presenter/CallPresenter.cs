@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using AccessCSAPI;
 
 namespace Orwell.Applications.Presenter
 {
