@@ -8,18 +8,10 @@ public static class Scenes
 {
     public static void Register()
     {
-        Host.RegisterScene(GameSceneManager.GetSceneName(GameSceneManager.GameScenes.MainMenuLoader), MainMenuLoader);
-        Host.RegisterScene(GameSceneManager.GetSceneName(GameSceneManager.GameScenes.MainMenu), MainMenu);
-    }
-
-    static void MainMenuLoader()
-    {
-        new GameObject("MainMenuSceneLoader", typeof(MainMenuSceneLoader));
-        new GameObject("LoadMainMenu", typeof(LoadMainMenu));
-    }
-
-    static void MainMenu()
-    {
-        new GameObject("MainMenu");
+        Host.RegisterScene(GameSceneManager.GetSceneName(GameSceneManager.GameScenes.MainMenuLoader), MenuScenes.MainMenuLoader);
+        Host.RegisterScene(GameSceneManager.GetSceneName(GameSceneManager.GameScenes.MainMenu), MenuScenes.MainMenu);
+        Host.RegisterScene(GameSceneManager.GetSceneName(GameSceneManager.GameScenes.AptitueTest), MenuScenes.AptitudeTest);
+        Host.RegisterScene(GameSceneManager.GetSceneName(GameSceneManager.GameScenes.Intro), MenuScenes.Intro);
+        Host.RegisterScene(GameSceneManager.GetSceneName(GameSceneManager.GameScenes.Game), GameScene.Build);
     }
 }
