@@ -7,6 +7,7 @@ public static class MenuScenes
 {
     public static void MainMenuLoader()
     {
+        Persistent.Build();
         new GameObject("MainMenuSceneLoader", typeof(MainMenuSceneLoader));
         new GameObject("LoadMainMenu", typeof(LoadMainMenu));
     }
