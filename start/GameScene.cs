@@ -1,14 +1,150 @@
+using System;
+using System.Linq;
+using Orwell.Applications;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// The game scene: the desktop with its apps and tools, the world registry and the story flow of each day.
+/// Objects are named after the fields that hold them (Host.FillReferences), so paths read as the code does.
 /// </summary>
 public static class GameScene
 {
     public static void Build()
     {
-        var desktop = new GameObject("Desktop");
-        ReaderSetup.Build(desktop.transform);
-        AppsSetup.Build(desktop.transform);
+        var eventSystem = new GameObject("EventSystem", typeof(EventSystem)).GetComponent<EventSystem>();
+        var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+        var root = canvas.transform;
+        var apps = Add<ApplicationManager>(root);
+        var wallpaper = apps._wallpaper;
+        var desktop = New("Desktop", root);
+        apps._headerGO.transform.SetParent(desktop, false);
+        apps._symesNotModalGO.transform.SetParent(desktop, false);
+        Add<AppLinePresenter>(desktop);
+        Add<WeatherTool>(desktop);
+        Add<TickerTool>(desktop, t => { t._tickerIconHot.AddComponent<Image>(); t._tickerIconNormal.AddComponent<Image>(); });
+        Add<FlowEventManager>(desktop);
+        Add<TimeTool>(desktop, t => t.TimeBar.gameObject.AddComponent<Image>());
+        Add<DateTool>(desktop, t => t._dateLabel.text = "April 12, 2017");
+        Add<CommentaryTool>(desktop, t =>
+        {
+            var p = t.GetComponent<CommentaryPresenter>();
+            p._objectivePrefab = Prefab<TextMeshProUGUI>("Objective").gameObject;
+            p._logBubblePrefab = Prefab<Image>("LogBubble").gameObject;
+            New<TextMeshProUGUI>("Text", p._logBubblePrefab.transform);
+        });
+
+        Add<IngameMenuTool>(root, m =>
+        {
+            var ui = m._ingameMenuUI.transform;
+            foreach (var c in new Component[] { m._newObjectiveParent, m._completedObjectiveParent, m._toMainMenuButton, m._quitButton,
+                m._toggleLogButtonOrwellLogoIngameMenu, m._dateLabel, m._weatherDescriptionLabel, m._mottoOfTheDayLabel, m._degreeLabel, m._weatherIcon })
+                c.transform.SetParent(ui, false);
+            New<TextMeshProUGUI>("Header", m._newObjectiveParent).text = "Objectives";
+            New<TextMeshProUGUI>("Header", m._completedObjectiveParent).text = "Solved";
+            m._toMainMenuButtonGO = m._toMainMenuButton.gameObject;
+            m._quitButtonGO = m._quitButton.gameObject;
+        });
+        var logoutAnimation = Prefab<ScaleImageAnimation>("LogoutButtonAnimation");
+        Add<LogoutTool>(root, before: t => t.LogoutButtonAnimationPrefab = logoutAnimation, set: t =>
+        {
+            var ui = t._debriefingUI.transform;
+            foreach (var c in new Component[] { t._window, t._nextDayButton, t._toMainMenuButton, t._summaryDayXLabel, t._toMainMenuLabel })
+                c.transform.SetParent(ui, false);
+            Fill(t._window, w =>
+            {
+                w._globalEntryUI = Prefab<Transform>("GlobalEntry").gameObject;
+                New<TextMeshProUGUI>("Headline", w._globalEntryUI.transform);
+                New<TextMeshProUGUI>("Text", w._globalEntryUI.transform);
+                w._personEntryUI = Prefab<TextMeshProUGUI>("PersonEntry").gameObject;
+                w._personDataColumnPrefab = Prefab<DebriefingPersonUI>("PersonColumn", true).gameObject;
+                w._personDataSecondColumnPrefab = Prefab<DebriefingPersonUI>("PersonSecondColumn").gameObject;
+                w._verticalLinePrefab = Prefab<Image>("VerticalLine").gameObject;
+            });
+        });
+        Add<TeaserScreenTool>(root, t =>
+        {
+            t._teaserFades = Enumerable.Range(1, 3).Select(i => New<FadeInOutAnimator>("Teaser" + i, t._teaserBackground.transform)).ToArray();
+            foreach (var f in t._teaserFades) New<TextMeshProUGUI>("Text", f.transform).text = "To be continued";
+            t._mainMenuButtonCentered.gameObject.SetActive(false);
+            t._mainMenuButtonLeft.gameObject.SetActive(false);
+            t._openShopButton.gameObject.SetActive(false);
+        });
+        Add<GreyOutTool>(root);
+        Add<FullscreenLoadingScreen>(root, s => { s.BackgroundImage.gameObject.SetActive(false); s.ElementsParent.gameObject.SetActive(false); });
+        Add<ToolTip>(New("ToolTipParent", root));
+        Add<ResolutionManager>(root);
+        Add<EndOfGameAnimation>(root, e =>
+        {
+            foreach (var logo in new[] { e.OrwellLogo, e.OSLogo, e.SALogo, e.OrwellLogoStatic, e.Credits }) logo.SetActive(false);
+            foreach (var logo in new[] { e.OrwellLogo, e.OSLogo, e.SALogo, e.OrwellLogoStatic }) logo.AddComponent<Image>();
+            e.BWBackgroundImage.gameObject.SetActive(false);
+            New<TextMeshProUGUI>("Thanks", e.Credits.transform).text = "Thank you for playing";
+        }, e => { e.UIParent = desktop.gameObject; e._eventSystem = eventSystem; e.BackgroundImage = wallpaper; });
+        Add<DLCEndAnimation>(root, null, a => { FlowBuilder.Set(a, "UIParent", desktop); FlowBuilder.Set(a, "BackgroundImage", wallpaper); });
+
+        Add<Cosmos>(root, c => Days.Persons(c));
+        Add<GameLanguage>(root, l => l._language = GameLanguage.Type.En);
+        Add<FlowFSMController>(root, Days.Configure);
+        Add<GameEventManager>(root);
+        Add<NameResolver>(root);
+        Add<PortraitManager>(root);
+        Add<CursorController>(root);
+        Add<TimeEventManager>(root);
+        Add<ContentImportPrefabs>(root, null, p =>
+        {
+            foreach (var f in typeof(ContentImportPrefabs).GetFields().Where(f => f.FieldType == typeof(GameObject)))
+                f.SetValue(p, Host.NewPrefab(f.Name.TrimStart('_')));
+            p._newObjectiveIngameMenuEntry = Prefab<ObjectiveIngameMenuEntry>("NewObjective", true).gameObject;
+            p._completedObjectiveIngameMenuEntry = Prefab<ObjectiveIngameMenuEntry>("SolvedObjective", true).gameObject;
+        });
+        Add<ContentImportPrefabsIgnorance>(root, null, p =>
+        {
+            p.UpdateBoxPrefab = Host.NewPrefab("UpdateBox");
+            p.InfluencerUpdateBoxPrefab = Host.NewPrefab("InfluencerUpdateBox");
+            p.SoundSpectrumVisualizer = Host.NewPrefab("SoundSpectrumVisualizer");
+        });
+
+        ReaderSetup.Build(desktop);
+        AppsSetup.Build(desktop);
+        Interim.Apps(desktop);
+
+        foreach (var a in canvas.GetComponentsInChildren<ScaleImageAnimation>(true).Append(logoutAnimation)) a.mImage = a.GetComponent<Image>();
+        // Each overlay shows its children; its Image gives the overlay's colour.
+        foreach (var o in canvas.GetComponentsInChildren<OverlayController>(true))
+            if (o.GetComponentInChildren<Image>(true) == null) New<Image>("Overlay", o.transform).gameObject.SetActive(false);
+        Add<Demiurge>(root, null, d => { d._eventSystem = eventSystem; d._mainCanvas = canvas.GetComponent<Canvas>(); });
+    }
+
+    /// <summary>A new child object with the component, its references filled as a saved scene holds them.</summary>
+    static T Add<T>(Transform parent, Action<T> set = null, Action<T> before = null) where T : Component
+    {
+        var c = New(typeof(T).Name, parent).gameObject.AddComponent<T>();
+        before?.Invoke(c);
+        return Fill(c, set);
+    }
+
+    static T Fill<T>(T c, Action<T> set = null) where T : Component
+    {
+        foreach (var other in c.GetComponents<Component>()) Host.FillReferences(other);
+        set?.Invoke(c);
+        return c;
+    }
+
+    static Transform New(string name, Transform parent) => New<RectTransform>(name, parent);
+
+    static T New<T>(string name, Transform parent) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
+    }
+
+    static T Prefab<T>(string name, bool fill = false) where T : Component
+    {
+        var c = Host.NewPrefab(name).AddComponent<T>();
+        return fill ? Fill(c) : c;
     }
 }
