@@ -1,3 +1,4 @@
+using System.Linq;
 using Orwell.Applications;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,6 +14,7 @@ public static class Interim
         foreach (var t in new[] { typeof(Reader), typeof(Profile), typeof(Listener), typeof(Insider), typeof(Influencer), typeof(CallVoiceOverController),
             typeof(DataChunkEvaluationTool), typeof(ChunkInfoWindowTool), typeof(DragChunkTool), typeof(DragUpdateTool) })
         {
+            if (desktop.GetComponentsInChildren<Component>(true).Any(t.IsInstanceOfType)) continue;
             var go = new GameObject(t.Name);
             go.transform.SetParent(desktop, false);
             if (t == typeof(Profile) || t == typeof(Influencer)) go.AddComponent<Orwell.Applications.Presenter.SimpleWindowPresenter>();

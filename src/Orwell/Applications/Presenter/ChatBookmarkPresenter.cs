@@ -40,6 +40,7 @@ namespace Orwell.Applications.Presenter
             participants.Add(ownerId);
 
             GameObject go = Instantiate(_bookmarkPrefab);
+            go.name = id;
             go.transform.SetParent(_bookmarkParent, false);
             go.transform.SetAsFirstSibling();
 
