@@ -16,6 +16,8 @@ public static class AppsContent
     public const string Chris = "APP_CHRIS", Dana = "APP_DANA";
     public const string ChatId = "chat_dana", CallId = "call_dana", PromptedCallId = "call_chris";
     public const long MailId = 4711;
+    public const string DeviceId = "device_dana", Desktop = "dana_desktop", Folder = "dana_folder", Note = "dana_note",
+        Diary = "dana_diary_encrypted", DiaryDecrypted = "dana_diary";
 
     public static void Build(Transform desktop)
     {
@@ -38,6 +40,44 @@ public static class AppsContent
         mail.Text.text = "See you at noon at the station.";
         cosmos.Add(mail, GameLanguage.Type.En);
 
+        // Dana's computer: the desktop leads to a folder with a note and an encrypted diary, whose decrypted
+        // version is linked from the folder once it is unlocked.
+        var device = New<InsiderDevice>(DeviceId, documents);
+        device._id = DeviceId;
+        device._displayName = "Dana's computer";
+        device.IP = "10.0.0.7";
+        device.Type = InsiderDevice.DeviceType.PC;
+        device._backgroundImage = New<Image>("Background", device.transform);
+        var pages = device.gameObject.AddComponent<Orwell.Applications.Presenter.TabbedWindowPresenter>();
+        pages._canvas = device.transform;
+        pages._dontDisableTabsOnStart = true;
+        InsiderDocument Page(string id, string name, InsiderDocument.InsiderDocumentType type, string text, params string[] links)
+        {
+            var page = New<InsiderDocument>(id, device.transform);
+            page._id = id;
+            page._displayName = name;
+            page._device = device;
+            page.InsiderDocType = type;
+            page.LastAlternation = "April 12, 2017";
+            New<TextMeshProUGUI>("Text", page.transform).text = text;
+            foreach (var link in links)
+            {
+                var l = New<DocumentImageButtonLink>("to_" + link, page.transform);
+                l._documentLinkId = link;
+                l.gameObject.SetActive(link != DiaryDecrypted);
+            }
+            pages._tabCanvases.Add(page.transform);
+            cosmos.Add(page, GameLanguage.Type.En);
+            return page;
+        }
+        device.Desktop = Page(Desktop, "Desktop", InsiderDocument.InsiderDocumentType.InsiderDesktop, "Dana's desktop", Folder);
+        Page(Folder, "Documents", InsiderDocument.InsiderDocumentType.InsiderFolder, "Documents", Note, Diary, DiaryDecrypted);
+        Page(Note, "Note", InsiderDocument.InsiderDocumentType.InsiderNote, "Buy flowers for the station meeting.");
+        Page(Diary, "Diary", InsiderDocument.InsiderDocumentType.InsiderNoteEncrypted, "This document is encrypted.");
+        Page(DiaryDecrypted, "Diary", InsiderDocument.InsiderDocumentType.InsiderNote, "Dear diary, I met Chris today.");
+        FlowBuilder.Set(device, "_documents", pages._tabCanvases.Select(t => (Document)t.GetComponent<InsiderDocument>()).ToList());
+        cosmos.Add(device, GameLanguage.Type.En);
+
         // The call's voice-over: a clip per line and the word timings of its first line.
         Host.Register("VoiceOver/" + CallId + "_1", Persistent.BlankClip(CallId + "_1", 2));
         Host.Register("VoiceOver/" + CallId + "_2", Persistent.BlankClip(CallId + "_2", 1));
@@ -57,6 +97,22 @@ public static class AppsContent
         Chat(b, CallId, Listener.CommunicationType.Call, Dana, Chris,
             (Dana, "Hello, it is me.", CallId + "_1"), (Chris, "Hi Dana.", CallId + "_2")));
         return b.Collection("Listener content", 0);
+    }
+
+    /// <summary>The Insider's content: access to Dana's computer.</summary>
+    public static FlowStateCollectionObject InsiderFlow()
+    {
+        var b = new FlowBuilder(5100);
+        b.Add<InsiderAccessState>("Access to Dana's computer", s => { s.DeviceId = DeviceId; s.DeviceOwnerId = Dana; });
+        return b.Collection("Insider content", 0);
+    }
+
+    /// <summary>The diary is decrypted: its encrypted version gives way to the readable one.</summary>
+    public static FlowStateCollectionObject DecryptionFlow()
+    {
+        var b = new FlowBuilder(5150);
+        b.Add<InsiderDocumentUpdateState>("Diary decrypted", s => { s.RemoveDocuments = new List<string> { Diary }; s.AddDocuments = new List<string> { DiaryDecrypted }; });
+        return b.Collection("Decryption", 0);
     }
 
     /// <summary>A chat or call and its messages below it, one after the other.</summary>

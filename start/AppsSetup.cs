@@ -17,6 +17,7 @@ public static class AppsSetup
         var tools = Node("AppTools", desktop);
         Add<CallVoiceOverController>(tools);
         Listener(desktop);
+        Insider(desktop);
         AppsContent.Build(desktop);
     }
 
@@ -82,7 +83,45 @@ public static class AppsSetup
         var mail = app.GetComponent<MailPresenter>();
         mail._canvas = communication._tabCanvases[1];
         mail._mailParent = (RectTransform)mailContent;
+        Tidy(app, window);
+    }
+
+    /// <summary>Fills the app's references and puts what they made into its window, which opens and closes with the app.</summary>
+    static void Tidy(App app, Transform window)
+    {
         Fill(app);
+        foreach (Transform child in app.transform) if (child != window) child.SetParent(window, false);
+    }
+
+    static void Insider(Transform desktop)
+    {
+        var app = Window<Insider>(desktop, "Insider", out var window, "Bookmarks", "Document");
+        var tabbed = app.GetComponent<SwipeTabbedPresenter>();
+        app._notificationBookmarkTab = Node("NotificationBookmarkTab", window).gameObject;
+        var bookmarks = app.GetComponent<InsiderDocumentBookmarkPresenter>();
+        bookmarks._bookmarkParent = Node("BookmarkList", tabbed._tabCanvases[0]);
+        var device = Prefab<InsiderDeviceHeader>("DeviceEntry");
+        Fill(device, d => Fill(New<UICollapsible>("Bookmarks", d.transform).gameObject.AddComponent<Toggle>()).gameObject.AddComponent<UnityEngine.UI.Extensions.FlowLayoutGroup>());
+        bookmarks._deviceEntryPrefab = device.gameObject;
+        var bookmark = Prefab<InsiderDocumentBookmark>("InsiderBookmark", typeof(DocumentImageButtonLink));
+        bookmark._link = bookmark.GetComponent<DocumentImageButtonLink>();
+        bookmark._button = bookmark.GetComponent<Button>();
+        bookmarks._bookmarkPrefab = Fill(bookmark).gameObject;
+
+        var crumbs = app._breadcrumPresenter = New<InsiderBreadcrumbNavigationPresenter>("Breadcrumbs", tabbed._tabCanvases[1]);
+        crumbs._breadcrumbLabelPrefab = Prefab<TextMeshProUGUI>("Breadcrumb", typeof(DocumentImageButtonLink)).gameObject;
+        crumbs._breadcrumbArrowPrefab = Prefab<Image>("BreadcrumbArrow").gameObject;
+        Fill(crumbs);
+
+        var presenter = app.GetComponent<WebsitePresenter>();
+        presenter._canvas = window;
+        var scroll = New<ScrollRect>("Device", tabbed._tabCanvases[1]);
+        presenter._websiteParent = (RectTransform)scroll.transform;
+        tabbed._scrollbar = scroll.verticalScrollbar = New<Scrollbar>("Scrollbar", tabbed._tabCanvases[1]);
+        tabbed._scrollbar.targetGraphic = tabbed._scrollbar.gameObject.AddComponent<Image>();
+        presenter._blurDocumentOverlayPrefab = Prefab<Image>("BlurOverlay").gameObject;
+        Fill(presenter, p => Fill(p._documentArrowNavigation));
+        Tidy(app, window);
     }
 
     /// <summary>A chat or call bubble: portrait in a frame, texts, a layout group and the time stamp.</summary>

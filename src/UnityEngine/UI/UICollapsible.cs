@@ -321,7 +321,7 @@ namespace UnityEngine.UI
                 m_GridLayout.SpacingY = m_MaxSpacing;
                 m_RectTransform.localScale = new Vector3(m_RectTransform.localScale.x, m_MaxScaling, m_RectTransform.localScale.z);
 
-                foreach (var currTrans in GetComponentInChildren<Transform>())
+                foreach (var currTrans in GetComponentInChildren<Transform>(true))
                 {
                     var rect = currTrans as RectTransform;
                     rect.pivot = new Vector2(rect.pivot.x, 1);

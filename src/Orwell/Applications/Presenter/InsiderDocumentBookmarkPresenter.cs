@@ -34,6 +34,7 @@ namespace Orwell.Applications.Presenter
         public void CreateDeviceEntry(string ownerId, string deviceId, InsiderDevice.DeviceType type)
         {
             GameObject go = Instantiate(_deviceEntryPrefab);
+            go.name = deviceId;
             go.transform.SetParent(_bookmarkParent, false);
             go.transform.SetAsFirstSibling();
 
@@ -67,6 +68,7 @@ namespace Orwell.Applications.Presenter
             UICollapsible parent = GetBookmarkParent(header);
 
             GameObject go = Instantiate(_bookmarkPrefab);
+            go.name = b._documentID;
             go.transform.SetParent(parent.transform, false);
             go.transform.SetAsFirstSibling();
             parent.ForceOpen();
