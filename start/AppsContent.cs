@@ -18,6 +18,7 @@ public static class AppsContent
     public const long MailId = 4711;
     public const string DeviceId = "device_dana", Desktop = "dana_desktop", Folder = "dana_folder", Note = "dana_note",
         Diary = "dana_diary_encrypted", DiaryDecrypted = "dana_diary";
+    public const string Birthday = "data_dana_birthday", OtherBirthday = "data_dana_birthday_other";
 
     public static void Build(Transform desktop)
     {
@@ -48,12 +49,17 @@ public static class AppsContent
         device.IP = "10.0.0.7";
         device.Type = InsiderDevice.DeviceType.PC;
         device._backgroundImage = New<Image>("Background", device.transform);
+        ((RectTransform)device.transform).sizeDelta = new Vector2(1200, Insider.CANVAS_HEIGHT);
         var pages = device.gameObject.AddComponent<Orwell.Applications.Presenter.TabbedWindowPresenter>();
         pages._canvas = device.transform;
         pages._dontDisableTabsOnStart = true;
         InsiderDocument Page(string id, string name, InsiderDocument.InsiderDocumentType type, string text, params string[] links)
         {
             var page = New<InsiderDocument>(id, device.transform);
+            var rect = (RectTransform)page.transform;
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+            rect.sizeDelta = Vector2.zero;
             page._id = id;
             page._displayName = name;
             page._device = device;
@@ -72,7 +78,9 @@ public static class AppsContent
         }
         device.Desktop = Page(Desktop, "Desktop", InsiderDocument.InsiderDocumentType.InsiderDesktop, "Dana's desktop", Folder);
         Page(Folder, "Documents", InsiderDocument.InsiderDocumentType.InsiderFolder, "Documents", Note, Diary, DiaryDecrypted);
-        Page(Note, "Note", InsiderDocument.InsiderDocumentType.InsiderNote, "Buy flowers for the station meeting.");
+        var note = Page(Note, "Note", InsiderDocument.InsiderDocumentType.InsiderNote, "Buy flowers for the station meeting.");
+        Chunk(note.transform, Birthday, "born May 3");
+        Chunk(note.transform, OtherBirthday, "born June 9");
         Page(Diary, "Diary", InsiderDocument.InsiderDocumentType.InsiderNoteEncrypted, "This document is encrypted.");
         Page(DiaryDecrypted, "Diary", InsiderDocument.InsiderDocumentType.InsiderNote, "Dear diary, I met Chris today.");
         FlowBuilder.Set(device, "_documents", pages._tabCanvases.Select(t => (Document)t.GetComponent<InsiderDocument>()).ToList());
@@ -84,6 +92,42 @@ public static class AppsContent
         var timings = ScriptableObject.CreateInstance<VoiceOverTimingsCollectionObject>();
         timings._timings.Add(CallId + "_1", new FloatArray(new[] { 0f, 0.5f, 1f }));
         Host.Register("VoiceOverTimings", timings);
+    }
+
+    /// <summary>A text that is one data chunk, sized to its characters so that its centre lies on the chunk.</summary>
+    static void Chunk(Transform document, string id, string text)
+    {
+        var label = New<TextMeshProUGUI>(id, document);
+        label.text = "<link=\"" + id + "\">" + text + "</link>";
+        label.rectTransform.sizeDelta = new Vector2(text.Length * label.fontSize * 0.5f, label.fontSize * 1.2f);
+        label.gameObject.AddComponent<TextDataChunk>().Id = id;
+        label.gameObject.AddComponent<ChunkBoxDrawing>()._chunkId = id;
+    }
+
+    /// <summary>
+    /// The Profile's content: Dana becomes a target person, and two conflicting chunks of her note tell her date
+    /// of birth.
+    /// </summary>
+    public static FlowStateCollectionObject ProfileFlow()
+    {
+        var b = new FlowBuilder(5200);
+        FlowBuilder.Chain(b.Add<NewPersonState>("Dana", s => s.PersonId = Dana),
+            b.Add<NewTargetPersonState>("Dana is a target", s => s.PersonId = Dana));
+        DataChunk(b, Birthday, OtherBirthday, "May 3, 1990");
+        DataChunk(b, OtherBirthday, Birthday, "June 9, 1991");
+        return b.Collection("Profile content", 0);
+    }
+
+    static void DataChunk(FlowBuilder b, string id, string conflicting, string dateOfBirth)
+    {
+        var chunk = b.Add<NewDataChunkState>(id, s => { s.ChunkId = id; s.ConflictingDataChunks.Add(conflicting); s.FirstPersonInUpdates = Dana; });
+        FlowBuilder.Connect(chunk, b.Add<UpdateProfileState>(id + " update", s =>
+        {
+            s.PersonId = Dana;
+            s.Field = Person.BaseData.DateOfBirth;
+            s.ParentChunkState = chunk;
+            s.Data.value.SetText(GameLanguage.Type.En, dateOfBirth);
+        }), direction: FlowStateConnection.DirectionType.Submerge);
     }
 
     /// <summary>The Listener's content: a mail, a chat with two messages, and a call of two lines.</summary>

@@ -16,8 +16,10 @@ public static class AppsSetup
     {
         var tools = Node("AppTools", desktop);
         Add<CallVoiceOverController>(tools);
+        Tools(tools, desktop.root.GetComponentInChildren<ContentImportPrefabs>(true));
         Listener(desktop);
         Insider(desktop);
+        Profile(desktop);
         AppsContent.Build(desktop);
     }
 
@@ -86,6 +88,108 @@ public static class AppsSetup
         Tidy(app, window);
     }
 
+    static void Profile(Transform desktop)
+    {
+        var app = Window<Profile>(desktop, "Profile", out var window, "Relationship", "Profile");
+        var tabbed = app.GetComponent<SwipeTabbedPresenter>();
+        var page = tabbed._tabCanvases[1];
+        var p = app.ProfilePresenter = app.GetComponent<ProfilerProfilePresenter>();
+        TextMeshProUGUI Label(string name) => New<TextMeshProUGUI>(name, page).gameObject.AddComponent<DocumentUpdateDrag>().GetComponent<TextMeshProUGUI>();
+        p._nameLabel = Label("Name");
+        p._birthdayLabel = Label("DateOfBirth");
+        p._residenceLabel = Label("Residence");
+        p._occupationLabel = Label("Occupation");
+        p._relationshipLabel = Label("Relationship");
+        p._portrait = New<Image>("Portrait", page);
+        p._portrait.gameObject.AddComponent<Button>();
+        p._arrowButton = New<Button>("PortraitArrow", page).gameObject;
+        p._profileImageManager = Node("ProfileImageManager", page).gameObject;
+        Node("profile_image_manager_bg", p._profileImageManager.transform);
+        p._profileIconPrefab = Prefab<Image>("ProfileIcon", typeof(Button)).gameObject;
+        var categories = Node("Categories", page);
+        foreach (var name in new[] { "Appearance", "Background", "Attitude", "Activities", "Aliases", "Communication", "Contacts" })
+        {
+            var button = New<Image>(name, categories).gameObject.AddComponent<Button>();
+            p._dataCatagoriesButtons.Add(button);
+            p._dataCategoriesIcons = p._dataCategoriesIcons.Append(New<Image>("Icon", button.transform)).ToArray();
+        }
+        var data = New<ScrollRect>("PersonalData", page);
+        FlowBuilder.Set(p, "_personalDataUIParent", (data.content = (RectTransform)Node("Persons", data.transform)).gameObject);
+        var perPerson = Prefab<ProfileCategories>("PersonCategories");
+        perPerson._appearanceGO = Node("Appearance", perPerson.transform).gameObject;
+        perPerson._backgroundGO = Node("Background", perPerson.transform).gameObject;
+        perPerson._attitudeGO = Node("Attitude", perPerson.transform).gameObject;
+        perPerson._activitiesGO = Node("Activities", perPerson.transform).gameObject;
+        perPerson._aliasesGO = Node("Aliases", perPerson.transform).gameObject;
+        perPerson._communicationGO = Node("Communication", perPerson.transform).gameObject;
+        perPerson._contactsGO = Node("Contacts", perPerson.transform).gameObject;
+        p._categoriesPrefab = perPerson.gameObject;
+        var entry = Prefab<PersonDataEntry>("DataEntry");
+        entry._text = New<TextMeshProUGUI>("Text", entry.transform);
+        entry._text.gameObject.AddComponent<DocumentUpdateDrag>();
+        p._dataEntryLabel = Fill(entry).gameObject;
+        Fill(p);
+
+        var graph = app.GetComponent<ProfilerRelationshipPresenter>();
+        graph._scrollRect = New<ScrollRect>("Graph", tabbed._tabCanvases[0]);
+        graph._scrollRect.gameObject.AddComponent<Image>();
+        graph._scrollRect.content = (RectTransform)Node("Persons", graph._scrollRect.transform);
+        var node = Prefab<TargetPersonBookmark>("PersonNode");
+        node._button = node.gameObject.AddComponent<Button>();
+        graph._personBookmarkPrefab = Fill(node).gameObject;
+        graph._edgePrefab = Prefab<Image>("Edge").gameObject;
+
+        New<DataChunkDropArea>("DataChunkDropArea", page)._dataChunkHandler = app;
+        Tidy(app, window);
+    }
+
+    /// <summary>
+    /// The tools the apps share: chunk info window, chunk and update drags, the upload evaluation, the update drop
+    /// window; and the chunk boxes and chunk window rows they draw.
+    /// </summary>
+    static void Tools(Transform tools, ContentImportPrefabs prefabs)
+    {
+        var window = Prefab<ChunkWindow>("ChunkWindow");
+        window._headerAndFooterContainer = New<VerticalLayoutGroup>("HeaderAndFooter", window.transform).transform;
+        window._dataContainer = Node("Data", window.transform);
+        Add<ChunkInfoWindowTool>(tools).GetComponent<ChunkInfoWindowToolPresenter>()._windowPrefab = Fill(window).gameObject;
+        Add<DragChunkTool>(tools, t =>
+        {
+            t._draggingNormalChunk = Prefab<Image>("DraggedChunk").gameObject;
+            t._draggingConflictingChunk = Prefab<Image>("DraggedConflictingChunk").gameObject;
+            t._dragCanvas.gameObject.AddComponent<RectTransform>();
+        });
+        Add<DragUpdateTool>(tools, t =>
+        {
+            t._dragIconPrefab = Prefab<Image>("DraggedUpdate").gameObject;
+            t._dragInfluencerIconPrefab = Prefab<Image>("DraggedInfluencerUpdate").gameObject;
+            t._dropAreaMaskPrefab = Prefab<Image>("DropAreaMask").gameObject;
+        });
+        Add<DataChunkEvaluationTool>(tools);
+        Add<UpdateDropWindowTool>(tools, t => Node("arrow", (t._windowPrefab = Host.NewPrefab("UpdateDropWindow")).transform));
+
+        GameObject Box(string name)
+        {
+            var box = Prefab<Button>(name, typeof(Image), typeof(ChunkFlashAnimation));
+            box.targetGraphic = box.GetComponent<Image>();
+            return box.gameObject;
+        }
+        prefabs._chunkBoxNormal = Box("ChunkBox");
+        prefabs._chunkBoxConflicting = Box("ChunkBoxConflicting");
+        // Every row of the chunk window: a layout element, then a button, an icon, a text and a link to a chunk.
+        var rows = typeof(ContentImportPrefabs).GetFields().Where(f => f.FieldType == typeof(GameObject)).SkipWhile(f => f.Name != "_headerProfileUpdate");
+        foreach (var f in rows)
+        {
+            var row = Prefab<LayoutElement>(f.Name.TrimStart('_'));
+            New<Button>("Button", row.transform).gameObject.AddComponent<Image>();
+            New<Image>("Icon", row.transform);
+            New<TextMeshProUGUI>("Text", row.transform).text = f.Name.Contains("unknownConflict") ? "0 conflicting datachunk was found"
+                : f.Name.Contains("onflictFooter") ? "Conflicts with \"\"" : "";
+            New<ChunkImageLink>("Link", row.transform);
+            f.SetValue(prefabs, row.gameObject);
+        }
+    }
+
     /// <summary>Fills the app's references and puts what they made into its window, which opens and closes with the app.</summary>
     static void Tidy(App app, Transform window)
     {
@@ -117,6 +221,7 @@ public static class AppsSetup
         presenter._canvas = window;
         var scroll = New<ScrollRect>("Device", tabbed._tabCanvases[1]);
         presenter._websiteParent = (RectTransform)scroll.transform;
+        presenter._websiteParent.sizeDelta = new Vector2(1200, global::Orwell.Applications.Insider.CANVAS_HEIGHT);
         tabbed._scrollbar = scroll.verticalScrollbar = New<Scrollbar>("Scrollbar", tabbed._tabCanvases[1]);
         tabbed._scrollbar.targetGraphic = tabbed._scrollbar.gameObject.AddComponent<Image>();
         presenter._blurDocumentOverlayPrefab = Prefab<Image>("BlurOverlay").gameObject;

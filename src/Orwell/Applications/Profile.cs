@@ -559,13 +559,14 @@ namespace Orwell.Applications
 			GreyOutTool.GetInstance().ShowOverlay(GreyOutTool.Area.AllButChunkEvaluation, true);
 
 			Debug.LogError("GamePhaseManager.CurrentPhase: " + GamePhaseManager.CurrentPhase);
-			// Outside the aptitude test phase, CompleteUploading is not called here, so overlays
-			// stay until it is called elsewhere.
+			// Outside the aptitude test phase the upload runs on the in-game clock, which calls
+			// CompleteUploading when its time has passed.
 			if (GamePhaseManager.CurrentPhase == GamePhaseManager.Phase.AptitudeTest) {
 				CompleteUploading();
 				if (ProfileManager.Instance != null)
 					ProfileManager.Instance.CheckEndOfAptitudeTest ();
-			}
+			} else
+				TimeTool.Instance.AddTimeSteps(1);
 		}
 
 		public void DisableUploadOverlays() {

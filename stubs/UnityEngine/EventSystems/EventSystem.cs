@@ -83,7 +83,7 @@ namespace UnityEngine.EventSystems
                 if (d.pointerPress != d.pointerDrag) { ExecuteEvents.Execute(d.pointerPress, d, ExecuteEvents.pointerUpHandler); d.pointerPress = null; }
             }
             d.delta = to - from;
-            d.position = to;
+            d.position = Input.mousePosition = to;
             Hover(target, d);
             ExecuteEvents.Execute(d.pointerDrag, d, ExecuteEvents.dragHandler);
             Release(d, target);
@@ -94,6 +94,7 @@ namespace UnityEngine.EventSystems
         {
             if (current == null) return null;
             var d = new PointerEventData(current) { position = position, clickCount = 1 };
+            Input.mousePosition = position;   // the input module reads the mouse where the pointer is
             Hover(target, d);
             if (ExecuteEvents.GetEventHandler<ISelectHandler>(target) != current._selected) current.SetSelectedGameObject(null, d);
             d.pointerPress = ExecuteEvents.ExecuteHierarchy(target, d, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
