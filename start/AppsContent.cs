@@ -159,6 +159,16 @@ public static class AppsContent
         return b.Collection("Decryption", 0);
     }
 
+    /// <summary>The tools' content: a news ticker report, then the server connection lost and regained.</summary>
+    public static FlowStateCollectionObject ToolsFlow()
+    {
+        var b = new FlowBuilder(5300);
+        FlowBuilder.Chain(b.Add<NewTickerReportState>("Ticker", s => s.Text = "Station closed after a bomb threat"),
+            b.Add<OrwellServerConnectionState>("Offline", s => s.HasConnectionToOrwellServer = false),
+            b.Add<OrwellServerConnectionState>("Online", s => s.HasConnectionToOrwellServer = true));
+        return b.Collection("Tools content", 0);
+    }
+
     /// <summary>A chat or call and its messages below it, one after the other.</summary>
     public static NewChatState Chat(FlowBuilder b, string id, Listener.CommunicationType type, string owner, string to,
         params (string speaker, string text, string voiceOver)[] lines)
