@@ -46,9 +46,10 @@ public class MainMenuSceneLoader : MonoBehaviour
     /// </summary>
     public void ActivateMainMenuScene()
     {
-        // When no preload was started the scene is loaded here, so the activation below always has
-        // an operation to release.
-        if (LoadingMainMenuSceneOperation == null)
+        // When no preload is pending (none was started, or the last one has finished, as on the way
+        // back from the game) the scene is loaded here, so the activation below always has an
+        // operation to release.
+        if (LoadingMainMenuSceneOperation == null || LoadingMainMenuSceneOperation.isDone)
         {
             // manual load (start screen may be faster than main menu scene load.)
             LoadMainMenuScene();
