@@ -25,12 +25,14 @@ public static class GameScene
         Add<AppLinePresenter>(desktop);
         Add<WeatherTool>(desktop);
         Add<TickerTool>(desktop, t => { t._tickerIconHot.AddComponent<Image>(); t._tickerIconNormal.AddComponent<Image>(); });
-        Add<FlowEventManager>(desktop);
         Add<TimeTool>(desktop, t => t.TimeBar.gameObject.AddComponent<Image>());
         Add<DateTool>(desktop, t => t._dateLabel.text = "April 12, 2017");
         Add<CommentaryTool>(desktop, t =>
         {
             var p = t.GetComponent<CommentaryPresenter>();
+            foreach (var c in new Component[] { p._commentImageModal, p._commentTextModal, p._objectiveImageModal, p._objectiveTextModal,
+                p._modalHeaderTitleText, p._modalHeaderFlavorText, p._objectiveImageBackground, p._forwardImageButton })
+                c.transform.SetParent(p._modalUi.transform, false);
             p._objectivePrefab = Prefab<TextMeshProUGUI>("Objective").gameObject;
             p._logBubblePrefab = Prefab<Image>("LogBubble").gameObject;
             New<TextMeshProUGUI>("Text", p._logBubblePrefab.transform);
@@ -67,7 +69,13 @@ public static class GameScene
         Add<TeaserScreenTool>(root, t =>
         {
             t._teaserFades = Enumerable.Range(1, 3).Select(i => New<FadeInOutAnimator>("Teaser" + i, t._teaserBackground.transform)).ToArray();
-            foreach (var f in t._teaserFades) New<TextMeshProUGUI>("Text", f.transform).text = "To be continued";
+            foreach (var f in t._teaserFades)
+                foreach (var text in new[] { "To be continued", "Episode " + f.name.Substring(6), "Soon" })
+                {
+                    var element = New<FadeInOutAnimatedElement>("Text", f.transform);
+                    element.gameObject.AddComponent<TextMeshProUGUI>().text = text;
+                    f.AnimationElements.Add(element);
+                }
             t._mainMenuButtonCentered.gameObject.SetActive(false);
             t._mainMenuButtonLeft.gameObject.SetActive(false);
             t._openShopButton.gameObject.SetActive(false);
@@ -81,10 +89,15 @@ public static class GameScene
             foreach (var logo in new[] { e.OrwellLogo, e.OSLogo, e.SALogo, e.OrwellLogoStatic, e.Credits }) logo.SetActive(false);
             foreach (var logo in new[] { e.OrwellLogo, e.OSLogo, e.SALogo, e.OrwellLogoStatic }) logo.AddComponent<Image>();
             e.BWBackgroundImage.gameObject.SetActive(false);
+            e.ReaderWebsiteContent.AddComponent<RectTransform>();
+            e.StartMusic = Persistent.BlankClip("StartMusic", 44);
+            e.BrokenLoop = Persistent.BlankClip("BrokenLoop", 10);
+            e.EndMusic = Persistent.BlankClip("EndMusic", 60);
             New<TextMeshProUGUI>("Thanks", e.Credits.transform).text = "Thank you for playing";
         }, e => { e.UIParent = desktop.gameObject; e._eventSystem = eventSystem; e.BackgroundImage = wallpaper; });
         Add<DLCEndAnimation>(root, null, a => { FlowBuilder.Set(a, "UIParent", desktop); FlowBuilder.Set(a, "BackgroundImage", wallpaper); });
 
+        Add<FlowEventManager>(root);
         Add<Cosmos>(root, c => Days.Persons(c));
         Add<GameLanguage>(root, l => l._language = GameLanguage.Type.En);
         Add<FlowFSMController>(root, Days.Configure);

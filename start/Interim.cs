@@ -19,6 +19,7 @@ public static class Interim
             if (t == typeof(Insider) || t == typeof(Listener)) go.AddComponent<Orwell.Applications.Presenter.SwipeTabbedPresenter>();
             go.AddComponent(t);
             foreach (var c in go.GetComponents<Component>()) Host.FillReferences(c);
+            foreach (var b in go.GetComponentsInChildren<Orwell.Applications.Presenter.ApplicationButton>(true)) Host.FillReferences(b);
             foreach (var w in go.GetComponentsInChildren<Orwell.Applications.Presenter.SimpleWindowPresenter>(true))
                 if (!(w._canvas is RectTransform)) (w._canvas = new GameObject("canvas", typeof(RectTransform)).transform).SetParent(w.transform, false);
             foreach (var p in go.GetComponentsInChildren<Orwell.Applications.Presenter.TabbedWindowPresenter>(true))
