@@ -70,12 +70,13 @@ public static class GameScene
         {
             t._teaserFades = Enumerable.Range(1, 3).Select(i => New<FadeInOutAnimator>("Teaser" + i, t._teaserBackground.transform)).ToArray();
             foreach (var f in t._teaserFades)
-                foreach (var text in new[] { "To be continued", "Episode " + f.name.Substring(6), "Soon" })
+                foreach (var text in new[] { "To be continued", "Thank you for playing", "More soon" })
                 {
                     var element = New<FadeInOutAnimatedElement>("Text", f.transform);
                     element.gameObject.AddComponent<TextMeshProUGUI>().text = text;
                     f.AnimationElements.Add(element);
                 }
+            foreach (var f in t._teaserFades) f.gameObject.SetActive(false);
             t._mainMenuButtonCentered.gameObject.SetActive(false);
             t._mainMenuButtonLeft.gameObject.SetActive(false);
             t._openShopButton.gameObject.SetActive(false);

@@ -54,7 +54,7 @@ namespace Game.Tests
 			StartDay(day);
 			Assert.True(Host.RunUntil(() => Shown(Logout), Days.DelaySeconds));
 			Click(Logout);
-			Click("MenuPopUp/YesButton");
+			Click("YesButton");
 		}
 
 		[Fact]
@@ -107,7 +107,7 @@ namespace Game.Tests
 			Assert.True(Host.RunUntil(() => Shown(Logout), Days.DelaySeconds));
 			Escape();
 			Click("ingameMenuUI/toMainMenuButton");
-			Click("MenuPopUp/YesButton");
+			Click("YesButton");
 			Assert.True(Host.RunUntil(InMainMenu, 10f));
 
 			LogInFromMenu();
