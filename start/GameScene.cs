@@ -52,6 +52,11 @@ public static class GameScene
         var logoutAnimation = Prefab<ScaleImageAnimation>("LogoutButtonAnimation");
         Add<LogoutTool>(root, before: t => t.LogoutButtonAnimationPrefab = logoutAnimation, set: t =>
         {
+            foreach (var label in new[] { t._episodeLabelTop, t._episodeLabelBottom })
+            {
+                label.transform.SetParent(t._episodeLabelOverlay.transform, false);
+                t._episodeLabelOverlay.AnimationElements.Add(label.gameObject.AddComponent<FadeInOutAnimatedElement>());
+            }
             var ui = t._debriefingUI.transform;
             foreach (var c in new Component[] { t._window, t._nextDayButton, t._toMainMenuButton, t._summaryDayXLabel, t._toMainMenuLabel })
                 c.transform.SetParent(ui, false);

@@ -155,5 +155,37 @@ namespace Game.Tests
 			Assert.True(Host.RunUntil(() => Shown("Credits/Thanks"), Days.MontageSeconds + 40f));
 			Assert.True(Host.RunUntil(InMainMenu, 120f));
 		}
+	
+		[Fact]
+		public void LeavingFromTheSummaryReopensItOnTheNextLogIn()
+		{
+			LogIn();
+			EndDay(1);
+			Click("debriefingUI/toMainMenuButton");
+			Click("YesButton");
+			Assert.True(Host.RunUntil(InMainMenu, 10f));
+			LogInFromMenu();
+			Assert.True(Host.RunUntil(() => Text("debriefingUI/summaryDayXLabel") == "Summary Day 1", 20f));
+			Assert.True(Host.RunUntil(() => Text("globalEntryParent/GlobalEntry(Clone)/Text") == "Your work of day 1 is done.", 5f));
+			Click(NextDay);
+			StartDay(2);
+		}
+
+		[Fact]
+		public void AnUploadMeetsTheWaitAndSolvesTheObjectiveWhereOtherActionsDoNot()
+		{
+			LogIn();
+			StartDay(1);
+			FlowEventManager.GetInstance().HandleEvent(false);
+			Host.RunSeconds(1f);
+			Assert.Equal("1 datachunk upload remaining.", Text("FlowEventManager/counterLabel"));
+			FlowEventManager.GetInstance().HandleEvent(true);
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Solved: Upload one data chunk on day 1", 3f));
+			Assert.False(Shown("FlowEventManager/counterUI"));
+			Click(Forward);
+			Escape();
+			Assert.Equal("Upload one data chunk on day 1", Text("completedObjectiveParent/SolvedObjective(Clone)/objectiveTextLabel"));
+			Assert.False(Shown("newObjectiveParent/NewObjective(Clone)"));
+		}
 	}
 }
