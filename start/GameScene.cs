@@ -101,7 +101,9 @@ public static class GameScene
             e.EndMusic = Persistent.BlankClip("EndMusic", 60);
             New<TextMeshProUGUI>("Thanks", e.Credits.transform).text = "Thank you for playing";
         }, e => { e.UIParent = desktop.gameObject; e._eventSystem = eventSystem; e.BackgroundImage = wallpaper; });
-        Add<DLCEndAnimation>(root, null, a => { FlowBuilder.Set(a, "UIParent", desktop); FlowBuilder.Set(a, "BackgroundImage", wallpaper); });
+        var black = Add<DLCEndAnimation>(root, null, a => { FlowBuilder.Set(a, "UIParent", desktop); FlowBuilder.Set(a, "BackgroundImage", wallpaper); })
+            .GetComponentInChildren<OverlayController>(true).transform;
+        foreach (var name in new[] { "Canvas", "VisualizerCanvas" }) New<Canvas>(name, black).gameObject.SetActive(false);
 
         Add<FlowEventManager>(root);
         Add<Cosmos>(root, c => Days.Persons(c));
