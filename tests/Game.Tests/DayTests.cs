@@ -187,5 +187,22 @@ namespace Game.Tests
 			Assert.Equal("Upload one data chunk on day 1", Text("completedObjectiveParent/SolvedObjective(Clone)/objectiveTextLabel"));
 			Assert.False(Shown("newObjectiveParent/NewObjective(Clone)"));
 		}
+	
+		[Fact]
+		public void TheLogoutWaitsUntilTheCommentaryIsClickedThrough()
+		{
+			LogIn();
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Upload one data chunk on day 1", 10f));
+			Click(Forward);
+			Assert.True(Host.RunUntil(() => Shown(Logout), Days.DelaySeconds));
+			Click(Logout);
+			Assert.NotEqual("FINISH WORK?", Text("TitleLabel"));
+			Click(Forward);
+			Host.RunSeconds(1.5f);
+			Click(Forward);
+			Host.RunSeconds(1.5f);
+			Click(Logout);
+			Assert.Equal("FINISH WORK?", Text("TitleLabel"));
+		}
 	}
 }
