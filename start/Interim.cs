@@ -4,13 +4,13 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Interim, until the apps (ReaderSetup, AppsSetup) land: bare ones that the game scene's code calls unchecked. It does nothing once a Reader exists.
+/// Interim, until the apps (ReaderSetup, AppsSetup) land: bare ones that the game scene's code calls unchecked. Each is
+/// added only while the desktop has none of its type; drop this file once all are there.
 /// </summary>
 public static class Interim
 {
     public static void Apps(Transform desktop)
     {
-        if (desktop.GetComponentInChildren<Reader>(true) != null) return;
         foreach (var t in new[] { typeof(Reader), typeof(Profile), typeof(Listener), typeof(Insider), typeof(Influencer), typeof(CallVoiceOverController),
             typeof(DataChunkEvaluationTool), typeof(ChunkInfoWindowTool), typeof(DragChunkTool), typeof(DragUpdateTool) })
         {
@@ -21,6 +21,7 @@ public static class Interim
             if (t == typeof(Insider) || t == typeof(Listener)) go.AddComponent<Orwell.Applications.Presenter.SwipeTabbedPresenter>();
             go.AddComponent(t);
             foreach (var c in go.GetComponents<Component>()) Host.FillReferences(c);
+            foreach (var b in go.GetComponentsInChildren<Orwell.Applications.Presenter.ApplicationButton>(true)) Host.FillReferences(b);
             foreach (var w in go.GetComponentsInChildren<Orwell.Applications.Presenter.SimpleWindowPresenter>(true))
                 if (!(w._canvas is RectTransform)) (w._canvas = new GameObject("canvas", typeof(RectTransform)).transform).SetParent(w.transform, false);
             foreach (var p in go.GetComponentsInChildren<Orwell.Applications.Presenter.TabbedWindowPresenter>(true))
