@@ -67,9 +67,12 @@ public static class Commands
 
     static void Show(TextWriter output)
     {
-        for (int i = 0; i < SceneManager.sceneCount; i++)
+        // The objects kept across scenes (DontDestroyOnLoad) show as one more scene, as in the engine's hierarchy.
+        var kept = MainMenuSceneLoader.Instance != null ? MainMenuSceneLoader.Instance.gameObject.scene : default;
+        for (int i = 0; i <= SceneManager.sceneCount; i++)
         {
-            var scene = SceneManager.GetSceneAt(i);
+            var scene = i < SceneManager.sceneCount ? SceneManager.GetSceneAt(i) : kept;
+            if (!scene.IsValid()) continue;
             output.WriteLine("scene " + scene.name + (scene == SceneManager.GetActiveScene() ? " (active)" : ""));
             foreach (var root in scene.GetRootGameObjects().Where(r => r.activeInHierarchy)) Show(output, root.transform, "  ");
         }

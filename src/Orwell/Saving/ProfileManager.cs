@@ -373,7 +373,7 @@ namespace Orwell.Saving
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(ProceedToProfileCreationStep2);
-            NextStepButton.GetComponentInChildren<TextMeshProUGUI>().text = "Next step";
+            NextStepButton.GetComponentInChildren<TextMeshProUGUI>(true).text = "Next step";
 
             HideErrorLabel();
 
@@ -681,7 +681,7 @@ namespace Orwell.Saving
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(ProceedToAptitudeTestStep1);
-            NextStepButton.GetComponentInChildren<TextMeshProUGUI>().text = "Next step";
+            NextStepButton.GetComponentInChildren<TextMeshProUGUI>(true).text = "Next step";
 
             HideErrorLabel();
             AptitudeTestScreenHandler.Instance.CloseCurrentMenu(true);
