@@ -47,6 +47,7 @@ public class MainMenuSettings : MonoBehaviour
     public void ChangeVoiceOverVolume(float value)
     {
         SettingsHandler.SaveVoiceOverVolume(value);
+        AtmoController.GetInstance().SetVoiceOverVolumeSetting(value);
     }
 
     /// <summary>

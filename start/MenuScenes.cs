@@ -84,9 +84,12 @@ public static class MenuScenes
 
         var settings = screens.Settings = Fader(Ui("Settings", canvas), 1);
         var menuSettings = settings.AddComponent<MainMenuSettings>();
-        menuSettings.MusicSlider = Add<Slider>("Music", settings.transform);
         menuSettings.SoundSlider = Add<Slider>("Sound", settings.transform);
+        Btn("SoundDown", settings.transform, "-", menuSettings.LowerSoundVolume);
+        Btn("SoundUp", settings.transform, "+", menuSettings.RaiseSoundVolume);
         menuSettings.VoiceOverVolumeSlider = Add<Slider>("VoiceOver", settings.transform);
+        Btn("VoiceOverDown", settings.transform, "-", menuSettings.LowerVoiceOverVolume);
+        Btn("VoiceOverUp", settings.transform, "+", menuSettings.RaiseVoiceOverVolume);
         var windowMode = settings.AddComponent<ToggleGroup>();
         (menuSettings.FullscreenOnToggle = Add<Toggle>("Fullscreen", settings.transform)).group = windowMode;
         (menuSettings.FullscreenOffToggle = Add<Toggle>("Windowed", settings.transform)).group = windowMode;
@@ -166,8 +169,12 @@ public static class MenuScenes
         slot._labelExpanded = Label("LabelExpanded", slot.transform, name).gameObject;
     }
 
-    static void Back(Transform parent) =>
-        Add<SwitchMainMenuViewButton>("Back", parent).SwitchToView = MainMenuScreenHandler.MainMenuView.ProfileView;
+    static void Back(Transform parent)
+    {
+        var back = Add<SwitchMainMenuViewButton>("Back", parent);
+        back.SwitchToView = MainMenuScreenHandler.MainMenuView.ProfileView;
+        Label("Text", back.transform, "Back");
+    }
 
     static TMP_InputField Input(string name, Transform parent, string hint, out TextMeshProUGUI placeholder, out TextMeshProUGUI text)
     {

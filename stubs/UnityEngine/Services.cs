@@ -56,7 +56,8 @@ namespace UnityEngine
     {
         static string filePath;
         static Dictionary<string, string> prefs;
-        // Stand-in only: where the prefs are kept; setting it drops what was read before.
+        static string readFrom;
+        // Stand-in only: where the prefs are kept (by default in the run folder); another place drops what was read before.
         public static string FilePath
         {
             get => filePath ?? Path.Combine(Application.persistentDataPath, "playerprefs.txt");
@@ -66,8 +67,9 @@ namespace UnityEngine
         {
             get
             {
-                if (prefs != null) return prefs;
+                if (prefs != null && readFrom == FilePath) return prefs;
                 prefs = new Dictionary<string, string>();
+                readFrom = FilePath;
                 if (File.Exists(FilePath))
                     foreach (var line in File.ReadAllLines(FilePath))
                     {
