@@ -20,6 +20,7 @@ public static class MenuScenes
         new GameObject("MainMenuSceneLoader", typeof(MainMenuSceneLoader));
         new GameObject("LoadMainMenu", typeof(LoadMainMenu));
         MenuPersistent.Build();
+        MenuAptitudeTest.RegisterFlow();
     }
 
     /// <summary>
@@ -120,10 +121,7 @@ public static class MenuScenes
         screens.OnMainMenuFirstStartEnded.AddListener(quitButton.FirstStartFadeIn);
     }
 
-    public static void AptitudeTest()
-    {
-        new GameObject("AptitudeTest");
-    }
+    public static void AptitudeTest() => MenuAptitudeTest.Build();
 
     public static void Intro()
     {

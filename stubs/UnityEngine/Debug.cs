@@ -60,7 +60,7 @@ namespace UnityEngine
             return file == null ? null : Host.Placeholder(file, type, Path.GetFileName(path));
         }
         public static T[] LoadAll<T>(string path) where T : Object =>
-            Registered.Where(kv => kv.Key == path || kv.Key.StartsWith(path + "/")).Select(kv => kv.Value).OfType<T>().ToArray();
+            Registered.Where(kv => kv.Key == path.TrimEnd('/') || kv.Key.StartsWith(path.TrimEnd('/') + "/")).Select(kv => kv.Value).OfType<T>().ToArray();
         public static Object[] FindObjectsOfTypeAll(Type type) => Host.FindObjects(type, true).ToArray();
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Host.FindObjects(typeof(T), true).Cast<T>().ToArray();
         public static void UnloadAsset(Object assetToUnload) { }

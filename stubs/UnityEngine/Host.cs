@@ -344,14 +344,15 @@ namespace UnityEngine
         public static GameObject NewPrefab(string name) => new GameObject(name, true) { _isPrefab = true };
 
         /// <summary>What loading a saved scene does for a component's references: each null Object reference in a
-        /// serialized field of it gets a new child object (named after the field) carrying that component type.</summary>
+        /// serialized field of it gets a new child object (named after the field; a UI object under a UI object) carrying that
+        /// component type.</summary>
         public static void FillReferences(Component c)
         {
             foreach (var f in Serialization.Fields(c.GetType()))
             {
                 var t = f.FieldType;
                 if (f.GetValue(c) != null || !(typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) || t.IsAbstract) continue;
-                var child = new GameObject(f.Name.TrimStart('_'));
+                var child = c.transform is RectTransform ? new GameObject(f.Name.TrimStart('_'), typeof(RectTransform)) : new GameObject(f.Name.TrimStart('_'));
                 child.transform.SetParent(c.transform, false);
                 f.SetValue(c, t == typeof(GameObject) ? (object)child : child.AddComponent(t));
             }
@@ -501,11 +502,15 @@ namespace UnityEngine
                 {
                     if (f.GetValue(obj) != null || f.FieldType.IsValueType || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
                     var t = f.FieldType;
-                    object value = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : Activator.CreateInstance(t, true);
+                    object value = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : New(t);
                     f.SetValue(obj, value);
                     if (!t.IsArray && t != typeof(string) && !IsStubType(t)) FillDefaults(value, depth + 1);
                 }
             }
+
+            // As the serializer: a class without a parameterless constructor is made without running one.
+            static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 
             internal static void CopyFields(object src, object dst, Dictionary<object, object> map)
             {
@@ -533,7 +538,7 @@ namespace UnityEngine
                     foreach (var item in list) l.Add(Copy(item, map));
                     return l;
                 }
-                var copy = Activator.CreateInstance(t, true);
+                var copy = New(t);
                 if (v is IDictionary dict)
                     foreach (DictionaryEntry e in dict) ((IDictionary)copy)[Copy(e.Key, map)] = Copy(e.Value, map);
                 CopyFields(v, copy, map);

@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using System.Linq;
+using Orwell.Applications;
+using Orwell.Applications.Presenter;
+using Orwell.Documents;
+using UnityEngine;
+using UnityEngine.UI;
+using static MenuScenes;
+
+/// <summary>
+/// The aptitude test scene: its flow "Aptitude Test" (one bookmark per test step, then a wait for the player's first
+/// data-chunk upload, then its ending state), the screens of the eight steps and the apps the test runs in.
+/// </summary>
+public static class MenuAptitudeTest
+{
+    public const int Steps = 8;
+    public const string FlowId = "Aptitude Test", Task = "CHAR_TASK";
+
+    /// <summary>The flow, built once per run: the profile manager keeps the collection it found first.</summary>
+    public static void RegisterFlow()
+    {
+        var b = new FlowBuilder(3000);
+        var states = new List<FlowState>();
+        for (int i = 1; i <= Steps; i++) states.Add(b.Add<NewBookmarkState>("Bookmark step " + i, s => s.DocumentId = "test_step" + i));
+        states.Add(b.Add<WaitState>("Wait for an upload", s => { s.NumberOfActions = 1; s.CountDataChunksOnly = true; }));
+        states.Add(b.Add<OrState>("Test passed"));
+        FlowBuilder.Chain(states.ToArray());
+        Host.Register("Flows/StartingNodes/" + FlowId, b.Collection(FlowId, -1));
+    }
+
+    public static void Build()
+    {
+        var flow = Resources.Load<FlowStateCollectionObject>("Flows/StartingNodes/" + FlowId);
+        var controller = new GameObject("FlowFSMController").AddComponent<FlowFSMController>();
+        FlowBuilder.Set(controller, "_flowConfiguration", new List<FlowOptions> { new FlowOptions { _name = FlowId, _flowStateCollectionObject = flow } });
+        Host.FillReferences(controller.gameObject.AddComponent<FlowEventManager>());
+        controller.gameObject.AddComponent<GameLanguage>()._language = GameLanguage.Type.En;
+        controller.gameObject.AddComponent<NameResolver>();
+        controller.gameObject.AddComponent<CursorController>();
+        var cosmos = controller.gameObject.AddComponent<Cosmos>();
+        cosmos.Add(new Person("Applicant", Task, "Applicant", "", "", "", "", "", "", false));
+
+        var canvas = Ui("AptitudeTest").transform;
+        Host.FillReferences(Add<ApplicationManager>("ApplicationManager", canvas));
+        foreach (var c in Add<ChunkInfoWindowTool>("ChunkInfoWindowTool", canvas).GetComponents<Component>()) Host.FillReferences(c);
+        var reader = Add<AptitudeTestScreenHandler>("Reader", canvas);
+        foreach (var c in reader.GetComponents<Component>()) Host.FillReferences(c);
+        Object.DestroyImmediate(reader._appIconPresenter.gameObject);
+        reader.IsUnlocked = true;
+        var window = reader.GetComponent<SwipeTabbedPresenter>();
+        window._canvas = Ui("Window", reader.transform).transform;
+        window._tabs.SetParent(window._canvas, false);
+        foreach (var tab in new[] { "Bookmarks", "Website" })
+        {
+            window._tabCanvases.Add(Ui(tab, window._tabs).transform);
+            window._tabButtons.Add(Btn(tab + "Tab", window._canvas, tab));
+        }
+        var bookmarks = reader.GetComponent<WebsiteBookmarkPresenter>();
+        var presenceBookmark = Prefab<OnlinePresenceBookmark>("OnlinePresenceBookmark");
+        presenceBookmark._websiteParent.gameObject.AddComponent<UnityEngine.UI.Extensions.FlowLayoutGroup>();
+        presenceBookmark._websiteParent.gameObject.AddComponent<Toggle>();
+        presenceBookmark._websiteParent.gameObject.AddComponent<UICollapsible>();
+        bookmarks._onlinePresenceBookmarkPrefab = presenceBookmark.gameObject;
+        FlowBuilder.Set(bookmarks, "_bookmarkPrefab", Prefab<WebsiteBookmark>("WebsiteBookmark").gameObject);
+        var web = reader.GetComponent<WebsitePresenter>();
+        web._websiteParent.SetParent(window._tabCanvases[1], false);
+        web._websiteParent.gameObject.AddComponent<ScrollRect>().verticalScrollbar = Add<Scrollbar>("Scrollbar", web._websiteParent);
+        foreach (var step in new[] { reader.AptitudeTest_Step1, reader.AptitudeTest_Step2, reader.AptitudeTest_Step3, reader.AptitudeTest_Step4,
+            reader.AptitudeTest_Step5, reader.AptitudeTest_Step6, reader.AptitudeTest_Step7, reader.AptitudeTest_Step8, reader.Profile })
+            step.AnimationElements.Add(step.gameObject.AddComponent<FadeInOutAnimatedElement>());
+        Site(cosmos, Ui("Sites", canvas).transform);
+    }
+
+    static T Prefab<T>(string name) where T : Component
+    {
+        var go = Host.NewPrefab(name);
+        go.AddComponent<RectTransform>();
+        var c = go.AddComponent<T>();
+        Host.FillReferences(c);
+        return c;
+    }
+
+    /// <summary>The test's site: one page per step, each page a tab of the site's own presenter.</summary>
+    static void Site(Cosmos cosmos, Transform parent)
+    {
+        var presence = Add<OnlinePresence>("AptitudeTestSite", parent);
+        presence._id = "aptitude_test";
+        presence._displayName = "Aptitude test";
+        presence._gameObjectUI = presence.gameObject;
+        presence._backgroundImage = presence.gameObject.AddComponent<Image>();
+        presence.Header = Add<WebsiteHeader>("Header", presence.transform);
+        presence.Header._id = "aptitude_test_header";
+        var pages = presence.gameObject.AddComponent<TabbedWindowPresenter>();
+        pages._canvas = presence.transform;
+        var documents = new List<Document>();
+        for (int i = 1; i <= Steps; i++)
+        {
+            var page = Add<Website>("Step" + i, presence.transform);
+            page._id = "test_step" + i;
+            page._displayName = "Aptitude test, step " + i;
+            page._onlinePresence = presence;
+            page.RelativeTimestamps = new RelativeTimestamp[0];
+            page._imageAssets = new ImageAsset[0];
+            Label("Text", page.transform, "Step " + i + " of the test.");
+            pages._tabCanvases.Add(page.transform);
+            documents.Add(page);
+            cosmos.Add(page, GameLanguage.Type.En);
+        }
+        FlowBuilder.Set(presence, "_documents", documents);
+        cosmos.Add(presence, GameLanguage.Type.En);
+    }
+}
