@@ -17,6 +17,7 @@ public static class MenuScenes
 
     public static void MainMenuLoader()
     {
+        Persistent.Build();
         new GameObject("MainMenuSceneLoader", typeof(MainMenuSceneLoader));
         new GameObject("LoadMainMenu", typeof(LoadMainMenu));
         MenuPersistent.Build();
