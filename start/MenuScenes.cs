@@ -20,7 +20,6 @@ public static class MenuScenes
         Persistent.Build();
         new GameObject("MainMenuSceneLoader", typeof(MainMenuSceneLoader));
         new GameObject("LoadMainMenu", typeof(LoadMainMenu));
-        MenuPersistent.Build();
         MenuAptitudeTest.RegisterFlow();
     }
 

@@ -30,14 +30,25 @@ public static class Persistent
             return layers;
         }).ToArray();
 
-        // The popup sits two levels below the root that it keeps across scenes.
+        PopUp();
+    }
+
+    /// <summary>The popup sits two levels below the root that it keeps across scenes; hidden until shown.</summary>
+    static void PopUp()
+    {
         var popUpRoot = new GameObject("PopUp", typeof(Canvas));
-        var popUp = new GameObject("MenuPopUp").AddComponent<MenuPopUp>();
+        var popUp = new GameObject("MenuPopUp", typeof(RectTransform)).AddComponent<MenuPopUp>();
         popUp.transform.SetParent(new GameObject("Window").transform, false);
         popUp.transform.parent.SetParent(popUpRoot.transform, false);
         Host.FillReferences(popUp);
+        foreach (var child in popUp.transform.Cast<Transform>().ToList())
+            if (child != popUp.Background.transform && child != popUp.ElementsParent.transform) child.SetParent(popUp.ElementsParent.transform, false);
         popUp.YesButton.gameObject.AddComponent<Image>();
         popUp.NoButton.gameObject.AddComponent<Image>();
+        popUp.YesButtonLabel.transform.SetParent(popUp.YesButton.transform, false);
+        popUp.NoButtonLabel.transform.SetParent(popUp.NoButton.transform, false);
+        popUp.Background.gameObject.SetActive(false);
+        popUp.ElementsParent.gameObject.SetActive(false);
     }
 
     public static AudioClip BlankClip(string name, int seconds) => AudioClip.Create(name, 44100 * seconds, 1, 44100, false);
