@@ -92,6 +92,38 @@ namespace Game.Tests
 		}
 	
 
+		static void Type(string path, string text) => GameObject.Find(path).GetComponent<TMPro.TMP_InputField>().text = text;
+
+		[Fact]
+		public void EachCreationStepRefusesWhatIsMissingOrInvalid()
+		{
+			BootWith();
+			Click("Slots/Slot1");
+			Host.RunSeconds(2f);
+			Type("CreateProfile_Step1/Name", "  ");
+			Click("CreateProfile_Master/Next");
+			Assert.Equal("Please choose a profile picture." + System.Environment.NewLine + "Please enter a name.", Text("CreateProfile_Master/Error"));
+			Click("Portrait/PortraitGrid/Portrait2");
+			Type("CreateProfile_Step1/Name", " Anna   Smith ");
+			Click("CreateProfile_Master/Next");
+			Assert.Null(GameObject.Find("CreateProfile_Master/Error"));
+			Assert.Equal("NO CONNECTION", Text("CreateProfile_Step2/Title"));
+			Host.RunSeconds(0.5f);
+			Type("CreateProfile_Step2/EMail", "anna@example");
+			Click("CreateProfile_Master/Next");
+			Assert.Equal("Please enter a valid email address.", Text("CreateProfile_Master/Error"));
+			Host.RunSeconds(3f);
+			Assert.Equal(Color.black, GameObject.Find("CreateProfile_Step2/EMail/Text").GetComponent<TMPro.TMP_Text>().color);
+			Type("CreateProfile_Step2/EMail", "");
+			Click("CreateProfile_Master/Next");
+			Click("CreateProfile_Master/Next");
+			Assert.Equal("You must agree to the stated terms.", Text("CreateProfile_Master/Error"));
+			Click("CreateProfile_Master/Cancel");
+			Host.RunSeconds(1f);
+			Assert.NotNull(GameObject.Find("Slots/Slot1/createProfileContent"));
+			Assert.Equal(System.Array.Empty<string>(), Directory.GetFiles(SaveFolder));
+		}
+
 		[Fact]
 		public void DeletingAProfileRenumbersTheOthers()
 		{
