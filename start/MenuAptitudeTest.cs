@@ -42,33 +42,48 @@ public static class MenuAptitudeTest
 
         var canvas = Ui("AptitudeTest").transform;
         Host.FillReferences(Add<ApplicationManager>("ApplicationManager", canvas));
-        foreach (var c in Add<ChunkInfoWindowTool>("ChunkInfoWindowTool", canvas).GetComponents<Component>()) Host.FillReferences(c);
-        var reader = Add<AptitudeTestScreenHandler>("Reader", canvas);
-        foreach (var c in reader.GetComponents<Component>()) Host.FillReferences(c);
-        Object.DestroyImmediate(reader._appIconPresenter.gameObject);
+        var chunkWindows = Add<ChunkInfoWindowTool>("ChunkInfoWindowTool", canvas).GetComponent<ChunkInfoWindowToolPresenter>();
+        chunkWindows._windowPrefab = Host.NewPrefab("ChunkWindow");
+        Host.FillReferences(chunkWindows);
+
+        // The test's Reader: its prefabs, then its window (two tabs) that holds every other part of it.
+        var reader = Ui("Reader", canvas).AddComponent<AptitudeTestScreenHandler>();
         reader.IsUnlocked = true;
+        var bookmarks = reader.GetComponent<WebsiteBookmarkPresenter>();
+        var presenceBookmark = Prefab<OnlinePresenceBookmark>("OnlinePresenceBookmark");
+        foreach (var t in new[] { typeof(UnityEngine.UI.Extensions.FlowLayoutGroup), typeof(Toggle), typeof(UICollapsible) })
+            presenceBookmark._websiteParent.gameObject.AddComponent(t);
+        bookmarks._onlinePresenceBookmarkPrefab = presenceBookmark.gameObject;
+        FlowBuilder.Set(bookmarks, "_bookmarkPrefab", Prefab<WebsiteBookmark>("WebsiteBookmark").gameObject);
+        var web = reader.GetComponent<WebsitePresenter>();
+        web._blurDocumentOverlayPrefab = Host.NewPrefab("BlurDocumentOverlay");
         var window = reader.GetComponent<SwipeTabbedPresenter>();
         window._canvas = Ui("Window", reader.transform).transform;
-        window._tabs.SetParent(window._canvas, false);
+        var steps = new[] { reader.AptitudeTest_Step1 = Step(1, reader), reader.AptitudeTest_Step2 = Step(2, reader), reader.AptitudeTest_Step3 = Step(3, reader),
+            reader.AptitudeTest_Step4 = Step(4, reader), reader.AptitudeTest_Step5 = Step(5, reader), reader.AptitudeTest_Step6 = Step(6, reader),
+            reader.AptitudeTest_Step7 = Step(7, reader), reader.AptitudeTest_Step8 = Step(8, reader), reader.Profile = Step(0, reader) };
+        foreach (var c in reader.GetComponents<Component>()) Host.FillReferences(c);
+        Object.DestroyImmediate(reader._appIconPresenter.gameObject);
+        foreach (var child in reader.transform.Cast<Transform>().Where(t => t != window._canvas && !steps.Any(f => f.transform == t)).ToList())
+            child.SetParent(window._canvas, false);
         foreach (var tab in new[] { "Bookmarks", "Website" })
         {
             window._tabCanvases.Add(Ui(tab, window._tabs).transform);
             window._tabButtons.Add(Btn(tab + "Tab", window._canvas, tab));
         }
-        var bookmarks = reader.GetComponent<WebsiteBookmarkPresenter>();
-        var presenceBookmark = Prefab<OnlinePresenceBookmark>("OnlinePresenceBookmark");
-        presenceBookmark._websiteParent.gameObject.AddComponent<UnityEngine.UI.Extensions.FlowLayoutGroup>();
-        presenceBookmark._websiteParent.gameObject.AddComponent<Toggle>();
-        presenceBookmark._websiteParent.gameObject.AddComponent<UICollapsible>();
-        bookmarks._onlinePresenceBookmarkPrefab = presenceBookmark.gameObject;
-        FlowBuilder.Set(bookmarks, "_bookmarkPrefab", Prefab<WebsiteBookmark>("WebsiteBookmark").gameObject);
-        var web = reader.GetComponent<WebsitePresenter>();
         web._websiteParent.SetParent(window._tabCanvases[1], false);
         web._websiteParent.gameObject.AddComponent<ScrollRect>().verticalScrollbar = Add<Scrollbar>("Scrollbar", web._websiteParent);
-        foreach (var step in new[] { reader.AptitudeTest_Step1, reader.AptitudeTest_Step2, reader.AptitudeTest_Step3, reader.AptitudeTest_Step4,
-            reader.AptitudeTest_Step5, reader.AptitudeTest_Step6, reader.AptitudeTest_Step7, reader.AptitudeTest_Step8, reader.Profile })
-            step.AnimationElements.Add(step.gameObject.AddComponent<FadeInOutAnimatedElement>());
+        foreach (var overlay in new Component[] { web._offlineDocumentOverlay, web._noConnectionToOrwellOverlay, web.LoadingBar }) overlay.gameObject.SetActive(false);
+        web._blurDocumentOverlay.SetActive(false);
         Site(cosmos, Ui("Sites", canvas).transform);
+    }
+
+    /// <summary>A step's screen: a fader over its text.</summary>
+    static FadeInOutAnimator Step(int step, Component reader)
+    {
+        var screen = Fader(Ui(step == 0 ? "Profile" : "AptitudeTest_Step" + step, reader.transform), 1).GetComponent<FadeInOutAnimator>();
+        Label("Text", screen.transform, step == 0 ? "Your profile" : "Step " + step + " of " + Steps);
+        return screen;
     }
 
     static T Prefab<T>(string name) where T : Component

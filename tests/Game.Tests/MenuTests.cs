@@ -125,6 +125,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ANewProfileRunsTheAptitudeTestAndIsSavedWhenItEnds()
+		{
+			BootWith();
+			Click("Slots/Slot1");
+			Host.RunSeconds(2f);
+			Click("Portrait/PortraitGrid/Portrait2");
+			Type("CreateProfile_Step1/Name", "Anna Smith");
+			foreach (var step in new[] { "Next", "Next", "Terms", "Next" }) { Click(step == "Terms" ? "CreateProfile_Step3/Terms" : "CreateProfile_Master/Next"); Host.RunSeconds(1f); }
+			Assert.True(Host.RunUntil(() => GameObject.Find("RecruiterWindow") != null, 10f));
+			Host.RunSeconds(1f);
+			for (int step = 1; step <= 8; step++)
+			{
+				Click("CreateProfile_Master/Next");
+				Host.RunSeconds(1f);
+				Assert.Equal("Aptitude test, step " + step, Text("Reader/Window/headerWebsiteLabel"));
+			}
+			Assert.Null(GameObject.Find("CreateProfile_Master/Next"));
+			// Stands in for the Profile app's upload, which reports the chunk to the flow and then asks for the test's end.
+			Orwell.Saving.ProfileManager.Instance.CheckEndOfAptitudeTest();
+			Host.RunSeconds(1f);
+			Assert.Null(Load(1));
+			FlowEventManager.GetInstance().HandleEvent(true);
+			FlowFSMController.GetInstance().Tick();
+			Orwell.Saving.ProfileManager.Instance.CheckEndOfAptitudeTest();
+			Assert.True(Host.RunUntil(() => !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
+			Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+			Assert.False(SceneManager.GetSceneByName("AptitueTest").isLoaded);
+			Assert.Equal(("Anna Smith", 2), (Load(1).PlayerName, Load(1).PlayerPortrait));
+		}
+
+		[Fact]
 		public void DeletingAProfileRenumbersTheOthers()
 		{
 			BootWith("Anna", "Ben", "Cleo");
