@@ -123,10 +123,8 @@ public static class MenuScenes
 
     public static void AptitudeTest() => MenuAptitudeTest.Build();
 
-    public static void Intro()
-    {
-        new GameObject("Intro");
-    }
+    /// <summary>The intro's own content is not part of the game's code: the scene only shows that it started.</summary>
+    public static void Intro() => Label("Intro", Ui("Intro").transform, "Intro");
 
     /// <summary>A profile card: the "create" content or the profile's name, days, portrait and options button.</summary>
     static UIProfileSlot Slot(string name, Transform parent)

@@ -33,14 +33,9 @@ namespace Game.Tests
 
 		static string Text(string path) => GameObject.Find(path).GetComponent<TMPro.TMP_Text>().text;
 
-		static SaveGame Load(int profile)
-		{
-			var path = SaveFolder + "profile" + profile + ".isg";
-			if (!File.Exists(path)) return null;
-			SaveGameManager.Instance.LoadingSaveGamePath = path;
-			return (SaveGame)typeof(SaveGameManager).GetMethod("LoadSessionFromFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.Invoke(SaveGameManager.Instance, null);
-		}
+		// The saved profiles in file order, and the files' names.
+		static System.Collections.Generic.List<SaveGame> Saves() => SaveGameManager.Instance.GetAllSaveGamesWithPath();
+		static string[] Files() => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Directory.GetFiles(SaveFolder), Path.GetFileName));
 
 		[Fact]
 		public void TheMenuOpensOnTheProfileViewWithOneSlotPerProfileAndACreateSlot()
@@ -121,7 +116,7 @@ namespace Game.Tests
 			Click("CreateProfile_Master/Cancel");
 			Host.RunSeconds(1f);
 			Assert.NotNull(GameObject.Find("Slots/Slot1/createProfileContent"));
-			Assert.Equal(System.Array.Empty<string>(), Directory.GetFiles(SaveFolder));
+			Assert.Empty(Files());
 		}
 
 		[Fact]
@@ -145,14 +140,15 @@ namespace Game.Tests
 			// Stands in for the Profile app's upload, which reports the chunk to the flow and then asks for the test's end.
 			Orwell.Saving.ProfileManager.Instance.CheckEndOfAptitudeTest();
 			Host.RunSeconds(1f);
-			Assert.Null(Load(1));
+			Assert.Empty(Files());
 			FlowEventManager.GetInstance().HandleEvent(true);
 			FlowFSMController.GetInstance().Tick();
 			Orwell.Saving.ProfileManager.Instance.CheckEndOfAptitudeTest();
 			Assert.True(Host.RunUntil(() => !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
 			Assert.Equal("Intro", SceneManager.GetActiveScene().name);
 			Assert.False(SceneManager.GetSceneByName("AptitueTest").isLoaded);
-			Assert.Equal(("Anna Smith", 2), (Load(1).PlayerName, Load(1).PlayerPortrait));
+			Assert.Equal(new[] { "profile1.isg" }, Files());
+			Assert.Equal(("Anna Smith", 2), (Saves()[0].PlayerName, Saves()[0].PlayerPortrait));
 		}
 
 		[Fact]
@@ -163,12 +159,13 @@ namespace Game.Tests
 			Click("ProfileOptions/Delete");
 			Host.RunSeconds(0.5f);
 			Click("NoButton");
-			Assert.Equal("Ben", Load(2).PlayerName);
+			Assert.Equal("Ben", Saves()[1].PlayerName);
 			Click("ProfileOptions/Delete");
 			Host.RunSeconds(0.5f);
 			Click("YesButton");
 			Host.RunSeconds(3f);
-			Assert.Equal(("Anna", "Cleo", null), (Load(1).PlayerName, Load(2).PlayerName, Load(3)));
+			Assert.Equal(new[] { "profile1.isg", "profile2.isg" }, Files());
+			Assert.Equal(("Anna", "Cleo"), (Saves()[0].PlayerName, Saves()[1].PlayerName));
 			Assert.Equal(new[] { "Slot1", "Slot3", "Slot4" }, ActiveSlots());
 			Assert.Equal("Profile 02", Text("Slot3/profileNumberLabel"));
 		}
@@ -192,7 +189,7 @@ namespace Game.Tests
 			Click("YesButton");
 			Assert.True(Host.RunUntil(() => !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
 			Assert.Equal("Game", SceneManager.GetActiveScene().name);
-			Assert.Equal(("Anna", 1, 0), (Load(1).PlayerName, Load(1).GetCurrentDay(), Load(1).GetTotalConditionMetCount()));
+			Assert.Equal(("Anna", 1, 0), (Saves()[0].PlayerName, Saves()[0].GetCurrentDay(), Saves()[0].GetTotalConditionMetCount()));
 		}
 
 		[Fact]
@@ -210,6 +207,9 @@ namespace Game.Tests
 				Click("QuitButton");
 				Host.RunSeconds(0.5f);
 				Click("YesButton");
+				Host.RunSeconds(0.5f);
+				Assert.Null(GameObject.Find("MenuPopUp/ElementsParent"));
+				Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
 			}
 			finally { Application.isEditor = false; }
 		}
