@@ -85,7 +85,6 @@ namespace Game.Tests
 			Assert.Equal("Game", SceneManager.GetActiveScene().name);
 			Assert.Equal("Anna", SaveGameManager.Instance.CurrentSession.PlayerName);
 		}
-	
 
 		static void Type(string path, string text) => GameObject.Find(path).GetComponent<TMPro.TMP_InputField>().text = text;
 
