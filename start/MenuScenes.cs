@@ -40,7 +40,7 @@ public static class MenuScenes
         var logo = Ui("Logo", canvas);
         Fader(logo, 1);
         logo.AddComponent<LogoAnimationPlayer>();
-        Label("Title", logo.transform, "ORWELL");
+        Label("Title", logo.transform, "Main menu");
 
         // The profile view: a header (two faders) with the labels, and four slots that are the only children of "Slots".
         var view = screens.ProfileView = Ui("ProfileView", canvas);

@@ -16,7 +16,9 @@ public static class Persistent
     {
         new GameObject("SaveGameManager", typeof(SaveGameManager));
         new GameObject("SaveGameChanges", typeof(SaveGameChanges));
-        new GameObject("AudioPlayer", typeof(AudioSource), typeof(AudioPlayer));
+        var sounds = new GameObject("AudioPlayer", typeof(AudioSource)).AddComponent<AudioPlayer>();
+        foreach (var clip in typeof(AudioPlayer).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+            clip.SetValue(sounds, BlankClip(clip.Name, 1));
 
         var atmo = new GameObject("AtmoController").AddComponent<AtmoController>();
         Host.FillReferences(atmo);

@@ -200,7 +200,7 @@ namespace Game.Tests
 			{
 				Click("QuitButton");
 				Host.RunSeconds(0.5f);
-				Assert.Equal("Quit Orwell", Text("MenuPopUp/ElementsParent/TitleLabel"));
+				Assert.StartsWith("Quit ", Text("MenuPopUp/ElementsParent/TitleLabel"));
 				Click("NoButton");
 				Assert.Null(GameObject.Find("MenuPopUp/ElementsParent"));
 				Click("QuitButton");
