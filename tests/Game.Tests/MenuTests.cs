@@ -188,7 +188,11 @@ namespace Game.Tests
 			Click("YesButton");
 			Assert.True(Host.RunUntil(() => !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
 			Assert.Equal("Game", SceneManager.GetActiveScene().name);
-			Assert.Equal(("Anna", 1, 0), (Saves()[0].PlayerName, Saves()[0].GetCurrentDay(), Saves()[0].GetTotalConditionMetCount()));
+			// The played days are gone; the game records the first day again from its start.
+			var save = Saves()[0];
+			int day = 0;
+			Assert.Equal(("Anna", 1), (save.PlayerName, save.GetCurrentDay()));
+			Assert.DoesNotContain(new long[] { 11, 12, ProductManager.CurrentProduct.LastGameState }, id => save.HasStateConditionMet(id, ref day));
 		}
 
 		[Fact]
