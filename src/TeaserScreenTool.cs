@@ -74,7 +74,7 @@ public class TeaserScreenTool : MonoBehaviour {
     private void ShowTeaserRoutine(FadeInOutAnimator teaserFades, bool showShopButton) {
         _teaserBackground.gameObject.SetActive(true);
         teaserFades.gameObject.SetActive(true);
-        // Elements 0 to 2 fade in one after another, 0.5 s apart. The rest fade in together once
+        // Elements 0 and 1 fade in one after another. The rest fade in together once
         // 1.5 s plus the fade duration have passed, and the buttons use that same delay so that
         // they appear with them.
         StartCoroutine(teaserFades.FadeAllOneByOne(true, _fadeInDuration, 0f, specificStartIndex: 0, specificEndIndex: 2));
