@@ -344,14 +344,15 @@ namespace UnityEngine
         public static GameObject NewPrefab(string name) => new GameObject(name, true) { _isPrefab = true };
 
         /// <summary>What loading a saved scene does for a component's references: each null Object reference in a
-        /// serialized field of it gets a new child object (named after the field) carrying that component type.</summary>
+        /// serialized field of it gets a new child object (named after the field; a UI object under a UI object) carrying that
+        /// component type.</summary>
         public static void FillReferences(Component c)
         {
             foreach (var f in Serialization.Fields(c.GetType()))
             {
                 var t = f.FieldType;
                 if (f.GetValue(c) != null || !(typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) || t.IsAbstract) continue;
-                var child = new GameObject(f.Name.TrimStart('_'));
+                var child = c.transform is RectTransform ? new GameObject(f.Name.TrimStart('_'), typeof(RectTransform)) : new GameObject(f.Name.TrimStart('_'));
                 child.transform.SetParent(c.transform, false);
                 if (c.transform is RectTransform) child.AddComponent<RectTransform>();   // a UI object's children are UI objects
                 f.SetValue(c, t == typeof(GameObject) ? (object)child : child.AddComponent(t));
@@ -508,7 +509,7 @@ namespace UnityEngine
                 }
             }
 
-            // As Unity's serializer: a class without a parameterless constructor is created without one.
+            // As the serializer: a class without a parameterless constructor is made without running one.
             static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
                 ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 

@@ -373,7 +373,7 @@ namespace Orwell.Saving
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(ProceedToProfileCreationStep2);
-            NextStepButton.GetComponentInChildren<TextMeshProUGUI>().text = "Next step";
+            NextStepButton.GetComponentInChildren<TextMeshProUGUI>(true).text = "Next step";
 
             HideErrorLabel();
 
@@ -542,7 +542,7 @@ namespace Orwell.Saving
                 {
                     StopCoroutine(mMissingStringAnimationCoroutine);
                 }
-                mMissingStringAnimationCoroutine = StartCoroutine(FadeInInputPlaceholderAnimation(3.0f, ProfileEMailInputLabel, mNormalPlaceholderColor));
+                mMissingStringAnimationCoroutine = StartCoroutine(FadeInInputPlaceholderAnimation(3.0f, ProfileEMailInputLabel, ProfileEMailInputLabel.color));
 
                 ProfileCreationErrorMsgLabel.text = "Please enter a valid email address.";
                 ProfileCreationErrorMsgLabel.gameObject.SetActive(true);
@@ -681,7 +681,7 @@ namespace Orwell.Saving
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(ProceedToAptitudeTestStep1);
-            NextStepButton.GetComponentInChildren<TextMeshProUGUI>().text = "Next step";
+            NextStepButton.GetComponentInChildren<TextMeshProUGUI>(true).text = "Next step";
 
             HideErrorLabel();
             AptitudeTestScreenHandler.Instance.CloseCurrentMenu(true);

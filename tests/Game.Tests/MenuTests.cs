@@ -1,0 +1,220 @@
+namespace Game.Tests
+{
+	using System.IO;
+	using Orwell.Saving;
+	using UnityEngine;
+	using UnityEngine.EventSystems;
+	using UnityEngine.SceneManagement;
+	using Xunit;
+
+	// The main menu's jobs, played through the start's scenes: profiles, settings, saves, options and quitting.
+	[Collection("engine")]
+	public class MenuTests : GameTest
+	{
+		static string SaveFolder => SaveGameManager.GetDefaultLocalSavegamePath().FullName;
+
+		// Boots to the main menu with these profiles saved (profile1, profile2, ...) and waits until it shows.
+		static void BootWith(params string[] names)
+		{
+			Boot();
+			for (int i = 0; i < names.Length; i++)
+			{
+				SaveGameManager.Instance.SavingSaveGameName = "profile" + (i + 1);
+				SaveGameManager.Instance.SaveSessionToFile(false, new SaveGame { PlayerName = names[i], PlayerPortrait = i }, true);
+			}
+			Host.RunSeconds(6f);
+		}
+
+		static void Click(string path)
+		{
+			Assert.True(EventSystem.Click(GameObject.Find(path) ?? throw new System.ArgumentException(path), Vector2.zero));
+			Host.RunSeconds(0.5f);
+		}
+
+		static string Text(string path) => GameObject.Find(path).GetComponent<TMPro.TMP_Text>().text;
+
+		// The saved profiles in file order, and the files' names.
+		static System.Collections.Generic.List<SaveGame> Saves() => SaveGameManager.Instance.GetAllSaveGamesWithPath();
+		static string[] Files() => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Directory.GetFiles(SaveFolder), Path.GetFileName));
+
+		[Fact]
+		public void TheMenuOpensOnTheProfileViewWithOneSlotPerProfileAndACreateSlot()
+		{
+			BootWith();
+			Assert.NotNull(GameObject.Find("Header/FirstStart"));
+			Assert.Equal(new[] { "Slot1" }, ActiveSlots());
+			Host.Reset();
+			Program.Setup(Folder);
+			BootWith("Anna", "Ben");
+			Assert.Null(GameObject.Find("Header/FirstStart"));
+			Assert.Equal(new[] { "Slot1", "Slot2", "Slot3" }, ActiveSlots());
+			Assert.Equal(("Anna", "Ben"), (Text("Slot1/profileContent/profileNameLabel"), Text("Slot2/profileContent/profileNameLabel")));
+			Assert.NotNull(GameObject.Find("Slot3/createProfileContent"));
+		}
+
+		static string[] ActiveSlots() =>
+			System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(GameObject.Find("Slots").GetComponentsInChildren<UIProfileSlot>(), s => s.name));
+
+		[Fact]
+		public void SettingsStoreAndApplyTheVolumesAndTheWindowMode()
+		{
+			BootWith();
+			Click("SettingsButton");
+			Click("Settings/SoundDown");
+			Click("Settings/VoiceOverDown");
+			Click("Settings/Fullscreen");
+			Assert.Equal((0.6f, 0.6f), (AudioListener.volume, PlayerPrefs.GetFloat("MusicVolume")), new Near());
+			Assert.Equal((0.8f, 0.8f), (AtmoController.CurrentVoiceOverVolumeSetting, PlayerPrefs.GetFloat("VoiceOverVolume")), new Near());
+			Assert.Equal((true, 1), (Screen.fullScreen, PlayerPrefs.GetInt("WindowToggle")));
+			Click("Settings/Windowed");
+			Assert.Equal((false, 0), (Screen.fullScreen, PlayerPrefs.GetInt("WindowToggle")));
+		}
+
+		class Near : System.Collections.Generic.IEqualityComparer<(float, float)>
+		{
+			public bool Equals((float, float) a, (float, float) b) => System.Math.Abs(a.Item1 - b.Item1) < 1e-4 && System.Math.Abs(a.Item2 - b.Item2) < 1e-4;
+			public int GetHashCode((float, float) a) => 0;
+		}
+
+		[Fact]
+		public void AFilledSlotLogsInToTheGameScene()
+		{
+			BootWith("Anna");
+			Click("Slots/Slot1");
+			Assert.True(Host.RunUntil(() => !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
+			Assert.Equal("Game", SceneManager.GetActiveScene().name);
+			Assert.Equal("Anna", SaveGameManager.Instance.CurrentSession.PlayerName);
+		}
+
+		static void Type(string path, string text) => GameObject.Find(path).GetComponent<TMPro.TMP_InputField>().text = text;
+
+		[Fact]
+		public void EachCreationStepRefusesWhatIsMissingOrInvalid()
+		{
+			BootWith();
+			Click("Slots/Slot1");
+			Host.RunSeconds(2f);
+			Type("CreateProfile_Step1/Name", "  ");
+			Click("CreateProfile_Master/Next");
+			Assert.Equal("Please choose a profile picture." + System.Environment.NewLine + "Please enter a name.", Text("CreateProfile_Master/Error"));
+			Click("Portrait/PortraitGrid/Portrait2");
+			Type("CreateProfile_Step1/Name", " Anna   Smith ");
+			Click("CreateProfile_Master/Next");
+			Assert.Null(GameObject.Find("CreateProfile_Master/Error"));
+			Assert.Equal("NO CONNECTION", Text("CreateProfile_Step2/Title"));
+			Host.RunSeconds(0.5f);
+			Type("CreateProfile_Step2/EMail", "anna@example");
+			Click("CreateProfile_Master/Next");
+			Assert.Equal("Please enter a valid email address.", Text("CreateProfile_Master/Error"));
+			Host.RunSeconds(3f);
+			Assert.Equal(Color.black, GameObject.Find("CreateProfile_Step2/EMail/Text").GetComponent<TMPro.TMP_Text>().color);
+			Type("CreateProfile_Step2/EMail", "");
+			Click("CreateProfile_Master/Next");
+			Click("CreateProfile_Master/Next");
+			Assert.Equal("You must agree to the stated terms.", Text("CreateProfile_Master/Error"));
+			Click("CreateProfile_Master/Cancel");
+			Host.RunSeconds(1f);
+			Assert.NotNull(GameObject.Find("Slots/Slot1/createProfileContent"));
+			Assert.Empty(Files());
+		}
+
+		[Fact]
+		public void ANewProfileRunsTheAptitudeTestAndIsSavedWhenItEnds()
+		{
+			BootWith();
+			Click("Slots/Slot1");
+			Host.RunSeconds(2f);
+			Click("Portrait/PortraitGrid/Portrait2");
+			Type("CreateProfile_Step1/Name", "Anna Smith");
+			foreach (var step in new[] { "Next", "Next", "Terms", "Next" }) { Click(step == "Terms" ? "CreateProfile_Step3/Terms" : "CreateProfile_Master/Next"); Host.RunSeconds(1f); }
+			Assert.True(Host.RunUntil(() => GameObject.Find("RecruiterWindow") != null, 10f));
+			Host.RunSeconds(1f);
+			for (int step = 1; step <= 8; step++)
+			{
+				Click("CreateProfile_Master/Next");
+				Host.RunSeconds(1f);
+				Assert.Equal("Aptitude test, step " + step, Text("Reader/Window/headerWebsiteLabel"));
+			}
+			Assert.Null(GameObject.Find("CreateProfile_Master/Next"));
+			// Stands in for the Profile app's upload, which reports the chunk to the flow and then asks for the test's end.
+			Orwell.Saving.ProfileManager.Instance.CheckEndOfAptitudeTest();
+			Host.RunSeconds(1f);
+			Assert.Empty(Files());
+			FlowEventManager.GetInstance().HandleEvent(true);
+			FlowFSMController.GetInstance().Tick();
+			Orwell.Saving.ProfileManager.Instance.CheckEndOfAptitudeTest();
+			Assert.True(Host.RunUntil(() => !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
+			Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+			Assert.False(SceneManager.GetSceneByName("AptitueTest").isLoaded);
+			Assert.Equal(new[] { "profile1.isg" }, Files());
+			Assert.Equal(("Anna Smith", 2), (Saves()[0].PlayerName, Saves()[0].PlayerPortrait));
+		}
+
+		[Fact]
+		public void DeletingAProfileRenumbersTheOthers()
+		{
+			BootWith("Anna", "Ben", "Cleo");
+			Click("Slot2/profileContent/optionsButton");
+			Click("ProfileOptions/Delete");
+			Host.RunSeconds(0.5f);
+			Click("NoButton");
+			Assert.Equal("Ben", Saves()[1].PlayerName);
+			Click("ProfileOptions/Delete");
+			Host.RunSeconds(0.5f);
+			Click("YesButton");
+			Host.RunSeconds(3f);
+			Assert.Equal(new[] { "profile1.isg", "profile2.isg" }, Files());
+			Assert.Equal(("Anna", "Cleo"), (Saves()[0].PlayerName, Saves()[1].PlayerName));
+			Assert.Equal(new[] { "Slot1", "Slot3", "Slot4" }, ActiveSlots());
+			Assert.Equal("Profile 02", Text("Slot3/profileNumberLabel"));
+		}
+
+		[Fact]
+		public void LoadingAnEarlierEpisodeRewindsTheSaveAndLogsIn()
+		{
+			var played = new SaveGame { PlayerName = "Anna", PlayerPortrait = 1 };
+			played.AddConditionMetState(0, 11);
+			played.AddConditionMetState(1, 12);
+			played.AddConditionMetState(2, ProductManager.CurrentProduct.LastGameState);
+			Boot();
+			SaveGameManager.Instance.SavingSaveGameName = "profile1";
+			SaveGameManager.Instance.SaveSessionToFile(false, played, true);
+			Host.RunSeconds(6f);
+			Click("Slot1/profileContent/optionsButton");
+			Assert.Equal("Days on duty: 3", Text("ProfileOptions/profileDayOnDuty"));
+			Click("ProfileOptions/Episode1");
+			Click("ProfileOptions/loadEpisodeButton");
+			Host.RunSeconds(0.5f);
+			Click("YesButton");
+			Assert.True(Host.RunUntil(() => !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
+			Assert.Equal("Game", SceneManager.GetActiveScene().name);
+			// The played days are gone; the game records the first day again from its start.
+			var save = Saves()[0];
+			int day = 0;
+			Assert.Equal(("Anna", 1), (save.PlayerName, save.GetCurrentDay()));
+			Assert.DoesNotContain(new long[] { 11, 12, ProductManager.CurrentProduct.LastGameState }, id => save.HasStateConditionMet(id, ref day));
+		}
+
+		[Fact]
+		public void QuitAsksFirstAndYesQuits()
+		{
+			BootWith();
+			Application.isEditor = true;
+			try
+			{
+				Click("QuitButton");
+				Host.RunSeconds(0.5f);
+				Assert.StartsWith("Quit ", Text("MenuPopUp/ElementsParent/TitleLabel"));
+				Click("NoButton");
+				Assert.Null(GameObject.Find("MenuPopUp/ElementsParent"));
+				Click("QuitButton");
+				Host.RunSeconds(0.5f);
+				Click("YesButton");
+				Host.RunSeconds(0.5f);
+				Assert.Null(GameObject.Find("MenuPopUp/ElementsParent"));
+				Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+			}
+			finally { Application.isEditor = false; }
+		}
+	}
+}
