@@ -354,7 +354,6 @@ namespace UnityEngine
                 if (f.GetValue(c) != null || !(typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) || t.IsAbstract) continue;
                 var child = c.transform is RectTransform ? new GameObject(f.Name.TrimStart('_'), typeof(RectTransform)) : new GameObject(f.Name.TrimStart('_'));
                 child.transform.SetParent(c.transform, false);
-                if (c.transform is RectTransform) child.AddComponent<RectTransform>();   // a UI object's children are UI objects
                 f.SetValue(c, t == typeof(GameObject) ? (object)child : child.AddComponent(t));
             }
         }
