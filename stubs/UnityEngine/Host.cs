@@ -501,11 +501,15 @@ namespace UnityEngine
                 {
                     if (f.GetValue(obj) != null || f.FieldType.IsValueType || typeof(Object).IsAssignableFrom(f.FieldType)) continue;
                     var t = f.FieldType;
-                    object value = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : Activator.CreateInstance(t, true);
+                    object value = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : New(t);
                     f.SetValue(obj, value);
                     if (!t.IsArray && t != typeof(string) && !IsStubType(t)) FillDefaults(value, depth + 1);
                 }
             }
+
+            // As Unity's serializer: a class without a parameterless constructor is made without running one.
+            static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
+                ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t) : Activator.CreateInstance(t, true);
 
             internal static void CopyFields(object src, object dst, Dictionary<object, object> map)
             {
@@ -533,7 +537,7 @@ namespace UnityEngine
                     foreach (var item in list) l.Add(Copy(item, map));
                     return l;
                 }
-                var copy = Activator.CreateInstance(t, true);
+                var copy = New(t);
                 if (v is IDictionary dict)
                     foreach (DictionaryEntry e in dict) ((IDictionary)copy)[Copy(e.Key, map)] = Copy(e.Value, map);
                 CopyFields(v, copy, map);
