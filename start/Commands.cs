@@ -39,7 +39,10 @@ public static class Commands
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                 Host.RunSeconds(SettleTime);
                 return "";
-            case "click": return Settle(EventSystem.Click(Find(words[1]), Centre(Find(words[1]))));
+            case "click":
+                var target = Find(words[1]);
+                var at = words.Length > 2 ? At(ref target, words[2]) : Centre(target);
+                return Settle(EventSystem.Click(target, at));
             case "type":
                 var field = Find(words[1]).GetComponent<TMP_InputField>();
                 if (field == null) return "no input field at " + words[1];
@@ -64,6 +67,21 @@ public static class Commands
 
     static Vector2 Centre(GameObject go) =>
         go.transform is RectTransform rt ? (Vector2)rt.TransformPoint(rt.rect.center) : (Vector2)go.transform.position;
+
+    // The first text at or under the object that shows these words (a link or a chunk in a paragraph), and their middle.
+    static Vector2 At(ref GameObject go, string shown)
+    {
+        foreach (var text in go.GetComponentsInChildren<TMP_Text>())
+        {
+            var chars = text.textInfo.characterInfo;
+            int i = new string(chars.Select(c => c.character).ToArray()).IndexOf(shown, StringComparison.Ordinal);
+            if (i < 0) continue;
+            var c = chars[i + shown.Length / 2];
+            go = text.gameObject;
+            return text.transform.TransformPoint((c.bottomLeft + c.topRight) * 0.5f);
+        }
+        throw new ArgumentException(shown);
+    }
 
     static void Show(TextWriter output)
     {

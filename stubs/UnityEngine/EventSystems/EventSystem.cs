@@ -114,6 +114,7 @@ namespace UnityEngine.EventSystems
             List<GameObject> was = Chain(_over), now = Chain(target);
             foreach (var g in was.Except(now)) ExecuteEvents.Execute(g, d, ExecuteEvents.pointerExitHandler);
             d.pointerEnter = _over = target;
+            Input.mousePosition = d.position;
             foreach (var g in now.Except(was)) ExecuteEvents.Execute(g, d, ExecuteEvents.pointerEnterHandler);
         }
 
