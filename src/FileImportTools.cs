@@ -248,6 +248,7 @@ public static class FileImportTools
         catch (XmlException e)
         {
             Debug.LogError("Error reading xml: '" + s + "'. Did you forget to escape illegal characters (like '<', '>', '&') or is a clsoing-tag missing? Error: " + e.ToString());
+            return null;
         }
         return doc;
     }
@@ -1041,6 +1042,8 @@ public static class FileImportTools
                 textComponent.ForceMeshUpdate();
                 AddDataChunksAndLinksToTextButtonsTMP(textComponent.gameObject, paragraph._textContents);
             }
+            AddChangeableTexts(textComponent, paragraph._textContents);
+            AddTimeStamps(textComponent, paragraph._textContents);
         }
         else
         {
