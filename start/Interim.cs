@@ -1,18 +1,19 @@
+using System.Linq;
 using Orwell.Applications;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Interim, until the apps (ReaderSetup, AppsSetup) land: bare ones that the game scene's code calls unchecked. It does nothing once a Reader exists.
+/// Interim, until the apps (ReaderSetup, AppsSetup) land: bare ones that the game scene's code calls unchecked. It adds none that exists already.
 /// </summary>
 public static class Interim
 {
     public static void Apps(Transform desktop)
     {
-        if (desktop.GetComponentInChildren<Reader>(true) != null) return;
         foreach (var t in new[] { typeof(Reader), typeof(Profile), typeof(Listener), typeof(Insider), typeof(Influencer), typeof(CallVoiceOverController),
             typeof(DataChunkEvaluationTool), typeof(ChunkInfoWindowTool), typeof(DragChunkTool), typeof(DragUpdateTool) })
         {
+            if (desktop.GetComponentsInChildren<Component>(true).Any(t.IsInstanceOfType)) continue;
             var go = new GameObject(t.Name);
             go.transform.SetParent(desktop, false);
             if (t == typeof(Profile) || t == typeof(Influencer)) go.AddComponent<Orwell.Applications.Presenter.SimpleWindowPresenter>();

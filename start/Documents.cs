@@ -1,0 +1,171 @@
+using System.Collections.Generic;
+using System.Linq;
+using Orwell.Documents;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The Reader's content as the editor's website import left it in the scene: online presences with their pages,
+/// each page's paragraphs of marked-up text turned into text with links, data chunks, relative timestamps and
+/// changeable texts, and the persons the texts name, all registered with Cosmos.
+/// </summary>
+public static class Documents
+{
+    public const string Home = "website_news_home", Council = "website_news_council", Blog = "website_blog_ben";
+    public const float ContentHeight = 2000f, ParagraphHeight = 200f;
+
+    /// <summary>Presences: id, name, pages: id, name, paragraphs (a paragraph at index 9 lies below the first screen).</summary>
+    static readonly (string id, string name, (string id, string name, string[] text)[] pages)[] Presences =
+    {
+        ("presence_news", "Daily News", new[]
+        {
+            (Home, "Front page", new[]
+            {
+                "Posted at <t id=\"home_posted\" ago=\"45\">09:15 AM</t>. This story is <c id=\"home_status\">developing</c>.",
+                "Our reporter {CHAR_PLAYER} met {CHAR_ANNA} and {CHAR_BEN} at the town hall. <l id=\"" + Council
+                    + "\">Read the council report</l> or visit <l id=\"" + Blog + "\">the blog</l>.",
+                "<d id=\"data_anna_job\">Anna Adler works at the city archive</d>, says the council.",
+                null, null, null, null, null, null,
+                "<v key=\"age\">She is <d id=\"data_anna_age\">34 years old</d></v> and lives nearby.",
+            }),
+            (Council, "Council report", new[]
+            {
+                "The council met at <t id=\"council_met\" ago=\"120\">07:30 AM</t>. <l id=\"" + Home + "\">Back to the front page</l>.",
+            }),
+        }),
+        ("presence_blog", "Town Blog", new[]
+        {
+            (Blog, "Blog", new[]
+            {
+                "I write about our town. <d id=\"data_ben_name\">My name is Ben Berger</d>.",
+                "Comments: <b>closed",
+            }),
+        }),
+    };
+
+    /// <summary>The persons the texts name: id, display name (empty: not known yet).</summary>
+    static readonly (string id, string name)[] Persons = { ("CHAR_PLAYER", ""), ("CHAR_ANNA", "Anna Adler"), ("CHAR_BEN", "") };
+
+    /// <summary>The chunks' profile updates: chunk, person, field, data.</summary>
+    static readonly (string chunk, string person, Person.BaseData field, string data)[] Chunks =
+    {
+        ("data_anna_job", "CHAR_ANNA", Person.BaseData.Occupation, "Works at the city archive"),
+        ("data_anna_age", "CHAR_ANNA", Person.BaseData.DateOfBirth, "34 years old"),
+        ("data_ben_name", "CHAR_BEN", Person.BaseData.Name, "Ben Berger"),
+    };
+
+    /// <summary>Day one's part of the story: after the given state, the front page's bookmark, then its data chunks,
+    /// each with the profile update that submitting it applies.</summary>
+    public static void Flow(FlowBuilder b, FlowState after)
+    {
+        var bookmark = b.Add<NewBookmarkState>("Bookmark " + Home, s => s.DocumentId = Home);
+        FlowBuilder.Connect(after, bookmark);
+        foreach (var (chunk, person, field, data) in Chunks)
+        {
+            var state = b.Add<NewDataChunkState>("Chunk " + chunk, s => { s.ChunkId = chunk; s.FirstPersonInUpdates = person; });
+            FlowBuilder.Connect(bookmark, state);
+            var text = new TextLocalized();
+            text.SetText(GameLanguage.Type.En, data);
+            FlowBuilder.Connect(state, b.Add<UpdateProfileState>("Update " + chunk, u =>
+            {
+                u.PersonId = person;
+                u.Field = field;
+                u.Data = new Person.DataEntry { value = text, DropTextLocalized = text, DragTextStartIndex = new TextIndexLocalized(), DragTextEndIndex = new TextIndexLocalized() };
+                u.ParentChunkState = state;
+            }), direction: FlowStateConnection.DirectionType.Submerge);
+        }
+    }
+
+    /// <summary>Builds the websites (under an inactive holder, until the Reader opens them) and imports their texts once
+    /// the scene has loaded, when the game's registries exist.</summary>
+    public static void Build()
+    {
+        var holder = new GameObject("Websites");
+        holder.SetActive(false);
+        var pages = new List<(Website page, string[] text)>();
+        foreach (var (id, name, pageData) in Presences)
+        {
+            var ui = ReaderSetup.UI(id, holder.transform, ReaderSetup.Width, ContentHeight);
+            TopLeft(ui, 0);
+            var presence = ui.gameObject.AddComponent<OnlinePresence>();
+            var tabs = ui.gameObject.AddComponent<Orwell.Applications.Presenter.TabbedWindowPresenter>();
+            presence._id = id;
+            presence._displayName = name;
+            presence._language = GameLanguage.Type.En;
+            presence._gameObjectUI = ui.gameObject;
+            presence._backgroundImage = ReaderSetup.UI("Background", ui, ReaderSetup.Width, ContentHeight, typeof(Image)).GetComponent<Image>();
+            presence.Header = TopLeft(ReaderSetup.UI("Header", ui, ReaderSetup.Width, 100, typeof(WebsiteHeader)), 0).GetComponent<WebsiteHeader>();
+            presence.Header._presence = presence;
+            Text(presence.Header.transform, "Title", 0).text = name;
+            tabs._canvas = ui;
+            tabs._dontDisableTabsOnStart = true;
+            foreach (var (pageId, pageName, text) in pageData)
+            {
+                var page = TopLeft(ReaderSetup.UI(pageId, ui, ReaderSetup.Width, ContentHeight - 150, typeof(Website)), 150).GetComponent<Website>();
+                page._id = pageId;
+                page._displayName = pageName;
+                page.Language = GameLanguage.Type.En;
+                page._onlinePresence = presence;
+                page._backgroundColor = Color.white;
+                tabs._tabCanvases.Add(page.transform);
+                pages.Add((page, text));
+            }
+            FlowBuilder.Set(presence, "_documents", pages.Skip(pages.Count - pageData.Length).Select(p => (Document)p.page).ToList());
+        }
+
+        // Puts the player's name (and every other person's known name) into the websites' texts.
+        new GameObject("DocumentPlayerNameReplacer").AddComponent<DocumentPlayerNameReplacer>()._replaceWithinWebsites = pages.Select(p => p.page._id).ToList();
+
+        UnityAction<Scene, LoadSceneMode> import = null;
+        import = (scene, mode) =>
+        {
+            if (scene.name != holder.scene.name) return;
+            SceneManager.sceneLoaded -= import;
+            Import(pages, holder);
+        };
+        SceneManager.sceneLoaded += import;
+    }
+
+    /// <summary>What the editor's import did: registers persons and documents, turns each paragraph's marked-up text
+    /// into the interactive text (a malformed one stays as written: the parser reports it), and lists the page's
+    /// timestamps.</summary>
+    public static void Import(List<(Website page, string[] text)> pages, GameObject holder)
+    {
+        var cosmos = Cosmos.GetInstance();
+        foreach (var (id, name) in Persons) cosmos.Add(new Person(id, id, name, name, "", name, "", name, "", false));
+        foreach (var presence in holder.GetComponentsInChildren<OnlinePresence>(true)) cosmos.Add(presence, presence._language);
+        foreach (var (page, _) in pages) cosmos.Add(page, page.Language);
+        foreach (var (page, text) in pages)
+        {
+            for (int i = 0; i < text.Length; i++)
+                if (text[i] != null) Populate(Text(page.transform, "Text" + i, i * ParagraphHeight), text[i]);
+            page.RelativeTimestamps = page.GetComponentsInChildren<RelativeTimestamp>(true);
+        }
+    }
+
+    public static void Populate(TextMeshProUGUI field, string markup)
+    {
+        field.text = markup;
+        var contents = FileImportTools.ParseXmlTextContents(markup);
+        if (contents == null) return;
+        var paragraph = new TextParagraph();
+        paragraph.AddTextContents(contents);
+        FileImportTools.PopulateTextAndImages(new List<IInteractiveElement> { paragraph }, field.gameObject, false);
+    }
+
+    static TextMeshProUGUI Text(Transform parent, string name, float y)
+    {
+        return TopLeft(ReaderSetup.UI(name, parent, ReaderSetup.Width, ParagraphHeight, typeof(TextMeshProUGUI)), y).GetComponent<TextMeshProUGUI>();
+    }
+
+    /// <summary>Places the rect with its top left corner at the parent's top left corner, y lower.</summary>
+    static RectTransform TopLeft(RectTransform rt, float y)
+    {
+        rt.anchorMin = rt.anchorMax = rt.pivot = new Vector2(0, 1);
+        rt.anchoredPosition = new Vector2(0, -y);
+        return rt;
+    }
+}
