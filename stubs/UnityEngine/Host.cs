@@ -353,6 +353,7 @@ namespace UnityEngine
                 if (f.GetValue(c) != null || !(typeof(Component).IsAssignableFrom(t) || t == typeof(GameObject)) || t.IsAbstract) continue;
                 var child = new GameObject(f.Name.TrimStart('_'));
                 child.transform.SetParent(c.transform, false);
+                if (c.transform is RectTransform) child.AddComponent<RectTransform>();   // a UI object's children are UI objects
                 f.SetValue(c, t == typeof(GameObject) ? (object)child : child.AddComponent(t));
             }
         }
@@ -507,9 +508,9 @@ namespace UnityEngine
                 }
             }
 
-            // As Unity's serializer: a class without a parameterless constructor is made without running one.
-            static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
-                ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t) : Activator.CreateInstance(t, true);
+            // As Unity's serializer: a class without a parameterless constructor is created without one.
+            static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 
             internal static void CopyFields(object src, object dst, Dictionary<object, object> map)
             {
