@@ -17,7 +17,7 @@ public static class Commands
 
     public static void Run(TextReader input, TextWriter output)
     {
-        output.WriteLine("commands: show | click <path> | type <path> <text> | drag <path> <path> | key <KeyCode> | wait <seconds> | quit");
+        output.WriteLine("commands: show | click <path> [words] | type <path> <text> | drag <path> <path> | key <KeyCode> | wait <seconds> | quit");
         string line;
         while ((line = input.ReadLine()) != null)
         {

@@ -17,7 +17,7 @@ public static class Documents
     public const string Home = "website_news_home", Council = "website_news_council", Blog = "website_blog_ben";
     public const float ContentHeight = 2000f, ParagraphHeight = 200f;
 
-    /// <summary>Presences: id, name, pages: id, name, paragraphs (a paragraph at index 9 lies below the first screen).</summary>
+    /// <summary>Presences: id, name, pages: id, name, paragraphs (one at index 6 lies below the first screen).</summary>
     static readonly (string id, string name, (string id, string name, string[] text)[] pages)[] Presences =
     {
         ("presence_news", "Daily News", new[]
@@ -28,7 +28,7 @@ public static class Documents
                 "Our reporter {CHAR_PLAYER} met {CHAR_ANNA} and {CHAR_BEN} at the town hall. <l id=\"" + Council
                     + "\">Read the council report</l> or visit <l id=\"" + Blog + "\">the blog</l>.",
                 "<d id=\"data_anna_job\">Anna Adler works at the city archive</d>, says the council.",
-                null, null, null, null, null, null,
+                null, null, null,
                 "<v key=\"age\">She is <d id=\"data_anna_age\">34 years old</d></v> and lives nearby.",
             }),
             (Council, "Council report", new[]

@@ -1,0 +1,112 @@
+namespace Game.Tests
+{
+	using System.Collections.Generic;
+	using System.IO;
+	using System.Linq;
+	using Orwell.Applications;
+	using Orwell.Documents;
+	using Orwell.Saving;
+	using TMPro;
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+	using Xunit;
+
+	// The Reader's jobs (start/ReaderSetup.cs, start/Documents.cs), played with the start's typed commands after
+	// logging in to a profile named Alex: websites from marked-up text, links, history, bookmarks, data chunks, names.
+	[Collection("engine")]
+	public class ReaderTests : GameTest
+	{
+		const string View = "Reader/Window/Tabs/Website", Header = "Reader/Window/Header";
+
+		static void Play(params string[] commands)
+		{
+			var output = new StringWriter();
+			Commands.Run(new StringReader(string.Join("\n", commands)), output);
+			Assert.All(output.ToString().Split('\n').Skip(1), line => Assert.Equal("", line.Trim()));
+		}
+
+		static void LogIn()
+		{
+			Boot();
+			SaveGameManager.Instance.SavingSaveGameName = "profile1";
+			SaveGameManager.Instance.SaveSessionToFile(false, new SaveGame { PlayerName = "Alex" }, true);
+			Host.RunSeconds(6f);
+			Play("click Slots/Slot1");
+			Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game" && !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
+			Play("click ReaderIcon", "click Bookmarks Front page");
+		}
+
+		static Website Page(string id) => (Website)Cosmos.GetInstance().GetDocument(id);
+		static TextMeshProUGUI Text(string page, int paragraph) => Page(page).transform.Find("Text" + paragraph).GetComponent<TextMeshProUGUI>();
+		static string Address => GameObject.Find(Header + "/Address").GetComponent<TMP_Text>().text;
+		static string Span(TMP_Text text, int start, int length) => text.text.Substring(start, length);
+
+		[Fact]
+		public void AWebsiteShowsItsMarkedUpTextAsLinksChunksTimestampsChangeableTextsAndNames()
+		{
+			var errors = new List<string>();
+			Host.Logged += (type, message) => { if (type == LogType.Error) errors.Add(message); };
+			LogIn();
+			Assert.Equal("Front page", Address);
+			Assert.Equal("Posted at 09:15 AM. This story is developing.", Text(Documents.Home, 0).text);
+			var stamp = Assert.Single(Page(Documents.Home).RelativeTimestamps);
+			Assert.Equal(("home_posted", 45, "09:15 AM"), (stamp.Id, stamp.MinutesAgo, Span(stamp.TextField, stamp.StampStartIndex, stamp.StampLength)));
+			var changeable = Assert.Single(Cosmos.GetInstance().GetChangeableText("home_status"));
+			Assert.Equal("developing", Span(changeable.TextField, changeable.StartIndex, changeable.Length));
+
+			var names = Text(Documents.Home, 1);
+			Assert.StartsWith("Our reporter Alex met Anna Adler and Unknown at the town hall. <link=\"" + Documents.Council + "\">", names.text);
+			Assert.Equal(new[] { Documents.Council, Documents.Blog }, names.GetComponents<TextLink>().Select(l => l._documentLinkId));
+			Assert.Equal("data_anna_job", Text(Documents.Home, 2).GetComponent<TextDataChunk>().Id);
+			Assert.Equal("data_anna_age", Text(Documents.Home, 6).GetComponent<TextDataChunk>().Id);
+
+			// A malformed paragraph stays as written, with the parser's error.
+			Assert.Equal("Comments: <b>closed", Text(Documents.Blog, 1).text);
+			Assert.Contains(errors, e => e.StartsWith("Error reading xml: 'Comments: <b>closed'"));
+		}
+
+		[Fact]
+		public void FollowingALinkOpensItsTargetMarksItVisitedAndBookmarksItAndTheHistoryMovesBackAndForth()
+		{
+			LogIn();
+			Play("click " + Documents.Home + "/Text1 Read the council report");
+			Assert.Equal("Council report", Address);
+			var link = Text(Documents.Home, 1).GetComponents<TextLink>().First(l => l._documentLinkId == Documents.Council);
+			Assert.True(link.WasVisited);
+			Assert.Contains("<color=#" + ColorExtension.ColorToHex(Page(Documents.Home)._visitedLinkColor) + ">Read the council report", link.GetComponent<TMP_Text>().text);
+			Assert.Contains(Documents.Council, SaveGameManager.Instance.CurrentSession.VisitedHyperLinkTargetIds);
+
+			Play("click " + Header + "/Back");
+			Assert.Equal("Front page", Address);
+			Play("click " + Header + "/Forward");
+			Assert.Equal("Council report", Address);
+
+			Play("click " + Header + "/BookmarksTab");
+			var captions = GameObject.Find("Reader/Window/Tabs/Bookmarks").GetComponentsInChildren<Orwell.Applications.Presenter.WebsiteBookmark>().Select(b => b._caption.text);
+			Assert.Equal(new[] { "Council report", "Front page" }, captions);
+			var bookmarks = SaveGameManager.Instance.CurrentSession.SessionBookmarks;
+			Assert.True(bookmarks[Documents.Home].WasVisited && bookmarks[Documents.Council].WasVisited);
+		}
+
+		[Fact]
+		public void AChunkIsDiscoveredOnceInViewShowsItsColoursAndOpensItsInfoWindowOnClick()
+		{
+			LogIn();
+			TextDataChunk seen = Text(Documents.Home, 2).GetComponent<TextDataChunk>(), below = Text(Documents.Home, 6).GetComponent<TextDataChunk>();
+			Play("wait 2.5");   // discovered after half a second in view; its boxes' animation takes up to 1.5 s
+			Assert.True(seen.WasDiscovered);
+			Assert.False(below.WasDiscovered);
+			Assert.All(seen.BackgroundButtons, box => Assert.Equal((true, Color.black), (box.gameObject.activeInHierarchy, box.colors.normalColor)));
+			Assert.All(below.BackgroundButtons, box => Assert.False(box.gameObject.activeInHierarchy));
+
+			Play("drag " + View + " " + Header, "wait 1");
+			Assert.True(below.WasDiscovered);
+
+			Play("click " + Documents.Home + "/Text2 city archive");
+			var window = ToolTip.Instance.GetComponentInChildren<ChunkWindow>();
+			Assert.Contains("Works at the city archive", window.GetComponentsInChildren<TMP_Text>().Select(t => t.text));
+			Play("click " + Documents.Home + "/Text2 city archive");
+			Assert.Null(ToolTip.Instance.GetComponentInChildren<ChunkWindow>());
+		}
+	}
+}
