@@ -33,7 +33,7 @@ namespace Game.Tests
 			Host.RunSeconds(6f);
 			Play("click Slots/Slot1");
 			Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game" && !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
-			Play("click ReaderIcon", "click Bookmarks Front page");
+			Play("click ReaderIcon");
 		}
 
 		static Website Page(string id) => (Website)Cosmos.GetInstance().GetDocument(id);
@@ -47,6 +47,7 @@ namespace Game.Tests
 			var errors = new List<string>();
 			Host.Logged += (type, message) => { if (type == LogType.Error) errors.Add(message); };
 			LogIn();
+			Play("click Bookmarks Front page");
 			Assert.Equal("Front page", Address);
 			Assert.Equal("Posted at 09:15 AM. This story is developing.", Text(Documents.Home, 0).text);
 			var stamp = Assert.Single(Page(Documents.Home).RelativeTimestamps);
@@ -69,7 +70,10 @@ namespace Game.Tests
 		public void FollowingALinkOpensItsTargetMarksItVisitedAndBookmarksItAndTheHistoryMovesBackAndForth()
 		{
 			LogIn();
-			Play("click " + Documents.Home + "/Text1 Read the council report");
+			var badge = GameObject.Find(Header + "/BookmarksTab/NewBookmark");
+			Assert.NotNull(badge);
+			Play("click Bookmarks Front page", "click " + Documents.Home + "/Text1 Read the council report");
+			Assert.False(badge.activeSelf);
 			Assert.Equal("Council report", Address);
 			var link = Text(Documents.Home, 1).GetComponents<TextLink>().First(l => l._documentLinkId == Documents.Council);
 			Assert.True(link.WasVisited);
@@ -92,6 +96,7 @@ namespace Game.Tests
 		public void AChunkIsDiscoveredOnceInViewShowsItsColoursAndOpensItsInfoWindowOnClick()
 		{
 			LogIn();
+			Play("click Bookmarks Front page");
 			TextDataChunk seen = Text(Documents.Home, 2).GetComponent<TextDataChunk>(), below = Text(Documents.Home, 6).GetComponent<TextDataChunk>();
 			Play("wait 2.5");   // discovered after half a second in view; its boxes' animation takes up to 1.5 s
 			Assert.True(seen.WasDiscovered);
@@ -107,6 +112,32 @@ namespace Game.Tests
 			Assert.Contains("Works at the city archive", window.GetComponentsInChildren<TMP_Text>().Select(t => t.text));
 			Play("click " + Documents.Home + "/Text2 city archive");
 			Assert.Null(ToolTip.Instance.GetComponentInChildren<ChunkWindow>());
+		}
+	
+		[Fact]
+		public void ChangeableTextsAndTimestampsRewriteOnlyTheirOwnSpans()
+		{
+			LogIn();
+			ApplicationManager.Reader.UpdateChangeableTexts("home_status", "confirmed by the mayor");
+			ApplicationManager.Reader.UpdateChangeableTexts("home_status", "final");
+			Page(Documents.Home).UpdateRelativeTimeStamps(1);
+			var posted = TimeTool.Instance.GetCurrentTime().AddMinutes(-45).ToString("hh:mm tt", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+			Assert.Equal("Posted at " + posted + ". This story is final.", Text(Documents.Home, 0).text);
+		}
+
+		[Fact]
+		public void ALinkToAnotherSiteSwapsTheSiteAndANewLinkAfterGoingBackDropsTheForwardPages()
+		{
+			LogIn();
+			Play("click Bookmarks Front page", "click " + Documents.Home + "/Text1 Read the council report", "click " + Header + "/Back",
+				"click " + Documents.Home + "/Text1 the blog");
+			Assert.Equal("Blog", Address);
+			Assert.Equal(new[] { "presence_blog" }, GameObject.Find(View).GetComponentsInChildren<OnlinePresence>().Select(p => p.name));
+			Play("click " + Header + "/Forward");
+			Assert.Equal("Blog", Address);
+			Play("click " + Header + "/Back", "click " + Header + "/Back");
+			Assert.Equal("Front page", Address);
+			Assert.Equal(new[] { "presence_news" }, GameObject.Find(View).GetComponentsInChildren<OnlinePresence>().Select(p => p.name));
 		}
 	}
 }
