@@ -83,7 +83,7 @@ namespace UnityEngine.EventSystems
                 if (d.pointerPress != d.pointerDrag) { ExecuteEvents.Execute(d.pointerPress, d, ExecuteEvents.pointerUpHandler); d.pointerPress = null; }
             }
             d.delta = to - from;
-            d.position = Input.mousePosition = to;
+            d.position = to;
             Hover(target, d);
             ExecuteEvents.Execute(d.pointerDrag, d, ExecuteEvents.dragHandler);
             Release(d, target);
@@ -94,7 +94,6 @@ namespace UnityEngine.EventSystems
         {
             if (current == null) return null;
             var d = new PointerEventData(current) { position = position, clickCount = 1 };
-            Input.mousePosition = position;   // the input module reads the mouse where the pointer is
             Hover(target, d);
             if (ExecuteEvents.GetEventHandler<ISelectHandler>(target) != current._selected) current.SetSelectedGameObject(null, d);
             d.pointerPress = ExecuteEvents.ExecuteHierarchy(target, d, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
@@ -115,6 +114,7 @@ namespace UnityEngine.EventSystems
             List<GameObject> was = Chain(_over), now = Chain(target);
             foreach (var g in was.Except(now)) ExecuteEvents.Execute(g, d, ExecuteEvents.pointerExitHandler);
             d.pointerEnter = _over = target;
+            Input.mousePosition = d.position;
             foreach (var g in now.Except(was)) ExecuteEvents.Execute(g, d, ExecuteEvents.pointerEnterHandler);
         }
 
