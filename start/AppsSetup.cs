@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Orwell.Applications;
 using Orwell.Applications.Presenter;
@@ -145,19 +146,20 @@ public static class AppsSetup
 
     /// <summary>
     /// The tools the apps share: chunk info window, chunk and update drags, the upload evaluation, the update drop
-    /// window; and the chunk boxes and chunk window rows they draw.
+    /// window; and the rows of the chunk window.
     /// </summary>
     static void Tools(Transform tools, ContentImportPrefabs prefabs)
     {
         var window = Prefab<ChunkWindow>("ChunkWindow");
+        ((RectTransform)window.transform).sizeDelta = new Vector2(570, 400);
         window._headerAndFooterContainer = New<VerticalLayoutGroup>("HeaderAndFooter", window.transform).transform;
-        window._dataContainer = Node("Data", window.transform);
+        window._dataContainer = New<HorizontalLayoutGroup>("Data", window.transform).transform;
+        window._dataBackground = window._dataContainer.gameObject.AddComponent<Image>();
         Add<ChunkInfoWindowTool>(tools).GetComponent<ChunkInfoWindowToolPresenter>()._windowPrefab = Fill(window).gameObject;
         Add<DragChunkTool>(tools, t =>
         {
             t._draggingNormalChunk = Prefab<Image>("DraggedChunk").gameObject;
             t._draggingConflictingChunk = Prefab<Image>("DraggedConflictingChunk").gameObject;
-            t._dragCanvas.gameObject.AddComponent<RectTransform>();
         });
         Add<DragUpdateTool>(tools, t =>
         {
@@ -168,24 +170,26 @@ public static class AppsSetup
         Add<DataChunkEvaluationTool>(tools);
         Add<UpdateDropWindowTool>(tools, t => Node("arrow", (t._windowPrefab = Host.NewPrefab("UpdateDropWindow")).transform));
 
-        GameObject Box(string name)
+        // The chunk window's rows: a button first, an icon as the second image, the text as the first text; the
+        // footers' texts hold the placeholders the window fills in.
+        var texts = new Dictionary<string, string>
         {
-            var box = Prefab<Button>(name, typeof(Image), typeof(ChunkFlashAnimation));
-            box.targetGraphic = box.GetComponent<Image>();
-            return box.gameObject;
-        }
-        prefabs._chunkBoxNormal = Box("ChunkBox");
-        prefabs._chunkBoxConflicting = Box("ChunkBoxConflicting");
-        // Every row of the chunk window: a layout element, then a button, an icon, a text and a link to a chunk.
-        var rows = typeof(ContentImportPrefabs).GetFields().Where(f => f.FieldType == typeof(GameObject)).SkipWhile(f => f.Name != "_headerProfileUpdate");
-        foreach (var f in rows)
+            { "_conflictFooterRow", "There is a conflict with another datachunk in \"\"." },
+            { "_formerConflictFooterRow", "A conflict with another datachunk in \"\" was already solved." },
+            { "_unknownConflictFooterRow", "There is a conflict with 0 unknown datachunk." },
+            { "_unknownConflictAlreadySolvedFooterRow", "A conflict with 0 unknown datachunk was already solved." },
+            { "_morePreciseDataFooter", "More precise data was already submitted." },
+            { "_enableButtonRow", "Restore" }, { "_disableButtonRow", "Ignore" }, { "_disableButtonConflictingRow", "Ignore" },
+        };
+        foreach (var f in typeof(ContentImportPrefabs).GetFields().Where(f => f.FieldType == typeof(GameObject)).SkipWhile(f => f.Name != "_headerProfileUpdate"))
         {
-            var row = Prefab<LayoutElement>(f.Name.TrimStart('_'));
+            var row = Prefab<LayoutElement>(f.Name.TrimStart('_'), typeof(VerticalLayoutGroup));
+            ((RectTransform)row.transform).sizeDelta = new Vector2(570, 50);
             New<Button>("Button", row.transform).gameObject.AddComponent<Image>();
             New<Image>("Icon", row.transform);
-            New<TextMeshProUGUI>("Text", row.transform).text = f.Name.Contains("unknownConflict") ? "0 conflicting datachunk was found"
-                : f.Name.Contains("onflictFooter") ? "Conflicts with \"\"" : "";
-            New<ChunkImageLink>("Link", row.transform);
+            New<TextMeshProUGUI>("Text", row.transform).text = texts.TryGetValue(f.Name, out var t) ? t
+                : f.Name.StartsWith("_header") ? System.Text.RegularExpressions.Regex.Replace(f.Name.Substring(7), "(?<=.)([A-Z])", " $1") : "";
+            if (f.Name.Contains("onflictFooter")) New<ChunkImageLink>("Link", row.transform);
             f.SetValue(prefabs, row.gameObject);
         }
     }

@@ -65,46 +65,7 @@ public static class ReaderSetup
 
         var prefabs = desktop.root.GetComponentInChildren<ContentImportPrefabs>(true);
         ChunkBoxes(prefabs);
-        ChunkWindow(prefabs, desktop);
         Documents.Build();
-    }
-
-    /// <summary>Until the apps' set-up builds them: the chunk info window tool, its window prefab (header and footer
-    /// rows above the persons' data columns) and the rows. A row has a button first, an icon as its second image and
-    /// its text as first text; the footers' texts hold the placeholders the window fills in.</summary>
-    static void ChunkWindow(ContentImportPrefabs p, Transform desktop)
-    {
-        var window = Host.NewPrefab("ChunkWindow");
-        window.AddComponent<RectTransform>().sizeDelta = new Vector2(570, 400);
-        var w = window.AddComponent<Orwell.Applications.ChunkWindow>();
-        w._arrow = UI("Arrow", window.transform, 40, 20, typeof(Image)).GetComponent<Image>();
-        w._headerAndFooterContainer = UI("HeaderAndFooter", window.transform, 570, 100, typeof(VerticalLayoutGroup));
-        w._dataContainer = UI("Data", window.transform, 570, 200, typeof(HorizontalLayoutGroup));
-        w._dataBackground = w._dataContainer.gameObject.AddComponent<Image>();
-        UI("ChunkInfoWindowTool", desktop, 0, 0, typeof(ChunkInfoWindowTool)).GetComponent<ChunkInfoWindowToolPresenter>()._windowPrefab = window;
-
-        var texts = new Dictionary<string, string>
-        {
-            { "_conflictFooterRow", "There is a conflict with another datachunk in \"\"." },
-            { "_formerConflictFooterRow", "A conflict with another datachunk in \"\" was already solved." },
-            { "_unknownConflictFooterRow", "There is a conflict with 0 unknown datachunk." },
-            { "_unknownConflictAlreadySolvedFooterRow", "A conflict with 0 unknown datachunk was already solved." },
-            { "_morePreciseDataFooter", "More precise data was already submitted." },
-            { "_enableButtonRow", "Restore" }, { "_disableButtonRow", "Ignore" }, { "_disableButtonConflictingRow", "Ignore" },
-        };
-        foreach (var f in typeof(ContentImportPrefabs).GetFields())
-        {
-            if (f.FieldType != typeof(GameObject) || f.Name.StartsWith("_dummy") || f.Name.Contains("Objective") || f.Name.StartsWith("_chunkBox")) continue;
-            var row = (GameObject)f.GetValue(p);
-            row.AddComponent<RectTransform>().sizeDelta = new Vector2(570, 50);
-            row.AddComponent<LayoutElement>();
-            row.AddComponent<VerticalLayoutGroup>();
-            UI("Button", row.transform, 40, 40, typeof(Image), typeof(Button));
-            UI("Icon", row.transform, 40, 40, typeof(Image));
-            UI("Text", row.transform, 500, 50, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>().text = texts.TryGetValue(f.Name, out var t) ? t
-                : f.Name.StartsWith("_header") ? System.Text.RegularExpressions.Regex.Replace(f.Name.Substring(7), "(?<=.)([A-Z])", " $1") : "";
-            if (f.Name.Contains("onflictFooter")) UI("Link", row.transform, 40, 40, typeof(Image), typeof(ChunkImageLink));
-        }
     }
 
     /// <summary>The boxes drawn behind a chunk's text (a selectable image per line) and the chunks' colours: black
