@@ -80,13 +80,14 @@ public class NewChatState : FlowState
 		}
 		FlowFSMController controller = FlowFSMController.GetInstance();
 		_fsm = controller.gameObject.AddComponent<OrwellFlowFSM>();
-		_fsm.Init(OrwellFlowFSM.GetSubmergeTargets(this, true), controller.GetCurrentFlowOptions()._fastForwardMode, controller.TimeBetweenTicks, OnAllMessagesExecuted);
+		_fsm.Init(OrwellFlowFSM.GetSubmergeTargets(this), controller.GetCurrentFlowOptions()._fastForwardMode, controller.TimeBetweenTicks, OnAllMessagesExecuted);
 		controller.AddAdditionalFSMToTick(_fsm);
 	}
 
 	/// <summary>
-	/// Once all messages were executed, a tick asks the Listener again to end the chat, since the
-	/// last message may only now be shown.
+	/// The messages start with the first tick, not with the flow's ticks before (a call's first tick waits for
+	/// its phone animation). Once all messages were executed, a tick asks the Listener again to end the chat,
+	/// since the last message may only now be shown.
 	/// </summary>
 	public void TickFSM()
 	{
@@ -96,6 +97,7 @@ public class NewChatState : FlowState
 		}
 		else if (_fsm != null)
 		{
+			OrwellFlowFSM.GetSubmergeTargets(this, true);
 			_fsm.Tick();
 		}
 	}

@@ -14,7 +14,7 @@ using static AppsSetup;
 public static class AppsContent
 {
     public const string Chris = "APP_CHRIS", Dana = "APP_DANA";
-    public const string ChatId = "chat_dana", CallId = "call_dana", PromptedCallId = "call_chris";
+    public const string ChatId = "chat_dana", CallId = "call_dana";
     public const long MailId = 4711;
     public const string DeviceId = "device_dana", Desktop = "dana_desktop", Folder = "dana_folder", Note = "dana_note",
         Diary = "dana_diary_encrypted", DiaryDecrypted = "dana_diary";
@@ -130,50 +130,33 @@ public static class AppsContent
         }), direction: FlowStateConnection.DirectionType.Submerge);
     }
 
-    /// <summary>The Listener's content: a mail, a chat with two messages, and a call of two lines.</summary>
+    /// <summary>The Listener's content: a mail and a chat of two messages, then a call of two lines.</summary>
     public static FlowStateCollectionObject ListenerFlow()
     {
         var b = new FlowBuilder(5000);
         FlowBuilder.Chain(b.Add<NewMailState>("Mail", s => s.MailId = MailId),
-        Chat(b, ChatId, Listener.CommunicationType.Chat, Dana, Chris,
-            (Dana, "Did you see the news today?", ""), (Chris, "Not yet, what happened?", "")),
-            b.Add<DelayState>("Before the call", d => d.Seconds = 2),
-        Chat(b, CallId, Listener.CommunicationType.Call, Dana, Chris,
-            (Dana, "Hello, it is me.", CallId + "_1"), (Chris, "Hi Dana.", CallId + "_2")));
+            Chat(b, ChatId, Listener.CommunicationType.Chat, Dana, Chris,
+                (Dana, "Did you see the news today?", ""), (Chris, "Not yet, what happened?", "")),
+            b.Add<DelayState>("Before the call", d => d.Seconds = 2), Call(b));
         return b.Collection("Listener content", 0);
     }
 
-    /// <summary>The Insider's content: access to Dana's computer.</summary>
-    public static FlowStateCollectionObject InsiderFlow()
+    /// <summary>The call alone.</summary>
+    public static FlowStateCollectionObject CallFlow()
     {
-        var b = new FlowBuilder(5100);
-        b.Add<InsiderAccessState>("Access to Dana's computer", s => { s.DeviceId = DeviceId; s.DeviceOwnerId = Dana; });
-        return b.Collection("Insider content", 0);
+        var b = new FlowBuilder(5050);
+        Call(b);
+        return b.Collection("Call", 0);
     }
 
-    /// <summary>The diary is decrypted: its encrypted version gives way to the readable one.</summary>
-    public static FlowStateCollectionObject DecryptionFlow()
-    {
-        var b = new FlowBuilder(5150);
-        b.Add<InsiderDocumentUpdateState>("Diary decrypted", s => { s.RemoveDocuments = new List<string> { Diary }; s.AddDocuments = new List<string> { DiaryDecrypted }; });
-        return b.Collection("Decryption", 0);
-    }
-
-    /// <summary>The tools' content: a news ticker report, then the server connection lost and regained.</summary>
-    public static FlowStateCollectionObject ToolsFlow()
-    {
-        var b = new FlowBuilder(5300);
-        FlowBuilder.Chain(b.Add<NewTickerReportState>("Ticker", s => s.Text = "Station closed after a bomb threat"),
-            b.Add<OrwellServerConnectionState>("Offline", s => s.HasConnectionToOrwellServer = false),
-            b.Add<OrwellServerConnectionState>("Online", s => s.HasConnectionToOrwellServer = true));
-        return b.Collection("Tools content", 0);
-    }
+    static NewChatState Call(FlowBuilder b) => Chat(b, CallId, Listener.CommunicationType.Call, Dana, Chris,
+        (Dana, "Hello, it is me.", CallId + "_1"), (Chris, "Hi Dana.", CallId + "_2"));
 
     /// <summary>A chat or call and its messages below it, one after the other.</summary>
     public static NewChatState Chat(FlowBuilder b, string id, Listener.CommunicationType type, string owner, string to,
         params (string speaker, string text, string voiceOver)[] lines)
     {
-        var chat = b.Add<NewChatState>(id, c => { c.Id = id; c.Type = type; c.ChannelOwnerId = c.From = owner; c.To = new List<string> { owner, to }; });
+        var chat = b.Add<NewChatState>(id, c => { c.Id = id; c.Type = type; c.ChannelOwnerId = c.From = owner; c.To = new List<string> { to }; });
         FlowState last = chat;
         foreach (var line in lines)
         {
