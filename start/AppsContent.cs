@@ -152,6 +152,32 @@ public static class AppsContent
     static NewChatState Call(FlowBuilder b) => Chat(b, CallId, Listener.CommunicationType.Call, Dana, Chris,
         (Dana, "Hello, it is me.", CallId + "_1"), (Chris, "Hi Dana.", CallId + "_2"));
 
+    /// <summary>The Insider's content: access to Dana's computer.</summary>
+    public static FlowStateCollectionObject InsiderFlow()
+    {
+        var b = new FlowBuilder(5100);
+        b.Add<InsiderAccessState>("Access to Dana's computer", s => { s.DeviceId = DeviceId; s.DeviceOwnerId = Dana; });
+        return b.Collection("Insider content", 0);
+    }
+
+    /// <summary>The diary is decrypted: its encrypted version gives way to the readable one.</summary>
+    public static FlowStateCollectionObject DecryptionFlow()
+    {
+        var b = new FlowBuilder(5150);
+        b.Add<InsiderDocumentUpdateState>("Diary decrypted", s => { s.RemoveDocuments = new List<string> { Diary }; s.AddDocuments = new List<string> { DiaryDecrypted }; });
+        return b.Collection("Decryption", 0);
+    }
+
+    /// <summary>The tools' content: a news ticker report, then the server connection lost and regained.</summary>
+    public static FlowStateCollectionObject ToolsFlow()
+    {
+        var b = new FlowBuilder(5300);
+        FlowBuilder.Chain(b.Add<NewTickerReportState>("Ticker", s => s.Text = "Station closed after a bomb threat"),
+            b.Add<OrwellServerConnectionState>("Offline", s => s.HasConnectionToOrwellServer = false),
+            b.Add<OrwellServerConnectionState>("Online", s => s.HasConnectionToOrwellServer = true));
+        return b.Collection("Tools content", 0);
+    }
+
     /// <summary>A chat or call and its messages below it, one after the other.</summary>
     public static NewChatState Chat(FlowBuilder b, string id, Listener.CommunicationType type, string owner, string to,
         params (string speaker, string text, string voiceOver)[] lines)

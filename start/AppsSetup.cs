@@ -183,11 +183,14 @@ public static class AppsSetup
         };
         foreach (var f in typeof(ContentImportPrefabs).GetFields().Where(f => f.FieldType == typeof(GameObject)).SkipWhile(f => f.Name != "_headerProfileUpdate"))
         {
-            var row = Prefab<LayoutElement>(f.Name.TrimStart('_'), typeof(VerticalLayoutGroup));
+            var row = Prefab<LayoutElement>(f.Name.TrimStart('_'));
             ((RectTransform)row.transform).sizeDelta = new Vector2(570, 50);
-            New<Button>("Button", row.transform).gameObject.AddComponent<Image>();
-            New<Image>("Icon", row.transform);
-            New<TextMeshProUGUI>("Text", row.transform).text = texts.TryGetValue(f.Name, out var t) ? t
+            var button = New<Button>("Button", row.transform);
+            button.gameObject.AddComponent<Image>().rectTransform.sizeDelta = new Vector2(40, 40);
+            New<Image>("Icon", row.transform).rectTransform.sizeDelta = new Vector2(40, 40);
+            var text = New<TextMeshProUGUI>("Text", row.transform);
+            text.rectTransform.sizeDelta = new Vector2(500, 50);
+            text.text = texts.TryGetValue(f.Name, out var t) ? t
                 : f.Name.StartsWith("_header") ? System.Text.RegularExpressions.Regex.Replace(f.Name.Substring(7), "(?<=.)([A-Z])", " $1") : "";
             if (f.Name.Contains("onflictFooter")) New<ChunkImageLink>("Link", row.transform);
             f.SetValue(prefabs, row.gameObject);

@@ -91,5 +91,88 @@ namespace Game.Tests
 			Assert.True(Host.RunUntil(() => Text(call + "BubbleBottomRight(Clone)/Message/Text") == "Hi Dana.", 10f));
 			Assert.Equal("Chris", Text(call + "BubbleBottomRight(Clone)/speakerNameLabel"));
 		}
+		[Fact]
+		public void InsiderDocumentsOpenAlongTheirPathAndTheDiaryIsReadableOnceDecrypted()
+		{
+			Play();
+			AppsContent.Run(AppsContent.InsiderFlow());
+			Click("InsiderIcon");
+			Click("device_dana/Bookmarks/dana_desktop");
+			Assert.True(SaveGameManager.Instance.CurrentSession.SessionBookmarks["dana_desktop"].WasVisited);
+			Click("dana_desktop/to_dana_folder");
+			Click("dana_folder/to_dana_diary_encrypted");
+			Assert.Equal("This document is encrypted.", Text("dana_diary_encrypted/Text"));
+			Assert.Equal(new[] { "Desktop", "Documents", "Diary" }, Crumbs());
+			Assert.False(Shown("dana_folder/to_dana_diary"));
+
+			AppsContent.Run(AppsContent.DecryptionFlow());
+			Click("breadcrumbParent/Breadcrumb(Clone)");
+			Assert.Equal(new[] { "Desktop" }, Crumbs());
+			Click("dana_desktop/to_dana_folder");
+			Assert.False(Shown("dana_folder/to_dana_diary_encrypted"));
+			Click("dana_folder/to_dana_diary");
+			Assert.Equal("Dear diary, I met Chris today.", Text("dana_diary/Text"));
+		}
+
+		static string[] Crumbs() => GameObject.Find("breadcrumbParent").GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
+
+		[Fact]
+		public void AChunkDroppedOnTheTargetsProfileIsEvaluatedAndUploadedOnTheClock()
+		{
+			Play();
+			AppsContent.Run(AppsContent.InsiderFlow());
+			AppsContent.Run(AppsContent.ProfileFlow());
+			Click("InsiderIcon");
+			Click("device_dana/Bookmarks/dana_desktop");
+			Click("dana_desktop/to_dana_folder");
+			Click("dana_folder/to_dana_note");
+			Click("ProfileIcon");
+			Assert.Equal(new Color(0.9f, 0.2f, 0.2f), GameObject.Find("PersonNode(Clone)/nameLabel").GetComponent<TextMeshProUGUI>().color);
+			Click("PersonNode(Clone)");
+
+			Drag("dana_note/" + AppsContent.OtherBirthday, "DataChunkDropArea");
+			Assert.True(Shown("informationEvaluationScreen/Overlay"));
+			Assert.True(Host.RunUntil(() => Shown("noResultingDocumentsOverlay/Overlay"), 10f));
+			Assert.Equal("June 9, 1991", DateOfBirth());
+			Assert.Equal("12:00 AM", Text("TimeTool/timeLabel"));
+			Assert.True(Host.RunUntil(() => Text("TimeTool/timeLabel") == "12:10 AM", 10f));
+			Assert.True(Host.RunUntil(() => !ApplicationManager.Profile.IsEvaluatingChunk, 1f));
+			Assert.False(Shown("noResultingDocumentsOverlay/Overlay"));
+
+			// Its conflicting chunk can't be uploaded any more.
+			Click("ProfileTab");
+			Drag("dana_note/" + AppsContent.Birthday, "DataChunkDropArea");
+			Host.RunSeconds(5f);
+			Assert.Equal("June 9, 1991", DateOfBirth());
+		}
+
+		static string DateOfBirth() => ApplicationManager.Profile.ProfilePresenter._birthdayLabel.text;
+
+		[Fact]
+		public void TheTickerTheServerConnectionAndTheChunkWindowShowAndGo()
+		{
+			Play();
+			AppsContent.Run(AppsContent.ToolsFlow());
+			Assert.True(Host.RunUntil(() => Text("TickerTool/text") == "Station closed after a bomb threat", 3f));
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Orwell has lost the connection to the main server.", 3f));
+			Assert.Equal(ApplicationManager.GetInstance()._wallpaperOfflineColor, ApplicationManager.GetInstance()._wallpaper.color);
+			Click(Forward);
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "The connection to the main server has been re-established.", 3f));
+			Click(Forward);
+			Assert.True(Host.RunUntil(() => !Shown("modalUi"), 3f));
+			Assert.Equal(Color.white, ApplicationManager.GetInstance()._wallpaper.color);
+
+			AppsContent.Run(AppsContent.InsiderFlow());
+			AppsContent.Run(AppsContent.ProfileFlow());
+			Click("InsiderIcon");
+			Click("device_dana/Bookmarks/dana_desktop");
+			Click("dana_desktop/to_dana_folder");
+			Click("dana_folder/to_dana_note");
+			Host.RunSeconds(1f);
+			Click("dana_note/" + AppsContent.Birthday);
+			Assert.Equal("May 3, 1990", Text("ChunkWindow(Clone)/Data/dataColumn(Clone)/dataRowConflicting(Clone)/Text"));
+			Click("dana_note/" + AppsContent.Birthday);
+			Assert.False(Shown("ChunkWindow(Clone)"));
+		}
 	}
 }
