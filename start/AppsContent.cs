@@ -16,6 +16,7 @@ public static class AppsContent
     public const string Chris = "APP_CHRIS", Dana = "APP_DANA";
     public const string ChatId = "chat_dana", CallId = "call_dana";
     public const long MailId = 4711;
+    public const float DecryptionDelay = 15, NewsDelay = 10, MessagesDelay = 30;
     public const string DeviceId = "device_dana", Desktop = "dana_desktop", Folder = "dana_folder", Note = "dana_note",
         Diary = "dana_diary_encrypted", DiaryDecrypted = "dana_diary";
     public const string Birthday = "data_dana_birthday", OtherBirthday = "data_dana_birthday_other";
@@ -49,7 +50,7 @@ public static class AppsContent
         device.IP = "10.0.0.7";
         device.Type = InsiderDevice.DeviceType.PC;
         device._backgroundImage = New<Image>("Background", device.transform);
-        ((RectTransform)device.transform).sizeDelta = new Vector2(1200, Insider.CANVAS_HEIGHT);
+        ((RectTransform)device.transform).sizeDelta = new Vector2(1200, Orwell.Applications.Insider.CANVAS_HEIGHT);
         var pages = device.gameObject.AddComponent<Orwell.Applications.Presenter.TabbedWindowPresenter>();
         pages._canvas = device.transform;
         pages._dontDisableTabsOnStart = true;
@@ -105,20 +106,37 @@ public static class AppsContent
     }
 
     /// <summary>
-    /// The Profile's content: Dana becomes a target person, and two conflicting chunks of her note tell her date
-    /// of birth.
+    /// The apps' content in the day's story: after the morning commentary, access to Dana's computer (her diary is
+    /// decrypted a little later) and Dana as a target person; once the day's upload is done, a news report and the
+    /// server connection lost for a moment, then Dana's mail, chat and call.
     /// </summary>
-    public static FlowStateCollectionObject ProfileFlow()
+    public static void Flow(FlowBuilder b, FlowState morning, FlowState uploaded)
     {
-        var b = new FlowBuilder(5200);
-        FlowBuilder.Chain(b.Add<NewPersonState>("Dana", s => s.PersonId = Dana),
-            b.Add<NewTargetPersonState>("Dana is a target", s => s.PersonId = Dana));
-        DataChunk(b, Birthday, OtherBirthday, "May 3, 1990");
-        DataChunk(b, OtherBirthday, Birthday, "June 9, 1991");
-        return b.Collection("Profile content", 0);
+        FlowBuilder.Chain(morning, Insider(b), b.Add<DelayState>("Cracking the diary", d => d.Seconds = DecryptionDelay), Decryption(b));
+        FlowBuilder.Connect(morning, Profile(b));
+        FlowBuilder.Chain(uploaded, b.Add<DelayState>("Before the news", d => d.Seconds = NewsDelay), Ticker(b),
+            b.Add<OrwellServerConnectionState>("Offline", s => s.HasConnectionToOrwellServer = false),
+            b.Add<OrwellServerConnectionState>("Online", s => s.HasConnectionToOrwellServer = true));
+        FlowBuilder.Chain(uploaded, b.Add<DelayState>("Before Dana's messages", d => d.Seconds = MessagesDelay),
+            b.Add<NewMailState>("Mail", s => s.MailId = MailId),
+            Chat(b, ChatId, Orwell.Applications.Listener.CommunicationType.Chat, Dana, Chris,
+                (Dana, "Did you see the news today?", ""), (Chris, "Not yet, what happened?", "")),
+            b.Add<DelayState>("Before the call", d => d.Seconds = 2),
+            Chat(b, CallId, Orwell.Applications.Listener.CommunicationType.Call, Dana, Chris,
+                (Dana, "Hello, it is me.", CallId + "_1"), (Chris, "Hi Dana.", CallId + "_2")));
     }
 
-    static void DataChunk(FlowBuilder b, string id, string conflicting, string dateOfBirth)
+    /// <summary>Dana becomes a target person; two conflicting chunks of her note tell her date of birth.</summary>
+    static FlowState Profile(FlowBuilder b)
+    {
+        var person = b.Add<NewPersonState>("Dana", s => s.PersonId = Dana);
+        FlowBuilder.Chain(person, b.Add<NewTargetPersonState>("Dana is a target", s => s.PersonId = Dana));
+        FlowBuilder.Connect(person, DataChunk(b, Birthday, OtherBirthday, "May 3, 1990"));
+        FlowBuilder.Connect(person, DataChunk(b, OtherBirthday, Birthday, "June 9, 1991"));
+        return person;
+    }
+
+    static NewDataChunkState DataChunk(FlowBuilder b, string id, string conflicting, string dateOfBirth)
     {
         var chunk = b.Add<NewDataChunkState>(id, s => { s.ChunkId = id; s.ConflictingDataChunks.Add(conflicting); s.FirstPersonInUpdates = Dana; });
         FlowBuilder.Connect(chunk, b.Add<UpdateProfileState>(id + " update", s =>
@@ -128,58 +146,20 @@ public static class AppsContent
             s.ParentChunkState = chunk;
             s.Data.value.SetText(GameLanguage.Type.En, dateOfBirth);
         }), direction: FlowStateConnection.DirectionType.Submerge);
+        return chunk;
     }
 
-    /// <summary>The Listener's content: a mail and a chat of two messages, then a call of two lines.</summary>
-    public static FlowStateCollectionObject ListenerFlow()
-    {
-        var b = new FlowBuilder(5000);
-        FlowBuilder.Chain(b.Add<NewMailState>("Mail", s => s.MailId = MailId),
-            Chat(b, ChatId, Listener.CommunicationType.Chat, Dana, Chris,
-                (Dana, "Did you see the news today?", ""), (Chris, "Not yet, what happened?", "")),
-            b.Add<DelayState>("Before the call", d => d.Seconds = 2), Call(b));
-        return b.Collection("Listener content", 0);
-    }
-
-    /// <summary>The call alone.</summary>
-    public static FlowStateCollectionObject CallFlow()
-    {
-        var b = new FlowBuilder(5050);
-        Call(b);
-        return b.Collection("Call", 0);
-    }
-
-    static NewChatState Call(FlowBuilder b) => Chat(b, CallId, Listener.CommunicationType.Call, Dana, Chris,
-        (Dana, "Hello, it is me.", CallId + "_1"), (Chris, "Hi Dana.", CallId + "_2"));
-
-    /// <summary>The Insider's content: access to Dana's computer.</summary>
-    public static FlowStateCollectionObject InsiderFlow()
-    {
-        var b = new FlowBuilder(5100);
+    static FlowState Insider(FlowBuilder b) =>
         b.Add<InsiderAccessState>("Access to Dana's computer", s => { s.DeviceId = DeviceId; s.DeviceOwnerId = Dana; });
-        return b.Collection("Insider content", 0);
-    }
 
     /// <summary>The diary is decrypted: its encrypted version gives way to the readable one.</summary>
-    public static FlowStateCollectionObject DecryptionFlow()
-    {
-        var b = new FlowBuilder(5150);
-        b.Add<InsiderDocumentUpdateState>("Diary decrypted", s => { s.RemoveDocuments = new List<string> { Diary }; s.AddDocuments = new List<string> { DiaryDecrypted }; });
-        return b.Collection("Decryption", 0);
-    }
+    static FlowState Decryption(FlowBuilder b) => b.Add<InsiderDocumentUpdateState>("Diary decrypted",
+        s => { s.RemoveDocuments = new List<string> { Diary }; s.AddDocuments = new List<string> { DiaryDecrypted }; });
 
-    /// <summary>The tools' content: a news ticker report, then the server connection lost and regained.</summary>
-    public static FlowStateCollectionObject ToolsFlow()
-    {
-        var b = new FlowBuilder(5300);
-        FlowBuilder.Chain(b.Add<NewTickerReportState>("Ticker", s => s.Text = "Station closed after a bomb threat"),
-            b.Add<OrwellServerConnectionState>("Offline", s => s.HasConnectionToOrwellServer = false),
-            b.Add<OrwellServerConnectionState>("Online", s => s.HasConnectionToOrwellServer = true));
-        return b.Collection("Tools content", 0);
-    }
+    static FlowState Ticker(FlowBuilder b) => b.Add<NewTickerReportState>("Ticker", s => s.Text = "Station closed after a bomb threat");
 
     /// <summary>A chat or call and its messages below it, one after the other.</summary>
-    public static NewChatState Chat(FlowBuilder b, string id, Listener.CommunicationType type, string owner, string to,
+    static NewChatState Chat(FlowBuilder b, string id, Orwell.Applications.Listener.CommunicationType type, string owner, string to,
         params (string speaker, string text, string voiceOver)[] lines)
     {
         var chat = b.Add<NewChatState>(id, c => { c.Id = id; c.Type = type; c.ChannelOwnerId = c.From = owner; c.To = new List<string> { to }; });
@@ -197,16 +177,5 @@ public static class AppsContent
             last = message;
         }
         return chat;
-    }
-
-    /// <summary>Runs a content flow beside the day's flow, as the flow controller runs a chat's messages.</summary>
-    public static OrwellFlowFSM Run(FlowStateCollectionObject flow)
-    {
-        var controller = FlowFSMController.GetInstance();
-        var fsm = controller.gameObject.AddComponent<OrwellFlowFSM>();
-        fsm.Init(flow._startingNodes.ToList(), false, controller.TimeBetweenTicks, () => controller.RemoveAdditionalFSMToTick(fsm));
-        controller.AddAdditionalFSMToTick(fsm);
-        fsm.Tick();
-        return fsm;
     }
 }

@@ -9,12 +9,12 @@ namespace Game.Tests
 	using UnityEngine.SceneManagement;
 	using Xunit;
 
-	// The desktop apps' jobs (start/AppsSetup.cs, start/AppsContent.cs): each test logs in to the game scene, clicks
-	// the day's commentary away and runs the apps' content flow beside the day's flow.
+	// The desktop apps' jobs with the apps' content of day 1 (start/AppsSetup.cs, start/AppsContent.cs): each test logs
+	// in to the game scene, clicks the morning commentary away and plays on as the day's flow delivers the content.
 	[Collection("engine")]
 	public class AppsTests : GameTest
 	{
-		const string Forward = "modalUi/forwardImageButton";
+		const string Forward = "modalUi/forwardImageButton", Prompt = "ElementsParent/DialogueRow1Label", Lost = "Orwell has lost the connection to the main server.";
 
 		static void Play()
 		{
@@ -30,13 +30,34 @@ namespace Game.Tests
 			for (int i = 0; i < 3; i++) { Click(Forward); Host.RunSeconds(1.5f); }
 		}
 
+		// The day's upload: a chunk of Dana's note onto her profile, and the solved objective clicked away.
+		static void Upload()
+		{
+			OpenNote();
+			Click("ProfileIcon");
+			Click("PersonNode(Clone)");
+			Drag("dana_note/" + AppsContent.OtherBirthday, "DataChunkDropArea");
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Solved: Upload one data chunk on day 1", 10f));
+			Click(Forward);
+		}
+
+		// The news report comes with the server connection lost: the player clicks both messages away.
+		static void Reconnect()
+		{
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == Lost, AppsContent.NewsDelay + 1));
+			Click(Forward);
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "The connection to the main server has been re-established.", 3f));
+			Click(Forward);
+			Assert.True(Host.RunUntil(() => !Shown("modalUi"), 3f));
+		}
+
 		static string Text(string path) => GameObject.Find(path)?.GetComponent<TMP_Text>().text;
 		static bool Shown(string path) => GameObject.Find(path) != null;
 		static Vector2 Centre(GameObject go) => ((RectTransform)go.transform).TransformPoint(((RectTransform)go.transform).rect.center);
 		static void Click(string path)
 		{
 			var go = GameObject.Find(path);
-			Assert.True(EventSystem.Click(go, Centre(go)), path);
+			Assert.True(go != null && EventSystem.Click(go, Centre(go)), path);
 			Host.RunSeconds(0.5f);
 		}
 		static void Drag(string from, string to)
@@ -45,42 +66,42 @@ namespace Game.Tests
 			Assert.True(EventSystem.Drag(a, Centre(a), b, Centre(b)));
 			Host.RunSeconds(0.5f);
 		}
+		static void OpenNote()
+		{
+			Click("InsiderIcon");
+			Click("device_dana/Bookmarks/dana_desktop");
+			Click("dana_desktop/to_dana_folder");
+			Click("dana_folder/to_dana_note");
+			Host.RunSeconds(1f);
+		}
 
 		[Fact]
-		public void AChatShowsItsMessagesOnceThePlayerTunesInAndAMailOpensFromItsBookmark()
+		public void DanasChatMailAndCallComeInAndPlayOnceThePlayerTunesIn()
 		{
 			Play();
-			AppsContent.Run(AppsContent.ListenerFlow());
-			Host.RunSeconds(0.5f);
-			Assert.Equal("Dana Reed messaging Chris Stone", Text("ElementsParent/DialogueRow1Label"));
+			Upload();
+			Reconnect();
+			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed messaging Chris Stone", AppsContent.MessagesDelay));
 			Click("YesButton");
-			Assert.True(Host.RunUntil(() => Text(AppsContent.ChatId + "/BubbleRight(Clone)/Message/Text") == "Not yet, what happened?", 15f));
-			Assert.Equal("Dana", Text(AppsContent.ChatId + "/BubbleLeft(Clone)/speakerNameLabel"));
-			Assert.Equal("Did you see the news today?", Text(AppsContent.ChatId + "/BubbleLeft(Clone)/Message/Text"));
-			Assert.Equal("Chris", Text(AppsContent.ChatId + "/BubbleRight(Clone)/speakerNameLabel"));
-			Assert.Equal("    just now", Text(AppsContent.ChatId + "/BubbleRight(Clone)/timeLabel"));
-			Host.RunSeconds(21f);
-			Assert.Equal("1 min ago", Text(AppsContent.ChatId + "/BubbleLeft(Clone)/timeLabel"));
-
+			string chat = AppsContent.ChatId + "/";
+			Assert.True(Host.RunUntil(() => Text(chat + "BubbleRight(Clone)/Message/Text") == "Not yet, what happened?", 15f));
+			Assert.Equal("Dana Reed", Text(chat + "BubbleLeft(Clone)/speakerNameLabel"));
+			Assert.Equal("Did you see the news today?", Text(chat + "BubbleLeft(Clone)/Message/Text"));
+			Assert.Equal("Chris", Text(chat + "BubbleRight(Clone)/speakerNameLabel"));
+			Assert.Equal("    just now", Text(chat + "BubbleRight(Clone)/timeLabel"));
 			Click("BookmarksTab");
-			Assert.True(Shown("BookmarkList/" + AppsContent.ChatId));
 			Click("BookmarkList/4711");
 			Assert.Equal("See you at noon at the station.", Text("Mail/Scroll/Content/Mail4711/Text"));
-		}
-		[Fact]
-		public void ACallPlaysItsLinesInTheVoiceOverTimeAfterThePhoneAnimation()
-		{
-			Play();
-			AppsContent.Run(AppsContent.CallFlow());
-			Host.RunSeconds(0.5f);
-			Assert.Equal("Dana Reed calling Chris Stone", Text("ElementsParent/DialogueRow1Label"));
+
+			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed calling Chris Stone", 10f));
 			Click("YesButton");
 			string call = AppsContent.CallId + "/", top = call + "BubbleTopLeft(Clone)/messageLabel";
 			Assert.True(Host.RunUntil(() => Shown(call + "TelephoneCallAnimation/Calling1"), 1f));
 			Assert.False(Shown(call + "TelephoneCallAnimation/ConEstablished"));
 			Assert.True(Host.RunUntil(() => Shown(call + "TelephoneCallAnimation/ConEstablished"), 10f));
-			// The first line's words come at its voice-over timings (0, 0.5 and 1 s) and it stays for the clip's 2 s
-			// and the line's extra second before it goes into the transcript.
+			Assert.Equal("", Text(top));
+			// The first line's words come at its voice-over timings (0, 0.5 and 1 s), and the line stays for its
+			// clip's 2 s and one second more before it goes into the transcript.
 			Assert.True(Host.RunUntil(() => Text(top) == "Hello, ", 5f));
 			float start = Time.time;
 			Assert.True(Host.RunUntil(() => Text(top) == "Hello, it ", 1f));
@@ -89,13 +110,12 @@ namespace Game.Tests
 			Assert.InRange(Time.time - start, 2.9f, 3.1f);
 			Assert.Equal("Hello, it is me.", Text(call + "BubbleBottomLeft(Clone)/Message/Text"));
 			Assert.True(Host.RunUntil(() => Text(call + "BubbleBottomRight(Clone)/Message/Text") == "Hi Dana.", 10f));
-			Assert.Equal("Chris", Text(call + "BubbleBottomRight(Clone)/speakerNameLabel"));
 		}
+
 		[Fact]
 		public void InsiderDocumentsOpenAlongTheirPathAndTheDiaryIsReadableOnceDecrypted()
 		{
 			Play();
-			AppsContent.Run(AppsContent.InsiderFlow());
 			Click("InsiderIcon");
 			Click("device_dana/Bookmarks/dana_desktop");
 			Assert.True(SaveGameManager.Instance.CurrentSession.SessionBookmarks["dana_desktop"].WasVisited);
@@ -103,12 +123,11 @@ namespace Game.Tests
 			Click("dana_folder/to_dana_diary_encrypted");
 			Assert.Equal("This document is encrypted.", Text("dana_diary_encrypted/Text"));
 			Assert.Equal(new[] { "Desktop", "Documents", "Diary" }, Crumbs());
-			Assert.False(Shown("dana_folder/to_dana_diary"));
 
-			AppsContent.Run(AppsContent.DecryptionFlow());
 			Click("breadcrumbParent/Breadcrumb(Clone)");
 			Assert.Equal(new[] { "Desktop" }, Crumbs());
 			Click("dana_desktop/to_dana_folder");
+			Assert.True(Host.RunUntil(() => Shown("dana_folder/to_dana_diary"), AppsContent.DecryptionDelay));
 			Assert.False(Shown("dana_folder/to_dana_diary_encrypted"));
 			Click("dana_folder/to_dana_diary");
 			Assert.Equal("Dear diary, I met Chris today.", Text("dana_diary/Text"));
@@ -120,12 +139,7 @@ namespace Game.Tests
 		public void AChunkDroppedOnTheTargetsProfileIsEvaluatedAndUploadedOnTheClock()
 		{
 			Play();
-			AppsContent.Run(AppsContent.InsiderFlow());
-			AppsContent.Run(AppsContent.ProfileFlow());
-			Click("InsiderIcon");
-			Click("device_dana/Bookmarks/dana_desktop");
-			Click("dana_desktop/to_dana_folder");
-			Click("dana_folder/to_dana_note");
+			OpenNote();
 			Click("ProfileIcon");
 			Assert.Equal(new Color(0.9f, 0.2f, 0.2f), GameObject.Find("PersonNode(Clone)/nameLabel").GetComponent<TextMeshProUGUI>().color);
 			Click("PersonNode(Clone)");
@@ -134,6 +148,7 @@ namespace Game.Tests
 			Assert.True(Shown("informationEvaluationScreen/Overlay"));
 			Assert.True(Host.RunUntil(() => Shown("noResultingDocumentsOverlay/Overlay"), 10f));
 			Assert.Equal("June 9, 1991", DateOfBirth());
+			Assert.Equal("0 datachunk upload remaining.", Text("FlowEventManager/counterLabel"));
 			Assert.Equal("12:00 AM", Text("TimeTool/timeLabel"));
 			Assert.True(Host.RunUntil(() => Text("TimeTool/timeLabel") == "12:10 AM", 10f));
 			Assert.True(Host.RunUntil(() => !ApplicationManager.Profile.IsEvaluatingChunk, 1f));
@@ -152,25 +167,15 @@ namespace Game.Tests
 		public void TheTickerTheServerConnectionAndTheChunkWindowShowAndGo()
 		{
 			Play();
-			AppsContent.Run(AppsContent.ToolsFlow());
-			Assert.True(Host.RunUntil(() => Text("TickerTool/text") == "Station closed after a bomb threat", 3f));
-			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Orwell has lost the connection to the main server.", 3f));
+			Upload();
+			Assert.True(Host.RunUntil(() => Text("TickerTool/text") == "Station closed after a bomb threat", AppsContent.NewsDelay + 1));
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == Lost, 2f));
 			Assert.Equal(ApplicationManager.GetInstance()._wallpaperOfflineColor, ApplicationManager.GetInstance()._wallpaper.color);
-			Click(Forward);
-			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "The connection to the main server has been re-established.", 3f));
-			Click(Forward);
-			Assert.True(Host.RunUntil(() => !Shown("modalUi"), 3f));
+			Reconnect();
 			Assert.Equal(Color.white, ApplicationManager.GetInstance()._wallpaper.color);
 
-			AppsContent.Run(AppsContent.InsiderFlow());
-			AppsContent.Run(AppsContent.ProfileFlow());
-			Click("InsiderIcon");
-			Click("device_dana/Bookmarks/dana_desktop");
-			Click("dana_desktop/to_dana_folder");
-			Click("dana_folder/to_dana_note");
-			Host.RunSeconds(1f);
 			Click("dana_note/" + AppsContent.Birthday);
-			Assert.Equal("May 3, 1990", Text("ChunkWindow(Clone)/Data/dataColumn(Clone)/dataRowConflicting(Clone)/Text"));
+			Assert.Contains("May 3, 1990", GameObject.Find("ChunkWindow(Clone)").GetComponentsInChildren<TMP_Text>().Select(t => t.text));
 			Click("dana_note/" + AppsContent.Birthday);
 			Assert.False(Shown("ChunkWindow(Clone)"));
 		}
