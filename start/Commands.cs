@@ -17,7 +17,7 @@ public static class Commands
 
     public static void Run(TextReader input, TextWriter output)
     {
-        output.WriteLine("commands: show | click <path> [words] | type <path> <text> | drag <path> <path> | key <KeyCode> | wait <seconds> | quit");
+        output.WriteLine("commands: show | click <path> [words] | type <path> <text> | drag <path> <path> [words] | key <KeyCode> | wait <seconds> | quit");
         string line;
         while ((line = input.ReadLine()) != null)
         {
@@ -49,10 +49,11 @@ public static class Commands
                 field.text = words.Length > 2 ? words[2] : "";
                 return Settle(true);
             case "drag":
-                var parts = words[1..].SelectMany(w => w.Split(' ')).ToArray();
+                var parts = string.Join(" ", words[1..]).Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
                 GameObject from = Find(parts[0]), to = Find(parts[1]);
+                var start = parts.Length > 2 ? At(ref from, parts[2]) : Centre(from);
                 Input.mousePosition = Centre(to);
-                return Settle(EventSystem.Drag(from, Centre(from), to, Centre(to)));
+                return Settle(EventSystem.Drag(from, start, to, Centre(to)));
         }
         return "unknown command: " + words[0];
     }
