@@ -28,7 +28,8 @@ public static class Documents
                 "Our reporter {CHAR_PLAYER} met {CHAR_ANNA} and {CHAR_BEN} at the town hall. <l id=\"" + Council
                     + "\">Read the council report</l> or visit <l id=\"" + Blog + "\">the blog</l>.",
                 "<d id=\"data_anna_job\">Anna Adler works at the city archive</d>, says the council.",
-                null, null, null,
+                "She shares an office with <d id=\"data_anna_colleague\">a colleague</d>.",
+                null, null,
                 "<v key=\"age\">She is <d id=\"data_anna_age\">34 years old</d></v> and lives nearby.",
             }),
             (Council, "Council report", new[]
@@ -47,35 +48,37 @@ public static class Documents
     };
 
     /// <summary>The persons the texts name: id, display name (empty: not known yet).</summary>
-    static readonly (string id, string name)[] Persons = { ("CHAR_PLAYER", ""), ("CHAR_ANNA", "Anna Adler"), ("CHAR_BEN", "") };
+    public const string Anna = "CHAR_ANNA", Ben = "CHAR_BEN";
+    static readonly (string id, string name)[] Persons = { ("CHAR_PLAYER", ""), (Anna, "Anna Adler"), (Ben, "") };
 
-    /// <summary>The chunks' profile updates: chunk, person, field, data.</summary>
-    static readonly (string chunk, string person, Person.BaseData field, string data)[] Chunks =
+    /// <summary>The chunks and the profile updates that submitting them applies: person, field, data.</summary>
+    static readonly (string chunk, (string person, Person.BaseData field, string data)[] updates)[] Chunks =
     {
-        ("data_anna_job", "CHAR_ANNA", Person.BaseData.Occupation, "Works at the city archive"),
-        ("data_anna_age", "CHAR_ANNA", Person.BaseData.DateOfBirth, "34 years old"),
-        ("data_ben_name", "CHAR_BEN", Person.BaseData.Name, "Ben Berger"),
+        ("data_anna_job", new[] { (Anna, Person.BaseData.Occupation, "Works at the city archive") }),
+        ("data_anna_age", new[] { (Anna, Person.BaseData.DateOfBirth, "34 years old") }),
+        ("data_anna_colleague", new[] { (Anna, Person.BaseData.Contacts, "{" + Ben + "}") }),
+        ("data_ben_name", new[] { (Anna, Person.BaseData.Relationship, "Colleague of {" + Ben + "}"), (Ben, Person.BaseData.Name, "Ben Berger") }),
     };
 
-    /// <summary>Day one's part of the story: after the given state, the front page's bookmark, then its data chunks,
-    /// each with the profile update that submitting it applies.</summary>
+    /// <summary>Day one's part of the story: after the given state, the front page's bookmark; a moment later Anna
+    /// becomes a target person; the page's data chunks are unlocked, each with the profile updates that submitting it applies.</summary>
     public static void Flow(FlowBuilder b, FlowState after)
     {
         var bookmark = b.Add<NewBookmarkState>("Bookmark " + Home, s => s.DocumentId = Home);
-        FlowBuilder.Connect(after, bookmark);
-        foreach (var (chunk, person, field, data) in Chunks)
+        FlowBuilder.Chain(after, bookmark, b.Add<DelayState>("A moment later", d => d.Seconds = 2),
+            b.Add<NewPersonState>("Anna", s => s.PersonId = Anna), b.Add<NewTargetPersonState>("Anna is a target", s => s.PersonId = Anna));
+        foreach (var (chunk, updates) in Chunks)
         {
-            var state = b.Add<NewDataChunkState>("Chunk " + chunk, s => { s.ChunkId = chunk; s.FirstPersonInUpdates = person; });
+            var state = b.Add<NewDataChunkState>("Chunk " + chunk, s => { s.ChunkId = chunk; s.FirstPersonInUpdates = Anna; });
             FlowBuilder.Connect(bookmark, state);
-            var text = new TextLocalized();
-            text.SetText(GameLanguage.Type.En, data);
-            FlowBuilder.Connect(state, b.Add<UpdateProfileState>("Update " + chunk, u =>
-            {
-                u.PersonId = person;
-                u.Field = field;
-                u.Data = new Person.DataEntry { value = text, DropTextLocalized = text, DragTextStartIndex = new TextIndexLocalized(), DragTextEndIndex = new TextIndexLocalized() };
-                u.ParentChunkState = state;
-            }), direction: FlowStateConnection.DirectionType.Submerge);
+            foreach (var (person, field, data) in updates)
+                FlowBuilder.Connect(state, b.Add<UpdateProfileState>("Update " + chunk + " " + person, u =>
+                {
+                    u.PersonId = person;
+                    u.Field = field;
+                    u.Data.value.SetText(GameLanguage.Type.En, data);
+                    u.ParentChunkState = state;
+                }), direction: FlowStateConnection.DirectionType.Submerge);
         }
     }
 

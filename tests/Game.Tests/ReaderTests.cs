@@ -139,5 +139,20 @@ namespace Game.Tests
 			Assert.Equal("Front page", Address);
 			Assert.Equal(new[] { "presence_news" }, GameObject.Find(View).GetComponentsInChildren<OnlinePresence>().Select(p => p.name));
 		}
+	
+		[Fact]
+		public void WhenAPersonsNameBecomesKnownEveryTextShowingThemUpdates()
+		{
+			LogIn();
+			const string drop = "Profile/DataChunkDropArea";
+			Play("wait 5", "click ProfileIcon", "click Persons Anna Adler", "click Bookmarks Front page", "wait 2",
+				"drag " + Documents.Home + "/Text3 " + drop + " a colleague", "wait 10", "click Profile/Categories/Contacts");
+			var contact = GameObject.Find(Documents.Anna + "/Contacts").GetComponentInChildren<TMP_Text>();
+			Assert.Equal("Unknown", contact.text);
+
+			Play("click " + Documents.Home + "/Text1 the blog", "wait 2", "drag " + Documents.Blog + "/Text0 " + drop + " Ben Berger", "wait 10");
+			Assert.Equal("Ben Berger", contact.text);
+			Assert.Contains("Ben Berger", ApplicationManager.Profile.GetComponentsInChildren<TargetPersonBookmark>(true).Select(n => n._nameLabel.text));
+		}
 	}
 }
