@@ -31,6 +31,7 @@ public static class ReaderSetup
         tabs._tabButtons = new List<Button> { Button("BookmarksTab", header), Button("WebsiteTab", header) };
         tabs._tabButtons[1].gameObject.SetActive(false);
         reader._notificationBookmarkTab = UI("NewBookmark", tabs._tabButtons[0].transform, 20, 20, typeof(Image)).gameObject;
+        reader._notificationBookmarkTab.SetActive(false);
         reader._buttonback = Button("Back", header);
         reader._buttonfwd = Button("Forward", header);
         reader._buttonback.onClick.AddListener(reader.historyBk);
@@ -61,6 +62,7 @@ public static class ReaderSetup
         var icon = UI("ReaderIcon", desktop, 100, 100, typeof(Image), typeof(ApplicationButton)).GetComponent<ApplicationButton>();
         icon._type = App.AppType.Reader;
         icon._notificationIcon = UI("Notification", icon.transform, 20, 20, typeof(Image)).gameObject;
+        icon._notificationIcon.SetActive(false);
         reader._appIconPresenter = icon;
 
         var prefabs = desktop.root.GetComponentInChildren<ContentImportPrefabs>(true);
