@@ -15,6 +15,7 @@ using UnityEngine.UI;
 public static class Documents
 {
     public const string Home = "website_news_home", Council = "website_news_council", Blog = "website_blog_ben";
+    public const string Anna = "CHAR_ANNA", Ben = "CHAR_BEN";
     public const float ContentHeight = 2000f, ParagraphHeight = 200f;
 
     /// <summary>Presences: id, name, pages: id, name, paragraphs (one at index 6 lies below the first screen).</summary>
@@ -48,7 +49,6 @@ public static class Documents
     };
 
     /// <summary>The persons the texts name: id, display name (empty: not known yet).</summary>
-    public const string Anna = "CHAR_ANNA", Ben = "CHAR_BEN";
     static readonly (string id, string name)[] Persons = { ("CHAR_PLAYER", ""), (Anna, "Anna Adler"), (Ben, "") };
 
     /// <summary>The chunks and the profile updates that submitting them applies: person, field, data.</summary>
@@ -61,7 +61,8 @@ public static class Documents
     };
 
     /// <summary>Day one's part of the story: after the given state, the front page's bookmark; a moment later Anna
-    /// becomes a target person; the page's data chunks are unlocked, each with the profile updates that submitting it applies.</summary>
+    /// becomes a target person; the websites' data chunks are unlocked, each with the profile updates that submitting it
+    /// applies.</summary>
     public static void Flow(FlowBuilder b, FlowState after)
     {
         var bookmark = b.Add<NewBookmarkState>("Bookmark " + Home, s => s.DocumentId = Home);
@@ -135,7 +136,7 @@ public static class Documents
     /// <summary>What the editor's import did: registers persons and documents, turns each paragraph's marked-up text
     /// into the interactive text (a malformed one stays as written: the parser reports it), and lists the page's
     /// timestamps.</summary>
-    public static void Import(List<(Website page, string[] text)> pages, GameObject holder)
+    static void Import(List<(Website page, string[] text)> pages, GameObject holder)
     {
         var cosmos = Cosmos.GetInstance();
         foreach (var (id, name) in Persons) cosmos.Add(new Person(id, id, name, name, "", name, "", name, "", false));
@@ -149,7 +150,7 @@ public static class Documents
         }
     }
 
-    public static void Populate(TextMeshProUGUI field, string markup)
+    static void Populate(TextMeshProUGUI field, string markup)
     {
         field.text = markup;
         var contents = FileImportTools.ParseXmlTextContents(markup);
@@ -159,10 +160,8 @@ public static class Documents
         FileImportTools.PopulateTextAndImages(new List<IInteractiveElement> { paragraph }, field.gameObject, false);
     }
 
-    static TextMeshProUGUI Text(Transform parent, string name, float y)
-    {
-        return TopLeft(ReaderSetup.UI(name, parent, ReaderSetup.Width, ParagraphHeight, typeof(TextMeshProUGUI)), y).GetComponent<TextMeshProUGUI>();
-    }
+    static TextMeshProUGUI Text(Transform parent, string name, float y) =>
+        TopLeft(ReaderSetup.UI(name, parent, ReaderSetup.Width, ParagraphHeight, typeof(TextMeshProUGUI)), y).GetComponent<TextMeshProUGUI>();
 
     /// <summary>Places the rect with its top left corner at the parent's top left corner, y lower.</summary>
     static RectTransform TopLeft(RectTransform rt, float y)

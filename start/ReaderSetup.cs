@@ -5,7 +5,6 @@ using Orwell.Applications.Presenter;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// The Reader app in the game scene: its window with the bookmark tab and the website tab (a scroll view the
@@ -65,8 +64,7 @@ public static class ReaderSetup
         icon._notificationIcon.SetActive(false);
         reader._appIconPresenter = icon;
 
-        var prefabs = desktop.root.GetComponentInChildren<ContentImportPrefabs>(true);
-        ChunkBoxes(prefabs);
+        ChunkBoxes(desktop.root.GetComponentInChildren<ContentImportPrefabs>(true));
         Documents.Build();
     }
 
