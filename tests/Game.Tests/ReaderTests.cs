@@ -78,7 +78,6 @@ namespace Game.Tests
 			var link = Text(Documents.Home, 1).GetComponents<TextLink>().First(l => l._documentLinkId == Documents.Council);
 			Assert.True(link.WasVisited);
 			Assert.Contains("<color=#" + ColorExtension.ColorToHex(Page(Documents.Home)._visitedLinkColor) + ">Read the council report", link.GetComponent<TMP_Text>().text);
-			Assert.Contains(Documents.Council, SaveGameManager.Instance.CurrentSession.VisitedHyperLinkTargetIds);
 
 			Play("click " + Header + "/Back");
 			Assert.Equal("Front page", Address);
@@ -88,8 +87,10 @@ namespace Game.Tests
 			Play("click " + Header + "/BookmarksTab");
 			var captions = GameObject.Find("Reader/Window/Tabs/Bookmarks").GetComponentsInChildren<Orwell.Applications.Presenter.WebsiteBookmark>().Select(b => b._caption.text);
 			Assert.Equal(new[] { "Council report", "Front page" }, captions);
-			var bookmarks = SaveGameManager.Instance.CurrentSession.SessionBookmarks;
-			Assert.True(bookmarks[Documents.Home].WasVisited && bookmarks[Documents.Council].WasVisited);
+			Play("wait " + Days.DelaySeconds);   // the day's next state saves the session to disk
+			var saved = SaveGameManager.Instance.GetAllSaveGamesWithPath().First();
+			Assert.True(saved.SessionBookmarks[Documents.Home].WasVisited && saved.SessionBookmarks[Documents.Council].WasVisited);
+			Assert.Contains(Documents.Council, saved.VisitedHyperLinkTargetIds);
 		}
 
 		[Fact]
