@@ -179,5 +179,36 @@ namespace Game.Tests
 			Click("dana_note/" + AppsContent.Birthday);
 			Assert.False(Shown("ChunkWindow(Clone)"));
 		}
+		[Fact]
+		public void AnArchivedChatWaitsUnopenedWithTheClockRunningUntilItsBookmarkOpensIt()
+		{
+			Play();
+			Upload();
+			Reconnect();
+			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed messaging Chris Stone", AppsContent.MessagesDelay));
+			Assert.True(UploadTimeDimension.Pause);
+			Click("NoButton");
+			Assert.False(UploadTimeDimension.Pause);
+			Host.RunSeconds(10f);
+			Assert.Empty(ApplicationManager.Listener.GetComponentsInChildren<Orwell.Applications.Presenter.ChatMessageEntry>(true));
+			Click("ListenerIcon");
+			Click("BookmarkList/" + AppsContent.ChatId);
+			Assert.True(Host.RunUntil(() => Text(AppsContent.ChatId + "/BubbleRight(Clone)/Message/Text") == "Not yet, what happened?", 15f));
+		}
+
+		[Fact]
+		public void WhileTheServerIsOfflineInsiderDocumentsDoNotOpen()
+		{
+			Play();
+			Upload();
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == Lost, AppsContent.NewsDelay + 1));
+			Click("Insider/Window/TabButtons/BookmarksTab");
+			Click("device_dana/Bookmarks/dana_desktop");
+			Assert.False(Shown("device_dana/dana_desktop"));
+			Reconnect();
+			Click("Insider/Window/TabButtons/BookmarksTab");
+			Click("device_dana/Bookmarks/dana_desktop");
+			Assert.True(Shown("device_dana/dana_desktop"));
+		}
 	}
 }
