@@ -106,14 +106,15 @@ public static class AppsContent
     }
 
     /// <summary>
-    /// The apps' content in the day's story: after the morning commentary, access to Dana's computer (her diary is
+    /// The apps' content in the day's story: a moment after the morning commentary, access to Dana's computer (her diary is
     /// decrypted a little later) and Dana as a target person; once the day's upload is done, a news report and the
     /// server connection lost for a moment, then Dana's mail, chat and call.
     /// </summary>
     public static void Flow(FlowBuilder b, FlowState morning, FlowState uploaded)
     {
-        FlowBuilder.Chain(morning, Insider(b), b.Add<DelayState>("Cracking the diary", d => d.Seconds = DecryptionDelay), Decryption(b));
-        FlowBuilder.Connect(morning, Profile(b));
+        var later = b.Add<DelayState>("After the commentary", d => d.Seconds = 2);
+        FlowBuilder.Chain(morning, later, Insider(b), b.Add<DelayState>("Cracking the diary", d => d.Seconds = DecryptionDelay), Decryption(b));
+        FlowBuilder.Connect(later, Profile(b));
         FlowBuilder.Chain(uploaded, b.Add<DelayState>("Before the news", d => d.Seconds = NewsDelay), Ticker(b),
             b.Add<OrwellServerConnectionState>("Offline", s => s.HasConnectionToOrwellServer = false),
             b.Add<OrwellServerConnectionState>("Online", s => s.HasConnectionToOrwellServer = true));
