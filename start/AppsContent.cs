@@ -17,6 +17,7 @@ public static class AppsContent
     public const string ChatId = "chat_dana", CallId = "call_dana";
     public const long MailId = 4711;
     public const float DecryptionDelay = 15, NewsDelay = 10, MessagesDelay = 30;
+    public const string Narrative = "Dana Reed was seen at the station before the bomb threat.";
     public const string DeviceId = "device_dana", Desktop = "dana_desktop", Folder = "dana_folder", Note = "dana_note",
         Diary = "dana_diary_encrypted", DiaryDecrypted = "dana_diary";
     public const string Birthday = "data_dana_birthday", OtherBirthday = "data_dana_birthday_other";
@@ -115,6 +116,7 @@ public static class AppsContent
         var later = b.Add<DelayState>("After the commentary", d => d.Seconds = 2);
         FlowBuilder.Chain(morning, later, Insider(b), b.Add<DelayState>("Cracking the diary", d => d.Seconds = DecryptionDelay), Decryption(b));
         FlowBuilder.Connect(later, Profile(b));
+        FlowBuilder.Connect(later, Influencer(b));
         FlowBuilder.Chain(uploaded, b.Add<DelayState>("Before the news", d => d.Seconds = NewsDelay), Ticker(b),
             b.Add<OrwellServerConnectionState>("Offline", s => s.HasConnectionToOrwellServer = false),
             b.Add<OrwellServerConnectionState>("Online", s => s.HasConnectionToOrwellServer = true));
@@ -148,6 +150,29 @@ public static class AppsContent
             s.Data.value.SetText(GameLanguage.Type.En, dateOfBirth);
         }), direction: FlowStateConnection.DirectionType.Submerge);
         return chunk;
+    }
+
+    /// <summary>
+    /// The Influencer's followers, a narrative about Dana on her influencer page, and its drop: uploaded, it spreads to
+    /// a news site, wins followers and sets the thesis.
+    /// </summary>
+    static FlowState Influencer(FlowBuilder b)
+    {
+        var followers = b.Add<InfluencerFollowerCountState>("Followers", s => s.AddCount = 12000);
+        var narrative = b.Add<UpdateProfileState>("Dana's narrative", s =>
+        {
+            s.PersonId = Dana;
+            s.Field = Person.BaseData.Activities;
+            s.Data.IsInfluencerUpload = true;
+            s.Data.value.SetText(GameLanguage.Type.En, Narrative);
+            s.Data.DropTextLocalized.SetText(GameLanguage.Type.En, Narrative);
+            s.Data.DragTextEndIndex.SetTextIndex(GameLanguage.Type.En, Narrative.Length - 1);
+        });
+        var drop = b.Add<UpdateDropRepeatableState>("Narrative dropped", s => { s.DropId = Orwell.Applications.Influencer.INFLUENCER_DROP_SLOT_ID + 0; s.CorrectUpdateProfile = narrative._objectId; });
+        FlowBuilder.Chain(followers, narrative, drop, b.Add<DocumentUpdatedState>("On the news", s => s.OldDocumentId = s.NewDocumentId = "website_news_dana"),
+            b.Add<InfluencerFollowerCountState>("More followers", s => s.AddCount = 3500),
+            b.Add<InfluencerThesisState>("Thesis", s => s.ThesisText = "Dana Reed is a danger to the city."));
+        return followers;
     }
 
     static FlowState Insider(FlowBuilder b) =>

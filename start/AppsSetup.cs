@@ -17,10 +17,11 @@ public static class AppsSetup
     {
         var tools = Node("AppTools", desktop);
         Add<CallVoiceOverController>(tools);
-        Tools(tools, desktop.root.GetComponentInChildren<ContentImportPrefabs>(true));
+        Tools(tools, desktop.root.GetComponentInChildren<ContentImportPrefabs>(true), desktop.root.GetComponentInChildren<ContentImportPrefabsIgnorance>(true));
         Listener(desktop);
         Insider(desktop);
         Profile(desktop);
+        Influencer(desktop);
         AppsContent.Build(desktop);
     }
 
@@ -145,10 +146,67 @@ public static class AppsSetup
     }
 
     /// <summary>
-    /// The tools the apps share: chunk info window, chunk and update drags, the upload evaluation, the update drop
-    /// window; and the rows of the chunk window.
+    /// The Influencer: its drop, the widgets of inserting, showing and uploading an update, the news graph; and the
+    /// influencer page of the Profile (thesis, narratives, followers).
     /// </summary>
-    static void Tools(Transform tools, ContentImportPrefabs prefabs)
+    static void Influencer(Transform desktop)
+    {
+        var root = Node("Influencer", desktop);
+        var window = root.gameObject.AddComponent<SimpleWindowPresenter>()._canvas = Node("Window", root);
+        var app = root.gameObject.AddComponent<Influencer>();
+        Icon(app, desktop, "Influencer");
+        var presenter = New<InfluencerPresenter>("Presenter", window);
+        T Widget<T>(string name) where T : Component => Fill(New<T>(name, presenter.transform));
+        presenter._backgroundWidget = Widget<FadeInOutAnimator>("BackgroundWidget").gameObject;
+        presenter._insertDataWidget = Widget<FadeInOutAnimator>("InsertDataWidget").gameObject;
+        presenter._dataInfoWidget = Widget<FadeInOutAnimator>("DataInfoWidget").gameObject;
+        presenter._uploadingWidget = Widget<FadeInOutAnimator>("UploadingWidget").gameObject;
+        presenter._uploadButton = New<Button>("UploadButton", presenter._dataInfoWidget.transform);
+        presenter._uploadButton.gameObject.AddComponent<Image>();
+        presenter._updateInfoLabel = New<TextMeshProUGUI>("UpdateInfo", presenter._dataInfoWidget.transform);
+        presenter._uploadingDataLabel = New<TextMeshProUGUI>("UploadingData", presenter._uploadingWidget.transform);
+        presenter._uploadingCircleInner = New<Image>("UploadingCircle", presenter._uploadingWidget.transform);
+        Fill(presenter._uploadingCircleInner.gameObject.AddComponent<LoadingScreenAnimation>());
+        var node = Widget<FadeImageSetAnimation>("MainNode");
+        node.Images.Add(node.gameObject.AddComponent<Image>());
+        node.Images.Add(New<Image>("Uploaded", node.transform));
+        presenter._mainNodeAnimation = node;
+        InfluencerReadyAnimation Ready(GameObject on) => Fill(on.AddComponent<InfluencerReadyAnimation>(), r => Fill(r.Outline));
+        presenter.ReadyAnimation = Ready(node.gameObject);
+        presenter.DataInfoReadyAnimation = Ready(presenter._dataInfoWidget);
+        Fill(presenter);
+        var drop = New<InfluencerUpdateDrop>("UpdateDrop", presenter._insertDataWidget.transform);
+        drop.gameObject.AddComponent<Image>();
+        drop._dropId = global::Orwell.Applications.Influencer.INFLUENCER_DROP_SLOT_ID + 0;
+        FlowBuilder.Set(app, "Presenter", presenter);
+        FlowBuilder.Set(app, "_updateDrops", new[] { drop });
+        Add<InfluencerGraphPresenter>(window, g =>
+        {
+            ((RectTransform)g.transform).sizeDelta = new Vector2(1200, 1000);
+            g.WebsiteNodePrefab = Prefab<InfluencerNewsWebsiteNode>("WebsiteNode", typeof(Image), typeof(DocumentImageButtonLink));
+            g.SocialNodePrefab = Prefab<InfluencerNewsWebsiteNode>("SocialNode", typeof(Image));
+            g.EdgePrefab = Prefab<Image>("Edge").gameObject;
+        });
+        Tidy(app, window);
+
+        var profile = desktop.GetComponentInChildren<Profile>(true);
+        var page = profile.gameObject.AddComponent<ProfilerInfluencerPresenter>();
+        page._canvas = New<CanvasGroup>("InfluencerPage", profile.GetComponent<SimpleWindowPresenter>()._canvas);
+        foreach (var f in typeof(ProfilerInfluencerPresenter).GetFields().Where(f => typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject)))
+            if (f.GetValue(page) == null) f.SetValue(page, f.FieldType == typeof(GameObject) ? (object)Node(f.Name.TrimStart('_'), page._canvas.transform).gameObject
+                : Node(f.Name.TrimStart('_'), page._canvas.transform).gameObject.AddComponent(f.FieldType));
+        page._followerBarAnimation.gameObject.AddComponent<Image>();
+        var entry = Prefab<PersonDataEntry>("Narrative");
+        entry._text = New<TextMeshProUGUI>("Text", entry.transform);
+        entry._text.gameObject.AddComponent<DocumentUpdateDrag>();
+        page._dataEntryLabel = Fill(entry).gameObject;
+    }
+
+    /// <summary>
+    /// The tools the apps share: chunk info window, chunk and update drags, the upload evaluation, the update drop
+    /// window; and the rows of the chunk window and the update boxes.
+    /// </summary>
+    static void Tools(Transform tools, ContentImportPrefabs prefabs, ContentImportPrefabsIgnorance updates)
     {
         var window = Prefab<ChunkWindow>("ChunkWindow");
         ((RectTransform)window.transform).sizeDelta = new Vector2(570, 400);
@@ -169,6 +227,18 @@ public static class AppsSetup
         });
         Add<DataChunkEvaluationTool>(tools);
         Add<UpdateDropWindowTool>(tools, t => Node("arrow", (t._windowPrefab = Host.NewPrefab("UpdateDropWindow")).transform));
+
+        // The boxes behind a profile text that can be dragged onto an update drop.
+        GameObject UpdateBox(string name)
+        {
+            var box = Prefab<UpdateDragBox>(name, typeof(Image));
+            box.targetGraphic = box.GetComponent<Image>();
+            return box.gameObject;
+        }
+        updates.UpdateBoxPrefab = UpdateBox("UpdateBox");
+        // A dragged update's drop goes above the grey-out, which the drop finds by this name.
+        tools.root.GetComponentInChildren<GreyOutTool>(true)._overlayConntrollerAllButEvaluation.name = "grey_out_everything_but_evaluation";
+        updates.InfluencerUpdateBoxPrefab = UpdateBox("InfluencerUpdateBox");
 
         // The chunk window's rows: a button first, an icon as the second image, the text as the first text; the
         // footers' texts hold the placeholders the window fills in.
@@ -269,12 +339,16 @@ public static class AppsSetup
             New<Image>("Icon", button.transform);
             tabbed._tabButtons.Add(button);
         }
-        var app = root.gameObject.AddComponent<T>();
+        return Icon(root.gameObject.AddComponent<T>(), desktop, name);
+    }
+
+    /// <summary>The app's desktop icon; the apps are unlocked from the start.</summary>
+    static T Icon<T>(T app, Transform desktop, string name) where T : App
+    {
         app.IsUnlocked = true;
         var icon = New<ApplicationButton>(name + "Icon", Node("AppIcons", desktop));
         icon._type = (App.AppType)Enum.Parse(typeof(App.AppType), name);
-        Fill(icon);
-        app._appIconPresenter = icon;
+        app._appIconPresenter = Fill(icon);
         return app;
     }
 

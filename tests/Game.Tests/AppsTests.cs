@@ -180,6 +180,27 @@ namespace Game.Tests
 			Assert.False(Shown("ChunkWindow(Clone)"));
 		}
 		[Fact]
+		public void ANarrativeDroppedOnTheInfluencerUploadsGrowsTheNewsAndWinsFollowers()
+		{
+			Play();
+			Click("ProfileIcon");
+			Click("InfluencerIcon");
+			Assert.Equal(AppsContent.Narrative, Text("narrativesParent/Narrative(Clone)/Text"));
+			Assert.Equal("12,000", Text("InfluencerPage/followerCountLabel"));
+			Drag("narrativesParent/Narrative(Clone)/InfluencerUpdateBox(Clone)", "UpdateDrop");
+			Assert.True(Host.RunUntil(() => Text("UpdateInfo") == AppsContent.Narrative, 5f));
+			int nodes = Nodes();
+			Assert.InRange(nodes, 10, 18);
+			Click("UploadButton");
+			Assert.True(Host.RunUntil(() => Text("InfluencerPage/thesisTextLabel") == "Dana Reed is a danger to the city.", 10f));
+			Assert.InRange(Nodes(), nodes + 3, nodes + 5);
+			Assert.True(Host.RunUntil(() => Text("InfluencerPage/followerCountLabel") == "15,500", 5f));
+			Assert.True(Host.RunUntil(() => Text("TimeTool/timeLabel") == "01:00 AM", 30f));
+		}
+
+		static int Nodes() => GameObject.Find("InfluencerGraphPresenter/NodeParent").transform.Cast<Transform>().Count(t => t.name == "SocialNode(Clone)");
+
+		[Fact]
 		public void AnArchivedChatWaitsUnopenedWithTheClockRunningUntilItsBookmarkOpensIt()
 		{
 			Play();

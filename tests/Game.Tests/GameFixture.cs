@@ -13,6 +13,10 @@ namespace Game.Tests
 		protected GameTest()
 		{
 			Host.Reset();
+			// The game's static references to a previous session's links, drops and drags go, as when it returns to the menu.
+			Orwell.Applications.HyperLink.ClearAllReferences();
+			UpdateDrop.ClearAllReferences();
+			UpdateDrag.ClearAllReferences();
 			Host.LogWriter = TextWriter.Null;
 			Environment.SetEnvironmentVariable("HOME", Folder);
 			Program.Setup(Folder);

@@ -159,6 +159,7 @@ namespace Orwell.Applications.Presenter
         {
             if (!this._backgroundVisible)
             {
+                InfluencerGraphPresenter.Instance.ResetAnimated();
                 this._backgroundWidget.SetActive(true);
                 this._insertDataWidget.SetActive(true);
                 StartCoroutine(this._backgroundWidgetFadeAnimator.FadeAllAtOnce(true, 1.0f, 0.0f));
