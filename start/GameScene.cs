@@ -130,7 +130,6 @@ public static class GameScene
 
         ReaderSetup.Build(desktop);
         AppsSetup.Build(desktop);
-        Interim.Apps(desktop);
 
         foreach (var a in canvas.GetComponentsInChildren<ScaleImageAnimation>(true).Append(logoutAnimation)) a.mImage = a.GetComponent<Image>();
         // Each overlay shows its children; its Image gives the overlay's colour.
