@@ -99,6 +99,24 @@ namespace Orwell.Documents
             }
         }
 
+        /// <summary>
+        /// A document's own counts; documents that gather counts from others override these.
+        /// </summary>
+        public override int GetUndiscoveredChunkAndUnvisitedLinkCount()
+        {
+            return UndiscoveredChunkCount + UnvisitedLinkCount;
+        }
+
+        public override int GetUnprocessedChunkCount()
+        {
+            return UnprocessedChunkCount;
+        }
+
+        public override int GetIgnoredChunkCount()
+        {
+            return IgnoredChunkCount;
+        }
+
         public virtual bool IsReachableByBookmarks()
         {
             return true;

@@ -110,21 +110,6 @@ namespace Orwell.Documents
             }
         }
 
-        public override int GetUndiscoveredChunkAndUnvisitedLinkCount()
-        {
-            return UndiscoveredChunkCount + UnvisitedLinkCount;
-        }
-
-        public override int GetUnprocessedChunkCount()
-        {
-            return UnprocessedChunkCount;
-        }
-
-        public override int GetIgnoredChunkCount()
-        {
-            return IgnoredChunkCount;
-        }
-
         public bool HasImagesFromAssetBundle()
         {
             return _imageAssets.Length > 0;

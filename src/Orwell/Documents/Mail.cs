@@ -72,20 +72,5 @@ namespace Orwell.Documents
                 ApplicationManager.Listener.UpdateIgnoredChunkCount(MailId);
             }
         }
-
-        public override int GetUndiscoveredChunkAndUnvisitedLinkCount()
-        {
-            return UndiscoveredChunkCount + UnvisitedLinkCount;
-        }
-
-        public override int GetUnprocessedChunkCount()
-        {
-            return UnprocessedChunkCount;
-        }
-
-        public override int GetIgnoredChunkCount()
-        {
-            return IgnoredChunkCount;
-        }
     }
 }
