@@ -18,14 +18,7 @@ namespace Game.Tests
 
 		static void Play()
 		{
-			Boot();
-			Assert.True(Host.RunUntil(() => SceneManager.GetSceneByName("MainMenu").isLoaded, 5f));
-			var load = SceneManager.LoadSceneAsync("Game", LoadSceneMode.Additive);
-			SaveGameManager.Instance.SavingSaveGameName = SaveGameManager.SAVEGAME_DEFAULT_NAME + 1;
-			SaveGameManager.Instance.UpdateGame(new SaveGame());
-			Assert.True(Host.RunUntil(() => load.isDone, 5f));
-			SceneManager.SetActiveScene(SceneManager.GetSceneByName("Game"));
-			GameSceneManager.UnloadScene(GameSceneManager.GameScenes.MainMenu);
+			LogIn();
 			Assert.True(Host.RunUntil(() => Shown(Forward), 15f));
 			for (int i = 0; i < 3; i++) { Click(Forward); Host.RunSeconds(1.5f); }
 		}
@@ -51,21 +44,6 @@ namespace Game.Tests
 			Assert.True(Host.RunUntil(() => !Shown("modalUi"), 3f));
 		}
 
-		static string Text(string path) => GameObject.Find(path)?.GetComponent<TMP_Text>().text;
-		static bool Shown(string path) => GameObject.Find(path) != null;
-		static Vector2 Centre(GameObject go) => ((RectTransform)go.transform).TransformPoint(((RectTransform)go.transform).rect.center);
-		static void Click(string path)
-		{
-			var go = GameObject.Find(path);
-			Assert.True(go != null && EventSystem.Click(go, Centre(go)), path);
-			Host.RunSeconds(0.5f);
-		}
-		static void Drag(string from, string to)
-		{
-			GameObject a = GameObject.Find(from), b = GameObject.Find(to);
-			Assert.True(EventSystem.Drag(a, Centre(a), b, Centre(b)));
-			Host.RunSeconds(0.5f);
-		}
 		static void OpenNote()
 		{
 			Click("InsiderIcon");

@@ -15,30 +15,6 @@ namespace Game.Tests
 	{
 		const string Forward = "modalUi/forwardImageButton", Logout = "LogoutTool/logoutToDebriefing", NextDay = "debriefingUI/nextDayButton";
 
-		static void LogIn()
-		{
-			Boot();
-			Assert.True(Host.RunUntil(() => SceneManager.GetSceneByName("MainMenu").isLoaded, 5f));
-			LogInFromMenu();
-		}
-
-		// As the log-in does: the profile's save (or a new one) is replayed while the game scene loads additively,
-		// which then becomes the active scene, and the main menu goes.
-		static void LogInFromMenu()
-		{
-			var saves = SaveGameManager.Instance;
-			var session = saves.GetAllSaveGamesWithPath().FirstOrDefault() ?? new SaveGame();
-			var load = SceneManager.LoadSceneAsync("Game", LoadSceneMode.Additive);
-			saves.SavingSaveGameName = SaveGameManager.SAVEGAME_DEFAULT_NAME + 1;
-			saves.UpdateGame(session);
-			Assert.True(Host.RunUntil(() => load.isDone, 5f));
-			SceneManager.SetActiveScene(SceneManager.GetSceneByName("Game"));
-			GameSceneManager.UnloadScene(GameSceneManager.GameScenes.MainMenu);
-		}
-
-		static string Text(string path) => GameObject.Find(path)?.GetComponent<TMP_Text>().text;
-		static bool Shown(string path) => GameObject.Find(path) != null;
-		static void Click(string path) { Assert.True(EventSystem.Click(GameObject.Find(path), Vector2.zero)); Host.RunSeconds(0.5f); }
 		static void Escape() { Input.PressKey(KeyCode.Escape); Host.RunSeconds(0.5f); }
 		static bool InMainMenu() => SceneManager.GetActiveScene().name == "MainMenu" && !SceneManager.GetSceneByName("Game").isLoaded;
 
@@ -60,9 +36,10 @@ namespace Game.Tests
 		[Fact]
 		public void ADayStartsWithTheSceneAndItsWaitsHoldTheFlow()
 		{
+			float start = 0;
+			SceneManager.sceneLoaded += (scene, mode) => start = scene.name == "Game" ? Time.time : start;
 			LogIn();
 			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Upload one data chunk on day 1", 10f));
-			float start = Time.time;
 			Assert.Equal("1 datachunk upload remaining.", Text("FlowEventManager/counterLabel"));
 			Click(Forward);
 			Assert.True(Host.RunUntil(() => Text("modalUi/commentTextModal") == "Good morning. This is day 1.", 2f));
@@ -72,7 +49,8 @@ namespace Game.Tests
 			Assert.True(Host.RunUntil(() => Text("modalUi/commentTextModal") == "Click through, then wait for the end of the day.", 2f));
 			Assert.False(Shown(Logout));
 			Assert.True(Host.RunUntil(() => Shown(Logout), Days.DelaySeconds));
-			Assert.InRange(Time.time - start, Days.DelaySeconds - 0.1f, Days.DelaySeconds + 0.1f);
+			// The delay runs from the day's start, shortly after the scene's.
+			Assert.InRange(Time.time - start, Days.DelaySeconds, Days.DelaySeconds + 1.5f);
 			Assert.Equal("1 datachunk upload remaining.", Text("FlowEventManager/counterLabel"));
 		}
 

@@ -18,21 +18,9 @@ namespace Game.Tests
 	{
 		const string View = "Reader/Window/Tabs/Website", Header = "Reader/Window/Header";
 
-		static void Play(params string[] commands)
+		static new void LogIn()
 		{
-			var output = new StringWriter();
-			Commands.Run(new StringReader(string.Join("\n", commands)), output);
-			Assert.All(output.ToString().Split('\n').Skip(1), line => Assert.Equal("", line.Trim()));
-		}
-
-		static void LogIn()
-		{
-			Boot();
-			SaveGameManager.Instance.SavingSaveGameName = "profile1";
-			SaveGameManager.Instance.SaveSessionToFile(false, new SaveGame { PlayerName = "Alex" }, true);
-			Host.RunSeconds(6f);
-			Play("click Slots/Slot1");
-			Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game" && !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
+			GameTest.LogIn();
 			Play("click ReaderIcon");
 		}
 
