@@ -97,7 +97,7 @@ public static class AppsContent
     }
 
     /// <summary>A text that is one data chunk, sized to its characters so that its centre lies on the chunk.</summary>
-    static void Chunk(Transform document, string id, string text)
+    internal static void Chunk(Transform document, string id, string text)
     {
         var label = New<TextMeshProUGUI>(id, document);
         label.text = "<link=\"" + id + "\">" + text + "</link>";

@@ -90,7 +90,7 @@ public static class AppsSetup
         Tidy(app, window);
     }
 
-    static void Profile(Transform desktop)
+    internal static void Profile(Transform desktop)
     {
         var app = Window<Profile>(desktop, "Profile", out var window, "Relationship", "Profile");
         var tabbed = app.GetComponent<SwipeTabbedPresenter>();
@@ -206,7 +206,7 @@ public static class AppsSetup
     /// The tools the apps share: chunk info window, chunk and update drags, the upload evaluation, the update drop
     /// window; and the rows of the chunk window and the update boxes.
     /// </summary>
-    static void Tools(Transform tools, ContentImportPrefabs prefabs, ContentImportPrefabsIgnorance updates)
+    internal static void Tools(Transform tools, ContentImportPrefabs prefabs, ContentImportPrefabsIgnorance updates)
     {
         var window = Prefab<ChunkWindow>("ChunkWindow");
         ((RectTransform)window.transform).sizeDelta = new Vector2(570, 400);

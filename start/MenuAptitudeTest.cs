@@ -8,13 +8,14 @@ using UnityEngine.UI;
 using static MenuScenes;
 
 /// <summary>
-/// The aptitude test scene: its flow "Aptitude Test" (one bookmark per test step, then a wait for the player's first
-/// data-chunk upload, then its ending state), the screens of the eight steps and the apps the test runs in.
+/// The aptitude test scene: its flow "Aptitude Test" (one bookmark per test step; the applicant as target person with a
+/// data chunk on the last step's page; a wait for the player's first upload, its ending state), the screens of the eight
+/// steps and the apps the test runs in.
 /// </summary>
 public static class MenuAptitudeTest
 {
     public const int Steps = 8;
-    public const string FlowId = "Aptitude Test", Task = "CHAR_TASK";
+    public const string FlowId = "Aptitude Test", Task = "CHAR_TASK", Chunk = "data_applicant";
 
     /// <summary>The flow, built once per run: the profile manager keeps the collection it found first.</summary>
     public static void RegisterFlow()
@@ -22,8 +23,22 @@ public static class MenuAptitudeTest
         var b = new FlowBuilder(3000);
         var states = new List<FlowState>();
         for (int i = 1; i <= Steps; i++) states.Add(b.Add<NewBookmarkState>("Bookmark step " + i, s => s.DocumentId = "test_step" + i));
+        // The applicant shows in the Profile app, and a moment later (its graph node made) becomes the target person; then
+        // the step-8 page's chunk is unlocked, whose upload updates the applicant's profile.
+        states.Add(b.Add<NewPersonState>("Applicant", s => s.PersonId = Task));
+        states.Add(b.Add<DelayState>("A moment later", d => d.Seconds = 1));
+        var target = b.Add<NewTargetPersonState>("Applicant is the target", s => s.PersonId = Task);
+        states.Add(target);
+        var chunk = b.Add<NewDataChunkState>("Chunk " + Chunk, s => { s.ChunkId = Chunk; s.FirstPersonInUpdates = Task; });
+        FlowBuilder.Connect(target, chunk);
+        FlowBuilder.Connect(chunk, b.Add<UpdateProfileState>("Update " + Chunk, u =>
+        {
+            u.PersonId = Task;
+            u.Field = Person.BaseData.Activities;
+            u.Data.value.SetText(GameLanguage.Type.En, "Passed the aptitude test");
+            u.ParentChunkState = chunk;
+        }), direction: FlowStateConnection.DirectionType.Submerge);
         states.Add(b.Add<WaitState>("Wait for an upload", s => { s.NumberOfActions = 1; s.CountDataChunksOnly = true; }));
-        states.Add(b.Add<OrState>("Test passed"));
         FlowBuilder.Chain(states.ToArray());
         Host.Register("Flows/StartingNodes/" + FlowId, b.Collection(FlowId, -1));
     }
@@ -42,9 +57,14 @@ public static class MenuAptitudeTest
 
         var canvas = Ui("AptitudeTest").transform;
         Host.FillReferences(Add<ApplicationManager>("ApplicationManager", canvas));
-        var chunkWindows = Add<ChunkInfoWindowTool>("ChunkInfoWindowTool", canvas).GetComponent<ChunkInfoWindowToolPresenter>();
-        chunkWindows._windowPrefab = Host.NewPrefab("ChunkWindow");
-        Host.FillReferences(chunkWindows);
+        // The Profile app and the tools of a chunk's upload, as in the game scene.
+        AppsSetup.Add<GreyOutTool>(canvas);
+        var prefabs = AppsSetup.New<ContentImportPrefabs>("ContentImportPrefabs", canvas);
+        prefabs._chunkBoxNormal = Host.NewPrefab("chunkBoxNormal");
+        prefabs._chunkBoxConflicting = Host.NewPrefab("chunkBoxConflicting");
+        ReaderSetup.ChunkBoxes(prefabs);
+        AppsSetup.Tools(AppsSetup.Node("AppTools", canvas), prefabs, AppsSetup.New<ContentImportPrefabsIgnorance>("ContentImportPrefabsIgnorance", canvas));
+        AppsSetup.Profile(canvas);
 
         // The test's Reader: its prefabs, then its window (two tabs) that holds every other part of it.
         var reader = Ui("Reader", canvas).AddComponent<AptitudeTestScreenHandler>();
@@ -72,6 +92,7 @@ public static class MenuAptitudeTest
             window._tabButtons.Add(Btn(tab + "Tab", window._canvas, tab));
         }
         web._websiteParent.SetParent(window._tabCanvases[1], false);
+        ((RectTransform)web._websiteParent).sizeDelta = new Vector2(ReaderSetup.Width, ReaderSetup.ViewHeight);
         web._websiteParent.gameObject.AddComponent<ScrollRect>().verticalScrollbar = Add<Scrollbar>("Scrollbar", web._websiteParent);
         foreach (var overlay in new Component[] { web._offlineDocumentOverlay, web._noConnectionToOrwellOverlay, web.LoadingBar }) overlay.gameObject.SetActive(false);
         web._blurDocumentOverlay.SetActive(false);
@@ -117,6 +138,7 @@ public static class MenuAptitudeTest
             page.RelativeTimestamps = new RelativeTimestamp[0];
             page._imageAssets = new ImageAsset[0];
             Label("Text", page.transform, "Step " + i + " of the test.");
+            if (i == Steps) AppsContent.Chunk(page.transform, Chunk, "I passed the test");
             pages._tabCanvases.Add(page.transform);
             documents.Add(page);
             cosmos.Add(page, GameLanguage.Type.En);

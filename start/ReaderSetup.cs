@@ -70,7 +70,7 @@ public static class ReaderSetup
 
     /// <summary>The boxes drawn behind a chunk's text (a selectable image per line) and the chunks' colours: black
     /// boxes, grey when ignored, green when inserted, red when conflicting, blue for the ending's chunks.</summary>
-    static void ChunkBoxes(ContentImportPrefabs p)
+    internal static void ChunkBoxes(ContentImportPrefabs p)
     {
         foreach (var box in new[] { p._chunkBoxNormal, p._chunkBoxConflicting })
         {

@@ -136,15 +136,12 @@ namespace Game.Tests
 				Assert.Equal("Aptitude test, step " + step, Text("Reader/Window/headerWebsiteLabel"));
 			}
 			Assert.Null(GameObject.Find("CreateProfile_Master/Next"));
-			// Stands in for the Profile app's upload, which reports the chunk to the flow and then asks for the test's end.
-			Orwell.Saving.ProfileManager.Instance.CheckEndOfAptitudeTest();
-			Host.RunSeconds(1f);
+			// The test ends with the player's upload: the page's chunk dragged onto the applicant's profile.
+			Click("ProfileIcon");
+			Click("PersonNode(Clone)");
 			Assert.Empty(Files());
-			FlowEventManager.GetInstance().HandleEvent(true);
-			FlowFSMController.GetInstance().Tick();
-			Orwell.Saving.ProfileManager.Instance.CheckEndOfAptitudeTest();
-			Assert.True(Host.RunUntil(() => !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
-			Assert.Equal("Intro", SceneManager.GetActiveScene().name);
+			Commands.Run(new StringReader("drag Step8/data_applicant DataChunkDropArea passed"), TextWriter.Null);
+			Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Intro", 20f));
 			Assert.False(SceneManager.GetSceneByName("AptitueTest").isLoaded);
 			Assert.Equal(new[] { "profile1.isg" }, Files());
 			Assert.Equal(("Anna Smith", 2), (Saves()[0].PlayerName, Saves()[0].PlayerPortrait));
