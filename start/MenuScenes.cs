@@ -123,8 +123,15 @@ public static class MenuScenes
 
     public static void AptitudeTest() => MenuAptitudeTest.Build();
 
-    /// <summary>The intro's own content is not part of the game's code: the scene only shows that it started.</summary>
-    public static void Intro() => Label("Intro", Ui("Intro").transform, "Intro");
+    /// <summary>The intro's own content is not part of the game's code: the scene shows that it started, and its end (Continue)
+    /// logs the new profile in, as a click on its slot does.</summary>
+    public static void Intro()
+    {
+        var intro = Ui("Intro").transform;
+        Label("Title", intro, "Intro");
+        Btn("Continue", intro, "Continue",
+            () => ProfileManager.Instance.ProfileSlots.First(s => s.AttachedSaveGame == SaveGameManager.Instance.CurrentSession).LoadAttachedSavegame());
+    }
 
     /// <summary>A profile card: the "create" content or the profile's name, days, portrait and options button.</summary>
     static UIProfileSlot Slot(string name, Transform parent)

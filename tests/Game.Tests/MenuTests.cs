@@ -119,7 +119,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ANewProfileRunsTheAptitudeTestAndIsSavedWhenItEnds()
+		public void ANewProfileRunsTheAptitudeTestIsSavedWhenItEndsAndAfterTheIntroPlaysDayOne()
 		{
 			BootWith();
 			Click("Slots/Slot1");
@@ -145,6 +145,13 @@ namespace Game.Tests
 			Assert.False(SceneManager.GetSceneByName("AptitueTest").isLoaded);
 			Assert.Equal(new[] { "profile1.isg" }, Files());
 			Assert.Equal(("Anna Smith", 2), (Saves()[0].PlayerName, Saves()[0].PlayerPortrait));
+			// The intro's end logs the new profile in: the game scene replaces the intro and the menu, and day 1 begins.
+			Click("Intro/Continue");
+			Assert.True(Host.RunUntil(() => !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
+			Assert.Equal("Game", SceneManager.GetActiveScene().name);
+			Assert.False(SceneManager.GetSceneByName("Intro").isLoaded);
+			Assert.True(Host.RunUntil(() => GameObject.Find("modalUi/objectiveTextModal")?.GetComponent<TMPro.TMP_Text>().text == "Upload one data chunk on day 1", 10f));
+			Assert.Equal("Anna Smith", SaveGameManager.Instance.CurrentSession.PlayerName);
 		}
 
 		[Fact]

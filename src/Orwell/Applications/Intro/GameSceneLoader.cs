@@ -49,8 +49,8 @@ namespace Orwell.Applications.Intro
         }
 
         /// <summary>
-        /// Once the intro is loaded it becomes the active scene and the main menu is unloaded. This
-        /// unloads the caller too, so it is the last step.
+        /// Once the intro is loaded it becomes the active scene. The main menu stays loaded: the
+        /// log-in that follows the intro runs from it and unloads the intro, then the menu.
         /// </summary>
         public IEnumerator WaitForIntroSceneLoadedAndUpdated()
         {
@@ -60,7 +60,6 @@ namespace Orwell.Applications.Intro
             }
 
             SceneManager.SetActiveScene(SceneManager.GetSceneByName(GameSceneManager.GetSceneName(GameSceneManager.GameScenes.Intro)));
-            GameSceneManager.UnloadScene(GameSceneManager.GameScenes.MainMenu);
         }
 
         private static AsyncOperation LoadScene(GameSceneManager.GameScenes scene)
