@@ -25,14 +25,6 @@ namespace Game.Tests
 			Host.RunSeconds(6f);
 		}
 
-		static void Click(string path)
-		{
-			Assert.True(EventSystem.Click(GameObject.Find(path) ?? throw new System.ArgumentException(path), Vector2.zero));
-			Host.RunSeconds(0.5f);
-		}
-
-		static string Text(string path) => GameObject.Find(path).GetComponent<TMPro.TMP_Text>().text;
-
 		// The saved profiles in file order, and the files' names.
 		static System.Collections.Generic.List<SaveGame> Saves() => SaveGameManager.Instance.GetAllSaveGamesWithPath();
 		static string[] Files() => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(Directory.GetFiles(SaveFolder), Path.GetFileName));
