@@ -1044,6 +1044,7 @@ public static class FileImportTools
             }
             AddChangeableTexts(textComponent, paragraph._textContents);
             AddTimeStamps(textComponent, paragraph._textContents);
+            AddPodcastTexts(textComponent, paragraph._textContents);
         }
         else
         {
