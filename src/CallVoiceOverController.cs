@@ -342,6 +342,7 @@ public class CallVoiceOverController : MonoBehaviour
         }
 
         _isPodcastVOPlaying = false;
+        StopPodcastVO();
     }
 
     void OnEndPodcastAtmoFinished()
