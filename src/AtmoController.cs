@@ -732,6 +732,7 @@ public class AtmoController : MonoBehaviour
                 StopCoroutine(_currentPodcastSubtitleAnimation);
             }
         }
+        if (_returnToAtmoAfterDocumentMusicCompleteRoutine != null) StopCoroutine(_returnToAtmoAfterDocumentMusicCompleteRoutine);
         StartCoroutine(ReturnToCurrentAtmo());
     }
 
