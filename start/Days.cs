@@ -40,6 +40,7 @@ public static class Days
             FlowBuilder.Chain(talk, delay, summary, end);
             if (day == 1) Documents.Flow(b, talk);
             if (day == 1) AppsContent.Flow(b, talk, solved);
+            MediaContent.Flow(b, talk, day);
             if (day == 3)
             {
                 var late = b.Add<DelayState>("Day 3 runs out", d => d.Seconds = LastDayDelaySeconds);

@@ -90,7 +90,7 @@ public static class Documents
         var holder = new GameObject("Websites");
         holder.SetActive(false);
         var pages = new List<(Website page, string[] text)>();
-        foreach (var (id, name, pageData) in Presences)
+        foreach (var (id, name, pageData) in Presences.Concat(MediaContent.Presences))
         {
             var ui = ReaderSetup.UI(id, holder.transform, ReaderSetup.Width, ContentHeight);
             TopLeft(ui, 0);
@@ -148,6 +148,7 @@ public static class Documents
                 if (text[i] != null) Populate(Text(page.transform, "Text" + i, i * ParagraphHeight), text[i]);
             page.RelativeTimestamps = page.GetComponentsInChildren<RelativeTimestamp>(true);
         }
+        MediaContent.Import();
     }
 
     static void Populate(TextMeshProUGUI field, string markup)

@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System.Linq;
+using Orwell.Documents;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Sound content: a radio station's website with a podcast (play and stop buttons, a spectrum, subtitles and a transcript
+/// that shows once the podcast was heard) and a page whose tune plays with its own play and stop buttons; each day's atmo
+/// with its first layer faded in, and day one's bookmarks of the two pages. Clips are blank, of the given lengths.
+/// </summary>
+public static class MediaContent
+{
+    public const string Podcast = "podcast_radio", PodcastPage = "website_radio_podcast", TunePage = "website_radio_tune";
+    public const string Subtitles = "Welcome to the show. Today we talk about the council.";
+    public const int PodcastSeconds = 4, TuneSeconds = 3, BookmarksDelay = 10;
+
+    /// <summary>The station's pages, in the form of Documents' presences.</summary>
+    public static readonly (string id, string name, (string id, string name, string[] text)[] pages)[] Presences =
+    {
+        ("presence_radio", "Town Radio", new[]
+        {
+            (PodcastPage, "Podcast", new[]
+            {
+                "This week's podcast: an interview at the town hall.",
+                "<p target=\"" + Podcast + "\" element=\"subtitles\">" + Subtitles + "</p>",
+                "<p target=\"" + Podcast + "\" element=\"transcript\">Transcript: " + Subtitles + "</p>",
+            }),
+            (TunePage, "Tune of the week", new[] { "Our tune of the week." }),
+        }),
+    };
+
+    /// <summary>Each day's atmo from its start, its first layer faded in; on day one, a while after the given state, the
+    /// bookmarks of the station's pages.</summary>
+    public static void Flow(FlowBuilder b, FlowState after, int day)
+    {
+        FlowBuilder.Chain(b.Add<PlayMusicState>("Atmo day " + day, s => s.Music = AtmoController.MusicPiece.IgnoranceAtmoDayOne + day - 1),
+            b.Add<FadeAtmoLayerState>("Atmo layer day " + day, s =>
+            {
+                s.AtmoLayer = new[] { AtmoController.AtmoLayer.Day1Layer1, AtmoController.AtmoLayer.Day2Layer1, AtmoController.AtmoLayer.Day3Layer1 }[day - 1];
+                s.FadeIn = true;
+            }));
+        if (day != 1) return;
+        var later = b.Add<DelayState>("Radio later in the morning", d => d.Seconds = BookmarksDelay);
+        FlowBuilder.Connect(after, later);
+        foreach (var page in new[] { PodcastPage, TunePage }) FlowBuilder.Connect(later, b.Add<NewBookmarkState>("Bookmark " + page, s => s.DocumentId = page));
+    }
+
+    /// <summary>What the import of the station's pages adds to their texts: the podcast's voice-over, word timings and
+    /// its images (play, stop, spectrum) made controls; the tune page's buttons with their clip.</summary>
+    public static void Import()
+    {
+        Host.Register("VoiceOver/" + Podcast, Persistent.BlankClip(Podcast, PodcastSeconds));
+        Resources.Load<VoiceOverTimingsCollectionObject>("VoiceOverTimings")._timings[Podcast] =
+            new FloatArray(Subtitles.Split(' ').Select((_, i) => i * 0.35f).ToArray());
+        Spectrum(ContentImportPrefabsIgnorance.Instance.SoundSpectrumVisualizer);
+
+        // The import looks for the page and the spectrum among active objects, as in the editor: the page leaves its
+        // inactive presence meanwhile.
+        var podcast = Cosmos.GetInstance().GetDocument(PodcastPage).transform;
+        var presence = podcast.parent;
+        podcast.SetParent(null, false);
+        FileImportTools.PopulateTextAndImages(new[] { "play", "stop", "spectrum" }.Select(element =>
+        {
+            Image(podcast, "podcast_" + element);
+            return (IInteractiveElement)new ImageParagraph { ImageId = "podcast_" + element, PodcastId = Podcast, PodcastElement = element };
+        }).ToList(), podcast.gameObject, false);
+        podcast.SetParent(presence, false);
+        // The pages hold their buttons, as a saved scene does (the buttons' Start sets the same once a page shows).
+        var document = podcast.GetComponent<Document>();
+        (document._playClipButton, document._stopClipButton) = (podcast.GetComponentInChildren<PodcastPlayButton>(true), podcast.GetComponentInChildren<PodcastStopButton>(true));
+
+        var tune = Cosmos.GetInstance().GetDocument(TunePage).transform;
+        var play = Image(tune, "tune_play").AddComponent<PlayClipButton>();
+        var stop = Image(tune, "tune_stop").AddComponent<StopClipButton>();
+        play._musicClip = Persistent.BlankClip("tune", TuneSeconds);
+        (play._stopButton, stop._startButton) = (stop, play);
+        (tune.GetComponent<Document>()._playClipButton, tune.GetComponent<Document>()._stopClipButton) = (play, stop);
+    }
+
+    static GameObject Image(Transform page, string name) => ReaderSetup.UI(name, page, 100, 100, typeof(Image)).gameObject;
+
+    /// <summary>The spectrum's prefab: a visualizer over its bars.</summary>
+    static void Spectrum(GameObject prefab)
+    {
+        var visualizer = prefab.AddComponent<RectTransform>().gameObject.AddComponent<SpectrumVisualizer>();
+        visualizer.BarsAmount = 4;
+        for (int i = 0; i < visualizer.BarsAmount; i++) ReaderSetup.UI("bar" + (i + 1), prefab.transform, 10, 10, typeof(Image));
+    }
+}

@@ -1,0 +1,93 @@
+namespace Game.Tests
+{
+	using System.IO;
+	using System.Linq;
+	using Orwell.Saving;
+	using TMPro;
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+	using Xunit;
+
+	// Sounds, music and language (start/MediaContent.cs), played with the start's typed commands after logging in to a
+	// profile: the radio station's podcast and tune, the day's atmo, UI sounds and the voice-over's ducking.
+	[Collection("engine")]
+	public class MediaTests : GameTest
+	{
+		const string PodcastPage = MediaContent.PodcastPage, Forward = "click modalUi/forwardImageButton";
+
+		static void Play(params string[] commands)
+		{
+			var output = new StringWriter();
+			Commands.Run(new StringReader(string.Join("\n", commands)), output);
+			Assert.All(output.ToString().Split('\n').Skip(1), line => Assert.Equal("", line.Trim()));
+		}
+
+		static void LogIn()
+		{
+			Play("click Slots/Slot1");
+			Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game" && !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
+			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame && !SaveGameManager.Instance.IsApplyingPostLoadingMeasures, 20f));
+		}
+
+		static void Boot(string player)
+		{
+			Boot();
+			SaveGameManager.Instance.SavingSaveGameName = "profile1";
+			SaveGameManager.Instance.SaveSessionToFile(false, new SaveGame { PlayerName = player }, true);
+			Host.RunSeconds(6f);
+		}
+
+		static AudioSource Source(string path) => GameObject.Find(path).GetComponent<AudioSource>();
+		// The atmo's sources that play (two rows take turns at each loop); the music setting 0.8 times the atmo's maximum 0.85.
+		static AudioSource Atmo() => AtmoController.GetInstance().GetComponentsInChildren<AudioSource>().First(a => a.name.StartsWith("Atmo Player") && a.isPlaying);
+		const float Full = 0.8f * 0.85f;
+		static string Text(string path) => GameObject.Find(path)?.GetComponent<TMP_Text>().text;
+
+		[Fact]
+		public void APodcastPlaysItsVoiceOverAndOnceHeardItsTranscriptShowsAlsoAfterLoggingInAgain()
+		{
+			Boot("Alex");
+			LogIn();
+			Play(Forward, "wait 1", Forward, "wait 1", Forward, "wait " + MediaContent.BookmarksDelay, "click ReaderIcon", "click Bookmarks Podcast", "click " + PodcastPage + "/podcast_play");
+			var voiceOver = Source("CallVoiceOverController/podcastVOAudioSource");
+			Assert.True(voiceOver.isPlaying);
+			Assert.Equal(MediaContent.Podcast, voiceOver.clip.name);
+			Assert.Equal("", Text(PodcastPage + "/Text2"));
+			Play("wait " + MediaContent.PodcastSeconds);
+			Assert.False(voiceOver.isPlaying);
+			Assert.Equal("Transcript: " + MediaContent.Subtitles, Text(PodcastPage + "/Text2"));
+
+			Play("key Escape", "click ingameMenuUI/toMainMenuButton", "click YesButton", "wait 8");
+			LogIn();
+			Assert.True(GameEventManager.Instance.DidEventOccur(GameEventManager.EventType.PodcastCompleted, MediaContent.Podcast));
+			Play("click ReaderIcon", "click Reader/Window/Header/BookmarksTab", "click Bookmarks Podcast");
+			Assert.Equal("Transcript: " + MediaContent.Subtitles, Text(PodcastPage + "/Text2"));
+		}
+	
+		[Fact]
+		public void TheDaysAtmoFadesInDucksUnderThePodcastAndGivesWayToADocumentsTune()
+		{
+			Boot("Alex");
+			LogIn();
+			Play(Forward, "wait 1", Forward, "wait 1", Forward, "wait " + MediaContent.BookmarksDelay);
+			Assert.Equal("atmo0", Atmo().clip.name);
+			Assert.Equal(Full, Atmo().volume, 3);
+			var sounds = Source("AudioPlayer");
+			Assert.False(sounds.isPlaying);
+			Play("click ReaderIcon");
+			Assert.True(sounds.isPlaying);
+
+			Play("click Bookmarks Podcast", "click " + PodcastPage + "/podcast_play");
+			Assert.Equal(Full * 0.34f, Atmo().volume, 3);
+			Play("wait " + MediaContent.PodcastSeconds);
+			Assert.Equal(Full, Atmo().volume, 3);
+
+			Play("click Reader/Window/Header/BookmarksTab", "click Bookmarks Tune", "click " + MediaContent.TunePage + "/tune_play", "wait 2.5");
+			var tune = Source("AtmoController/stingerOrDocumentAudioSource");
+			Assert.Equal(("tune", true, 0f), (tune.clip.name, tune.isPlaying, Atmo().volume));
+			Play("click " + MediaContent.TunePage + "/tune_stop", "wait 6.5");
+			Assert.False(tune.isPlaying);
+			Assert.Equal(Full, Atmo().volume, 3);
+		}
+	}
+}
