@@ -41,7 +41,7 @@ public static class AppsContent
         mail.ToLabel.text = "{" + Chris + "}";
         mail.Text = New<TextMeshProUGUI>("Text", mail.transform);
         mail.Text.text = "See you at noon at the station.";
-        cosmos.Add(mail, GameLanguage.Type.En);
+        cosmos.Add(mail, GameScene.Language);
 
         // Dana's computer: the desktop leads to a folder with a note and an encrypted diary, whose decrypted
         // version is linked from the folder once it is unlocked.
@@ -75,7 +75,7 @@ public static class AppsContent
                 l.gameObject.SetActive(link != DiaryDecrypted);
             }
             pages._tabCanvases.Add(page.transform);
-            cosmos.Add(page, GameLanguage.Type.En);
+            cosmos.Add(page, GameScene.Language);
             return page;
         }
         device.Desktop = Page(Desktop, "Desktop", InsiderDocument.InsiderDocumentType.InsiderDesktop, "Dana's desktop", Folder);
@@ -86,7 +86,7 @@ public static class AppsContent
         Page(Diary, "Diary", InsiderDocument.InsiderDocumentType.InsiderNoteEncrypted, "This document is encrypted.");
         Page(DiaryDecrypted, "Diary", InsiderDocument.InsiderDocumentType.InsiderNote, "Dear diary, I met Chris today.");
         FlowBuilder.Set(device, "_documents", pages._tabCanvases.Select(t => (Document)t.GetComponent<InsiderDocument>()).ToList());
-        cosmos.Add(device, GameLanguage.Type.En);
+        cosmos.Add(device, GameScene.Language);
 
         // The call's voice-over: a clip per line and the word timings of its first line.
         Host.Register("VoiceOver/" + CallId + "_1", Persistent.BlankClip(CallId + "_1", 2));
@@ -147,7 +147,7 @@ public static class AppsContent
             s.PersonId = Dana;
             s.Field = Person.BaseData.DateOfBirth;
             s.ParentChunkState = chunk;
-            s.Data.value.SetText(GameLanguage.Type.En, dateOfBirth);
+            s.Data.value.SetText(GameScene.Language, dateOfBirth);
         }), direction: FlowStateConnection.DirectionType.Submerge);
         return chunk;
     }
@@ -164,9 +164,9 @@ public static class AppsContent
             s.PersonId = Dana;
             s.Field = Person.BaseData.Activities;
             s.Data.IsInfluencerUpload = true;
-            s.Data.value.SetText(GameLanguage.Type.En, Narrative);
-            s.Data.DropTextLocalized.SetText(GameLanguage.Type.En, Narrative);
-            s.Data.DragTextEndIndex.SetTextIndex(GameLanguage.Type.En, Narrative.Length - 1);
+            s.Data.value.SetText(GameScene.Language, Narrative);
+            s.Data.DropTextLocalized.SetText(GameScene.Language, Narrative);
+            s.Data.DragTextEndIndex.SetTextIndex(GameScene.Language, Narrative.Length - 1);
         });
         var drop = b.Add<UpdateDropRepeatableState>("Narrative dropped", s => { s.DropId = Orwell.Applications.Influencer.INFLUENCER_DROP_SLOT_ID + 0; s.CorrectUpdateProfile = narrative._objectId; });
         FlowBuilder.Chain(followers, narrative, drop, b.Add<DocumentUpdatedState>("On the news", s => s.OldDocumentId = s.NewDocumentId = "website_news_dana"),

@@ -30,7 +30,7 @@ public static class Days
                 FlowBuilder.Connect(last, line, direction: last == talk ? FlowStateConnection.DirectionType.Submerge : FlowStateConnection.DirectionType.Sibling);
                 last = line;
             }
-            var objective = b.Add<NewObjectiveState>("Objective day " + day, o => o.ObjectiveText.SetText(GameLanguage.Type.En, "Upload one data chunk on day " + day));
+            var objective = b.Add<NewObjectiveState>("Objective day " + day, o => o.ObjectiveText.SetText(GameScene.Language, "Upload one data chunk on day " + day));
             var upload = b.Add<WaitState>("Upload day " + day, w => { w.NumberOfActions = 1; w.ShowCounterInUI = w.CountDataChunksOnly = true; });
             var solved = b.Add<ObjectiveSolvedState>("Solved day " + day, s => s.ObjectiveState = objective);
             var delay = b.Add<DelayState>("Delay day " + day, d => d.Seconds = DelaySeconds);

@@ -77,7 +77,7 @@ public static class Documents
                 {
                     u.PersonId = person;
                     u.Field = field;
-                    u.Data.value.SetText(GameLanguage.Type.En, data);
+                    u.Data.value.SetText(GameScene.Language, data);
                     u.ParentChunkState = state;
                 }), direction: FlowStateConnection.DirectionType.Submerge);
         }
@@ -98,7 +98,7 @@ public static class Documents
             var tabs = ui.gameObject.AddComponent<Orwell.Applications.Presenter.TabbedWindowPresenter>();
             presence._id = id;
             presence._displayName = name;
-            presence._language = GameLanguage.Type.En;
+            presence._language = GameScene.Language;
             presence._gameObjectUI = ui.gameObject;
             presence._backgroundImage = ReaderSetup.UI("Background", ui, ReaderSetup.Width, ContentHeight, typeof(Image)).GetComponent<Image>();
             presence.Header = TopLeft(ReaderSetup.UI("Header", ui, ReaderSetup.Width, 100, typeof(WebsiteHeader)), 0).GetComponent<WebsiteHeader>();
@@ -111,7 +111,7 @@ public static class Documents
                 var page = TopLeft(ReaderSetup.UI(pageId, ui, ReaderSetup.Width, ContentHeight - 150, typeof(Website)), 150).GetComponent<Website>();
                 page._id = pageId;
                 page._displayName = pageName;
-                page.Language = GameLanguage.Type.En;
+                page.Language = GameScene.Language;
                 page._onlinePresence = presence;
                 page._backgroundColor = Color.white;
                 tabs._tabCanvases.Add(page.transform);

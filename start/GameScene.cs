@@ -12,6 +12,9 @@ using UnityEngine.UI;
 /// </summary>
 public static class GameScene
 {
+    /// <summary>The scene's language (its GameLanguage's): the content is registered and written in it.</summary>
+    public static GameLanguage.Type Language = GameLanguage.Type.En;
+
     public static void Build()
     {
         var eventSystem = new GameObject("EventSystem", typeof(EventSystem)).GetComponent<EventSystem>();
@@ -107,7 +110,7 @@ public static class GameScene
 
         Add<FlowEventManager>(root);
         Add<Cosmos>(root, c => Days.Persons(c));
-        Add<GameLanguage>(root, l => l._language = GameLanguage.Type.En);
+        Add<GameLanguage>(root, l => l._language = Language);
         Add<FlowFSMController>(root, Days.Configure);
         Add<GameEventManager>(root);
         Add<NameResolver>(root);

@@ -7,26 +7,37 @@ using UnityEngine.UI;
 /// <summary>
 /// Sound content: a radio station's website with a podcast (play and stop buttons, a spectrum, subtitles and a transcript
 /// that shows once the podcast was heard) and a page whose tune plays with its own play and stop buttons; each day's atmo
-/// with its first layer faded in, and day one's bookmarks of the two pages. Clips are blank, of the given lengths.
+/// with its first layer faded in, and day one's bookmarks of the two pages. Clips are blank, of the given lengths. The
+/// station's texts are in the scene's language, English or German.
 /// </summary>
 public static class MediaContent
 {
     public const string Podcast = "podcast_radio", PodcastPage = "website_radio_podcast", TunePage = "website_radio_tune";
-    public const string Subtitles = "Welcome to the show. Today we talk about the council.";
     public const int PodcastSeconds = 4, TuneSeconds = 3, BookmarksDelay = 10;
 
+    /// <summary>The station's texts in the scene's language: station, podcast page, its text, the podcast's words, the
+    /// transcript's heading, tune page, its text.</summary>
+    static string[] Texts => GameScene.Language == GameLanguage.Type.De
+        ? new[] { "Stadtradio", "Podcast", "Der Podcast der Woche: ein Interview im Rathaus.", "Willkommen zur Sendung. Heute geht es um den Stadtrat.",
+            "Mitschrift: ", "Melodie der Woche", "Unsere Melodie der Woche." }
+        : new[] { "Town Radio", "Podcast", "This week's podcast: an interview at the town hall.", "Welcome to the show. Today we talk about the council.",
+            "Transcript: ", "Tune of the week", "Our tune of the week." };
+
+    public static string Subtitles => Texts[3];
+    public static string Transcript => Texts[4] + Subtitles;
+
     /// <summary>The station's pages, in the form of Documents' presences.</summary>
-    public static readonly (string id, string name, (string id, string name, string[] text)[] pages)[] Presences =
+    public static (string id, string name, (string id, string name, string[] text)[] pages)[] Presences => new[]
     {
-        ("presence_radio", "Town Radio", new[]
+        ("presence_radio", Texts[0], new[]
         {
-            (PodcastPage, "Podcast", new[]
+            (PodcastPage, Texts[1], new[]
             {
-                "This week's podcast: an interview at the town hall.",
+                Texts[2],
                 "<p target=\"" + Podcast + "\" element=\"subtitles\">" + Subtitles + "</p>",
-                "<p target=\"" + Podcast + "\" element=\"transcript\">Transcript: " + Subtitles + "</p>",
+                "<p target=\"" + Podcast + "\" element=\"transcript\">" + Transcript + "</p>",
             }),
-            (TunePage, "Tune of the week", new[] { "Our tune of the week." }),
+            (TunePage, Texts[5], new[] { Texts[6] }),
         }),
     };
 

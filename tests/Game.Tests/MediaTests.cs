@@ -55,13 +55,13 @@ namespace Game.Tests
 			Assert.Equal("", Text(PodcastPage + "/Text2"));
 			Play("wait " + MediaContent.PodcastSeconds);
 			Assert.False(voiceOver.isPlaying);
-			Assert.Equal("Transcript: " + MediaContent.Subtitles, Text(PodcastPage + "/Text2"));
+			Assert.Equal(MediaContent.Transcript, Text(PodcastPage + "/Text2"));
 
 			Play("key Escape", "click ingameMenuUI/toMainMenuButton", "click YesButton", "wait 8");
 			LogIn();
 			Assert.True(GameEventManager.Instance.DidEventOccur(GameEventManager.EventType.PodcastCompleted, MediaContent.Podcast));
 			Play("click ReaderIcon", "click Reader/Window/Header/BookmarksTab", "click Bookmarks Podcast");
-			Assert.Equal("Transcript: " + MediaContent.Subtitles, Text(PodcastPage + "/Text2"));
+			Assert.Equal(MediaContent.Transcript, Text(PodcastPage + "/Text2"));
 		}
 	
 		[Fact]
@@ -88,6 +88,19 @@ namespace Game.Tests
 			Play("click " + MediaContent.TunePage + "/tune_stop", "wait 6.5");
 			Assert.False(tune.isPlaying);
 			Assert.Equal(Full, Atmo().volume, 3);
+		}
+	
+		[Fact]
+		public void AGermanGameTakesItsTextsFromTheGermanLanguageFileAndShowsTheGermanDocuments()
+		{
+			Boot("Alex");
+			GameScene.Language = GameLanguage.Type.De;
+			LogIn();
+			Play(Forward, "wait 1", Forward, "wait 1", Forward, "wait " + MediaContent.BookmarksDelay, "click ReaderIcon", "click Bookmarks Front page");
+			Assert.StartsWith("Our reporter Alex met Anna Adler and Unbekannt at the town hall.", Text(Documents.Home + "/Text1"));
+			Play("click Reader/Window/Header/BookmarksTab", "click Bookmarks Podcast");
+			Assert.Equal("Stadtradio", Text("presence_radio/Header/Title"));
+			Assert.Equal("Der Podcast der Woche: ein Interview im Rathaus.", Text(PodcastPage + "/Text0"));
 		}
 	}
 }
