@@ -6,22 +6,23 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Sound content: a radio station's website with a podcast (play and stop buttons, a spectrum, subtitles and a transcript
-/// that shows once the podcast was heard) and a page whose tune plays with its own play and stop buttons; each day's atmo
+/// that shows once the podcast was heard), a page whose tune plays with its own play and stop buttons and links to a page
+/// with music of its own; each day's atmo
 /// with its first layer faded in, and day one's bookmarks of the two pages. Clips are blank, of the given lengths. The
 /// station's texts are in the scene's language, English or German.
 /// </summary>
 public static class MediaContent
 {
-    public const string Podcast = "podcast_radio", PodcastPage = "website_radio_podcast", TunePage = "website_radio_tune";
+    public const string Podcast = "podcast_radio", PodcastPage = "website_radio_podcast", TunePage = "website_radio_tune", LivePage = "website_radio_live";
     public const int PodcastSeconds = 4, TuneSeconds = 3, BookmarksDelay = 10;
 
     /// <summary>The station's texts in the scene's language: station, podcast page, its text, the podcast's words, the
-    /// transcript's heading, tune page, its text.</summary>
+    /// transcript's heading, tune page, its text, live page, its text.</summary>
     static string[] Texts => GameScene.Language == GameLanguage.Type.De
         ? new[] { "Stadtradio", "Podcast", "Der Podcast der Woche: ein Interview im Rathaus.", "Willkommen zur Sendung. Heute geht es um den Stadtrat.",
-            "Mitschrift: ", "Melodie der Woche", "Unsere Melodie der Woche." }
+            "Mitschrift: ", "Melodie der Woche", "Unsere Melodie der Woche. <l id=\"" + LivePage + "\">Live hören</l>", "Live", "Wir sind auf Sendung." }
         : new[] { "Town Radio", "Podcast", "This week's podcast: an interview at the town hall.", "Welcome to the show. Today we talk about the council.",
-            "Transcript: ", "Tune of the week", "Our tune of the week." };
+            "Transcript: ", "Tune of the week", "Our tune of the week. <l id=\"" + LivePage + "\">Listen live</l>", "Live", "We are on air." };
 
     public static string Subtitles => Texts[3];
     public static string Transcript => Texts[4] + Subtitles;
@@ -38,6 +39,7 @@ public static class MediaContent
                 "<p target=\"" + Podcast + "\" element=\"transcript\">" + Transcript + "</p>",
             }),
             (TunePage, Texts[5], new[] { Texts[6] }),
+            (LivePage, Texts[7], new[] { Texts[8] }),
         }),
     };
 
@@ -87,6 +89,7 @@ public static class MediaContent
         play._musicClip = Persistent.BlankClip("tune", TuneSeconds);
         (play._stopButton, stop._startButton) = (stop, play);
         (tune.GetComponent<Document>()._playClipButton, tune.GetComponent<Document>()._stopClipButton) = (play, stop);
+        Cosmos.GetInstance().GetDocument(LivePage)._backgroundMusic = Persistent.BlankClip("live", TuneSeconds);
     }
 
     static GameObject Image(Transform page, string name) => ReaderSetup.UI(name, page, 100, 100, typeof(Image)).gameObject;

@@ -91,6 +91,20 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void APagesMusicPlaysWhileThePageIsOpenAndTheAtmoReturnsWhenThePlayerLeavesIt()
+		{
+			Boot("Alex");
+			LogIn();
+			Play(Forward, "wait 1", Forward, "wait 1", Forward, "wait " + MediaContent.BookmarksDelay, "click ReaderIcon", "click Bookmarks Tune",
+				"click " + MediaContent.TunePage + "/Text0 Listen live", "wait " + 3 * MediaContent.TuneSeconds);
+			var music = Source("AtmoController/stingerOrDocumentAudioSource");
+			Assert.Equal(("live", true, 0f), (music.clip.name, music.isPlaying, Atmo().volume));
+			Play("click Reader/Window/Header/BookmarksTab", "wait 6.5");
+			Assert.False(music.isPlaying);
+			Assert.Equal(Full, Atmo().volume, 3);
+		}
+
+		[Fact]
 		public void AGermanGameTakesItsTextsFromTheGermanLanguageFileAndShowsTheGermanDocuments()
 		{
 			Boot("Alex");
