@@ -6,10 +6,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Sound content: a radio station's website with a podcast (play and stop buttons, a spectrum, subtitles and a transcript
-/// that shows once the podcast was heard), a page whose tune plays with its own play and stop buttons and links to a page
-/// with music of its own; each day's atmo
-/// with its first layer faded in, and day one's bookmarks of the two pages. Clips are blank, of the given lengths. The
-/// station's texts are in the scene's language, English or German.
+/// that shows once the podcast was heard), a page whose tune plays with its own play and stop buttons and that links to a
+/// page with music of its own; each day's atmo with its first layer faded in, and day one's bookmarks of the podcast and
+/// the tune. Clips are blank, of the given lengths. The station's texts are in the scene's language, English or German.
 /// </summary>
 public static class MediaContent
 {

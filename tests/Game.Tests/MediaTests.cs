@@ -9,7 +9,8 @@ namespace Game.Tests
 	using Xunit;
 
 	// Sounds, music and language (start/MediaContent.cs), played with the start's typed commands after logging in to a
-	// profile: the radio station's podcast and tune, the day's atmo, UI sounds and the voice-over's ducking.
+	// profile: the radio station's podcast, tune and live page, the day's atmo, a UI sound, the voice-over's ducking; a
+	// game in German.
 	[Collection("engine")]
 	public class MediaTests : GameTest
 	{
@@ -29,12 +30,15 @@ namespace Game.Tests
 			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame && !SaveGameManager.Instance.IsApplyingPostLoadingMeasures, 20f));
 		}
 
-		static void Boot(string player)
+		// Logs in to a saved profile and clicks the morning's commentary away; the station's bookmarks come meanwhile.
+		static void StartTheDay()
 		{
 			Boot();
 			SaveGameManager.Instance.SavingSaveGameName = "profile1";
-			SaveGameManager.Instance.SaveSessionToFile(false, new SaveGame { PlayerName = player }, true);
+			SaveGameManager.Instance.SaveSessionToFile(false, new SaveGame { PlayerName = "Alex" }, true);
 			Host.RunSeconds(6f);
+			LogIn();
+			Play(Forward, "wait 1", Forward, "wait 1", Forward, "wait " + MediaContent.BookmarksDelay);
 		}
 
 		static AudioSource Source(string path) => GameObject.Find(path).GetComponent<AudioSource>();
@@ -46,9 +50,8 @@ namespace Game.Tests
 		[Fact]
 		public void APodcastPlaysItsVoiceOverAndOnceHeardItsTranscriptShowsAlsoAfterLoggingInAgain()
 		{
-			Boot("Alex");
-			LogIn();
-			Play(Forward, "wait 1", Forward, "wait 1", Forward, "wait " + MediaContent.BookmarksDelay, "click ReaderIcon", "click Bookmarks Podcast", "click " + PodcastPage + "/podcast_play");
+			StartTheDay();
+			Play("click ReaderIcon", "click Bookmarks Podcast", "click " + PodcastPage + "/podcast_play");
 			var voiceOver = Source("CallVoiceOverController/podcastVOAudioSource");
 			Assert.True(voiceOver.isPlaying);
 			Assert.Equal(MediaContent.Podcast, voiceOver.clip.name);
@@ -63,13 +66,11 @@ namespace Game.Tests
 			Play("click ReaderIcon", "click Reader/Window/Header/BookmarksTab", "click Bookmarks Podcast");
 			Assert.Equal(MediaContent.Transcript, Text(PodcastPage + "/Text2"));
 		}
-	
+
 		[Fact]
 		public void TheDaysAtmoFadesInDucksUnderThePodcastAndGivesWayToADocumentsTune()
 		{
-			Boot("Alex");
-			LogIn();
-			Play(Forward, "wait 1", Forward, "wait 1", Forward, "wait " + MediaContent.BookmarksDelay);
+			StartTheDay();
 			Assert.Equal("atmo0", Atmo().clip.name);
 			Assert.Equal(Full, Atmo().volume, 3);
 			var sounds = Source("AudioPlayer");
@@ -89,14 +90,12 @@ namespace Game.Tests
 			Assert.False(tune.isPlaying);
 			Assert.Equal(Full, Atmo().volume, 3);
 		}
-	
+
 		[Fact]
 		public void APagesMusicPlaysWhileThePageIsOpenAndTheAtmoReturnsWhenThePlayerLeavesIt()
 		{
-			Boot("Alex");
-			LogIn();
-			Play(Forward, "wait 1", Forward, "wait 1", Forward, "wait " + MediaContent.BookmarksDelay, "click ReaderIcon", "click Bookmarks Tune",
-				"click " + MediaContent.TunePage + "/Text0 Listen live", "wait " + 3 * MediaContent.TuneSeconds);
+			StartTheDay();
+			Play("click ReaderIcon", "click Bookmarks Tune", "click " + MediaContent.TunePage + "/Text0 Listen live", "wait " + 3 * MediaContent.TuneSeconds);
 			var music = Source("AtmoController/stingerOrDocumentAudioSource");
 			Assert.Equal(("live", true, 0f), (music.clip.name, music.isPlaying, Atmo().volume));
 			Play("click Reader/Window/Header/BookmarksTab", "wait 6.5");
@@ -107,10 +106,9 @@ namespace Game.Tests
 		[Fact]
 		public void AGermanGameTakesItsTextsFromTheGermanLanguageFileAndShowsTheGermanDocuments()
 		{
-			Boot("Alex");
 			GameScene.Language = GameLanguage.Type.De;
-			LogIn();
-			Play(Forward, "wait 1", Forward, "wait 1", Forward, "wait " + MediaContent.BookmarksDelay, "click ReaderIcon", "click Bookmarks Front page");
+			StartTheDay();
+			Play("click ReaderIcon", "click Bookmarks Front page");
 			Assert.StartsWith("Our reporter Alex met Anna Adler and Unbekannt at the town hall.", Text(Documents.Home + "/Text1"));
 			Play("click Reader/Window/Header/BookmarksTab", "click Bookmarks Podcast");
 			Assert.Equal("Stadtradio", Text("presence_radio/Header/Title"));
