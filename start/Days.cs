@@ -30,7 +30,7 @@ public static class Days
                 FlowBuilder.Connect(last, line, direction: last == talk ? FlowStateConnection.DirectionType.Submerge : FlowStateConnection.DirectionType.Sibling);
                 last = line;
             }
-            var objective = b.Add<NewObjectiveState>("Objective day " + day, o => o.ObjectiveText.SetText(GameLanguage.Type.En, "Upload one data chunk on day " + day));
+            var objective = b.Add<NewObjectiveState>("Objective day " + day, o => o.ObjectiveText.SetText(GameScene.Language, "Upload one data chunk on day " + day));
             var upload = b.Add<WaitState>("Upload day " + day, w => { w.NumberOfActions = 1; w.ShowCounterInUI = w.CountDataChunksOnly = true; });
             var solved = b.Add<ObjectiveSolvedState>("Solved day " + day, s => s.ObjectiveState = objective);
             var delay = b.Add<DelayState>("Delay day " + day, d => d.Seconds = DelaySeconds);
@@ -40,6 +40,7 @@ public static class Days
             FlowBuilder.Chain(talk, delay, summary, end);
             if (day == 1) Documents.Flow(b, talk);
             if (day == 1) AppsContent.Flow(b, talk, solved);
+            MediaContent.Flow(b, talk, day);
             if (day == 3)
             {
                 var late = b.Add<DelayState>("Day 3 runs out", d => d.Seconds = LastDayDelaySeconds);

@@ -77,7 +77,7 @@ public static class Documents
                 {
                     u.PersonId = person;
                     u.Field = field;
-                    u.Data.value.SetText(GameLanguage.Type.En, data);
+                    u.Data.value.SetText(GameScene.Language, data);
                     u.ParentChunkState = state;
                 }), direction: FlowStateConnection.DirectionType.Submerge);
         }
@@ -90,7 +90,7 @@ public static class Documents
         var holder = new GameObject("Websites");
         holder.SetActive(false);
         var pages = new List<(Website page, string[] text)>();
-        foreach (var (id, name, pageData) in Presences)
+        foreach (var (id, name, pageData) in Presences.Concat(MediaContent.Presences))
         {
             var ui = ReaderSetup.UI(id, holder.transform, ReaderSetup.Width, ContentHeight);
             TopLeft(ui, 0);
@@ -98,7 +98,7 @@ public static class Documents
             var tabs = ui.gameObject.AddComponent<Orwell.Applications.Presenter.TabbedWindowPresenter>();
             presence._id = id;
             presence._displayName = name;
-            presence._language = GameLanguage.Type.En;
+            presence._language = GameScene.Language;
             presence._gameObjectUI = ui.gameObject;
             presence._backgroundImage = ReaderSetup.UI("Background", ui, ReaderSetup.Width, ContentHeight, typeof(Image)).GetComponent<Image>();
             presence.Header = TopLeft(ReaderSetup.UI("Header", ui, ReaderSetup.Width, 100, typeof(WebsiteHeader)), 0).GetComponent<WebsiteHeader>();
@@ -111,7 +111,7 @@ public static class Documents
                 var page = TopLeft(ReaderSetup.UI(pageId, ui, ReaderSetup.Width, ContentHeight - 150, typeof(Website)), 150).GetComponent<Website>();
                 page._id = pageId;
                 page._displayName = pageName;
-                page.Language = GameLanguage.Type.En;
+                page.Language = GameScene.Language;
                 page._onlinePresence = presence;
                 page._backgroundColor = Color.white;
                 tabs._tabCanvases.Add(page.transform);
@@ -148,6 +148,7 @@ public static class Documents
                 if (text[i] != null) Populate(Text(page.transform, "Text" + i, i * ParagraphHeight), text[i]);
             page.RelativeTimestamps = page.GetComponentsInChildren<RelativeTimestamp>(true);
         }
+        MediaContent.Import();
     }
 
     static void Populate(TextMeshProUGUI field, string markup)
