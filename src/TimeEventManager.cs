@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Hands each new minute of the in-game clock on to the flow: it ticks the flow, so states bound to
-/// a clock time are checked at that minute.
+/// Hands each new minute of the in-game clock on to the flow: it ticks the flow.
 /// </summary>
 public class TimeEventManager : MonoBehaviour
 {
