@@ -8,6 +8,4 @@ public interface IDataChunkDragHandler
     void OnBeginDataChunkDrag(DataChunk datachunk);
 
     void OnEndDataChunkDrag(bool dragWasAborted);
-
-    void OnDataChunkDrop(DataChunk datachunk);
 }

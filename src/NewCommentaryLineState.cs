@@ -12,7 +12,6 @@ public class NewCommentaryLineState : FlowState
 	public FlowState WaitForCompletion;
 
 	private bool _commentClicked;
-	private bool _skipDisplayUntilStateDone;
 
 	public bool CommentClicked
 	{
@@ -20,18 +19,17 @@ public class NewCommentaryLineState : FlowState
 	}
 
 	/// <summary>
-	/// Set when a newer commentary replaced this line while it waited for its state.
+	/// Set when a newer commentary replaced this line while it waited for its state; nothing reads it.
 	/// </summary>
 	public bool SkipDisplayUntilStateDone
 	{
-		set { _skipDisplayUntilStateDone = value; }
+		set { }
 	}
 
 	public override void OnEnable()
 	{
 		base.OnEnable();
 		_commentClicked = false;
-		_skipDisplayUntilStateDone = false;
 	}
 
 	public override void Execute()

@@ -20,7 +20,6 @@ public class NewDataChunkState : FlowState
 	private bool _wasInsertedIntoProfile;
 	private bool _wasSubmitted;
 	private bool _isIgnored;
-	private bool _wasDiscovered;
 
 	/// <summary>
 	/// The profile updates below the state, by person id.
@@ -79,9 +78,12 @@ public class NewDataChunkState : FlowState
 		set { _isIgnored = value; }
 	}
 
+	/// <summary>
+	/// Set by the chunk when the player discovers it; nothing reads it.
+	/// </summary>
 	public bool WasDiscovered
 	{
-		set { _wasDiscovered = value; }
+		set { }
 	}
 
 	public override void OnEnable()
@@ -91,7 +93,6 @@ public class NewDataChunkState : FlowState
 		_wasInsertedIntoProfile = false;
 		_wasSubmitted = false;
 		_isIgnored = false;
-		_wasDiscovered = false;
 	}
 
 	/// <summary>

@@ -13,8 +13,6 @@ public class UpdateDropRepeatableState : FlowState
 	public long CorrectUpdateProfile;
 
 	private bool _correctUpdateDropped;
-	private bool _uploadCompleted;
-	private bool _dontRepeat;
 
 	public bool CorrectUpdateDropped
 	{
@@ -22,27 +20,25 @@ public class UpdateDropRepeatableState : FlowState
 	}
 
 	/// <summary>
-	/// Set when the influencer upload of the dropped update has finished.
+	/// Set when the influencer upload of the dropped update has finished; nothing reads it.
 	/// </summary>
 	public bool UploadCompleted
 	{
-		set { _uploadCompleted = value; }
+		set { }
 	}
 
 	/// <summary>
-	/// Taken from the drop it registered with.
+	/// Taken from the drop it registered with; nothing reads it.
 	/// </summary>
 	public bool DontRepeat
 	{
-		set { _dontRepeat = value; }
+		set { }
 	}
 
 	public override void OnEnable()
 	{
 		base.OnEnable();
 		_correctUpdateDropped = false;
-		_uploadCompleted = false;
-		_dontRepeat = false;
 	}
 
 	public override void Execute()

@@ -6,9 +6,6 @@ namespace EpForceDirectedGraph.cs{
 		public FDGVector3(float iX, float iY, float iZ) {
 			x = iX;
 			y = iY;
-			z = iZ;
 		}
-
-		public float z;
 	}
 }

@@ -72,7 +72,6 @@ namespace Orwell.Documents
 
         public bool WasUpdated
         {
-            get { return _wasUpdated; }
             set { _wasUpdated = value; }
         }
 
