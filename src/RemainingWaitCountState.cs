@@ -1,31 +1,16 @@
 /// <summary>
-/// Waits until a wait state has no more than NumberOfActionsRemaining actions left.
+/// Waits until a wait state has no more than NumberOfActionsRemaining actions left; the
+/// FlowEventManager ends the wait when the count is low enough.
 /// </summary>
-public class RemainingWaitCountState : FlowState
+public class RemainingWaitCountState : FlowEventWaitingState
 {
 	public WaitState WaitState;
 	public int NumberOfActionsRemaining;
-
-	/// <summary>
-	/// Set by the FlowEventManager when the wait state's count is low enough.
-	/// </summary>
-	public bool _waitingDone;
-
-	public override void OnEnable()
-	{
-		base.OnEnable();
-		_waitingDone = false;
-	}
 
 	public override void Execute()
 	{
 		base.Execute();
 		FlowEventManager.GetInstance().RegisterListener(this);
-	}
-
-	protected override bool EvaluateConditions()
-	{
-		return _waitingDone;
 	}
 
 	public override bool WaitsForUserInteraction()
