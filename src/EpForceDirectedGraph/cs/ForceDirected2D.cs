@@ -70,7 +70,7 @@ namespace EpForceDirectedGraph.cs{
 						dx = Util.Random() - 0.5f;
 						dy = Util.Random() - 0.5f;
 					}
-					// Repulsion / distance along the direction; nearer than one unit counts as one.
+					// Repulsion / distance along the direction; nearer than one unit, the squared distance counts as one.
 					float f = Repulsion / Mathf.Max(dx * dx + dy * dy, 1f);
 					forces[nodes[i]].x += dx * f;
 					forces[nodes[i]].y += dy * f;
