@@ -57,7 +57,7 @@ public static class AppsSetup
         chat._canvas = communication._tabCanvases[0];
         chat._chatParent = chatContent.gameObject;
         chat._chatHeader = Fill(New<ChatHeader>("ChatHeader", chat._canvas));
-        chat._noConnectionToOrwellOverlay = New<OverlayController>("NoConnectionToOrwellOverlay", window);
+        chat._noConnectionOverlay = New<OverlayController>("NoConnectionToOrwellOverlay", window);
         chat._chatPrefab = Prefab<RectTransform>("Chat").gameObject;
         chat._bubbleLeft = Bubble("BubbleLeft");
         chat._bubbleRight = Bubble("BubbleRight");
@@ -66,7 +66,7 @@ public static class AppsSetup
         call._canvas = communication._tabCanvases[2];
         call._chatParent = callContent.gameObject;
         call._chatHeader = Fill(New<ChatHeader>("CallHeader", call._canvas));
-        call._noConnectionToOrwellOverlay = chat._noConnectionToOrwellOverlay;
+        call._noConnectionToOrwellOverlay = chat._noConnectionOverlay;
         call._chatPrefab = Prefab<RectTransform>("Call").gameObject;
         Fill(New<CallHeader>("CallHeader", call._chatPrefab.transform), h => h._toLabelPrefab.gameObject.SetActive(false));
         Fill(New<TelephoneCallAnimation>("TelephoneCallAnimation", call._chatPrefab.transform), a =>

@@ -25,7 +25,7 @@ namespace Orwell.Applications.Presenter
         /// </summary>
         public Color[] _rightBubbleBackgroundColors;
 
-        public OverlayController _noConnectionToOrwellOverlay;
+        public OverlayController _noConnectionOverlay;
 
         private Dictionary<string, GameObject> _chatObjects = new Dictionary<string, GameObject>();
 
@@ -150,7 +150,7 @@ namespace Orwell.Applications.Presenter
 
         public void ShowOrwellOfflineOverlay(bool show)
         {
-            _noConnectionToOrwellOverlay.ShowOverlay(show);
+            _noConnectionOverlay.ShowOverlay(show);
         }
     }
 }
