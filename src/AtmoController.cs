@@ -732,7 +732,10 @@ public class AtmoController : MonoBehaviour
                 StopCoroutine(_currentPodcastSubtitleAnimation);
             }
         }
-        if (_returnToAtmoAfterDocumentMusicCompleteRoutine != null) StopCoroutine(_returnToAtmoAfterDocumentMusicCompleteRoutine);
+        if (_returnToAtmoAfterDocumentMusicCompleteRoutine != null)
+        {
+            StopCoroutine(_returnToAtmoAfterDocumentMusicCompleteRoutine);
+        }
         StartCoroutine(ReturnToCurrentAtmo());
     }
 

@@ -565,8 +565,9 @@ namespace Orwell.Applications
 				CompleteUploading();
 				if (ProfileManager.Instance != null)
 					ProfileManager.Instance.CheckEndOfAptitudeTest ();
-			} else
+			} else {
 				TimeTool.Instance.AddTimeSteps(1);
+			}
 		}
 
 		public void DisableUploadOverlays() {
