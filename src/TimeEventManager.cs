@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Hands each new minute of the in-game clock on to the flow: it ticks the flow.
+/// Hands each new minute of the in-game clock on to the flow: it ticks the flow, so states bound to
+/// a clock time are checked at that minute.
 /// </summary>
 public class TimeEventManager : MonoBehaviour
 {
