@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 
 namespace UnityEngine
@@ -18,10 +17,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
-        Dictionary<string, Vector4> _values = new Dictionary<string, Vector4>();
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source?.shader; if (source != null) _values = new Dictionary<string, Vector4>(source._values); }
+        readonly Dictionary<string, Vector4> _values = new Dictionary<string, Vector4>();
+        public Material(Shader shader) { }
         internal Material() { }
         public void SetFloat(string name, float value) => _values[name] = new Vector4(value, 0, 0, 0);
         public float GetFloat(string name) => _values.TryGetValue(name, out var v) ? v.x : 0f;
@@ -107,9 +104,8 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; internal set; }
-        public Rect rect { get; internal set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, name = texture?.name ?? "" };
+            new Sprite { texture = texture, name = texture?.name ?? "" };
     }
 
     // What a placeholder asset takes from its file (Resources or a bundle): a clip's length, an image's size.
@@ -125,7 +121,6 @@ namespace UnityEngine
             {
                 s.texture = new Texture2D(100, 100) { name = s.name };
                 s.texture.LoadImage(bytes);
-                s.rect = new Rect(0, 0, s.texture.width, s.texture.height);
             }
         }
     }
@@ -182,21 +177,13 @@ namespace UnityEngine
     public sealed class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
     public sealed class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }
 
-    // The hash of a bundle is taken from its name.
     public sealed class AssetBundleManifest : Object
     {
-        public Hash128 GetAssetBundleHash(string assetBundleName)
-        {
-            var h = MD5.HashData(Encoding.UTF8.GetBytes(assetBundleName));
-            return new Hash128(BitConverter.ToUInt32(h, 0), BitConverter.ToUInt32(h, 4), BitConverter.ToUInt32(h, 8), BitConverter.ToUInt32(h, 12));
-        }
+        public Hash128 GetAssetBundleHash(string assetBundleName) => default;
     }
 
-    public struct Hash128
-    {
-        readonly uint _u0, _u1, _u2, _u3;
-        public Hash128(uint u32_0, uint u32_1, uint u32_2, uint u32_3) { _u0 = u32_0; _u1 = u32_1; _u2 = u32_2; _u3 = u32_3; }
-    }
+    // Only passed on: nothing here caches bundles, so no hash is read.
+    public struct Hash128 { }
 
     // Done at once: file:// URLs and plain paths are read from disk; other URLs fail, as this machine is offline.
     public sealed class WWW : CustomYieldInstruction, IDisposable

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (audio: AudioSource, AudioClip, AudioListener, AudioSettings, AudioMixer): plays nothing;
 // isPlaying follows the clip's length on the audio clock (unscaled game time, held while AudioListener.pause).
 using System;
-using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
@@ -123,8 +122,7 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
-        readonly Dictionary<string, float> _values = new Dictionary<string, float>();
-        public bool SetFloat(string name, float value) { _values[name] = value; return true; }
-        public bool GetFloat(string name, out float value) => _values.TryGetValue(name, out value);
+        // Nothing is mixed: a set value has no reader.
+        public bool SetFloat(string name, float value) => true;
     }
 }

@@ -19,16 +19,12 @@ namespace UnityEngine
         public static Logger logger { get; } = new Logger();
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
 
         static void Write(LogType type, object message)
         {
@@ -41,7 +37,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; } = "";
-        public byte[] bytes { get; internal set; } = new byte[0];
     }
 
     public static class Resources
@@ -49,7 +44,6 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> Registered = new Dictionary<string, Object>();
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             if (Registered.TryGetValue(path, out var o) && type.IsInstanceOfType(o)) return o;
@@ -62,8 +56,6 @@ namespace UnityEngine
         public static T[] LoadAll<T>(string path) where T : Object =>
             Registered.Where(kv => kv.Key == path.TrimEnd('/') || kv.Key.StartsWith(path.TrimEnd('/') + "/")).Select(kv => kv.Value).OfType<T>().ToArray();
         public static Object[] FindObjectsOfTypeAll(Type type) => Host.FindObjects(type, true).ToArray();
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Host.FindObjects(typeof(T), true).Cast<T>().ToArray();
         public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 }

@@ -6,15 +6,12 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public sealed class GameObject : Object
     {
         [NonSerialized] internal Transform _transform;
         [NonSerialized] internal readonly List<Component> _components = new List<Component>();
         [NonSerialized] internal bool _activeSelf = true;
         [NonSerialized] internal Host.SceneData _scene;     // set on roots only
-        [NonSerialized] internal bool _isPrefab;           // an asset: not in a scene, gets no messages
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
@@ -34,7 +31,6 @@ namespace UnityEngine
         public Scene scene => new Scene(transform.root.gameObject._scene);
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && !_destroyed && (_transform._parent != null ? _transform._parent.gameObject.activeInHierarchy : _scene != null && _scene.loaded);
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -51,8 +47,6 @@ namespace UnityEngine
         public T GetComponent<T>() => Live.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => Live.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => Live.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => Live.Where(type.IsInstanceOfType).ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Live.OfType<T>()); }
 
         internal IEnumerable<GameObject> Tree(bool includeInactive)
         {
@@ -63,36 +57,22 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => Tree(includeInactive).SelectMany(g => g.Live.OfType<T>()).FirstOrDefault();
-        public Component GetComponentInChildren(Type type) => Tree(false).SelectMany(g => g.Live).FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Tree(includeInactive).SelectMany(g => g.Live.OfType<T>()).ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 
         internal IEnumerable<GameObject> Ancestors()
         {
             for (var t = _transform; t != null; t = t._parent) yield return t.gameObject;
         }
         public T GetComponentInParent<T>() => Ancestors().Where(g => g.activeInHierarchy).SelectMany(g => g.Live.OfType<T>()).FirstOrDefault();
-        public Component GetComponentInParent(Type type) => Ancestors().Where(g => g.activeInHierarchy).SelectMany(g => g.Live).FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
         public T[] GetComponentsInParent<T>(bool includeInactive) => Ancestors().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.Live.OfType<T>()).ToArray();
 
-        public bool CompareTag(string t) => tag == t;
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value)
         {
             bool found = false;
             foreach (var mb in Live.OfType<MonoBehaviour>().ToArray())
                 found |= Host.Messages.Send(mb, methodName, value);
-            if (!found && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var go in Tree(false).ToArray()) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+            if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
@@ -103,7 +83,6 @@ namespace UnityEngine
             return null;
         }
         internal string Path() => _transform._parent == null ? name : _transform._parent.gameObject.Path() + "/" + name;
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Host.Roots(false).SelectMany(r => r.Tree(false)).Where(g => g.tag == tag).ToArray();

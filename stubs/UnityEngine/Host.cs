@@ -49,7 +49,6 @@ namespace UnityEngine
             _sceneBuilders.Add(new KeyValuePair<string, Action>(name, build));
         }
         internal static int SceneIndex(string name) => _sceneBuilders.FindIndex(kv => kv.Key == name);
-        internal static string SceneName(int index) => _sceneBuilders[index].Key;
 
         /// <summary>Loads the first scene at once and makes it the active one, as the player does at start.</summary>
         public static void LoadFirstScene(string name)
@@ -102,9 +101,7 @@ namespace UnityEngine
         internal static bool SetActiveScene(SceneData scene)
         {
             if (scene == null || !scene.loaded) return false;
-            var old = ActiveScene;
             ActiveScene = scene;
-            SceneManager.OnActiveChanged(new Scene(old), new Scene(scene));
             return true;
         }
 
@@ -157,9 +154,8 @@ namespace UnityEngine
             ProcessLoads();
             RunStarts();
             foreach (var b in _behaviours.ToArray()) if (b._started && b.isActiveAndEnabled) Messages.Call(b, "Update");
-            ResumeCoroutines(false);
+            ResumeCoroutines();
             foreach (var b in _behaviours.ToArray()) if (b._started && b.isActiveAndEnabled) Messages.Call(b, "LateUpdate");
-            ResumeCoroutines(true);
             Input.EndFrame();
             foreach (var kv in _toDestroy.ToArray())
                 if (kv.Value <= Time.time) { _toDestroy.Remove(kv); DestroyNow(kv.Key); }
@@ -186,7 +182,7 @@ namespace UnityEngine
                 {
                     if (b._started || !b.isActiveAndEnabled) continue;
                     b._started = any = true;
-                    if (Messages.Call(b, "Start") is IEnumerator routine && b is MonoBehaviour mb) StartCoroutine(mb, routine, "Start");
+                    if (Messages.Call(b, "Start") is IEnumerator routine && b is MonoBehaviour mb) StartCoroutine(mb, routine);
                 }
             }
         }
@@ -198,7 +194,7 @@ namespace UnityEngine
         {
             if (type == typeof(Transform)) return go.transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (var req in new[] { rc.m_Type0, rc.m_Type1 })
                     if (req != null && go.GetComponent(req) == null) AddComponent(go, req);
             if (type == typeof(RectTransform) || type.IsSubclassOf(typeof(RectTransform)))
                 return go.transform as RectTransform ?? ToRectTransform(go);
@@ -311,7 +307,7 @@ namespace UnityEngine
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!Object.Alive(owner) || !owner.gameObject.activeInHierarchy)
@@ -319,7 +315,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner?.gameObject?.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { Owner = owner, Root = routine, MethodName = methodName };
+            var co = new Coroutine { Owner = owner, Root = routine };
             co.Stack.Push(routine);
             _coroutines.Add(co);
             co.Step();
@@ -330,18 +326,18 @@ namespace UnityEngine
         {
             foreach (var co in _coroutines.Where(which).ToArray()) { co.Done = true; _coroutines.Remove(co); }
         }
-        static void ResumeCoroutines(bool endOfFrame)
+        static void ResumeCoroutines()
         {
             foreach (var co in _coroutines.ToArray())
             {
-                if (co.Ready(endOfFrame)) co.Step();
+                if (co.Ready()) co.Step();
                 if (co.Done) _coroutines.Remove(co);
             }
         }
 
         // ---- the host's helpers for building scenes ----
         /// <summary>A new prefab: an asset object that is in no scene and gets no messages; Instantiate copies it.</summary>
-        public static GameObject NewPrefab(string name) => new GameObject(name, true) { _isPrefab = true };
+        public static GameObject NewPrefab(string name) => new GameObject(name, true);
 
         /// <summary>What loading a saved scene does for a component's references: each null Object reference in a
         /// serialized field of it gets a new child object (named after the field; a UI object under a UI object) carrying that
@@ -365,7 +361,7 @@ namespace UnityEngine
             if (type == typeof(Object)) type = typeof(TextAsset);
             var o = (Object)Activator.CreateInstance(type, true);
             o.name = name;
-            if (o is TextAsset ta) { ta.bytes = File.ReadAllBytes(file); ta.text = File.ReadAllText(file); }
+            if (o is TextAsset ta) ta.text = File.ReadAllText(file);
             AssetFiles.Read(o, file);
             return o;
         }

@@ -14,18 +14,16 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-        static readonly HashSet<int> buttonsDown = new HashSet<int>(), buttonsUp = new HashSet<int>();
 
         public static Vector3 mousePosition { get; set; }
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetMouseButtonDown(int button) => buttonsDown.Contains(button);
-        public static bool GetMouseButtonUp(int button) => buttonsUp.Contains(button);
+        // No mouse buttons: the start and the tests deliver clicks and drags through the event system.
+        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonUp(int button) => false;
 
         // Stand-in only: what the start or a test makes happen in the current frame.
         public static void PressKey(KeyCode key) => keysDown.Add(key);
-        public static void PressMouseButton(int button) => buttonsDown.Add(button);
-        public static void ReleaseMouseButton(int button) => buttonsUp.Add(button);
         // Called by the player loop at the end of each frame.
-        public static void EndFrame() { keysDown.Clear(); buttonsDown.Clear(); buttonsUp.Clear(); }
+        public static void EndFrame() => keysDown.Clear();
     }
 }

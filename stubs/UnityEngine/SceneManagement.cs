@@ -16,9 +16,7 @@ namespace UnityEngine.SceneManagement
         public string name => _data?.name;
         public bool isLoaded => _data != null && _data.loaded;
         public int handle => _data?.handle ?? 0;
-        public int buildIndex => _data == null ? -1 : Host.SceneIndex(_data.name);
         public bool IsValid() => _data != null;
-        public int rootCount => _data?.roots.Count ?? 0;
         public GameObject[] GetRootGameObjects() => _data?.roots.ToArray() ?? new GameObject[0];
         public static bool operator ==(Scene a, Scene b) => a._data == b._data;
         public static bool operator !=(Scene a, Scene b) => a._data != b._data;
@@ -30,11 +28,9 @@ namespace UnityEngine.SceneManagement
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
         internal static void OnLoaded(Scene s, LoadSceneMode m) => sceneLoaded?.Invoke(s, m);
         internal static void OnUnloaded(Scene s) => sceneUnloaded?.Invoke(s);
-        internal static void OnActiveChanged(Scene a, Scene b) => activeSceneChanged?.Invoke(a, b);
-        internal static void ClearEvents() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
+        internal static void ClearEvents() { sceneLoaded = null; sceneUnloaded = null; }
 
         public static int sceneCount => Host.LoadedScenes.Count;
         public static Scene GetSceneAt(int index) => new Scene(Host.LoadedScenes[index]);
@@ -42,15 +38,10 @@ namespace UnityEngine.SceneManagement
         public static bool SetActiveScene(Scene scene) => Host.SetActiveScene(scene._data);
         public static Scene GetSceneByName(string name) => new Scene(Host.LoadedScenes.FirstOrDefault(s => s.name == name));
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Host.QueueLoad(sceneName, mode);
-        public static void LoadScene(int index) => LoadScene(Host.SceneName(index));
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Host.QueueLoad(sceneName, mode);
-        public static AsyncOperation LoadSceneAsync(int index) => LoadSceneAsync(Host.SceneName(index));
 
-        [Obsolete("Use SceneManager.UnloadSceneAsync.")]
-        public static bool UnloadScene(string sceneName) => Host.Unload(GetSceneByName(sceneName)._data);
         [Obsolete("Use SceneManager.UnloadSceneAsync.")]
         public static bool UnloadScene(Scene scene) => Host.Unload(scene._data);
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
@@ -69,6 +60,4 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 }

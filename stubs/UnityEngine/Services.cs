@@ -28,10 +28,9 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
+        public static int width => 1920;
+        public static int height => 1080;
         public static bool fullScreen { get; set; } = true;
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
     }
 
     public enum CursorMode { Auto, ForceSoftware }
@@ -39,8 +38,7 @@ namespace UnityEngine
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static Texture2D texture { get; private set; }
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) => Cursor.texture = texture;
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
     }
 
     public static class Gizmos
@@ -54,15 +52,10 @@ namespace UnityEngine
     // Kept in a text file, one "key=type:value" line each (key and value URI-escaped).
     public static class PlayerPrefs
     {
-        static string filePath;
         static Dictionary<string, string> prefs;
         static string readFrom;
-        // Stand-in only: where the prefs are kept (by default in the run folder); another place drops what was read before.
-        public static string FilePath
-        {
-            get => filePath ?? Path.Combine(Application.persistentDataPath, "playerprefs.txt");
-            set { filePath = value; prefs = null; }
-        }
+        // In the run folder; when that changes, the prefs are read again from the file there.
+        static string FilePath => Path.Combine(Application.persistentDataPath, "playerprefs.txt");
         static Dictionary<string, string> Prefs
         {
             get
