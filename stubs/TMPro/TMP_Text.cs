@@ -11,7 +11,7 @@ namespace TMPro
 
     public class TMP_FontAsset : ScriptableObject { }
 
-    public class TMP_Text : MaskableGraphic, ILayoutElement
+    public class TMP_Text : Graphic, ILayoutElement
     {
         string m_text = "";
         [NonSerialized] TMP_TextInfo m_textInfo;
@@ -26,17 +26,18 @@ namespace TMPro
         public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
         public bool enableWordWrapping { get; set; } = true;
         public bool enableKerning { get; set; } = true;
-        public TextOverflowModes overflowMode { get; set; }
-        public int pageToDisplay { get; set; } = 1;
-        public int maxVisibleCharacters { get; set; } = 99999;
-        public int maxVisibleLines { get; set; } = 99999;
+        // Nothing sets these: texts overflow their rect, all on the first page, every character and line visible.
+        public TextOverflowModes overflowMode => TextOverflowModes.Overflow;
+        public int pageToDisplay => 1;
+        public int maxVisibleCharacters => 99999;
+        public int maxVisibleLines => 99999;
 
         // Laid out again whenever it is read after the text, its settings or the rect size changed.
         public TMP_TextInfo textInfo
         {
             get
             {
-                object key = (m_text, rectTransform != null ? rectTransform.rect : default, fontSize, lineSpacing, enableWordWrapping, overflowMode);
+                object key = (m_text, rectTransform != null ? rectTransform.rect : default, fontSize, lineSpacing, enableWordWrapping);
                 if (m_textInfo == null || !key.Equals(m_layoutKey)) { m_textInfo = TMP_TextInfo.Layout(this); m_layoutKey = key; }
                 return m_textInfo;
             }

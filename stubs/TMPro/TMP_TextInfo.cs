@@ -1,6 +1,6 @@
 // Stand-in for TextMesh Pro (TMPro): TMP_TextInfo with its character, line and link records, laid out in fixed-size
 // character boxes (fontSize*0.5 wide, fontSize*1.2 high) from the rect's top-left, words wrapped at the rect width,
-// pages of as many lines as fit the rect height; rich-text tags are not characters. TMP_TextUtilities: hit tests.
+// all on one page; rich-text tags are not characters. TMP_TextUtilities: the link hash and hit tests.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,7 +10,7 @@ namespace TMPro
     public struct TMP_CharacterInfo
     {
         public char character;
-        public int index, lineNumber, pageNumber;
+        public int lineNumber, pageNumber;
         public bool isVisible;
         public Vector3 bottomLeft, topLeft, topRight, bottomRight;
         public float ascender, descender;
@@ -24,7 +24,7 @@ namespace TMPro
 
     public struct TMP_LinkInfo
     {
-        public int hashCode, linkIdFirstCharacterIndex, linkIdLength, linkTextfirstCharacterIndex, linkTextLength;
+        public int hashCode, linkTextfirstCharacterIndex, linkTextLength;
         internal string id, linkText;
         public string GetLinkID() => id;
         public string GetLinkText() => linkText;
@@ -56,10 +56,10 @@ namespace TMPro
                 string name = body == null ? null : (cut < 0 ? body : body.Substring(0, cut)).ToLowerInvariant();
                 if (name == null || !(Tags.Contains(name) || name.StartsWith("#")))
                 {
-                    chars.Add(new TMP_CharacterInfo { character = s[i], index = i });
+                    chars.Add(new TMP_CharacterInfo { character = s[i] });
                     continue;
                 }
-                if (name == "br") chars.Add(new TMP_CharacterInfo { character = '\n', index = i });
+                if (name == "br") chars.Add(new TMP_CharacterInfo { character = '\n' });
                 if (name == "link")
                 {
                     CloseLink(links, chars);
@@ -68,8 +68,7 @@ namespace TMPro
                         int from = i + 2 + cut, to = end;
                         if (cut >= 0 && body[cut] == '=' && to > from + 1 && (s[from] == '"' || s[from] == '\'') && s[to - 1] == s[from]) { from++; to--; }
                         string id = cut < 0 ? "" : s.Substring(from, to - from);
-                        links.Add(new TMP_LinkInfo { id = id, hashCode = TMP_TextUtilities.GetSimpleHashCode(id), linkIdFirstCharacterIndex = from,
-                            linkIdLength = id.Length, linkTextfirstCharacterIndex = chars.Count, linkTextLength = -1 });
+                        links.Add(new TMP_LinkInfo { id = id, hashCode = TMP_TextUtilities.GetSimpleHashCode(id), linkTextfirstCharacterIndex = chars.Count, linkTextLength = -1 });
                     }
                 }
                 i = end;
@@ -80,7 +79,6 @@ namespace TMPro
             var r = t.rectTransform != null ? t.rectTransform.rect : default;
             float w = t.CharWidth, h = t.CharHeight, step = t.LineStep;
             int maxCols = t.enableWordWrapping && w > 0 ? Math.Max(1, (int)((r.width + 0.01f) / w)) : int.MaxValue;
-            int perPage = t.overflowMode == TextOverflowModes.Page && step > 0 ? Math.Max(1, (int)((r.height - h + 0.01f) / step) + 1) : int.MaxValue;
             int line = 0, col = 0;
             for (int k = 0; k < ca.Length; k++)
             {
@@ -93,8 +91,8 @@ namespace TMPro
                     if (col + e - k > maxCols) { line++; col = 0; }
                 }
                 if (!white && col >= maxCols) { line++; col = 0; }
-                float y = r.yMax - line % perPage * step, x = r.xMin + col * w;
-                c.lineNumber = line; c.pageNumber = line / perPage; c.isVisible = !white;
+                float y = r.yMax - line * step, x = r.xMin + col * w;
+                c.lineNumber = line; c.isVisible = !white;
                 c.ascender = y; c.descender = y - h;
                 c.topLeft = new Vector3(x, y); c.topRight = new Vector3(x + w, y);
                 c.bottomLeft = new Vector3(x, y - h); c.bottomRight = new Vector3(x + w, y - h);
@@ -158,22 +156,6 @@ namespace TMPro
         {
             worldPoint = new Vector3(screenPoint.x, screenPoint.y, transform.position.z);
             return true;
-        }
-
-        public static int FindIntersectingLink(TMP_Text text, Vector3 position, Camera camera)
-        {
-            var t = text.transform;
-            var info = text.textInfo;
-            ScreenPointToWorldPointInRectangle(t, position, camera, out position);
-            for (int i = 0; i < info.linkCount; i++)
-                for (int k = info.linkInfo[i].linkTextfirstCharacterIndex, e = k + info.linkInfo[i].linkTextLength; k < e; k++)
-                {
-                    var c = info.characterInfo[k];
-                    if (text.overflowMode == TextOverflowModes.Page && c.pageNumber + 1 != text.pageToDisplay) continue;
-                    if (PointIntersectRectangle(position, t.TransformPoint(c.bottomLeft.x, c.descender, 0), t.TransformPoint(c.topLeft.x, c.ascender, 0),
-                        t.TransformPoint(c.topRight.x, c.ascender, 0), t.TransformPoint(c.bottomRight.x, c.descender, 0))) return i;
-                }
-            return -1;
         }
     }
 }

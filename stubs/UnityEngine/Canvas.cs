@@ -26,7 +26,7 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+        public bool blocksRaycasts = true;
     }
 
     public sealed class Camera : Behaviour

@@ -32,7 +32,6 @@ namespace UnityEngine.EventSystems
         public InputButton button;
         public GameObject pointerEnter, pointerPress, pointerDrag;
         public Camera pressEventCamera;
-        public int clickCount;
         public bool dragging;
     }
 
@@ -93,7 +92,7 @@ namespace UnityEngine.EventSystems
         static PointerEventData Press(GameObject target, Vector2 position)
         {
             if (current == null) return null;
-            var d = new PointerEventData(current) { position = position, clickCount = 1 };
+            var d = new PointerEventData(current) { position = position };
             Hover(target, d);
             if (ExecuteEvents.GetEventHandler<ISelectHandler>(target) != current._selected) current.SetSelectedGameObject(null, d);
             d.pointerPress = ExecuteEvents.ExecuteHierarchy(target, d, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI: Image, RawImage, Text, Button, Toggle, ToggleGroup, Slider, Scrollbar, Mask, RectMask2D, Shadow, Outline): data holders with working events; nothing is drawn.
+// Stand-in for Unity UI (UnityEngine.UI: Image, RawImage, Text, Button, Toggle, ToggleGroup, Slider, Scrollbar, RectMask2D, Shadow, Outline): data holders with working events; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,20 +7,18 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         [SerializeField] Sprite m_Sprite;
-        [NonSerialized] Sprite m_OverrideSprite;
         [SerializeField] float m_FillAmount = 1f;
         public Type type = Type.Simple;
 
         public Sprite sprite { get => m_Sprite; set { m_Sprite = value; SetAllDirty(); } }
-        public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set { m_OverrideSprite = value; SetAllDirty(); } }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public void SetNativeSize()
         {
-            var tex = overrideSprite != null ? overrideSprite.texture : null;
+            var tex = m_Sprite != null ? m_Sprite.texture : null;
             if (tex == null) return;
             rectTransform.anchorMax = rectTransform.anchorMin;
             rectTransform.sizeDelta = new Vector2(tex.width, tex.height);
@@ -28,13 +26,13 @@ namespace UnityEngine.UI
         }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         [SerializeField] Texture m_Texture;
         public Texture texture { get => m_Texture; set { m_Texture = value; SetAllDirty(); } }
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         [SerializeField] string m_Text = "";
         public int fontSize = 14;
@@ -73,7 +71,7 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
-                if (m_Group != null && IsActive() && (m_IsOn || !m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                if (m_Group != null && IsActive() && (m_IsOn || !m_Group.AnyTogglesOn()))
                 {
                     m_IsOn = true;
                     m_Group.NotifyToggleOn(this);
@@ -92,7 +90,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
         [NonSerialized] readonly List<Toggle> _toggles = new List<Toggle>();
         internal void Register(Toggle t) { if (!_toggles.Contains(t)) _toggles.Add(t); }
         internal void Unregister(Toggle t) => _toggles.Remove(t);
@@ -107,14 +104,13 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] float m_Value;
-        public float minValue, maxValue = 1f;
         public SliderEvent onValueChanged = new SliderEvent();
         public float value
         {
             get => m_Value;
             set
             {
-                var v = Mathf.Clamp(value, minValue, maxValue);
+                var v = Mathf.Clamp01(value);
                 if (m_Value == v) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);
@@ -137,7 +133,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Mask : UIBehaviour { }
     public class RectMask2D : UIBehaviour { }
 
     [RequireComponent(typeof(Graphic))]

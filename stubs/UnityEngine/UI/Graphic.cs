@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI.Graphic, MaskableGraphic, CanvasRenderer, EventSystems.UIBehaviour): colour and alpha as data, cross-fades run as coroutines on the canvas renderer's colour; nothing is drawn.
+// Stand-in for Unity UI (UnityEngine.UI.Graphic, CanvasRenderer, EventSystems.UIBehaviour): colour and alpha as data, cross-fades run as coroutines on the canvas renderer's colour; nothing is drawn.
 using System.Collections;
 using UnityEngine.EventSystems;
 
@@ -31,7 +31,6 @@ namespace UnityEngine.UI
         protected override void OnEnable() => SetAllDirty();
         protected override void OnDisable() => SetAllDirty();
         public RectTransform rectTransform => transform as RectTransform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
         public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
         public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); }
         public virtual void SetVerticesDirty() { }
@@ -64,8 +63,6 @@ namespace UnityEngine.UI
             canvasRenderer.SetColor(to);
         }
     }
-
-    public class MaskableGraphic : Graphic { }
 }
 
 namespace UnityEngine

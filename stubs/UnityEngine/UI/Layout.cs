@@ -9,8 +9,8 @@ namespace UnityEngine
     [Serializable]
     public class RectOffset
     {
-        public int left, right, top, bottom;
-        public int horizontal => left + right;
+        public int left, top, bottom;
+        public int horizontal => left;   // nothing sets a right padding
         public int vertical => top + bottom;
     }
 }
@@ -68,7 +68,7 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : UIBehaviour, ILayoutElement, ILayoutController
     {
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
-        public RectOffset padding { get => m_Padding; set { m_Padding = value; LayoutRebuilder.Dirty(); } }
+        public RectOffset padding => m_Padding;
         protected RectTransform rectTransform => transform as RectTransform;
         protected List<RectTransform> rectChildren => transform.Cast<Transform>().OfType<RectTransform>()
             .Where(c => c.gameObject.activeInHierarchy && !c.GetComponents<LayoutElement>().Any(e => e.enabled && e.ignoreLayout)).ToList();
@@ -78,7 +78,6 @@ namespace UnityEngine.UI
         protected abstract float Preferred(int axis);
         protected abstract void Arrange(int axis);
         public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
         public virtual void SetLayoutHorizontal() => Arrange(0);
         public virtual void SetLayoutVertical() => Arrange(1);
         protected override void OnEnable() => LayoutRebuilder.Dirty();
@@ -87,8 +86,6 @@ namespace UnityEngine.UI
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        [SerializeField] protected float m_Spacing;
-        public float spacing { get => m_Spacing; set { m_Spacing = value; LayoutRebuilder.Dirty(); } }
         protected abstract int mainAxis { get; }
         float Pad(int axis) => axis == 0 ? padding.horizontal : padding.vertical;
 
@@ -96,7 +93,7 @@ namespace UnityEngine.UI
         {
             var sizes = rectChildren.Select(c => LayoutUtility.GetPreferredSize(c, axis)).ToList();
             if (axis != mainAxis) return Pad(axis) + (sizes.Count > 0 ? sizes.Max() : 0);
-            return Pad(axis) + sizes.Sum() + m_Spacing * Math.Max(0, sizes.Count - 1);
+            return Pad(axis) + sizes.Sum();
         }
 
         protected override void Arrange(int axis)
@@ -108,7 +105,7 @@ namespace UnityEngine.UI
                 if (axis != mainAxis) { LayoutUtility.SetChildAlongAxis(c, axis, pos, inner); continue; }
                 float size = LayoutUtility.GetPreferredSize(c, axis);
                 LayoutUtility.SetChildAlongAxis(c, axis, pos, size);
-                pos += size + m_Spacing;
+                pos += size;
             }
         }
     }

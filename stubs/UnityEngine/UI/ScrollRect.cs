@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI.ScrollRect): the content moves inside the viewport by normalized position, scrollbar or pointer drag, clamped to its bounds; onValueChanged fires at the end of a frame in which the position changed.
+// Stand-in for Unity UI (UnityEngine.UI.ScrollRect): the content moves inside the scroll view's rect by its vertical scrollbar or a pointer drag, clamped to its bounds; onValueChanged fires at the end of a frame in which the position changed.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -8,35 +8,27 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-        [SerializeField] RectTransform m_Content, m_Viewport;
-        [SerializeField] Scrollbar m_HorizontalScrollbar, m_VerticalScrollbar;
+        [SerializeField] RectTransform m_Content;
+        [SerializeField] Scrollbar m_VerticalScrollbar;
         [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-        public bool horizontal = true, vertical = true;
-        [NonSerialized] public Vector2 velocity;
+        public bool horizontal = true;
         [NonSerialized] Vector2 _last = new Vector2(-1, -1);
-        [NonSerialized] Scrollbar _hooked0, _hooked1;
+        [NonSerialized] Scrollbar _hooked;
 
         public RectTransform content { get => m_Content; set => m_Content = value; }
-        public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
-        public Scrollbar horizontalScrollbar { get => m_HorizontalScrollbar; set { m_HorizontalScrollbar = value; Hook(); } }
         public Scrollbar verticalScrollbar { get => m_VerticalScrollbar; set { m_VerticalScrollbar = value; Hook(); } }
-        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        RectTransform View => m_Viewport != null ? m_Viewport : (RectTransform)transform;
+        public ScrollRectEvent onValueChanged => m_OnValueChanged;
+        // Nothing sets a viewport: the scroll view's own rect is the view.
+        RectTransform View => (RectTransform)transform;
 
-        public Vector2 normalizedPosition
-        {
-            get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
-            set { SetNormalized(0, value.x); SetNormalized(1, value.y); }
-        }
-        public float horizontalNormalizedPosition { get => GetNormalized(0); set => SetNormalized(0, value); }
-        public float verticalNormalizedPosition { get => GetNormalized(1); set => SetNormalized(1, value); }
-        public void StopMovement() => velocity = Vector2.zero;
+        public Vector2 normalizedPosition => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
+        public float horizontalNormalizedPosition => GetNormalized(0);
+        public float verticalNormalizedPosition => GetNormalized(1);
 
         protected override void Awake() => Hook();
         void Hook()
         {
-            if (m_HorizontalScrollbar != null && m_HorizontalScrollbar != _hooked0) (_hooked0 = m_HorizontalScrollbar).onValueChanged.AddListener(v => { if (_hooked0 == m_HorizontalScrollbar) SetNormalized(0, v); });
-            if (m_VerticalScrollbar != null && m_VerticalScrollbar != _hooked1) (_hooked1 = m_VerticalScrollbar).onValueChanged.AddListener(v => { if (_hooked1 == m_VerticalScrollbar) SetNormalized(1, v); });
+            if (m_VerticalScrollbar != null && m_VerticalScrollbar != _hooked) (_hooked = m_VerticalScrollbar).onValueChanged.AddListener(v => { if (_hooked == m_VerticalScrollbar) SetNormalized(1, v); });
         }
 
         // Content and view bounds along an axis, in the view's space: (min, size).
@@ -75,7 +67,7 @@ namespace UnityEngine.UI
             for (int axis = 0; axis < 2; axis++)
             {
                 var b = Bounds(axis);
-                if (!(axis == 0 ? horizontal : vertical) || b.size <= b.viewSize) continue;
+                if (axis == 0 && !horizontal || b.size <= b.viewSize) continue;
                 float delta = axis == 0 ? eventData.delta.x : eventData.delta.y;
                 SetNormalized(axis, Mathf.Clamp01((b.viewMin - b.min - delta) / (b.size - b.viewSize)));
             }
@@ -87,7 +79,6 @@ namespace UnityEngine.UI
             var now = normalizedPosition;
             if (now == _last) return;
             _last = now;
-            m_HorizontalScrollbar?.Set(now.x, false);
             m_VerticalScrollbar?.Set(now.y, false);
             m_OnValueChanged.Invoke(now);
         }

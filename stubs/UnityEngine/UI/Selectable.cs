@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI.Selectable, ColorBlock, SpriteState, AnimationTriggers): interactable, pointer and selection state, colour-tint or sprite-swap transitions as data; nothing is drawn.
+// Stand-in for Unity UI (UnityEngine.UI.Selectable, ColorBlock, SpriteState, AnimationTriggers): interactable, pointer and selection state, colour-tint transitions as data; nothing is drawn.
 using System;
 using UnityEngine.EventSystems;
 
@@ -34,7 +34,6 @@ namespace UnityEngine.UI
         // The four states of the Unity version the game was made with: a selected object shows as highlighted.
         protected enum SelectionState { Normal, Highlighted, Pressed, Disabled }
 
-        [SerializeField] Transition m_Transition = Transition.ColorTint;
         [SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
         [SerializeField] SpriteState m_SpriteState;
         [SerializeField] AnimationTriggers m_AnimationTriggers = new AnimationTriggers();
@@ -42,7 +41,7 @@ namespace UnityEngine.UI
         [SerializeField] Graphic m_TargetGraphic;
         [NonSerialized] bool _pointerInside, _pointerDown, _selected;
 
-        public Transition transition { get => m_Transition; set { m_Transition = value; OnSetProperty(); } }
+        public Transition transition => Transition.ColorTint;
         public ColorBlock colors { get => m_Colors; set { m_Colors = value; OnSetProperty(); } }
         public SpriteState spriteState => m_SpriteState;
         public AnimationTriggers animationTriggers => m_AnimationTriggers;
@@ -64,16 +63,7 @@ namespace UnityEngine.UI
         protected SelectionState currentSelectionState =>
             !IsInteractable() ? SelectionState.Disabled : _pointerDown ? SelectionState.Pressed : _selected || _pointerInside ? SelectionState.Highlighted : SelectionState.Normal;
 
-        public virtual bool IsInteractable()
-        {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var g = t.GetComponent<CanvasGroup>();
-                if (g != null && g.enabled && !g.interactable) return false;
-                if (g != null && g.enabled && g.ignoreParentGroups) break;
-            }
-            return m_Interactable;
-        }
+        public virtual bool IsInteractable() => m_Interactable;
 
         protected override void OnEnable() => DoStateTransition(currentSelectionState, true);
         protected override void OnDisable() { _pointerInside = _pointerDown = _selected = false; DoStateTransition(currentSelectionState, true); }
@@ -85,11 +75,7 @@ namespace UnityEngine.UI
             if (!gameObject.activeInHierarchy) return;
             var c = state == SelectionState.Highlighted ? m_Colors.highlightedColor : state == SelectionState.Pressed ? m_Colors.pressedColor
                 : state == SelectionState.Disabled ? m_Colors.disabledColor : m_Colors.normalColor;
-            var s = state == SelectionState.Highlighted ? m_SpriteState.highlightedSprite : state == SelectionState.Pressed ? m_SpriteState.pressedSprite
-                : state == SelectionState.Disabled ? m_SpriteState.disabledSprite : null;
-            if (m_Transition == Transition.ColorTint && targetGraphic != null)
-                targetGraphic.CrossFadeColor(c * m_Colors.colorMultiplier, instant ? 0f : m_Colors.fadeDuration, true, true);
-            else if (m_Transition == Transition.SpriteSwap && image != null) image.overrideSprite = s;
+            if (targetGraphic != null) targetGraphic.CrossFadeColor(c * m_Colors.colorMultiplier, instant ? 0f : m_Colors.fadeDuration, true, true);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)
