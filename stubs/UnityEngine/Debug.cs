@@ -29,7 +29,7 @@ namespace UnityEngine
         static void Write(LogType type, object message)
         {
             Host.OnLog(type, message?.ToString() ?? "Null");
-            if (!logger.logEnabled && !Host.AlwaysLog) return;
+            if (!logger.logEnabled) return;
             Host.LogWriter?.WriteLine((type == LogType.Log ? "" : type + ": ") + message);
         }
     }

@@ -23,9 +23,8 @@ namespace UnityEngine
 
         class PendingLoad { public string Name; public LoadSceneMode Mode; public AsyncOperation Op; }
 
-        public static float FrameTime = 0.05f;
+        const float FrameTime = 0.05f;
         public static TextWriter LogWriter = Console.Out;
-        public static bool AlwaysLog;
         public static string ResourcesFolder;
         public static event Action<LogType, string> Logged;
 
@@ -144,7 +143,7 @@ namespace UnityEngine
         }
 
         // ---- the player loop ----
-        public static void Frame()
+        static void Frame()
         {
             Time.frameCount++;
             Time.unscaledDeltaTime = FrameTime;
@@ -160,8 +159,10 @@ namespace UnityEngine
             foreach (var kv in _toDestroy.ToArray())
                 if (kv.Value <= Time.time) { _toDestroy.Remove(kv); DestroyNow(kv.Key); }
         }
-        public static void RunFrames(int frames) { for (int i = 0; i < frames; i++) Frame(); }
-        public static void RunSeconds(float seconds) => RunFrames(Math.Max(1, (int)Math.Ceiling(seconds / FrameTime)));
+        public static void RunSeconds(float seconds)
+        {
+            for (int i = 0, frames = Math.Max(1, (int)Math.Ceiling(seconds / FrameTime)); i < frames; i++) Frame();
+        }
         public static bool RunUntil(Func<bool> condition, float maxSeconds = 60f)
         {
             for (float t = 0; t < maxSeconds; t += FrameTime)

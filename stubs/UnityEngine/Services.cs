@@ -20,7 +20,7 @@ namespace UnityEngine
         public static string streamingAssetsPath => dataPath + "/StreamingAssets";
         public static bool isPlaying => true;
         public static bool isEditor { get; set; }
-        public static bool isFocused { get; set; } = true;
+        public static bool isFocused => true;
         public static int targetFrameRate { get; set; } = -1;
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
         public static bool CanStreamedLevelBeLoaded(string levelName) => Host.SceneIndex(levelName) >= 0;
