@@ -5,8 +5,8 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
-    public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }
+    public enum AudioDataLoadState { Loaded }
+    public enum FFTWindow { Hamming }
 
     public sealed class AudioClip : Object
     {

@@ -33,7 +33,7 @@ namespace UnityEngine
         public static bool fullScreen { get; set; } = true;
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
 
     public static class Cursor
     {

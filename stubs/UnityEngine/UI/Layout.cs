@@ -116,7 +116,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class ContentSizeFitter : UIBehaviour, ILayoutController
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { Unconstrained, PreferredSize }
         [SerializeField] FitMode m_HorizontalFit, m_VerticalFit;
         public FitMode horizontalFit { get => m_HorizontalFit; set { m_HorizontalFit = value; LayoutRebuilder.Dirty(); } }
         public FitMode verticalFit { get => m_VerticalFit; set { m_VerticalFit = value; LayoutRebuilder.Dirty(); } }

@@ -30,7 +30,7 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { ColorTint, SpriteSwap, Animation }
         // The four states of the Unity version the game was made with: a selected object shows as highlighted.
         protected enum SelectionState { Normal, Highlighted, Pressed, Disabled }
 
