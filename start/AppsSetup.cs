@@ -57,7 +57,7 @@ public static class AppsSetup
         chat._canvas = communication._tabCanvases[0];
         chat._chatParent = chatContent.gameObject;
         chat._chatHeader = Fill(New<ChatHeader>("ChatHeader", chat._canvas));
-        chat._noConnectionToOrwellOverlay = New<OverlayController>("NoConnectionToOrwellOverlay", window);
+        chat._noConnectionToOrwellOverlay = New<OverlayController>("NoConnectionOverlay", window);
         chat._chatPrefab = Prefab<RectTransform>("Chat").gameObject;
         chat._bubbleLeft = Bubble("BubbleLeft");
         chat._bubbleRight = Bubble("BubbleRight");

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Persistent
 {
-    const int MusicPieces = 19, IgnoranceAtmos = 7;
+    const int MusicPieces = 19, AtmoLayerSets = 7;
 
     public static void Build()
     {
@@ -25,7 +25,7 @@ public static class Persistent
         atmo._voiceOverMixer = new AudioMixer();
         atmo._musicClipsStingerAndAtmos = Enumerable.Range(0, MusicPieces).Select(i => BlankClip("music" + i, 30)).ToArray();
         atmo._atmoRestartTimings = Enumerable.Repeat(60f, MusicPieces).ToArray();
-        atmo._atmoLayers = Enumerable.Range(0, IgnoranceAtmos).Select(i =>
+        atmo._atmoLayers = Enumerable.Range(0, AtmoLayerSets).Select(i =>
         {
             var layers = new AtmoController.AudioClipCollection();
             FlowBuilder.Set(layers, "_audioClips", new[] { BlankClip("atmo" + i, 60) });
