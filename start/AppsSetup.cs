@@ -369,7 +369,14 @@ public static class AppsSetup
         return go.AddComponent<T>();
     }
 
-    internal static T Add<T>(Transform parent, Action<T> set = null) where T : Component => Fill(New<T>(typeof(T).Name, parent), set);
+    /// <summary>A new child object named after the component, its references filled as a saved scene holds them (what
+    /// <paramref name="before"/> sets is there before they are filled).</summary>
+    internal static T Add<T>(Transform parent, Action<T> set = null, Action<T> before = null) where T : Component
+    {
+        var c = New<T>(typeof(T).Name, parent);
+        before?.Invoke(c);
+        return Fill(c, set);
+    }
 
     internal static T Prefab<T>(string name, params Type[] more) where T : Component
     {

@@ -1,14 +1,16 @@
-using System;
 using System.Linq;
 using Orwell.Applications;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using static AppsSetup;
 
 /// <summary>
 /// The game scene: the desktop with its apps and tools, the world registry and the story flow of each day.
 /// Objects are named after the fields that hold them (Host.FillReferences), so paths read as the code does.
+/// It builds with AppsSetup's Add and Fill; its own New and Prefab make plain objects (no RectTransform unless the
+/// component needs one).
 /// </summary>
 public static class GameScene
 {
@@ -139,21 +141,6 @@ public static class GameScene
         foreach (var o in canvas.GetComponentsInChildren<OverlayController>(true))
             if (o.GetComponentInChildren<Image>(true) == null) New<Image>("Overlay", o.transform).gameObject.SetActive(false);
         Add<Demiurge>(root, null, d => { d._eventSystem = eventSystem; d._mainCanvas = canvas.GetComponent<Canvas>(); });
-    }
-
-    /// <summary>A new child object with the component, its references filled as a saved scene holds them.</summary>
-    static T Add<T>(Transform parent, Action<T> set = null, Action<T> before = null) where T : Component
-    {
-        var c = New(typeof(T).Name, parent).gameObject.AddComponent<T>();
-        before?.Invoke(c);
-        return Fill(c, set);
-    }
-
-    static T Fill<T>(T c, Action<T> set = null) where T : Component
-    {
-        foreach (var other in c.GetComponents<Component>()) Host.FillReferences(other);
-        set?.Invoke(c);
-        return c;
     }
 
     static Transform New(string name, Transform parent) => New<RectTransform>(name, parent);

@@ -70,11 +70,11 @@ public static class MenuAptitudeTest
         var reader = Ui("Reader", canvas).AddComponent<AptitudeTestScreenHandler>();
         reader.IsUnlocked = true;
         var bookmarks = reader.GetComponent<WebsiteBookmarkPresenter>();
-        var presenceBookmark = Prefab<OnlinePresenceBookmark>("OnlinePresenceBookmark");
+        var presenceBookmark = AppsSetup.Fill(AppsSetup.Prefab<OnlinePresenceBookmark>("OnlinePresenceBookmark"));
         foreach (var t in new[] { typeof(UnityEngine.UI.Extensions.FlowLayoutGroup), typeof(Toggle), typeof(UICollapsible) })
             presenceBookmark._websiteParent.gameObject.AddComponent(t);
         bookmarks._onlinePresenceBookmarkPrefab = presenceBookmark.gameObject;
-        FlowBuilder.Set(bookmarks, "_bookmarkPrefab", Prefab<WebsiteBookmark>("WebsiteBookmark").gameObject);
+        FlowBuilder.Set(bookmarks, "_bookmarkPrefab", AppsSetup.Fill(AppsSetup.Prefab<WebsiteBookmark>("WebsiteBookmark")).gameObject);
         var web = reader.GetComponent<WebsitePresenter>();
         web._blurDocumentOverlayPrefab = Host.NewPrefab("BlurDocumentOverlay");
         var window = reader.GetComponent<SwipeTabbedPresenter>();
@@ -105,15 +105,6 @@ public static class MenuAptitudeTest
         var screen = Fader(Ui(step == 0 ? "Profile" : "AptitudeTest_Step" + step, reader.transform), 1).GetComponent<FadeInOutAnimator>();
         Label("Text", screen.transform, step == 0 ? "Your profile" : "Step " + step + " of " + Steps);
         return screen;
-    }
-
-    static T Prefab<T>(string name) where T : Component
-    {
-        var go = Host.NewPrefab(name);
-        go.AddComponent<RectTransform>();
-        var c = go.AddComponent<T>();
-        Host.FillReferences(c);
-        return c;
     }
 
     /// <summary>The test's site: one page per step, each page a tab of the site's own presenter.</summary>
