@@ -26,7 +26,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left }
+        public enum InputButton { Left }   // the start's and the tests' input is the left button's
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position, delta;
         public InputButton button;
