@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// The story flow of the game scene, as plain data: three days and the ending. Each day opens with a commentary the

@@ -2,7 +2,6 @@
 // classes; their messages (Awake, Start, Update ...) are called by Host, coroutines run in Host's player loop.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

@@ -1,10 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.Object): Unity's fake null for destroyed objects,
 // Instantiate as a copy of the serialized state, Destroy at the end of the frame, and the Find calls.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
