@@ -16,7 +16,7 @@ namespace UnityEngine
         public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
         public bool LoadAudioData() => true;
 
-        // Stand-in only use: how the start and tests make a clip of a given length.
+        // Stand-in only use: how the start makes a clip of a given length (the tests play the start's).
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
             new AudioClip { name = name, _length = (float)lengthSamples / frequency };
 
