@@ -33,10 +33,7 @@ public static class AppsSetup
         app._notificationWebsitesTab = Node("NotificationWebsitesTab", window).gameObject;
         var tabs = app.GetComponent<SwipeTabbedPresenter>()._tabCanvases;
         app.GetComponent<ChatBookmarkPresenter>()._bookmarkParent = Node("BookmarkList", tabs[0]);
-        var bookmark = Prefab<ChatBookmark>("ChatBookmark", typeof(DocumentImageButtonLink));
-        bookmark._link = bookmark.GetComponent<DocumentImageButtonLink>();
-        bookmark._button = bookmark.GetComponent<Button>();
-        app.GetComponent<ChatBookmarkPresenter>()._bookmarkPrefab = Fill(bookmark).gameObject;
+        app.GetComponent<ChatBookmarkPresenter>()._bookmarkPrefab = BookmarkPrefab<ChatBookmark>("ChatBookmark");
 
         var communication = app._communicationPresenter = New<TabbedWindowPresenter>("CommunicationPresenter", tabs[1]);
         communication._canvas = communication.transform;
@@ -126,10 +123,7 @@ public static class AppsSetup
         perPerson._communicationGO = Node("Communication", perPerson.transform).gameObject;
         perPerson._contactsGO = Node("Contacts", perPerson.transform).gameObject;
         p._categoriesPrefab = perPerson.gameObject;
-        var entry = Prefab<PersonDataEntry>("DataEntry");
-        entry._text = New<TextMeshProUGUI>("Text", entry.transform);
-        entry._text.gameObject.AddComponent<DocumentUpdateDrag>();
-        p._dataEntryLabel = Fill(entry).gameObject;
+        p._dataEntryLabel = DataEntry("DataEntry");
         Fill(p);
 
         var graph = app.GetComponent<ProfilerRelationshipPresenter>();
@@ -196,10 +190,16 @@ public static class AppsSetup
             if (f.GetValue(page) == null) f.SetValue(page, f.FieldType == typeof(GameObject) ? (object)Node(f.Name.TrimStart('_'), page._canvas.transform).gameObject
                 : Node(f.Name.TrimStart('_'), page._canvas.transform).gameObject.AddComponent(f.FieldType));
         page._followerBarAnimation.gameObject.AddComponent<Image>();
-        var entry = Prefab<PersonDataEntry>("Narrative");
+        page._dataEntryLabel = DataEntry("Narrative");
+    }
+
+    /// <summary>A profile's data entry: its text can be dragged onto an update drop.</summary>
+    static GameObject DataEntry(string name)
+    {
+        var entry = Prefab<PersonDataEntry>(name);
         entry._text = New<TextMeshProUGUI>("Text", entry.transform);
         entry._text.gameObject.AddComponent<DocumentUpdateDrag>();
-        page._dataEntryLabel = Fill(entry).gameObject;
+        return Fill(entry).gameObject;
     }
 
     /// <summary>
@@ -284,10 +284,7 @@ public static class AppsSetup
         var device = Prefab<InsiderDeviceHeader>("DeviceEntry");
         Fill(device, d => Fill(New<UICollapsible>("Bookmarks", d.transform).gameObject.AddComponent<Toggle>()).gameObject.AddComponent<UnityEngine.UI.Extensions.FlowLayoutGroup>());
         bookmarks._deviceEntryPrefab = device.gameObject;
-        var bookmark = Prefab<InsiderDocumentBookmark>("InsiderBookmark", typeof(DocumentImageButtonLink));
-        bookmark._link = bookmark.GetComponent<DocumentImageButtonLink>();
-        bookmark._button = bookmark.GetComponent<Button>();
-        bookmarks._bookmarkPrefab = Fill(bookmark).gameObject;
+        bookmarks._bookmarkPrefab = BookmarkPrefab<InsiderDocumentBookmark>("InsiderBookmark");
 
         var crumbs = app._breadcrumPresenter = New<InsiderBreadcrumbNavigationPresenter>("Breadcrumbs", tabbed._tabCanvases[1]);
         crumbs._breadcrumbLabelPrefab = Prefab<TextMeshProUGUI>("Breadcrumb", typeof(DocumentImageButtonLink)).gameObject;
@@ -304,6 +301,15 @@ public static class AppsSetup
         presenter._blurDocumentOverlayPrefab = Prefab<Image>("BlurOverlay").gameObject;
         Fill(presenter, p => Fill(p._documentArrowNavigation));
         Tidy(app, window);
+    }
+
+    /// <summary>A bookmark whose link (and its button) opens the document.</summary>
+    static GameObject BookmarkPrefab<T>(string name) where T : Bookmark
+    {
+        var bookmark = Prefab<T>(name, typeof(DocumentImageButtonLink));
+        bookmark._link = bookmark.GetComponent<DocumentImageButtonLink>();
+        bookmark._button = bookmark.GetComponent<Button>();
+        return Fill(bookmark).gameObject;
     }
 
     /// <summary>A chat or call bubble: portrait in a frame, texts, a layout group and the time stamp.</summary>
