@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine (audio: AudioSource, AudioClip, AudioListener, AudioSettings, AudioMixer): plays nothing;
 // isPlaying follows the clip's length on the audio clock (unscaled game time, held while AudioListener.pause).
 using System;
-using System.Collections.Generic;
 using System.Text;
 
 namespace UnityEngine
 {
-    public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
-    public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }
+    public enum AudioDataLoadState { Loaded }
+    public enum FFTWindow { Hamming }
 
     public sealed class AudioClip : Object
     {
@@ -17,7 +16,7 @@ namespace UnityEngine
         public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
         public bool LoadAudioData() => true;
 
-        // Stand-in only use: how the start and tests make a clip of a given length.
+        // Stand-in only use: how the start makes a clip of a given length (the tests play the start's).
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
             new AudioClip { name = name, _length = (float)lengthSamples / frequency };
 
@@ -123,8 +122,7 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
-        readonly Dictionary<string, float> _values = new Dictionary<string, float>();
-        public bool SetFloat(string name, float value) { _values[name] = value; return true; }
-        public bool GetFloat(string name, out float value) => _values.TryGetValue(name, out value);
+        // Nothing is mixed: a set value has no reader.
+        public bool SetFloat(string name, float value) => true;
     }
 }

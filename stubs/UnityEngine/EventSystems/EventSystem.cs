@@ -26,13 +26,12 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
+        public enum InputButton { Left }   // the start's and the tests' input is the left button's
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position, delta;
         public InputButton button;
         public GameObject pointerEnter, pointerPress, pointerDrag;
         public Camera pressEventCamera;
-        public int clickCount;
         public bool dragging;
     }
 
@@ -93,7 +92,7 @@ namespace UnityEngine.EventSystems
         static PointerEventData Press(GameObject target, Vector2 position)
         {
             if (current == null) return null;
-            var d = new PointerEventData(current) { position = position, clickCount = 1 };
+            var d = new PointerEventData(current) { position = position };
             Hover(target, d);
             if (ExecuteEvents.GetEventHandler<ISelectHandler>(target) != current._selected) current.SetSelectedGameObject(null, d);
             d.pointerPress = ExecuteEvents.ExecuteHierarchy(target, d, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
@@ -174,7 +173,7 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
+    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Select, Deselect, BeginDrag, EndDrag }
 
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler,
         IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler, ISelectHandler, IDeselectHandler
