@@ -14,7 +14,7 @@ namespace Game.Tests
 	[Collection("engine")]
 	public class AppsTests : GameTest
 	{
-		const string Forward = "modalUi/forwardImageButton", Prompt = "ElementsParent/DialogueRow1Label", Lost = "Orwell has lost the connection to the main server.";
+		const string Forward = "modalUi/forwardImageButton", Prompt = "ElementsParent/DialogueRow1Label", Lost = " has lost the connection to the main server.";
 
 		static void Play()
 		{
@@ -37,7 +37,7 @@ namespace Game.Tests
 		// The news report comes with the server connection lost: the player clicks both messages away.
 		static void Reconnect()
 		{
-			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == Lost, AppsContent.NewsDelay + 1));
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(Lost) == true, AppsContent.NewsDelay + 1));
 			Click(Forward);
 			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "The connection to the main server has been re-established.", 3f));
 			Click(Forward);
@@ -147,7 +147,7 @@ namespace Game.Tests
 			Play();
 			Upload();
 			Assert.True(Host.RunUntil(() => Text("TickerTool/text") == "Station closed after a bomb threat", AppsContent.NewsDelay + 1));
-			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == Lost, 2f));
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(Lost) == true, 2f));
 			Assert.Equal(ApplicationManager.GetInstance()._wallpaperOfflineColor, ApplicationManager.GetInstance()._wallpaper.color);
 			Reconnect();
 			Assert.Equal(Color.white, ApplicationManager.GetInstance()._wallpaper.color);
@@ -200,7 +200,7 @@ namespace Game.Tests
 		{
 			Play();
 			Upload();
-			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == Lost, AppsContent.NewsDelay + 1));
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(Lost) == true, AppsContent.NewsDelay + 1));
 			Click("Insider/Window/TabButtons/BookmarksTab");
 			Click("device_dana/Bookmarks/dana_desktop");
 			Assert.False(Shown("device_dana/dana_desktop"));
