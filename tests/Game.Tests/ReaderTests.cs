@@ -18,7 +18,7 @@ namespace Game.Tests
 	{
 		const string View = "Reader/Window/Tabs/Website", Header = "Reader/Window/Header";
 
-		static new void LogIn()
+		static void LogIn()
 		{
 			GameTest.LogIn();
 			Play("click ReaderIcon");
