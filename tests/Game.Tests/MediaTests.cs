@@ -16,28 +16,21 @@ namespace Game.Tests
 	{
 		const string PodcastPage = MediaContent.PodcastPage, Forward = "click modalUi/forwardImageButton";
 
-		static void Play(params string[] commands)
-		{
-			var output = new StringWriter();
-			Commands.Run(new StringReader(string.Join("\n", commands)), output);
-			Assert.All(output.ToString().Split('\n').Skip(1), line => Assert.Equal("", line.Trim()));
-		}
-
+		// Logs in again from the menu and waits until the save is replayed.
 		static void LogIn()
 		{
-			Play("click Slots/Slot1");
-			Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game" && !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
-			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame && !SaveGameManager.Instance.IsApplyingPostLoadingMeasures, 20f));
+			LogInFromMenu();
+			Replayed();
 		}
+
+		static void Replayed() =>
+			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame && !SaveGameManager.Instance.IsApplyingPostLoadingMeasures, 20f));
 
 		// Logs in to a saved profile and clicks the morning's commentary away; the station's bookmarks come meanwhile.
 		static void StartTheDay()
 		{
-			Boot();
-			SaveGameManager.Instance.SavingSaveGameName = "profile1";
-			SaveGameManager.Instance.SaveSessionToFile(false, new SaveGame { PlayerName = "Alex" }, true);
-			Host.RunSeconds(6f);
-			LogIn();
+			GameTest.LogIn();
+			Replayed();
 			Play(Forward, "wait 1", Forward, "wait 1", Forward, "wait " + MediaContent.BookmarksDelay);
 		}
 
@@ -45,7 +38,6 @@ namespace Game.Tests
 		// The atmo's sources that play (two rows take turns at each loop); the music setting 0.8 times the atmo's maximum 0.85.
 		static AudioSource Atmo() => AtmoController.GetInstance().GetComponentsInChildren<AudioSource>().First(a => a.name.StartsWith("Atmo Player") && a.isPlaying);
 		const float Full = 0.8f * 0.85f;
-		static string Text(string path) => GameObject.Find(path)?.GetComponent<TMP_Text>().text;
 
 		[Fact]
 		public void APodcastPlaysItsVoiceOverAndOnceHeardItsTranscriptShowsAlsoAfterLoggingInAgain()
