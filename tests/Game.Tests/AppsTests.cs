@@ -14,7 +14,7 @@ namespace Game.Tests
 	[Collection("engine")]
 	public class AppsTests : GameTest
 	{
-		const string Forward = "modalUi/forwardImageButton", Prompt = "ElementsParent/DialogueRow1Label", Lost = " has lost the connection to the main server.";
+		internal const string Forward = "modalUi/forwardImageButton", Prompt = "ElementsParent/DialogueRow1Label", Lost = " has lost the connection to the main server.";
 
 		static void Play()
 		{
@@ -24,7 +24,7 @@ namespace Game.Tests
 		}
 
 		// The day's upload: a chunk of Dana's note onto her profile, and the solved objective clicked away.
-		static void Upload()
+		internal static void Upload()
 		{
 			OpenNote();
 			Click("ProfileIcon");
@@ -35,7 +35,7 @@ namespace Game.Tests
 		}
 
 		// The news report comes with the server connection lost: the player clicks both messages away.
-		static void Reconnect()
+		internal static void Reconnect()
 		{
 			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(Lost) == true, AppsContent.NewsDelay + 1));
 			Click(Forward);

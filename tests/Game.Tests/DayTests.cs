@@ -98,6 +98,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ADelayRunningWhenTheGameWasLeftWaitsItsTimeAgainAfterLoggingIn()
+		{
+			LogIn();
+			StartDay(1);
+			AppsTests.Upload();
+			Host.RunSeconds(3f);
+			Escape();
+			Click("ingameMenuUI/toMainMenuButton");
+			Click("YesButton");
+			Assert.True(Host.RunUntil(InMainMenu, 10f));
+
+			Click("Slots/Slot1");
+			Assert.True(Host.RunUntil(() => SaveGameManager.Instance.UpdatingGameFromSaveGame, 10f));
+			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame, 20f));
+			float loaded = Time.time;
+			// The upload the save was taken in completes with the clock running.
+			Assert.True(Host.RunUntil(() => Text("TimeTool/timeLabel") == "12:10 AM", 5f));
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(AppsTests.Lost) == true, AppsContent.NewsDelay + 2));
+			Assert.InRange(Time.time - loaded, AppsContent.NewsDelay, AppsContent.NewsDelay + 1);
+			AppsTests.Reconnect();
+			Assert.True(Host.RunUntil(() => Text(AppsTests.Prompt) == "Dana Reed messaging Chris Stone", AppsContent.MessagesDelay));
+			Assert.InRange(Time.time - loaded, AppsContent.MessagesDelay, AppsContent.MessagesDelay + 1);
+			// One prompt, one pause of the upload time: archiving the chat lets the clock run again.
+			Click("NoButton");
+			Assert.False(UploadTimeDimension.Pause);
+		}
+
+		[Fact]
 		public void TheEscapeMenuPausesAndShowsTheObjectives()
 		{
 			LogIn();
