@@ -109,24 +109,24 @@ public static class AppsContent
     /// <summary>
     /// The apps' content in the day's story: a moment after the morning commentary, access to Dana's computer (her diary is
     /// decrypted a little later) and Dana as a target person; once the day's upload is done, a news report and the
-    /// server connection lost for a moment, then Dana's mail, chat and call.
+    /// server connection lost for a moment, then Dana's mail, chat and call. The day's summary (end) comes after them.
     /// </summary>
-    public static void Flow(FlowBuilder b, FlowState morning, FlowState uploaded)
+    public static void Flow(FlowBuilder b, FlowState morning, FlowState uploaded, FlowState end)
     {
         var later = b.Add<DelayState>("After the commentary", d => d.Seconds = 2);
-        FlowBuilder.Chain(morning, later, Insider(b), b.Add<DelayState>("Cracking the diary", d => d.Seconds = DecryptionDelay), Decryption(b));
+        FlowBuilder.Chain(morning, later, Insider(b), b.Add<DelayState>("Cracking the diary", d => d.Seconds = DecryptionDelay), Decryption(b), end);
         FlowBuilder.Connect(later, Profile(b));
         FlowBuilder.Connect(later, Influencer(b));
         FlowBuilder.Chain(uploaded, b.Add<DelayState>("Before the news", d => d.Seconds = NewsDelay), Ticker(b),
             b.Add<OrwellServerConnectionState>("Offline", s => s.HasConnectionToOrwellServer = false),
-            b.Add<OrwellServerConnectionState>("Online", s => s.HasConnectionToOrwellServer = true));
+            b.Add<OrwellServerConnectionState>("Online", s => s.HasConnectionToOrwellServer = true), end);
         FlowBuilder.Chain(uploaded, b.Add<DelayState>("Before Dana's messages", d => d.Seconds = MessagesDelay),
             b.Add<NewMailState>("Mail", s => s.MailId = MailId),
             Chat(b, ChatId, Orwell.Applications.Listener.CommunicationType.Chat, Dana, Chris,
                 (Dana, "Did you see the news today?", ""), (Chris, "Not yet, what happened?", "")),
             b.Add<DelayState>("Before the call", d => d.Seconds = 2),
             Chat(b, CallId, Orwell.Applications.Listener.CommunicationType.Call, Dana, Chris,
-                (Dana, "Hello, it is me.", CallId + "_1"), (Chris, "Hi Dana.", CallId + "_2")));
+                (Dana, "Hello, it is me.", CallId + "_1"), (Chris, "Hi Dana.", CallId + "_2")), end);
     }
 
     /// <summary>Dana becomes a target person; two conflicting chunks of her note tell her date of birth.</summary>

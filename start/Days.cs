@@ -5,6 +5,12 @@ using System.Collections.Generic;
 /// player clicks through, gives an objective, holds for a timed delay and ends with the logout and its summary. An
 /// objective waits for one data-chunk upload. On the last day, a player still logged in when its delay has passed
 /// gets the ending (the end animation and the credits) instead of the teaser.
+/// A day's content (the content files' Flow methods) gets the day's summary as its end: each branch that runs on its
+/// own (delays, deliveries, messages the player only clicks away, chats and calls) connects its last state to it. The
+/// summary waits for every connection into it, so the logout comes once the day's delay and all those branches have
+/// run; a branch that follows the player's upload holds the logout until the upload and the branch are done. A branch
+/// that waits on the player's own choice (a chunk, a drop) does not connect: what is left of it at the logout is
+/// dropped with the rest of the day.
 /// </summary>
 public static class Days
 {
@@ -37,9 +43,9 @@ public static class Days
             var end = b.Add<LevelCompleteState>("Level complete day " + day);
             FlowBuilder.Chain(talk, objective, upload, solved);
             FlowBuilder.Chain(talk, delay, summary, end);
-            if (day == 1) Documents.Flow(b, talk);
-            if (day == 1) AppsContent.Flow(b, talk, solved);
-            MediaContent.Flow(b, talk, day);
+            if (day == 1) Documents.Flow(b, talk, summary);
+            if (day == 1) AppsContent.Flow(b, talk, solved, summary);
+            MediaContent.Flow(b, talk, day, summary);
             if (day == 3)
             {
                 var late = b.Add<DelayState>("Day 3 runs out", d => d.Seconds = LastDayDelaySeconds);

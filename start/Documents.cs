@@ -62,12 +62,12 @@ public static class Documents
 
     /// <summary>Day one's part of the story: after the given state, the front page's bookmark; a moment later Anna
     /// becomes a target person; the websites' data chunks are unlocked, each with the profile updates that submitting it
-    /// applies.</summary>
-    public static void Flow(FlowBuilder b, FlowState after)
+    /// applies. The day's summary (end) comes after Anna.</summary>
+    public static void Flow(FlowBuilder b, FlowState after, FlowState end)
     {
         var bookmark = b.Add<NewBookmarkState>("Bookmark " + Home, s => s.DocumentId = Home);
         FlowBuilder.Chain(after, bookmark, b.Add<DelayState>("A moment later", d => d.Seconds = 2),
-            b.Add<NewPersonState>("Anna", s => s.PersonId = Anna), b.Add<NewTargetPersonState>("Anna is a target", s => s.PersonId = Anna));
+            b.Add<NewPersonState>("Anna", s => s.PersonId = Anna), b.Add<NewTargetPersonState>("Anna is a target", s => s.PersonId = Anna), end);
         foreach (var (chunk, updates) in Chunks)
         {
             var state = b.Add<NewDataChunkState>("Chunk " + chunk, s => { s.ChunkId = chunk; s.FirstPersonInUpdates = Anna; });

@@ -42,19 +42,19 @@ public static class MediaContent
     };
 
     /// <summary>Each day's atmo from its start, its first layer faded in; on day one, a while after the given state, the
-    /// bookmarks of the station's pages.</summary>
-    public static void Flow(FlowBuilder b, FlowState after, int day)
+    /// bookmarks of the station's pages; the day's summary (end) comes after them.</summary>
+    public static void Flow(FlowBuilder b, FlowState after, int day, FlowState end)
     {
         FlowBuilder.Chain(b.Add<PlayMusicState>("Atmo day " + day, s => s.Music = AtmoController.MusicPiece.IgnoranceAtmoDayOne + day - 1),
             b.Add<FadeAtmoLayerState>("Atmo layer day " + day, s =>
             {
                 s.AtmoLayer = new[] { AtmoController.AtmoLayer.Day1Layer1, AtmoController.AtmoLayer.Day2Layer1, AtmoController.AtmoLayer.Day3Layer1 }[day - 1];
                 s.FadeIn = true;
-            }));
+            }), end);
         if (day != 1) return;
         var later = b.Add<DelayState>("Radio later in the morning", d => d.Seconds = BookmarksDelay);
         FlowBuilder.Connect(after, later);
-        foreach (var page in new[] { PodcastPage, TunePage }) FlowBuilder.Connect(later, b.Add<NewBookmarkState>("Bookmark " + page, s => s.DocumentId = page));
+        foreach (var page in new[] { PodcastPage, TunePage }) FlowBuilder.Chain(later, b.Add<NewBookmarkState>("Bookmark " + page, s => s.DocumentId = page), end);
     }
 
     /// <summary>What the import of the station's pages adds to their texts: the podcast's voice-over, word timings and

@@ -28,9 +28,31 @@ namespace Game.Tests
 		static void EndDay(int day)
 		{
 			StartDay(day);
+			LogOut(day);
+		}
+
+		static void LogOut(int day)
+		{
+			if (day == 1) PlayDayOne();
 			Assert.True(Host.RunUntil(() => Shown(Logout), Days.DelaySeconds));
 			Click(Logout);
 			Click("YesButton");
+		}
+
+		// Day 1's logout waits for the content that follows its upload: the news with the server connection lost and
+		// back, then Dana's chat and call, each tuned in.
+		static void PlayDayOne()
+		{
+			AppsTests.Upload();
+			AppsTests.Reconnect();
+			foreach (var prompt in new[] { "Dana Reed messaging Chris Stone", "Dana Reed calling Chris Stone" })
+			{
+				Assert.True(Host.RunUntil(() => Text(AppsTests.Prompt) == prompt, AppsContent.MessagesDelay));
+				Assert.False(Shown(Logout));
+				Click("YesButton");
+			}
+			Assert.True(Host.RunUntil(() => Shown(Logout), 20f));
+			Assert.True(Cosmos.GetInstance().GetChat(AppsContent.CallId).HasEnded);
 		}
 
 		[Fact]
@@ -47,10 +69,9 @@ namespace Game.Tests
 			Assert.Equal("Good morning. This is day 1.", Text("modalUi/commentTextModal"));
 			Click(Forward);
 			Assert.True(Host.RunUntil(() => Text("modalUi/commentTextModal") == "Click through, then wait for the end of the day.", 2f));
+			// The day's content holds the logout past the day's delay, from the day's start, shortly after the scene's.
+			Host.RunSeconds(start + Days.DelaySeconds + 1.5f - Time.time);
 			Assert.False(Shown(Logout));
-			Assert.True(Host.RunUntil(() => Shown(Logout), Days.DelaySeconds));
-			// The delay runs from the day's start, shortly after the scene's.
-			Assert.InRange(Time.time - start, Days.DelaySeconds, Days.DelaySeconds + 1.5f);
 			Assert.Equal("1 datachunk upload remaining.", Text("FlowEventManager/counterLabel"));
 		}
 
@@ -62,7 +83,12 @@ namespace Game.Tests
 			Assert.Equal("Summary Day 1", Text("debriefingUI/summaryDayXLabel"));
 			Assert.True(Host.RunUntil(() => Text("globalEntryParent/GlobalEntry(Clone)/Text") == "Your work of day 1 is done.", 3f));
 			Click(NextDay);
-			EndDay(2);
+			// Day 1's content has run: day 2 opens online, without its messages.
+			StartDay(2);
+			Assert.Equal(Color.white, Orwell.Applications.ApplicationManager.GetInstance()._wallpaper.color);
+			Assert.False(Shown("modalUi"));
+			Assert.False(Shown(AppsTests.Prompt));
+			LogOut(2);
 			Click(NextDay);
 			EndDay(3);
 			Assert.Equal("Summary Day 3", Text("debriefingUI/summaryDayXLabel"));
@@ -198,7 +224,9 @@ namespace Game.Tests
 		public void TheLogoutWaitsUntilTheCommentaryIsClickedThrough()
 		{
 			LogIn();
-			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Upload one data chunk on day 1", 10f));
+			EndDay(1);
+			Click(NextDay);
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Upload one data chunk on day 2", 15f));
 			Click(Forward);
 			Assert.True(Host.RunUntil(() => Shown(Logout), Days.DelaySeconds));
 			Click(Logout);

@@ -75,7 +75,7 @@ namespace Game.Tests
 			Play("click " + Header + "/BookmarksTab");
 			var captions = GameObject.Find("Reader/Window/Tabs/Bookmarks").GetComponentsInChildren<Orwell.Applications.Presenter.WebsiteBookmark>().Select(b => b._caption.text);
 			Assert.Equal(new[] { "Council report", "Front page" }, captions);
-			Play("wait " + Days.DelaySeconds);   // the day's next state saves the session to disk
+			Play("wait " + MediaContent.BookmarksDelay);   // the day's next state (the radio's bookmarks) saves the session to disk
 			var saved = SaveGameManager.Instance.GetAllSaveGamesWithPath().First();
 			Assert.True(saved.SessionBookmarks[Documents.Home].WasVisited && saved.SessionBookmarks[Documents.Council].WasVisited);
 			Assert.Contains(Documents.Council, saved.VisitedHyperLinkTargetIds);
