@@ -107,14 +107,16 @@ public static class AppsContent
     }
 
     /// <summary>
-    /// The apps' content in the day's story: a moment after the morning commentary, access to Dana's computer (her diary is
-    /// decrypted a little later) and Dana as a target person; once the day's upload is done, a news report and the
-    /// server connection lost for a moment, then Dana's mail, chat and call. The day's summary (end) comes after them.
+    /// The apps' content in the day's story: a moment after the morning commentary, access to Dana's computer with a
+    /// bookmark of her diary (decrypted a little later) and Dana as a target person; once the day's upload is done, a news
+    /// report and the server connection lost for a moment, then Dana's mail, chat and call. The day's summary (end)
+    /// comes after them.
     /// </summary>
     public static void Flow(FlowBuilder b, FlowState morning, FlowState uploaded, FlowState end)
     {
         var later = b.Add<DelayState>("After the commentary", d => d.Seconds = 2);
-        FlowBuilder.Chain(morning, later, Insider(b), b.Add<DelayState>("Cracking the diary", d => d.Seconds = DecryptionDelay), Decryption(b), end);
+        FlowBuilder.Chain(morning, later, Insider(b), b.Add<NewBookmarkState>("Bookmark " + Diary, s => s.DocumentId = Diary),
+            b.Add<DelayState>("Cracking the diary", d => d.Seconds = DecryptionDelay), Decryption(b), end);
         FlowBuilder.Connect(later, Profile(b));
         FlowBuilder.Connect(later, Influencer(b));
         FlowBuilder.Chain(uploaded, b.Add<DelayState>("Before the news", d => d.Seconds = NewsDelay), Ticker(b),

@@ -123,11 +123,18 @@ namespace Game.Tests
 			Assert.Equal("1 datachunk upload remaining.", Text("FlowEventManager/counterLabel"));
 		}
 
+		static string[] InsiderBookmarks() =>
+			Orwell.Applications.ApplicationManager.Insider.GetComponentsInChildren<InsiderDocumentBookmark>(true).Select(b => b.name).OrderBy(n => n).ToArray();
+
 		[Fact]
-		public void ADelayRunningWhenTheGameWasLeftWaitsItsTimeAgainAfterLoggingIn()
+		public void LoggingInAgainReplaysTheBookmarksAndADelayLeftRunningWaitsItsTimeAgain()
 		{
 			LogIn();
 			StartDay(1);
+			// The diary's bookmark goes to its decrypted version.
+			Assert.True(Host.RunUntil(() => InsiderBookmarks().Contains(AppsContent.DiaryDecrypted), AppsContent.DecryptionDelay + 2));
+			var bookmarks = InsiderBookmarks();
+			Assert.DoesNotContain(AppsContent.Diary, bookmarks);
 			AppsTests.Upload();
 			Host.RunSeconds(3f);
 			Escape();
@@ -139,6 +146,7 @@ namespace Game.Tests
 			Assert.True(Host.RunUntil(() => SaveGameManager.Instance.UpdatingGameFromSaveGame, 10f));
 			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame, 20f));
 			float loaded = Time.time;
+			Assert.Equal(bookmarks, InsiderBookmarks());
 			// The upload the save was taken in completes with the clock running.
 			Assert.True(Host.RunUntil(() => Text("TimeTool/timeLabel") == "12:10 AM", 5f));
 			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(AppsTests.Lost) == true, AppsContent.NewsDelay + 2));
