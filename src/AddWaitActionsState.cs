@@ -1,5 +1,8 @@
+using Orwell.Saving;
+
 /// <summary>
-/// Raises the number of actions a wait state still waits for.
+/// Raises the number of actions a wait state still waits for. While loading, the wait state's
+/// count is taken from the savegame, which already holds the raise.
 /// </summary>
 public class AddWaitActionsState : FlowState
 {
@@ -9,7 +12,10 @@ public class AddWaitActionsState : FlowState
 	public override void Execute()
 	{
 		base.Execute();
-		FlowEventManager.GetInstance().AddWaitActions(WaitState, (int)NumberOfActions);
+		if (!SaveGameManager.Instance.UpdatingGameFromSaveGame)
+		{
+			FlowEventManager.GetInstance().AddWaitActions(WaitState, (int)NumberOfActions);
+		}
 	}
 
 	public override bool WaitsForUserInteraction()

@@ -174,12 +174,14 @@ public class FlowEventManager : MonoBehaviour
 
 	private bool HasWaitConditionMet(RemainingWaitCountState state)
 	{
-		if(!_waitStateListener.ContainsKey(state.WaitState))
+		int remaining;
+		if(!_waitStateListener.TryGetValue(state.WaitState, out remaining) && !state.WaitState._waitingDone)
 		{
 			return false;
 		}
-		// Met once the remaining count is at or below the target, e.g. 2 left with a target of 3.
-		if(_waitStateListener[state.WaitState] <= state.NumberOfActionsRemaining)
+		// Met once the remaining count is at or below the target, e.g. 2 left with a target of 3; a
+		// wait state that is done is no longer registered and has none left.
+		if(remaining <= state.NumberOfActionsRemaining)
 		{
 			state._waitingDone = true;
 			FlowFSMController.GetInstance().Tick();

@@ -83,11 +83,12 @@ namespace Game.Tests
 			Assert.Equal("Summary Day 1", Text("debriefingUI/summaryDayXLabel"));
 			Assert.True(Host.RunUntil(() => Text("globalEntryParent/GlobalEntry(Clone)/Text") == "Your work of day 1 is done.", 3f));
 			Click(NextDay);
-			// Day 1's content has run: day 2 opens online, without its messages.
+			// Day 1's content has run: day 2 opens online, without its messages, and with its own weather.
 			StartDay(2);
 			Assert.Equal(Color.white, Orwell.Applications.ApplicationManager.GetInstance()._wallpaper.color);
 			Assert.False(Shown("modalUi"));
 			Assert.False(Shown(AppsTests.Prompt));
+			Assert.Equal(new[] { "Cloudy", "16°C", "Look twice." }, Weather());
 			LogOut(2);
 			Click(NextDay);
 			EndDay(3);
@@ -157,6 +158,50 @@ namespace Game.Tests
 			// One prompt, one pause of the upload time: archiving the chat lets the clock run again.
 			Click("NoButton");
 			Assert.False(UploadTimeDimension.Pause);
+		}
+
+		static string[] Weather()
+		{
+			Escape();
+			var weather = new[] { "weatherDescriptionLabel", "degreeLabel", "mottoOfTheDayLabel" }.Select(l => Text("ingameMenuUI/" + l)).ToArray();
+			Escape();
+			return weather;
+		}
+
+		// A chunk of a Reader page onto Anna's profile (open beside it), uploaded once the clock shows the time given.
+		static void UploadToAnna(string text, string words, string time)
+		{
+			Play("drag " + text + " Profile/DataChunkDropArea " + words);
+			Assert.True(Host.RunUntil(() => Text("TimeTool/timeLabel") == time, 15f));
+		}
+
+		[Fact]
+		public void TheClockTurnsTheWeatherAndTheUploadsRaiseAndReleaseTheirWaitAlsoAcrossAReplay()
+		{
+			LogIn();
+			StartDay(1);
+			Assert.Equal(new[] { "Sunny", "21°C", "Every detail counts." }, Weather());
+			PlayDayOne();
+			// The first upload moved the clock to ten past twelve: rain, for twenty minutes from then.
+			Assert.Equal(new[] { "Rain", "14°C", "Every detail counts." }, Weather());
+			Escape();
+			Click("ingameMenuUI/toMainMenuButton");
+			Click("YesButton");
+			Assert.True(Host.RunUntil(InMainMenu, 10f));
+			LogInFromMenu();
+			Assert.True(Host.RunUntil(() => Shown(Logout), 20f));
+			Assert.Equal("12:10 AM", Text("TimeTool/timeLabel"));
+			Assert.Equal("Rain", Weather()[0]);
+
+			// The solved objective asked one upload more than the two counted from the day's start.
+			Play("wait 10", "click ReaderIcon", "click ProfileIcon", "click Persons Anna Adler", "click Bookmarks Front page", "wait 2");
+			UploadToAnna(Documents.Home + "/Text3", "a colleague", "12:20 AM");
+			Assert.Equal("Rain", Weather()[0]);
+			Play("click " + Documents.Home + "/Text1 the blog", "wait 2");
+			Assert.NotEqual(Days.UploadsDone, Text("TickerTool/text"));
+			UploadToAnna(Documents.Blog + "/Text0", "Ben Berger", "12:30 AM");
+			Assert.True(Host.RunUntil(() => Text("TickerTool/text") == Days.UploadsDone, 5f));
+			Assert.Equal(new[] { "Clearing up", "17°C", "Every detail counts." }, Weather());
 		}
 
 		[Fact]
