@@ -20,8 +20,10 @@ public class UIProfileSlot : MonoBehaviour, IPointerClickHandler
     private static readonly float INACTIVE_ALPHA = 0.5f;
 
     /// <summary>
-    /// A field, so that a rewind can replace the save in place (passed by ref).
+    /// A field, so that a rewind can replace the save in place (passed by ref). Not scene data: a
+    /// slot without a save has none.
     /// </summary>
+    [System.NonSerialized]
     public SaveGame AttachedSaveGame;
 
     public GameObject _createProfileContent;

@@ -165,6 +165,22 @@ namespace Game.Tests
 			Assert.Equal("Profile 02", Text("Slot3/profileNumberLabel"));
 		}
 
+		// With one or two profiles, the hidden slots hold no save: the deleted profile's file goes, and no blank one is written.
+		[Fact]
+		public void DeletingTheSecondOfTwoAndThenTheOnlyProfileLeavesNoFile()
+		{
+			BootWith("Anna", "Ben");
+			foreach (var slot in new[] { "Slot2", "Slot1" })
+			{
+				Click(slot + "/profileContent/optionsButton");
+				Click("ProfileOptions/Delete");
+				Host.RunSeconds(0.5f);
+				Click("YesButton");
+				Host.RunSeconds(3f);
+				Assert.Equal(slot == "Slot2" ? new[] { "profile1.isg" } : new string[0], Files());
+			}
+		}
+
 		[Fact]
 		public void LoadingAnEarlierEpisodeRewindsTheSaveAndLogsIn()
 		{
