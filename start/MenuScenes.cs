@@ -94,6 +94,7 @@ public static class MenuScenes
         var windowMode = settings.AddComponent<ToggleGroup>();
         (menuSettings.FullscreenOnToggle = Add<Toggle>("Fullscreen", settings.transform)).group = windowMode;
         (menuSettings.FullscreenOffToggle = Add<Toggle>("Windowed", settings.transform)).group = windowMode;
+        menuSettings.FullscreenOnToggle.isOn = true; // as the scene holds it: the settings listen to this toggle only
         Back(settings.transform);
 
         var options = screens.ProfileOptions = Fader(Ui("ProfileOptions", canvas), 1);

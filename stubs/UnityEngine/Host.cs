@@ -377,6 +377,7 @@ namespace UnityEngine
             ActiveScene = null;
             SceneManager.ClearEvents();
             Time.time = Time.unscaledTime = 0; Time.frameCount = 0; Time.timeScale = 1f;
+            Screen.fullScreen = true;
             Debug.logger.logEnabled = true;
         }
 

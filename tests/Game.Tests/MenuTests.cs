@@ -60,6 +60,12 @@ namespace Game.Tests
 			Assert.Equal((true, 1), (Screen.fullScreen, PlayerPrefs.GetInt("WindowToggle")));
 			Click("Settings/Windowed");
 			Assert.Equal((false, 0), (Screen.fullScreen, PlayerPrefs.GetInt("WindowToggle")));
+			// The next start opens in the saved window mode.
+			Host.Reset();
+			Program.Setup(Folder);
+			BootWith();
+			Click("SettingsButton");
+			Assert.Equal((false, true), (Screen.fullScreen, GameObject.Find("Settings/Windowed").GetComponent<UnityEngine.UI.Toggle>().isOn));
 		}
 
 		class Near : System.Collections.Generic.IEqualityComparer<(float, float)>

@@ -79,7 +79,7 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(m_IsOn);
             }
         }
-        protected override void OnEnable() { base.OnEnable(); m_Group?.Register(this); }
+        protected override void OnEnable() { base.OnEnable(); group = m_Group; } // registers; an enabled toggle that is on turns the group's others off
         protected override void OnDisable() { m_Group?.Unregister(this); base.OnDisable(); }
 
         public virtual void OnPointerClick(PointerEventData eventData)
