@@ -33,7 +33,7 @@ public static class MenuScenes
         var pm = new GameObject("ProfileManager").AddComponent<ProfileManager>();
         var screens = pm.gameObject.AddComponent<MainMenuScreenHandler>();
         pm.gameObject.AddComponent<GameSceneLoader>();
-        pm.gameObject.AddComponent<MailChimpSubscriber>();
+        pm.gameObject.AddComponent<MailChimpSubscriber>()._newsletterAddress = System.Environment.GetEnvironmentVariable("NEWSLETTER_ADDRESS") ?? "";
         pm.gameObject.AddComponent<GamePhaseManager>();
         pm.gameObject.AddComponent<SteamStatsAndAchievements>();
 

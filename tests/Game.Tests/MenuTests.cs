@@ -116,6 +116,43 @@ namespace Game.Tests
 			Assert.Empty(Files());
 		}
 
+		// With the list service's address set, step 2 offers the e-mail field, and the new profile's sign-up arrives there.
+		[Fact]
+		public void ANewProfileWithAnEMailIsSignedUpAtTheListService()
+		{
+			var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			string file = Path.Combine(Folder, "signups.txt");
+			using var service = new ListService(port, file);
+			System.Environment.SetEnvironmentVariable("NEWSLETTER_ADDRESS", service.Address);
+			try { BootWith(); }
+			finally { System.Environment.SetEnvironmentVariable("NEWSLETTER_ADDRESS", null); }
+			Click("Slots/Slot1");
+			Assert.True(InRealTime(() => Orwell.UI.MailChimpSubscriber.Instance.LastInternetConnectionTestResult));
+			Click("Portrait/PortraitGrid/Portrait2");
+			Type("CreateProfile_Step1/Name", " Anna  Maria Smith ");
+			Click("CreateProfile_Master/Next");
+			Assert.Equal(("DID YOU KNOW?", true), (Text("CreateProfile_Step2/Title"), GameObject.Find("CreateProfile_Step2/EMail").GetComponent<TMPro.TMP_InputField>().enabled));
+			Type("CreateProfile_Step2/EMail", "anna@example.com");
+			Click("CreateProfile_Master/Next");
+			Click("CreateProfile_Step3/Terms");
+			Click("CreateProfile_Master/Next");
+			Assert.True(InRealTime(() => File.Exists(file) && File.ReadAllText(file) == "anna@example.com\tAnna\tMaria Smith\n"));
+		}
+
+		// The network answers in real time: the game's frames go on until the condition holds (five seconds at most).
+		static bool InRealTime(System.Func<bool> condition)
+		{
+			for (int i = 0; i < 100 && !condition(); i++)
+			{
+				System.Threading.Thread.Sleep(50);
+				Host.RunSeconds(0.05f);
+			}
+			return condition();
+		}
+
 		[Fact]
 		public void ANewProfileRunsTheAptitudeTestIsSavedWhenItEndsAndAfterTheIntroPlaysDayOne()
 		{
