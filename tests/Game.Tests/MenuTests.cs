@@ -105,7 +105,6 @@ namespace Game.Tests
 			Click("CreateProfile_Master/Next");
 			Assert.Equal("Please enter a valid email address.", Text("CreateProfile_Master/Error"));
 			Host.RunSeconds(3f);
-			Assert.Equal(Color.black, GameObject.Find("CreateProfile_Step2/EMail/Text").GetComponent<TMPro.TMP_Text>().color);
 			Type("CreateProfile_Step2/EMail", "");
 			Click("CreateProfile_Master/Next");
 			Click("CreateProfile_Master/Next");

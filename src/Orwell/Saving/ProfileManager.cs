@@ -542,7 +542,7 @@ namespace Orwell.Saving
                 {
                     StopCoroutine(mMissingStringAnimationCoroutine);
                 }
-                mMissingStringAnimationCoroutine = StartCoroutine(FadeInInputPlaceholderAnimation(3.0f, ProfileEMailInputLabel, ProfileEMailInputLabel.color));
+                mMissingStringAnimationCoroutine = StartCoroutine(FadeInInputPlaceholderAnimation(3.0f, ProfileEMailInputLabel, mNormalPlaceholderColor));
 
                 ProfileCreationErrorMsgLabel.text = "Please enter a valid email address.";
                 ProfileCreationErrorMsgLabel.gameObject.SetActive(true);
