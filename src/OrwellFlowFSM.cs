@@ -30,6 +30,10 @@ public class OrwellFlowFSM : MonoBehaviour
 
 	private List<FlowState> _activeStates = new List<FlowState>();
 	private HashSet<FlowState> _doneStates = new HashSet<FlowState>();
+	/// <summary>
+	/// The states this machine executed: a reset of the flows while it still ticks does not execute them again.
+	/// </summary>
+	private HashSet<FlowState> _executedStates = new HashSet<FlowState>();
 	private List<OrwellFlowFSM> _subFSMsToWaitFor = new List<OrwellFlowFSM>();
 	private bool _fastForward;
 	private float _timeBetweenTicks;
@@ -190,7 +194,7 @@ public class OrwellFlowFSM : MonoBehaviour
 			FlowState state = _activeStates[i];
 			if (!state.WasExecuted)
 			{
-				if (!state.CanBeExecuted() || (loading && !IsNextToExecuteWhileLoading(state)))
+				if (_executedStates.Contains(state) || !state.CanBeExecuted() || (loading && !IsNextToExecuteWhileLoading(state)))
 				{
 					continue;
 				}
@@ -203,6 +207,7 @@ public class OrwellFlowFSM : MonoBehaviour
 				{
 					FlowFSMController.DirtyStates.Add(state);
 				}
+				_executedStates.Add(state);
 				state.Execute();
 				return true;
 			}

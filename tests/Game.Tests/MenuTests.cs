@@ -152,10 +152,9 @@ namespace Game.Tests
 			return condition();
 		}
 
-		[Fact]
-		public void ANewProfileRunsTheAptitudeTestIsSavedWhenItEndsAndAfterTheIntroPlaysDayOne()
+		// The three creation steps, from a click on the first slot to the recruiter window.
+		static void CreateUpToTheRecruiters()
 		{
-			BootWith();
 			Click("Slots/Slot1");
 			Host.RunSeconds(2f);
 			Click("Portrait/PortraitGrid/Portrait2");
@@ -163,6 +162,33 @@ namespace Game.Tests
 			foreach (var step in new[] { "Next", "Next", "Terms", "Next" }) { Click(step == "Terms" ? "CreateProfile_Step3/Terms" : "CreateProfile_Master/Next"); Host.RunSeconds(1f); }
 			Assert.True(Host.RunUntil(() => GameObject.Find("RecruiterWindow") != null, 10f));
 			Host.RunSeconds(1f);
+		}
+
+		// Cancel during the test resets its flow and unloads it; the next creation runs the test again from its start.
+		[Fact]
+		public void CancellingTheAptitudeTestAndCreatingAgainLogsNoException()
+		{
+			BootWith();
+			var log = new StringWriter();
+			Host.LogWriter = log;
+			for (int attempt = 1; attempt <= 2; attempt++)
+			{
+				CreateUpToTheRecruiters();
+				foreach (var button in new[] { "Next", "Next", "Next" }) { Click("CreateProfile_Master/" + button); Host.RunSeconds(1f); }
+				Assert.Equal("Aptitude test, step 3", Text("Reader/Window/headerWebsiteLabel"));
+				// The test's phase (a static of the game's) ends only with its scene: each attempt is cancelled.
+				Click("CreateProfile_Master/Cancel");
+				Host.RunSeconds(3f);
+				Assert.False(SceneManager.GetSceneByName("AptitueTest").isLoaded);
+			}
+			Assert.DoesNotContain("Exception", log.ToString());
+		}
+
+		[Fact]
+		public void ANewProfileRunsTheAptitudeTestIsSavedWhenItEndsAndAfterTheIntroPlaysDayOne()
+		{
+			BootWith();
+			CreateUpToTheRecruiters();
 			for (int step = 1; step <= 8; step++)
 			{
 				Click("CreateProfile_Master/Next");
