@@ -21,6 +21,14 @@ public static class MenuScenes
         new GameObject("MainMenuSceneLoader", typeof(MainMenuSceneLoader));
         new GameObject("LoadMainMenu", typeof(LoadMainMenu));
         MenuAptitudeTest.RegisterFlow();
+        // The days' flows are in the game's Resources too (a rewind in the menu reads their chunk states): built as the
+        // game scene builds them, on a controller that never wakes.
+        var days = new GameObject("Days");
+        days.SetActive(false);
+        var flows = days.AddComponent<FlowFSMController>();
+        Days.Configure(flows);
+        foreach (var day in flows.Flows) Host.Register(FlowObjectUtility.FLOWS_STARTING_NODES_FOLDER + day._name, day._flowStateCollectionObject);
+        Object.DestroyImmediate(days);
     }
 
     /// <summary>

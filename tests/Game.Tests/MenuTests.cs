@@ -249,8 +249,8 @@ namespace Game.Tests
 			}
 		}
 
-		[Fact]
-		public void LoadingAnEarlierEpisodeRewindsTheSaveAndLogsIn()
+		// Boots with a profile that has played the three days and loads this episode from the profile's options.
+		static void LoadEpisode(int episode)
 		{
 			var played = new SaveGame { PlayerName = "Anna", PlayerPortrait = 1 };
 			played.AddConditionMetState(0, 11);
@@ -262,10 +262,16 @@ namespace Game.Tests
 			Host.RunSeconds(6f);
 			Click("Slot1/profileContent/optionsButton");
 			Assert.Equal("Days on duty: 3", Text("ProfileOptions/profileDayOnDuty"));
-			Click("ProfileOptions/Episode1");
+			Click("ProfileOptions/Episode" + episode);
 			Click("ProfileOptions/loadEpisodeButton");
 			Host.RunSeconds(0.5f);
 			Click("YesButton");
+		}
+
+		[Fact]
+		public void LoadingAnEarlierEpisodeRewindsTheSaveAndLogsIn()
+		{
+			LoadEpisode(1);
 			Assert.True(Host.RunUntil(() => !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
 			Assert.Equal("Game", SceneManager.GetActiveScene().name);
 			// The played days are gone; the game records the first day again from its start.
@@ -273,6 +279,20 @@ namespace Game.Tests
 			int day = 0;
 			Assert.Equal(("Anna", 1), (save.PlayerName, save.GetCurrentDay()));
 			Assert.DoesNotContain(new long[] { 11, 12, ProductManager.CurrentProduct.LastGameState }, id => save.HasStateConditionMet(id, ref day));
+		}
+
+		// A later episode keeps the days before it: the rewind finds the later days' flows (their chunk states) where the
+		// game reads them.
+		[Fact]
+		public void LoadingALaterEpisodeKeepsTheDaysBeforeIt()
+		{
+			var log = new StringWriter();
+			Host.LogWriter = log;
+			LoadEpisode(2);
+			var save = Saves()[0];
+			int day = 0;
+			Assert.Equal((true, false), (save.HasStateConditionMet(11, ref day), save.HasStateConditionMet(12, ref day)));
+			Assert.DoesNotContain("GetFlowStateCollectionObject", log.ToString());
 		}
 
 		[Fact]
