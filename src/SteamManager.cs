@@ -1,6 +1,6 @@
 /// <summary>
-/// The game's access to Steam. This build does not start the Steam API, so Initialized stays false and every
-/// caller takes its path without Steam: local saves only, no cloud files, no stats or achievements.
+/// The game's access to Steam: initialised only when the Steam API starts. Without it every caller takes its path
+/// without Steam: local saves only, no cloud files, no stats or achievements.
 /// </summary>
 public static class SteamManager
 {
@@ -10,12 +10,12 @@ public static class SteamManager
     public static readonly uint APP_ID_FULL_GAME = ProductManager.CurrentProduct.AppID;
 
     /// <summary>
-    /// No demo is built from this code, so no save game carries this id.
+    /// No demo is built from this code: Steam's invalid app id (0), which no product of this code has.
     /// </summary>
-    public const uint APP_ID_DEMO = uint.MaxValue;
+    public const uint APP_ID_DEMO = 0;
 
-    public static bool Initialized
-    {
-        get { return false; }
-    }
+    /// <summary>
+    /// Whether the Steam API started; it is asked once, at the first use.
+    /// </summary>
+    public static bool Initialized { get; } = Steamworks.SteamAPI.Init();
 }

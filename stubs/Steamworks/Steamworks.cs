@@ -1,9 +1,15 @@
-// Stand-in for Steamworks.NET (remote storage, user stats, HTML surface, call results): Steam is never running here, so every call
-// refuses: no file is written or found, no stat or achievement is read or granted, no browser is made, no call result arrives.
+// Stand-in for Steamworks.NET (start-up, remote storage, user stats, HTML surface, call results): Steam is never running here, so
+// every call refuses: the API does not start, no file is written or found, no stat or achievement is read or granted, no browser
+// is made, no call result arrives.
 using System;
 
 namespace Steamworks
 {
+    public static class SteamAPI
+    {
+        public static bool Init() => false;
+    }
+
     public static class SteamRemoteStorage
     {
         public static bool FileWrite(string pchFile, byte[] pvData, int cubData) => false;
