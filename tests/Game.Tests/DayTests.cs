@@ -19,7 +19,7 @@ namespace Game.Tests
 		static bool InMainMenu() => SceneManager.GetActiveScene().name == "MainMenu" && !SceneManager.GetSceneByName("Game").isLoaded;
 
 		// Waits for the day's objective, then clicks it and the two commentary lines away.
-		static void StartDay(int day)
+		internal static void StartDay(int day)
 		{
 			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Upload one data chunk on day " + day, 15f));
 			for (int i = 0; i < 3; i++) { Click(Forward); Host.RunSeconds(1.5f); }

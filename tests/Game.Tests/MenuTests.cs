@@ -295,24 +295,24 @@ namespace Game.Tests
 			Assert.DoesNotContain("GetFlowStateCollectionObject", log.ToString());
 		}
 
+		// The in-game Quit asks first: No leaves the game as it is, Yes writes the save before quitting (in the editor the quit
+		// then returns, so the test's process goes on).
 		[Fact]
-		public void QuitAsksFirstAndYesQuits()
+		public void QuitAsksFirstAndYesSavesBeforeQuitting()
 		{
-			BootWith();
+			LogIn();
+			DayTests.StartDay(1);
+			string save = Path.Combine(SaveFolder, "profile1.isg");
+			File.Delete(save);
 			Application.isEditor = true;
 			try
 			{
-				Click("QuitButton");
-				Host.RunSeconds(0.5f);
+				Play("key Escape", "click ingameMenuUI/quitButton");
 				Assert.StartsWith("Quit ", Text("MenuPopUp/ElementsParent/TitleLabel"));
 				Click("NoButton");
-				Assert.Null(GameObject.Find("MenuPopUp/ElementsParent"));
-				Click("QuitButton");
-				Host.RunSeconds(0.5f);
-				Click("YesButton");
-				Host.RunSeconds(0.5f);
-				Assert.Null(GameObject.Find("MenuPopUp/ElementsParent"));
-				Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+				Assert.False(File.Exists(save));
+				Play("click ingameMenuUI/quitButton", "click YesButton");
+				Assert.Equal("Alex", Assert.Single(Saves()).PlayerName);
 			}
 			finally { Application.isEditor = false; }
 		}
