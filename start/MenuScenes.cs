@@ -21,6 +21,14 @@ public static class MenuScenes
         new GameObject("MainMenuSceneLoader", typeof(MainMenuSceneLoader));
         new GameObject("LoadMainMenu", typeof(LoadMainMenu));
         MenuAptitudeTest.RegisterFlow();
+        // The days' flows are in the game's Resources too (a rewind in the menu reads their chunk states): built as the
+        // game scene builds them, on a controller that never wakes.
+        var days = new GameObject("Days");
+        days.SetActive(false);
+        var flows = days.AddComponent<FlowFSMController>();
+        Days.Configure(flows);
+        foreach (var day in flows.Flows) Host.Register(FlowObjectUtility.FLOWS_STARTING_NODES_FOLDER + day._name, day._flowStateCollectionObject);
+        Object.DestroyImmediate(days);
     }
 
     /// <summary>
@@ -33,7 +41,7 @@ public static class MenuScenes
         var pm = new GameObject("ProfileManager").AddComponent<ProfileManager>();
         var screens = pm.gameObject.AddComponent<MainMenuScreenHandler>();
         pm.gameObject.AddComponent<GameSceneLoader>();
-        pm.gameObject.AddComponent<MailChimpSubscriber>();
+        pm.gameObject.AddComponent<MailChimpSubscriber>()._newsletterAddress = System.Environment.GetEnvironmentVariable("NEWSLETTER_ADDRESS") ?? "";
         pm.gameObject.AddComponent<GamePhaseManager>();
         pm.gameObject.AddComponent<SteamStatsAndAchievements>();
 
@@ -94,6 +102,7 @@ public static class MenuScenes
         var windowMode = settings.AddComponent<ToggleGroup>();
         (menuSettings.FullscreenOnToggle = Add<Toggle>("Fullscreen", settings.transform)).group = windowMode;
         (menuSettings.FullscreenOffToggle = Add<Toggle>("Windowed", settings.transform)).group = windowMode;
+        menuSettings.FullscreenOnToggle.isOn = true; // as the scene holds it: the settings listen to this toggle only
         Back(settings.transform);
 
         var options = screens.ProfileOptions = Fader(Ui("ProfileOptions", canvas), 1);

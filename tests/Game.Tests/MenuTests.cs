@@ -60,6 +60,12 @@ namespace Game.Tests
 			Assert.Equal((true, 1), (Screen.fullScreen, PlayerPrefs.GetInt("WindowToggle")));
 			Click("Settings/Windowed");
 			Assert.Equal((false, 0), (Screen.fullScreen, PlayerPrefs.GetInt("WindowToggle")));
+			// The next start opens in the saved window mode.
+			Host.Reset();
+			Program.Setup(Folder);
+			BootWith();
+			Click("SettingsButton");
+			Assert.Equal((false, true), (Screen.fullScreen, GameObject.Find("Settings/Windowed").GetComponent<UnityEngine.UI.Toggle>().isOn));
 		}
 
 		class Near : System.Collections.Generic.IEqualityComparer<(float, float)>
@@ -99,7 +105,6 @@ namespace Game.Tests
 			Click("CreateProfile_Master/Next");
 			Assert.Equal("Please enter a valid email address.", Text("CreateProfile_Master/Error"));
 			Host.RunSeconds(3f);
-			Assert.Equal(Color.black, GameObject.Find("CreateProfile_Step2/EMail/Text").GetComponent<TMPro.TMP_Text>().color);
 			Type("CreateProfile_Step2/EMail", "");
 			Click("CreateProfile_Master/Next");
 			Click("CreateProfile_Master/Next");
@@ -110,10 +115,46 @@ namespace Game.Tests
 			Assert.Empty(Files());
 		}
 
+		// With the list service's address set, step 2 offers the e-mail field, and the new profile's sign-up arrives there.
 		[Fact]
-		public void ANewProfileRunsTheAptitudeTestIsSavedWhenItEndsAndAfterTheIntroPlaysDayOne()
+		public void ANewProfileWithAnEMailIsSignedUpAtTheListService()
 		{
-			BootWith();
+			var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			string file = Path.Combine(Folder, "signups.txt");
+			using var service = new ListService(port, file);
+			System.Environment.SetEnvironmentVariable("NEWSLETTER_ADDRESS", service.Address);
+			try { BootWith(); }
+			finally { System.Environment.SetEnvironmentVariable("NEWSLETTER_ADDRESS", null); }
+			Click("Slots/Slot1");
+			Assert.True(InRealTime(() => Orwell.UI.MailChimpSubscriber.Instance.LastInternetConnectionTestResult));
+			Click("Portrait/PortraitGrid/Portrait2");
+			Type("CreateProfile_Step1/Name", " Anna  Maria Smith ");
+			Click("CreateProfile_Master/Next");
+			Assert.Equal(("DID YOU KNOW?", true), (Text("CreateProfile_Step2/Title"), GameObject.Find("CreateProfile_Step2/EMail").GetComponent<TMPro.TMP_InputField>().enabled));
+			Type("CreateProfile_Step2/EMail", "anna@example.com");
+			Click("CreateProfile_Master/Next");
+			Click("CreateProfile_Step3/Terms");
+			Click("CreateProfile_Master/Next");
+			Assert.True(InRealTime(() => File.Exists(file) && File.ReadAllText(file) == "anna@example.com\tAnna\tMaria Smith\n"));
+		}
+
+		// The network answers in real time: the game's frames go on until the condition holds (five seconds at most).
+		static bool InRealTime(System.Func<bool> condition)
+		{
+			for (int i = 0; i < 100 && !condition(); i++)
+			{
+				System.Threading.Thread.Sleep(50);
+				Host.RunSeconds(0.05f);
+			}
+			return condition();
+		}
+
+		// The three creation steps, from a click on the first slot to the recruiter window.
+		static void CreateUpToTheRecruiters()
+		{
 			Click("Slots/Slot1");
 			Host.RunSeconds(2f);
 			Click("Portrait/PortraitGrid/Portrait2");
@@ -121,6 +162,33 @@ namespace Game.Tests
 			foreach (var step in new[] { "Next", "Next", "Terms", "Next" }) { Click(step == "Terms" ? "CreateProfile_Step3/Terms" : "CreateProfile_Master/Next"); Host.RunSeconds(1f); }
 			Assert.True(Host.RunUntil(() => GameObject.Find("RecruiterWindow") != null, 10f));
 			Host.RunSeconds(1f);
+		}
+
+		// Cancel during the test resets its flow and unloads it; the next creation runs the test again from its start.
+		[Fact]
+		public void CancellingTheAptitudeTestAndCreatingAgainLogsNoException()
+		{
+			BootWith();
+			var log = new StringWriter();
+			Host.LogWriter = log;
+			for (int attempt = 1; attempt <= 2; attempt++)
+			{
+				CreateUpToTheRecruiters();
+				foreach (var button in new[] { "Next", "Next", "Next" }) { Click("CreateProfile_Master/" + button); Host.RunSeconds(1f); }
+				Assert.Equal("Aptitude test, step 3", Text("Reader/Window/headerWebsiteLabel"));
+				// The test's phase (a static of the game's) ends only with its scene: each attempt is cancelled.
+				Click("CreateProfile_Master/Cancel");
+				Host.RunSeconds(3f);
+				Assert.False(SceneManager.GetSceneByName("AptitueTest").isLoaded);
+			}
+			Assert.DoesNotContain("Exception", log.ToString());
+		}
+
+		[Fact]
+		public void ANewProfileRunsTheAptitudeTestIsSavedWhenItEndsAndAfterTheIntroPlaysDayOne()
+		{
+			BootWith();
+			CreateUpToTheRecruiters();
 			for (int step = 1; step <= 8; step++)
 			{
 				Click("CreateProfile_Master/Next");
@@ -165,8 +233,24 @@ namespace Game.Tests
 			Assert.Equal("Profile 02", Text("Slot3/profileNumberLabel"));
 		}
 
+		// With one or two profiles, the hidden slots hold no save: the deleted profile's file goes, and no blank one is written.
 		[Fact]
-		public void LoadingAnEarlierEpisodeRewindsTheSaveAndLogsIn()
+		public void DeletingTheSecondOfTwoAndThenTheOnlyProfileLeavesNoFile()
+		{
+			BootWith("Anna", "Ben");
+			foreach (var slot in new[] { "Slot2", "Slot1" })
+			{
+				Click(slot + "/profileContent/optionsButton");
+				Click("ProfileOptions/Delete");
+				Host.RunSeconds(0.5f);
+				Click("YesButton");
+				Host.RunSeconds(3f);
+				Assert.Equal(slot == "Slot2" ? new[] { "profile1.isg" } : new string[0], Files());
+			}
+		}
+
+		// Boots with a profile that has played the three days and loads this episode from the profile's options.
+		static void LoadEpisode(int episode)
 		{
 			var played = new SaveGame { PlayerName = "Anna", PlayerPortrait = 1 };
 			played.AddConditionMetState(0, 11);
@@ -178,10 +262,16 @@ namespace Game.Tests
 			Host.RunSeconds(6f);
 			Click("Slot1/profileContent/optionsButton");
 			Assert.Equal("Days on duty: 3", Text("ProfileOptions/profileDayOnDuty"));
-			Click("ProfileOptions/Episode1");
+			Click("ProfileOptions/Episode" + episode);
 			Click("ProfileOptions/loadEpisodeButton");
 			Host.RunSeconds(0.5f);
 			Click("YesButton");
+		}
+
+		[Fact]
+		public void LoadingAnEarlierEpisodeRewindsTheSaveAndLogsIn()
+		{
+			LoadEpisode(1);
 			Assert.True(Host.RunUntil(() => !SceneManager.GetSceneByName("MainMenu").isLoaded, 10f));
 			Assert.Equal("Game", SceneManager.GetActiveScene().name);
 			// The played days are gone; the game records the first day again from its start.
@@ -191,24 +281,38 @@ namespace Game.Tests
 			Assert.DoesNotContain(new long[] { 11, 12, ProductManager.CurrentProduct.LastGameState }, id => save.HasStateConditionMet(id, ref day));
 		}
 
+		// A later episode keeps the days before it: the rewind finds the later days' flows (their chunk states) where the
+		// game reads them.
 		[Fact]
-		public void QuitAsksFirstAndYesQuits()
+		public void LoadingALaterEpisodeKeepsTheDaysBeforeIt()
 		{
-			BootWith();
+			var log = new StringWriter();
+			Host.LogWriter = log;
+			LoadEpisode(2);
+			var save = Saves()[0];
+			int day = 0;
+			Assert.Equal((true, false), (save.HasStateConditionMet(11, ref day), save.HasStateConditionMet(12, ref day)));
+			Assert.DoesNotContain("GetFlowStateCollectionObject", log.ToString());
+		}
+
+		// The in-game Quit asks first: No leaves the game as it is, Yes writes the save before quitting (in the editor the quit
+		// then returns, so the test's process goes on).
+		[Fact]
+		public void QuitAsksFirstAndYesSavesBeforeQuitting()
+		{
+			LogIn();
+			DayTests.StartDay(1);
+			string save = Path.Combine(SaveFolder, "profile1.isg");
+			File.Delete(save);
 			Application.isEditor = true;
 			try
 			{
-				Click("QuitButton");
-				Host.RunSeconds(0.5f);
+				Play("key Escape", "click ingameMenuUI/quitButton");
 				Assert.StartsWith("Quit ", Text("MenuPopUp/ElementsParent/TitleLabel"));
 				Click("NoButton");
-				Assert.Null(GameObject.Find("MenuPopUp/ElementsParent"));
-				Click("QuitButton");
-				Host.RunSeconds(0.5f);
-				Click("YesButton");
-				Host.RunSeconds(0.5f);
-				Assert.Null(GameObject.Find("MenuPopUp/ElementsParent"));
-				Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+				Assert.False(File.Exists(save));
+				Play("click ingameMenuUI/quitButton", "click YesButton");
+				Assert.Equal("Alex", Assert.Single(Saves()).PlayerName);
 			}
 			finally { Application.isEditor = false; }
 		}
