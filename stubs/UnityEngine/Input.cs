@@ -14,16 +14,19 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+        static bool buttonDown, buttonUp;
 
         public static Vector3 mousePosition { get; set; }
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        // No mouse buttons: the start and the tests deliver clicks and drags through the event system.
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
+        // The left button (0), pressed and released by the event system's clicks and drags.
+        public static bool GetMouseButtonDown(int button) => button == 0 && buttonDown;
+        public static bool GetMouseButtonUp(int button) => button == 0 && buttonUp;
 
         // Stand-in only: what the start or a test makes happen in the current frame.
         public static void PressKey(KeyCode key) => keysDown.Add(key);
+        public static void PressMouseButton() => buttonDown = true;
+        public static void ReleaseMouseButton() => buttonUp = true;
         // Called by the player loop at the end of each frame.
-        public static void EndFrame() => keysDown.Clear();
+        public static void EndFrame() { keysDown.Clear(); buttonDown = buttonUp = false; }
     }
 }

@@ -94,6 +94,7 @@ namespace UnityEngine.EventSystems
             if (current == null) return null;
             var d = new PointerEventData(current) { position = position };
             Hover(target, d);
+            Input.PressMouseButton();
             if (ExecuteEvents.GetEventHandler<ISelectHandler>(target) != current._selected) current.SetSelectedGameObject(null, d);
             d.pointerPress = ExecuteEvents.ExecuteHierarchy(target, d, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             return d;
@@ -101,6 +102,7 @@ namespace UnityEngine.EventSystems
 
         static void Release(PointerEventData d, GameObject target)
         {
+            Input.ReleaseMouseButton();
             ExecuteEvents.Execute(d.pointerPress, d, ExecuteEvents.pointerUpHandler);
             if (d.pointerPress != null && d.pointerPress == ExecuteEvents.GetEventHandler<IPointerClickHandler>(target)) ExecuteEvents.Execute(d.pointerPress, d, ExecuteEvents.pointerClickHandler);
             if (d.pointerDrag != null && d.dragging) ExecuteEvents.ExecuteHierarchy(target, d, ExecuteEvents.dropHandler);
