@@ -24,6 +24,7 @@ public static class GameScene
         var root = canvas.transform;
         var apps = Add<ApplicationManager>(root);
         var wallpaper = apps._wallpaper;
+        apps._wallpaperOfflineColor = new Color(0.3f, 0.3f, 0.35f);   // the wallpaper's grey while the server is offline
         var desktop = New("Desktop", root);
         apps._headerGO.transform.SetParent(desktop, false);
         apps._symesNotModalGO.transform.SetParent(desktop, false);

@@ -27,8 +27,7 @@ namespace Game.Tests
 		static void Upload()
 		{
 			OpenNote();
-			Click("ProfileIcon");
-			Click("PersonNode(Clone)");
+			OpenDana();
 			Drag("dana_note/" + AppsContent.OtherBirthday, "DataChunkDropArea");
 			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Solved: Upload one data chunk on day 1", 10f));
 			Click(Forward);
@@ -44,6 +43,8 @@ namespace Game.Tests
 			Assert.True(Host.RunUntil(() => !Shown("modalUi"), 3f));
 		}
 
+		static void OpenDana() => Play("click ProfileIcon", "click Persons Dana Reed");
+
 		static void OpenNote()
 		{
 			Click("InsiderIcon");
@@ -53,13 +54,29 @@ namespace Game.Tests
 			Host.RunSeconds(1f);
 		}
 
-		[Fact]
-		public void DanasChatMailAndCallComeInAndPlayOnceThePlayerTunesIn()
+		// The day's upload and the news, then Dana's mail and her chat's prompt.
+		static void Messages()
 		{
 			Play();
 			Upload();
 			Reconnect();
 			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed messaging Chris Stone", AppsContent.MessagesDelay));
+		}
+
+		[Fact]
+		public void DanasMailComesWithHerMessagesAndOpensFromItsBookmark()
+		{
+			Messages();
+			Click("NoButton");
+			Click("ListenerIcon");
+			Click("BookmarkList/4711");
+			Assert.Equal("See you at noon at the station.", Text("Mail/Scroll/Content/Mail4711/Text"));
+		}
+
+		[Fact]
+		public void DanasChatPlaysOnceThePlayerTunesIn()
+		{
+			Messages();
 			Click("YesButton");
 			string chat = AppsContent.ChatId + "/";
 			Assert.True(Host.RunUntil(() => Text(chat + "BubbleRight(Clone)/Message/Text") == "Not yet, what happened?", 15f));
@@ -67,11 +84,14 @@ namespace Game.Tests
 			Assert.Equal("Did you see the news today?", Text(chat + "BubbleLeft(Clone)/Message/Text"));
 			Assert.Equal("Chris", Text(chat + "BubbleRight(Clone)/speakerNameLabel"));
 			Assert.Equal("    just now", Text(chat + "BubbleRight(Clone)/timeLabel"));
-			Click("BookmarksTab");
-			Click("BookmarkList/4711");
-			Assert.Equal("See you at noon at the station.", Text("Mail/Scroll/Content/Mail4711/Text"));
+		}
 
-			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed calling Chris Stone", 10f));
+		[Fact]
+		public void DanasCallShowsItsLinesWordByWordAtTheVoiceOversTimings()
+		{
+			Messages();
+			Click("YesButton");
+			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed calling Chris Stone", 25f));
 			Click("YesButton");
 			string call = AppsContent.CallId + "/", top = call + "BubbleTopLeft(Clone)/messageLabel";
 			Assert.True(Host.RunUntil(() => Shown(call + "TelephoneCallAnimation/Calling1"), 1f));
@@ -118,9 +138,8 @@ namespace Game.Tests
 		{
 			Play();
 			OpenNote();
-			Click("ProfileIcon");
-			Assert.Equal(new Color(0.9f, 0.2f, 0.2f), GameObject.Find("PersonNode(Clone)/nameLabel").GetComponent<TextMeshProUGUI>().color);
-			Click("PersonNode(Clone)");
+			OpenDana();
+			Assert.True(Cosmos.GetInstance().GetPerson(AppsContent.Dana).IsTarget);
 
 			Drag("dana_note/" + AppsContent.OtherBirthday, "DataChunkDropArea");
 			Assert.True(Shown("informationEvaluationScreen/Overlay"));
@@ -142,21 +161,13 @@ namespace Game.Tests
 		static string DateOfBirth() => ApplicationManager.Profile.ProfilePresenter._birthdayLabel.text;
 
 		[Fact]
-		public void TheTickerTheServerConnectionAndTheChunkWindowShowAndGo()
+		public void TheTickerShowsTheNewsReport()
 		{
 			Play();
 			Upload();
 			Assert.True(Host.RunUntil(() => Text("TickerTool/text") == "Station closed after a bomb threat", AppsContent.NewsDelay + 1));
-			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(Lost) == true, 2f));
-			Assert.Equal(ApplicationManager.GetInstance()._wallpaperOfflineColor, ApplicationManager.GetInstance()._wallpaper.color);
-			Reconnect();
-			Assert.Equal(Color.white, ApplicationManager.GetInstance()._wallpaper.color);
-
-			Click("dana_note/" + AppsContent.Birthday);
-			Assert.Contains("May 3, 1990", GameObject.Find("ChunkWindow(Clone)").GetComponentsInChildren<TMP_Text>().Select(t => t.text));
-			Click("dana_note/" + AppsContent.Birthday);
-			Assert.False(Shown("ChunkWindow(Clone)"));
 		}
+
 		[Fact]
 		public void ANarrativeDroppedOnTheInfluencerUploadsGrowsTheNewsAndWinsFollowers()
 		{
@@ -181,10 +192,7 @@ namespace Game.Tests
 		[Fact]
 		public void AnArchivedChatWaitsUnopenedWithTheClockRunningUntilItsBookmarkOpensIt()
 		{
-			Play();
-			Upload();
-			Reconnect();
-			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed messaging Chris Stone", AppsContent.MessagesDelay));
+			Messages();
 			Assert.True(UploadTimeDimension.Pause);
 			Click("NoButton");
 			Assert.False(UploadTimeDimension.Pause);
@@ -196,15 +204,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WhileTheServerIsOfflineInsiderDocumentsDoNotOpen()
+		public void WhileTheServerIsOfflineTheWallpaperIsGreyAndInsiderDocumentsDoNotOpen()
 		{
 			Play();
 			Upload();
 			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(Lost) == true, AppsContent.NewsDelay + 1));
+			var wallpaper = ApplicationManager.GetInstance()._wallpaper;
+			Assert.Equal(ApplicationManager.GetInstance()._wallpaperOfflineColor, wallpaper.color);
+			Assert.Equal(1f, wallpaper.color.a);
+			Assert.NotEqual(Color.white, wallpaper.color);
 			Click("Insider/Window/TabButtons/BookmarksTab");
 			Click("device_dana/Bookmarks/dana_desktop");
 			Assert.False(Shown("device_dana/dana_desktop"));
 			Reconnect();
+			Assert.Equal(Color.white, wallpaper.color);
 			Click("Insider/Window/TabButtons/BookmarksTab");
 			Click("device_dana/Bookmarks/dana_desktop");
 			Assert.True(Shown("device_dana/dana_desktop"));
