@@ -96,6 +96,11 @@ public class DragUpdateTool : DragTool, IDataChunkDragHandler {
 			// Reset after ShowDropUI so a slot can only mark the drop during this drag.
 			DroppedOntoSlot = false;
 		}
+		else
+		{
+			// A refused drag carries no update, so no drop takes it.
+			_updateDragged = null;
+		}
 
 	}
 	/// <summary>

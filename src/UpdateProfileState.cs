@@ -32,6 +32,8 @@ public class UpdateProfileState : FlowState
 	public override void Execute()
 	{
 		base.Execute();
+		// The entry knows its update, so that a drag of it names this state and a more precise update removes it.
+		Data.updateStateId = _objectId;
 		ApplicationManager.Profile.ApplyProfileUpdate(this);
 	}
 

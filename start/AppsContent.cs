@@ -117,6 +117,7 @@ public static class AppsContent
         FlowBuilder.Chain(morning, later, Insider(b), b.Add<DelayState>("Cracking the diary", d => d.Seconds = DecryptionDelay), Decryption(b));
         FlowBuilder.Connect(later, Profile(b));
         FlowBuilder.Connect(later, Influencer(b));
+        AppsDayContent.Flow(b, morning);
         FlowBuilder.Chain(uploaded, b.Add<DelayState>("Before the news", d => d.Seconds = NewsDelay), Ticker(b),
             b.Add<OrwellServerConnectionState>("Offline", s => s.HasConnectionToOrwellServer = false),
             b.Add<OrwellServerConnectionState>("Online", s => s.HasConnectionToOrwellServer = true));

@@ -23,6 +23,7 @@ public static class AppsSetup
         Profile(desktop);
         Influencer(desktop);
         AppsContent.Build(desktop);
+        AppsDayContent.Build(desktop);
     }
 
     static void Listener(Transform desktop)
@@ -226,7 +227,7 @@ public static class AppsSetup
             t._dropAreaMaskPrefab = Prefab<Image>("DropAreaMask").gameObject;
         });
         Add<DataChunkEvaluationTool>(tools);
-        Add<UpdateDropWindowTool>(tools, t => Node("arrow", (t._windowPrefab = Host.NewPrefab("UpdateDropWindow")).transform));
+        Add<UpdateDropWindowTool>(tools, t => Node("arrow", (t._windowPrefab = Prefab<RectTransform>("UpdateDropWindow").gameObject).transform));
 
         // The boxes behind a profile text that can be dragged onto an update drop.
         GameObject UpdateBox(string name)

@@ -1,5 +1,6 @@
 namespace Game.Tests
 {
+	using System.Collections.Generic;
 	using System.Linq;
 	using Orwell.Applications;
 	using Orwell.Saving;
@@ -9,7 +10,7 @@ namespace Game.Tests
 	using UnityEngine.SceneManagement;
 	using Xunit;
 
-	// The desktop apps' jobs with the apps' content of day 1 (start/AppsSetup.cs, start/AppsContent.cs): each test logs
+	// The desktop apps' jobs with the apps' content of day 1 (start/AppsSetup.cs, AppsContent.cs, AppsDayContent.cs): each test logs
 	// in to the game scene, clicks the morning commentary away and plays on as the day's flow delivers the content.
 	[Collection("engine")]
 	public class AppsTests : GameTest
@@ -44,6 +45,22 @@ namespace Game.Tests
 		}
 
 		static void OpenDana() => Play("click ProfileIcon", "click Persons Dana Reed");
+
+		// Oneshot sounds as the game logs them (the log's text is off in the game scene, its events are not).
+		static List<string> Sounds()
+		{
+			var played = new List<string>();
+			Host.Logged += (type, message) => { if (message.StartsWith("playing sound with eventname: ")) played.Add(message.Substring(30)); };
+			return played;
+		}
+
+		static void LogInAgain()
+		{
+			Play("key Escape", "click ingameMenuUI/toMainMenuButton", "click YesButton");
+			Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu" && !SceneManager.GetSceneByName("Game").isLoaded, 10f));
+			LogInFromMenu();
+			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame && !SaveGameManager.Instance.IsApplyingPostLoadingMeasures, 20f));
+		}
 
 		static void OpenNote()
 		{
@@ -222,5 +239,59 @@ namespace Game.Tests
 			Click("device_dana/Bookmarks/dana_desktop");
 			Assert.True(Shown("device_dana/dana_desktop"));
 		}
+
+		const string Account = "notebook_account", Slot = Account + "/" + AppsDayContent.Slot, Error = Account + "/txt_error_" + AppsDayContent.Slot,
+			Box = "Profile/Window/Tabs/Profile/UpdateBox(Clone)";
+
+		static void OpenAccount()
+		{
+			Click("InsiderIcon");
+			Assert.True(Host.RunUntil(() => Shown("dana_notebook/Bookmarks/notebook_desktop"), AppsDayContent.AccessDelay));
+			Play("click dana_notebook/Bookmarks/notebook_desktop", "click notebook_desktop/to_" + Account);
+		}
+
+		[Fact]
+		public void OnlyTheRightUpdateFitsTheNotebooksDropSlotWhichRemembersItAfterLoggingInAgain()
+		{
+			var sounds = Sounds();
+			Play();
+			OpenAccount();
+			OpenDana();
+			// Her occupation is known first; the boxes of a later residence come before its boxes.
+			Assert.True(Host.RunUntil(() => FirstBox() == "Occupation", 2f));
+			Drag(Box, Slot);
+			Assert.True(Host.RunUntil(() => Shown(Error), 3f));
+			Assert.Equal("This does not fit.", Text(Error));
+			Assert.Equal(("DropSlotError", false), (sounds.Last(), sounds.Contains("DropSlotCorrect")));
+			Assert.True(Host.RunUntil(() => FirstBox() == "Residence", AppsDayContent.ResidenceDelay));
+			Drag(Box, Slot);
+			Assert.True(Host.RunUntil(() => Text(Slot + "/UpdateTextTypingLabel") == AppsDayContent.Residence, 3f));
+			Assert.False(Shown(Error));
+			Assert.True(Host.RunUntil(() => sounds.Contains("DropSlotCorrect"), 1f));
+			Assert.Equal(Account, GameObject.Find(Slot).transform.parent.name);
+
+			LogInAgain();
+			OpenAccount();
+			OpenDana();
+			Assert.True(Host.RunUntil(() => Shown(Box), 2f));
+			Assert.False(GameObject.Find(Box).GetComponent<UpdateDragBox>().interactable);
+		}
+
+		[Fact]
+		public void AnUpdateDraggedWhileAChunkIsEvaluatedIsRefusedAndLeavesTheSlotAlone()
+		{
+			Play();
+			OpenAccount();
+			OpenDana();
+			Host.RunSeconds(1f);
+			Drag(Account + "/" + AppsDayContent.Username, "DataChunkDropArea");
+			Assert.True(ApplicationManager.Profile.IsEvaluatingChunk);
+			var slot = GameObject.Find(Slot).GetComponent<DocumentUpdateDrop>();
+			Drag(Box, Slot);
+			Assert.Equal(("", Account), (slot._updateTextLabel.text, slot.transform.parent?.name));
+		}
+
+		static string FirstBox() => GameObject.Find(Box)?.GetComponent<UpdateDragBox>().UpdateDrag.name;
+
 	}
 }

@@ -17,10 +17,12 @@ namespace Game.Tests
 		protected GameTest()
 		{
 			Host.Reset();
-			// The game's static references to a previous session's links, drops and drags go, as when it returns to the menu.
+			// The game's static references to a previous session's links, drops, drags and changed flow states go, as when it returns to the menu.
 			Orwell.Applications.HyperLink.ClearAllReferences();
 			UpdateDrop.ClearAllReferences();
 			UpdateDrag.ClearAllReferences();
+			FlowFSMController.DirtyStates.Clear();
+			FlowFSMController.DirtyConnections.Clear();
 			Host.LogWriter = TextWriter.Null;
 			Environment.SetEnvironmentVariable("HOME", Folder);
 			Program.Setup(Folder);

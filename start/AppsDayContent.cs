@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.Linq;
+using Orwell.Applications;
+using Orwell.Applications.Presenter;
+using Orwell.Documents;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using static AppsSetup;
+
+/// <summary>
+/// More of the apps' content early in day 1: Dana's notebook, whose
+/// account page asks for her home in a drop slot (her residence fits, her occupation does not) beside a chunk with her
+/// user name.
+/// </summary>
+public static class AppsDayContent
+{
+    public const string Notebook = "dana_notebook", Desktop = "notebook_desktop", Account = "notebook_account", Slot = "slot_dana_home",
+        Username = "data_dana_username";
+    public const string Residence = "12 Harbour Street", Occupation = "Station clerk";
+    public const float AccessDelay = 3, ResidenceDelay = 20;
+
+    public static void Build(Transform desktop)
+    {
+        var cosmos = desktop.root.GetComponentInChildren<Cosmos>(true);
+
+        // The notebook wakes with the scene, as a scene's content does, so that its drop slot is there when the flow
+        // registers the slot's states; once the scene has loaded, the slot is imported and the notebook waits out of
+        // sight until the Insider shows it.
+        var holder = Node("NotebookContent", desktop);
+        var device = New<InsiderDevice>(Notebook, holder);
+        device._id = Notebook;
+        device._displayName = "Dana's notebook";
+        device.IP = "10.0.0.8";
+        device.Type = InsiderDevice.DeviceType.Notebook;
+        device._backgroundImage = New<Image>("Background", device.transform);
+        ((RectTransform)device.transform).sizeDelta = new Vector2(1200, Insider.CANVAS_HEIGHT);
+        var pages = device.gameObject.AddComponent<TabbedWindowPresenter>();
+        pages._canvas = device.transform;
+        pages._dontDisableTabsOnStart = true;
+        InsiderDocument Page(string id, string name, InsiderDocument.InsiderDocumentType type, string text, string link = null)
+        {
+            var page = New<InsiderDocument>(id, device.transform);
+            var rect = (RectTransform)page.transform;
+            rect.anchorMin = Vector2.zero;
+            rect.anchorMax = Vector2.one;
+            rect.sizeDelta = Vector2.zero;
+            page._id = id;
+            page._displayName = name;
+            page._device = device;
+            page.InsiderDocType = type;
+            page.LastAlternation = "April 12, 2017";
+            New<TextMeshProUGUI>("Text", page.transform).text = text;
+            if (link != null) New<DocumentImageButtonLink>("to_" + link, page.transform)._documentLinkId = link;
+            pages._tabCanvases.Add(page.transform);
+            cosmos.Add(page, GameScene.Language);
+            return page;
+        }
+        device.Desktop = Page(Desktop, "Desktop", InsiderDocument.InsiderDocumentType.InsiderDesktop, "Dana's notebook", Account);
+        var account = Page(Account, "Account", InsiderDocument.InsiderDocumentType.InsiderNote, "Forgot your password? Tell us where you live.");
+        var slot = New<Image>(Slot, account.transform);
+        slot.rectTransform.sizeDelta = new Vector2(600, 60);
+        slot.gameObject.AddComponent<DocumentUpdateDrop>()._dropId = Slot;
+        var error = New<TextMeshProUGUI>("txt_error_" + Slot, account.transform);
+        error.text = "This does not fit.";
+        error.gameObject.SetActive(false);
+        AppsContent.Chunk(account.transform, Username, "user dana_r");
+        FlowBuilder.Set(device, "_documents", pages._tabCanvases.Select(t => (Document)t.GetComponent<InsiderDocument>()).ToList());
+        cosmos.Add(device, GameScene.Language);
+
+        UnityAction<Scene, LoadSceneMode> import = null;
+        import = (scene, mode) =>
+        {
+            if (scene.name != holder.gameObject.scene.name) return;
+            SceneManager.sceneLoaded -= import;
+            FileImportTools.PopulateTextAndImages(new List<IInteractiveElement> { new DropSlotParagraph { DropSlotId = Slot } }, account.gameObject, false);
+            holder.gameObject.SetActive(false);
+        };
+        SceneManager.sceneLoaded += import;
+    }
+
+    /// <summary>After the morning commentary: Dana's notebook is accessed, with its chunk, and her occupation is known,
+    /// which does not fit its slot, and later her residence, which does.</summary>
+    public static void Flow(FlowBuilder b, FlowState morning)
+    {
+        var access = b.Add<InsiderAccessState>("Access to Dana's notebook", s => { s.DeviceId = Notebook; s.DeviceOwnerId = AppsContent.Dana; });
+        var residence = Update(b, AppsContent.Dana, Person.BaseData.Residence, Residence);
+        var occupation = Update(b, AppsContent.Dana, Person.BaseData.Occupation, Occupation);
+        FlowBuilder.Chain(morning, Delay(b, AccessDelay), access, occupation, Delay(b, ResidenceDelay), residence,
+            b.Add<UpdateDropRepeatableState>("Her home fits", s => { s.DropId = Slot; s.CorrectUpdateProfile = residence._objectId; }));
+        FlowBuilder.Connect(occupation, b.Add<UpdateDropRepeatableState>("Nothing else fits", s => s.DropId = Slot));
+        var username = b.Add<NewDataChunkState>(Username, s => { s.ChunkId = Username; s.FirstPersonInUpdates = AppsContent.Dana; });
+        FlowBuilder.Connect(access, username);
+        FlowBuilder.Connect(username, b.Add<UpdateProfileState>(Username + " update", s =>
+        {
+            s.PersonId = AppsContent.Dana;
+            s.Field = Person.BaseData.Aliases;
+            s.ParentChunkState = username;
+            s.Data.value.SetText(GameScene.Language, "dana_r");
+        }), direction: FlowStateConnection.DirectionType.Submerge);
+    }
+
+    static FlowState Delay(FlowBuilder b, float seconds) => b.Add<DelayState>("Wait " + seconds + " s", d => d.Seconds = seconds);
+
+    /// <summary>A profile entry whose text can be dragged onto a drop slot.</summary>
+    static UpdateProfileState Update(FlowBuilder b, string person, Person.BaseData field, string text) => b.Add<UpdateProfileState>(person + " " + field, s =>
+    {
+        s.PersonId = person;
+        s.Field = field;
+        s.Data.value.SetText(GameScene.Language, text);
+        s.Data.DropTextLocalized.SetText(GameScene.Language, text);
+        s.Data.DragTextEndIndex.SetTextIndex(GameScene.Language, text.Length - 1);
+    });
+}
