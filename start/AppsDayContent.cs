@@ -11,7 +11,7 @@ using UnityEngine.UI;
 using static AppsSetup;
 
 /// <summary>
-/// More of the apps' content early in day 1: Dana's notebook, whose
+/// More of the apps' content early in day 1: the Influencer, locked until then, is unlocked; Dana's notebook, whose
 /// account page asks for her home in a drop slot (her residence fits, her occupation does not) beside a chunk with her
 /// user name.
 /// </summary>
@@ -20,7 +20,7 @@ public static class AppsDayContent
     public const string Notebook = "dana_notebook", Desktop = "notebook_desktop", Account = "notebook_account", Slot = "slot_dana_home",
         Username = "data_dana_username";
     public const string Residence = "12 Harbour Street", Occupation = "Station clerk";
-    public const float AccessDelay = 3, ResidenceDelay = 20;
+    public const float UnlockDelay = 8, AccessDelay = 3, ResidenceDelay = 20;
 
     public static void Build(Transform desktop)
     {
@@ -82,9 +82,11 @@ public static class AppsDayContent
     }
 
     /// <summary>After the morning commentary: Dana's notebook is accessed, with its chunk, and her occupation is known,
-    /// which does not fit its slot, and later her residence, which does.</summary>
+    /// which does not fit its slot, and later her residence, which does; the Influencer is unlocked.</summary>
     public static void Flow(FlowBuilder b, FlowState morning)
     {
+        FlowBuilder.Chain(morning, Delay(b, UnlockDelay), b.Add<ToolUnlockedState>("Influencer unlocked", s => s.ToolId = "influencer"));
+
         var access = b.Add<InsiderAccessState>("Access to Dana's notebook", s => { s.DeviceId = Notebook; s.DeviceOwnerId = AppsContent.Dana; });
         var residence = Update(b, AppsContent.Dana, Person.BaseData.Residence, Residence);
         var occupation = Update(b, AppsContent.Dana, Person.BaseData.Occupation, Occupation);

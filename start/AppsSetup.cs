@@ -149,7 +149,7 @@ public static class AppsSetup
         var root = Node("Influencer", desktop);
         var window = root.gameObject.AddComponent<SimpleWindowPresenter>()._canvas = Node("Window", root);
         var app = root.gameObject.AddComponent<Influencer>();
-        Icon(app, desktop, "Influencer");
+        Icon(app, desktop, "Influencer").IsUnlocked = false;   // until the day's story unlocks it (AppsDayContent)
         var presenter = New<InfluencerPresenter>("Presenter", window);
         T Widget<T>(string name) where T : Component => Fill(New<T>(name, presenter.transform));
         presenter._backgroundWidget = Widget<FadeInOutAnimator>("BackgroundWidget").gameObject;
@@ -349,7 +349,7 @@ public static class AppsSetup
         return Icon(root.gameObject.AddComponent<T>(), desktop, name);
     }
 
-    /// <summary>The app's desktop icon; the apps are unlocked from the start.</summary>
+    /// <summary>The app's desktop icon; the app is unlocked from the start (the Influencer is locked again, for the day to unlock).</summary>
     static T Icon<T>(T app, Transform desktop, string name) where T : App
     {
         app.IsUnlocked = true;

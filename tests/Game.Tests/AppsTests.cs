@@ -20,6 +20,11 @@ namespace Game.Tests
 		static void Play()
 		{
 			LogIn();
+			Morning();
+		}
+
+		static void Morning()
+		{
 			Assert.True(Host.RunUntil(() => Shown(Forward), 15f));
 			for (int i = 0; i < 3; i++) { Click(Forward); Host.RunSeconds(1.5f); }
 		}
@@ -189,6 +194,7 @@ namespace Game.Tests
 		public void ANarrativeDroppedOnTheInfluencerUploadsGrowsTheNewsAndWinsFollowers()
 		{
 			Play();
+			Assert.True(Host.RunUntil(() => Shown("InfluencerIcon"), AppsDayContent.UnlockDelay));
 			Click("ProfileIcon");
 			Click("InfluencerIcon");
 			Assert.Equal(AppsContent.Narrative, Text("narrativesParent/Narrative(Clone)/Text"));
@@ -238,6 +244,21 @@ namespace Game.Tests
 			Click("Insider/Window/TabButtons/BookmarksTab");
 			Click("device_dana/Bookmarks/dana_desktop");
 			Assert.True(Shown("device_dana/dana_desktop"));
+		}
+
+		[Fact]
+		public void TheInfluencerIsLockedUntilTheDayUnlocksItWithItsSoundAndStaysUnlockedAfterLoggingInAgain()
+		{
+			var sounds = Sounds();
+			LogIn();
+			Assert.False(Shown("InfluencerIcon"));
+			Morning();
+			Assert.True(Host.RunUntil(() => Shown("InfluencerIcon"), AppsDayContent.UnlockDelay));
+			Assert.Contains("SystemToolUnlocked", sounds);
+			Click("InfluencerIcon");
+			Assert.True(ApplicationManager.GetInstance().IsOpened(ApplicationManager.Influencer));
+			LogInAgain();
+			Assert.True(Shown("InfluencerIcon"));
 		}
 
 		const string Account = "notebook_account", Slot = Account + "/" + AppsDayContent.Slot, Error = Account + "/txt_error_" + AppsDayContent.Slot,
