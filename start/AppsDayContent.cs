@@ -13,14 +13,14 @@ using static AppsSetup;
 /// <summary>
 /// More of the apps' content early in day 1: the Influencer, locked until then, is unlocked; Dana's notebook, whose
 /// account page asks for her home in a drop slot (her residence fits, her occupation does not) beside a chunk with her
-/// user name.
+/// user name, and which goes offline for a while.
 /// </summary>
 public static class AppsDayContent
 {
     public const string Notebook = "dana_notebook", Desktop = "notebook_desktop", Account = "notebook_account", Slot = "slot_dana_home",
         Username = "data_dana_username";
     public const string Residence = "12 Harbour Street", Occupation = "Station clerk";
-    public const float UnlockDelay = 8, AccessDelay = 3, ResidenceDelay = 20;
+    public const float UnlockDelay = 8, AccessDelay = 3, ResidenceDelay = 20, OfflineDelay = 30, OfflineSeconds = 5;
 
     public static void Build(Transform desktop)
     {
@@ -82,7 +82,8 @@ public static class AppsDayContent
     }
 
     /// <summary>After the morning commentary: Dana's notebook is accessed, with its chunk, and her occupation is known,
-    /// which does not fit its slot, and later her residence, which does; the Influencer is unlocked.</summary>
+    /// which does not fit its slot, and later her residence, which does; the Influencer is unlocked; the notebook goes
+    /// offline and online again.</summary>
     public static void Flow(FlowBuilder b, FlowState morning)
     {
         FlowBuilder.Chain(morning, Delay(b, UnlockDelay), b.Add<ToolUnlockedState>("Influencer unlocked", s => s.ToolId = "influencer"));
@@ -102,6 +103,8 @@ public static class AppsDayContent
             s.ParentChunkState = username;
             s.Data.value.SetText(GameScene.Language, "dana_r");
         }), direction: FlowStateConnection.DirectionType.Submerge);
+        FlowBuilder.Chain(access, Delay(b, OfflineDelay), b.Add<InsiderStatusChangeState>("Notebook offline", s => s.DeviceId = Notebook),
+            Delay(b, OfflineSeconds), b.Add<InsiderStatusChangeState>("Notebook online", s => { s.DeviceId = Notebook; s.IsOnline = true; }));
     }
 
     static FlowState Delay(FlowBuilder b, float seconds) => b.Add<DelayState>("Wait " + seconds + " s", d => d.Seconds = seconds);

@@ -314,5 +314,18 @@ namespace Game.Tests
 
 		static string FirstBox() => GameObject.Find(Box)?.GetComponent<UpdateDragBox>().UpdateDrag.name;
 
+		[Fact]
+		public void TheNotebooksOfflineOverlayGoesWhenItIsOnlineAgainAlsoOnItsReopenedPage()
+		{
+			Play();
+			OpenAccount();
+			const string overlay = "Insider/Window/offlineDocumentOverlay/Overlay";
+			Assert.True(Host.RunUntil(() => Shown(overlay), AppsDayContent.OfflineDelay + 1));
+			Assert.True(Host.RunUntil(() => !Shown(overlay), AppsDayContent.OfflineSeconds + 1));
+			Click("Insider/Window/TabButtons/BookmarksTab");
+			Click("dana_notebook/Bookmarks/" + Account);
+			Assert.True(Shown("Device/dana_notebook/" + Account));
+			Assert.False(Shown(overlay));
+		}
 	}
 }

@@ -238,7 +238,7 @@ namespace Orwell.Applications
 
         /// <summary>
         /// Stores the online state on the device and updates its entry. An open document on a
-        /// device that goes offline gets the offline overlay.
+        /// device that goes offline gets the offline overlay, until the device is online again.
         /// </summary>
         public void SetDeviceOnlineStatus(string deviceId, bool online) 
         {
@@ -256,6 +256,10 @@ namespace Orwell.Applications
             } 
             else 
             {                
+                if (IsDocumentOnDeviceCurrentlyOpen(deviceId))
+                {
+                    DocumentPresenter.ShowOfflineOverlay(false);
+                }
                 if (HasIconPresenter()) 
                 {
                     if (IsUnlocked) 
