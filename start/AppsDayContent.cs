@@ -13,18 +13,20 @@ using static AppsSetup;
 /// <summary>
 /// More of the apps' content early in day 1: the Influencer, locked until then, is unlocked; Dana's notebook, whose
 /// account page asks for her home in a drop slot (her residence fits, her occupation does not) beside a chunk with her
-/// user name, and which goes offline for a while.
+/// user name, and which goes offline for a while; and a commuter seen at the station, who turns out to be Dana and is
+/// merged into her.
 /// </summary>
 public static class AppsDayContent
 {
     public const string Notebook = "dana_notebook", Desktop = "notebook_desktop", Account = "notebook_account", Slot = "slot_dana_home",
         Username = "data_dana_username";
-    public const string Residence = "12 Harbour Street", Occupation = "Station clerk";
-    public const float UnlockDelay = 8, AccessDelay = 3, ResidenceDelay = 20, OfflineDelay = 30, OfflineSeconds = 5;
+    public const string Commuter = "CHAR_COMMUTER", Residence = "12 Harbour Street", Occupation = "Station clerk", Train = "Takes the 7:40 train";
+    public const float UnlockDelay = 8, AccessDelay = 3, ResidenceDelay = 20, OfflineDelay = 30, OfflineSeconds = 5, CommuterDelay = 30, MergeDelay = 10;
 
     public static void Build(Transform desktop)
     {
         var cosmos = desktop.root.GetComponentInChildren<Cosmos>(true);
+        cosmos.Add(new Person("Unknown commuter", Commuter, "Unknown commuter", "", "", "", "", "", "", true));
 
         // The notebook wakes with the scene, as a scene's content does, so that its drop slot is there when the flow
         // registers the slot's states; once the scene has loaded, the slot is imported and the notebook waits out of
@@ -83,7 +85,7 @@ public static class AppsDayContent
 
     /// <summary>After the morning commentary: Dana's notebook is accessed, with its chunk, and her occupation is known,
     /// which does not fit its slot, and later her residence, which does; the Influencer is unlocked; the notebook goes
-    /// offline and online again.</summary>
+    /// offline and online again; the commuter is seen and later merged into Dana.</summary>
     public static void Flow(FlowBuilder b, FlowState morning)
     {
         FlowBuilder.Chain(morning, Delay(b, UnlockDelay), b.Add<ToolUnlockedState>("Influencer unlocked", s => s.ToolId = "influencer"));
@@ -105,6 +107,9 @@ public static class AppsDayContent
         }), direction: FlowStateConnection.DirectionType.Submerge);
         FlowBuilder.Chain(access, Delay(b, OfflineDelay), b.Add<InsiderStatusChangeState>("Notebook offline", s => s.DeviceId = Notebook),
             Delay(b, OfflineSeconds), b.Add<InsiderStatusChangeState>("Notebook online", s => { s.DeviceId = Notebook; s.IsOnline = true; }));
+
+        FlowBuilder.Chain(morning, Delay(b, CommuterDelay), Update(b, Commuter, Person.BaseData.Activities, Train), Delay(b, MergeDelay),
+            b.Add<MergePersonsState>("The commuter is Dana", s => { s.OriginPersonId = Commuter; s.TargetPersonId = AppsContent.Dana; }));
     }
 
     static FlowState Delay(FlowBuilder b, float seconds) => b.Add<DelayState>("Wait " + seconds + " s", d => d.Seconds = seconds);

@@ -327,5 +327,18 @@ namespace Game.Tests
 			Assert.True(Shown("Device/dana_notebook/" + Account));
 			Assert.False(Shown(overlay));
 		}
+
+		[Fact]
+		public void TheCommuterMergedIntoDanaLeavesTheGraphAndHisActivityJoinsHers()
+		{
+			Play();
+			Click("ProfileIcon");
+			Assert.True(Host.RunUntil(() => Persons().Contains("Unknown commuter"), AppsDayContent.CommuterDelay));
+			Assert.True(Host.RunUntil(() => !Persons().Contains("Unknown commuter"), AppsDayContent.MergeDelay + 1));
+			Play("click Persons Dana Reed", "click Profile/Categories/Activities");
+			Assert.Equal(AppsDayContent.Train, Text(AppsContent.Dana + "/Activities/DataEntry(Clone)/Text"));
+		}
+
+		static string[] Persons() => ApplicationManager.Profile.GetComponentsInChildren<TargetPersonBookmark>(true).Select(n => n._nameLabel.text).ToArray();
 	}
 }

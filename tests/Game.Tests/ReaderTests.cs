@@ -142,6 +142,8 @@ namespace Game.Tests
 			Play("click " + Documents.Home + "/Text1 the blog", "wait 2", "drag " + Documents.Blog + "/Text0 " + drop + " Ben Berger", "wait 10");
 			Assert.Equal("Ben Berger", contact.text);
 			Assert.Contains("Ben Berger", ApplicationManager.Profile.GetComponentsInChildren<TargetPersonBookmark>(true).Select(n => n._nameLabel.text));
+			// Anna's entries named Ben before his node was there: the line between them comes with it.
+			Assert.Single(ApplicationManager.Profile.GetComponentsInChildren<UnityEngine.UI.Image>(true), i => i.name == "Edge(Clone)");
 		}
 	}
 }

@@ -63,6 +63,14 @@ namespace Orwell.Applications
 
             node.InitAnonymousPortrait(person.Id);
             UpdatePortrait(person.Id, person.GetPortrait(), person.DefaultPortraitRelationshipBookmark);
+
+            // Entries that named this person before it had a node get their lines now.
+            foreach (string otherId in new List<string>(_nodes.Keys))
+            {
+                Person other = Cosmos.GetInstance().GetPerson(otherId);
+                CreateGraphEdges(otherId, other.GetData(Person.BaseData.Contacts) ?? new List<Person.DataEntry>());
+                CreateGraphEdges(otherId, other.GetData(Person.BaseData.Relationship) ?? new List<Person.DataEntry>());
+            }
         }
 
         public void RemoveGraphNodes(string personId)
