@@ -23,6 +23,7 @@ public static class AppsSetup
         Profile(desktop);
         Influencer(desktop);
         AppsContent.Build(desktop);
+        AppsDayContent.Build(desktop);
     }
 
     static void Listener(Transform desktop)
@@ -148,7 +149,7 @@ public static class AppsSetup
         var root = Node("Influencer", desktop);
         var window = root.gameObject.AddComponent<SimpleWindowPresenter>()._canvas = Node("Window", root);
         var app = root.gameObject.AddComponent<Influencer>();
-        Icon(app, desktop, "Influencer");
+        Icon(app, desktop, "Influencer").IsUnlocked = false;   // until the day's story unlocks it (AppsDayContent)
         var presenter = New<InfluencerPresenter>("Presenter", window);
         T Widget<T>(string name) where T : Component => Fill(New<T>(name, presenter.transform));
         presenter._backgroundWidget = Widget<FadeInOutAnimator>("BackgroundWidget").gameObject;
@@ -226,7 +227,7 @@ public static class AppsSetup
             t._dropAreaMaskPrefab = Prefab<Image>("DropAreaMask").gameObject;
         });
         Add<DataChunkEvaluationTool>(tools);
-        Add<UpdateDropWindowTool>(tools, t => Node("arrow", (t._windowPrefab = Host.NewPrefab("UpdateDropWindow")).transform));
+        Add<UpdateDropWindowTool>(tools, t => Node("arrow", (t._windowPrefab = Prefab<RectTransform>("UpdateDropWindow").gameObject).transform));
 
         // The boxes behind a profile text that can be dragged onto an update drop.
         GameObject UpdateBox(string name)
@@ -348,7 +349,7 @@ public static class AppsSetup
         return Icon(root.gameObject.AddComponent<T>(), desktop, name);
     }
 
-    /// <summary>The app's desktop icon; the apps are unlocked from the start.</summary>
+    /// <summary>The app's desktop icon; the app is unlocked from the start (the Influencer is locked again, for the day to unlock).</summary>
     static T Icon<T>(T app, Transform desktop, string name) where T : App
     {
         app.IsUnlocked = true;

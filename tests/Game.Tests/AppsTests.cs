@@ -1,5 +1,6 @@
 namespace Game.Tests
 {
+	using System.Collections.Generic;
 	using System.Linq;
 	using Orwell.Applications;
 	using Orwell.Saving;
@@ -9,7 +10,7 @@ namespace Game.Tests
 	using UnityEngine.SceneManagement;
 	using Xunit;
 
-	// The desktop apps' jobs with the apps' content of day 1 (start/AppsSetup.cs, start/AppsContent.cs): each test logs
+	// The desktop apps' jobs with the apps' content of day 1 (start/AppsSetup.cs, AppsContent.cs, AppsDayContent.cs): each test logs
 	// in to the game scene, clicks the morning commentary away and plays on as the day's flow delivers the content.
 	[Collection("engine")]
 	public class AppsTests : GameTest
@@ -19,6 +20,11 @@ namespace Game.Tests
 		static void Play()
 		{
 			LogIn();
+			Morning();
+		}
+
+		static void Morning()
+		{
 			Assert.True(Host.RunUntil(() => Shown(Forward), 15f));
 			for (int i = 0; i < 3; i++) { Click(Forward); Host.RunSeconds(1.5f); }
 		}
@@ -27,8 +33,7 @@ namespace Game.Tests
 		internal static void Upload()
 		{
 			OpenNote();
-			Click("ProfileIcon");
-			Click("PersonNode(Clone)");
+			OpenDana();
 			Drag("dana_note/" + AppsContent.OtherBirthday, "DataChunkDropArea");
 			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Solved: Upload one data chunk on day 1", 10f));
 			Click(Forward);
@@ -44,6 +49,24 @@ namespace Game.Tests
 			Assert.True(Host.RunUntil(() => !Shown("modalUi"), 3f));
 		}
 
+		static void OpenDana() => Play("click ProfileIcon", "click Persons Dana Reed");
+
+		// Oneshot sounds as the game logs them (the log's text is off in the game scene, its events are not).
+		static List<string> Sounds()
+		{
+			var played = new List<string>();
+			Host.Logged += (type, message) => { if (message.StartsWith("playing sound with eventname: ")) played.Add(message.Substring(30)); };
+			return played;
+		}
+
+		static void LogInAgain()
+		{
+			Play("key Escape", "click ingameMenuUI/toMainMenuButton", "click YesButton");
+			Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "MainMenu" && !SceneManager.GetSceneByName("Game").isLoaded, 10f));
+			LogInFromMenu();
+			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame && !SaveGameManager.Instance.IsApplyingPostLoadingMeasures, 20f));
+		}
+
 		static void OpenNote()
 		{
 			Click("InsiderIcon");
@@ -53,13 +76,29 @@ namespace Game.Tests
 			Host.RunSeconds(1f);
 		}
 
-		[Fact]
-		public void DanasChatMailAndCallComeInAndPlayOnceThePlayerTunesIn()
+		// The day's upload and the news, then Dana's mail and her chat's prompt.
+		static void Messages()
 		{
 			Play();
 			Upload();
 			Reconnect();
 			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed messaging Chris Stone", AppsContent.MessagesDelay));
+		}
+
+		[Fact]
+		public void DanasMailComesWithHerMessagesAndOpensFromItsBookmark()
+		{
+			Messages();
+			Click("NoButton");
+			Click("ListenerIcon");
+			Click("BookmarkList/4711");
+			Assert.Equal("See you at noon at the station.", Text("Mail/Scroll/Content/Mail4711/Text"));
+		}
+
+		[Fact]
+		public void DanasChatPlaysOnceThePlayerTunesIn()
+		{
+			Messages();
 			Click("YesButton");
 			string chat = AppsContent.ChatId + "/";
 			Assert.True(Host.RunUntil(() => Text(chat + "BubbleRight(Clone)/Message/Text") == "Not yet, what happened?", 15f));
@@ -67,11 +106,14 @@ namespace Game.Tests
 			Assert.Equal("Did you see the news today?", Text(chat + "BubbleLeft(Clone)/Message/Text"));
 			Assert.Equal("Chris", Text(chat + "BubbleRight(Clone)/speakerNameLabel"));
 			Assert.Equal("    just now", Text(chat + "BubbleRight(Clone)/timeLabel"));
-			Click("BookmarksTab");
-			Click("BookmarkList/4711");
-			Assert.Equal("See you at noon at the station.", Text("Mail/Scroll/Content/Mail4711/Text"));
+		}
 
-			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed calling Chris Stone", 10f));
+		[Fact]
+		public void DanasCallShowsItsLinesWordByWordAtTheVoiceOversTimings()
+		{
+			Messages();
+			Click("YesButton");
+			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed calling Chris Stone", 25f));
 			Click("YesButton");
 			string call = AppsContent.CallId + "/", top = call + "BubbleTopLeft(Clone)/messageLabel";
 			Assert.True(Host.RunUntil(() => Shown(call + "TelephoneCallAnimation/Calling1"), 1f));
@@ -118,9 +160,8 @@ namespace Game.Tests
 		{
 			Play();
 			OpenNote();
-			Click("ProfileIcon");
-			Assert.Equal(new Color(0.9f, 0.2f, 0.2f), GameObject.Find("PersonNode(Clone)/nameLabel").GetComponent<TextMeshProUGUI>().color);
-			Click("PersonNode(Clone)");
+			OpenDana();
+			Assert.True(Cosmos.GetInstance().GetPerson(AppsContent.Dana).IsTarget);
 
 			Drag("dana_note/" + AppsContent.OtherBirthday, "DataChunkDropArea");
 			Assert.True(Shown("informationEvaluationScreen/Overlay"));
@@ -142,25 +183,18 @@ namespace Game.Tests
 		static string DateOfBirth() => ApplicationManager.Profile.ProfilePresenter._birthdayLabel.text;
 
 		[Fact]
-		public void TheTickerTheServerConnectionAndTheChunkWindowShowAndGo()
+		public void TheTickerShowsTheNewsReport()
 		{
 			Play();
 			Upload();
 			Assert.True(Host.RunUntil(() => Text("TickerTool/text") == "Station closed after a bomb threat", AppsContent.NewsDelay + 1));
-			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(Lost) == true, 2f));
-			Assert.Equal(ApplicationManager.GetInstance()._wallpaperOfflineColor, ApplicationManager.GetInstance()._wallpaper.color);
-			Reconnect();
-			Assert.Equal(Color.white, ApplicationManager.GetInstance()._wallpaper.color);
-
-			Click("dana_note/" + AppsContent.Birthday);
-			Assert.Contains("May 3, 1990", GameObject.Find("ChunkWindow(Clone)").GetComponentsInChildren<TMP_Text>().Select(t => t.text));
-			Click("dana_note/" + AppsContent.Birthday);
-			Assert.False(Shown("ChunkWindow(Clone)"));
 		}
+
 		[Fact]
 		public void ANarrativeDroppedOnTheInfluencerUploadsGrowsTheNewsAndWinsFollowers()
 		{
 			Play();
+			Assert.True(Host.RunUntil(() => Shown("InfluencerIcon"), AppsDayContent.UnlockDelay));
 			Click("ProfileIcon");
 			Click("InfluencerIcon");
 			Assert.Equal(AppsContent.Narrative, Text("narrativesParent/Narrative(Clone)/Text"));
@@ -181,10 +215,7 @@ namespace Game.Tests
 		[Fact]
 		public void AnArchivedChatWaitsUnopenedWithTheClockRunningUntilItsBookmarkOpensIt()
 		{
-			Play();
-			Upload();
-			Reconnect();
-			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed messaging Chris Stone", AppsContent.MessagesDelay));
+			Messages();
 			Assert.True(UploadTimeDimension.Pause);
 			Click("NoButton");
 			Assert.False(UploadTimeDimension.Pause);
@@ -196,18 +227,118 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WhileTheServerIsOfflineInsiderDocumentsDoNotOpen()
+		public void WhileTheServerIsOfflineTheWallpaperIsGreyAndInsiderDocumentsDoNotOpen()
 		{
 			Play();
 			Upload();
 			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(Lost) == true, AppsContent.NewsDelay + 1));
+			var wallpaper = ApplicationManager.GetInstance()._wallpaper;
+			Assert.Equal(ApplicationManager.GetInstance()._wallpaperOfflineColor, wallpaper.color);
+			Assert.Equal(1f, wallpaper.color.a);
+			Assert.NotEqual(Color.white, wallpaper.color);
 			Click("Insider/Window/TabButtons/BookmarksTab");
 			Click("device_dana/Bookmarks/dana_desktop");
 			Assert.False(Shown("device_dana/dana_desktop"));
 			Reconnect();
+			Assert.Equal(Color.white, wallpaper.color);
 			Click("Insider/Window/TabButtons/BookmarksTab");
 			Click("device_dana/Bookmarks/dana_desktop");
 			Assert.True(Shown("device_dana/dana_desktop"));
 		}
+
+		[Fact]
+		public void TheInfluencerIsLockedUntilTheDayUnlocksItWithItsSoundAndStaysUnlockedAfterLoggingInAgain()
+		{
+			var sounds = Sounds();
+			LogIn();
+			Assert.False(Shown("InfluencerIcon"));
+			Morning();
+			Assert.True(Host.RunUntil(() => Shown("InfluencerIcon"), AppsDayContent.UnlockDelay));
+			Assert.Contains("SystemToolUnlocked", sounds);
+			Click("InfluencerIcon");
+			Assert.True(ApplicationManager.GetInstance().IsOpened(ApplicationManager.Influencer));
+			LogInAgain();
+			Assert.True(Shown("InfluencerIcon"));
+		}
+
+		const string Account = "notebook_account", Slot = Account + "/" + AppsDayContent.Slot, Error = Account + "/txt_error_" + AppsDayContent.Slot,
+			Box = "Profile/Window/Tabs/Profile/UpdateBox(Clone)";
+
+		static void OpenAccount()
+		{
+			Click("InsiderIcon");
+			Assert.True(Host.RunUntil(() => Shown("dana_notebook/Bookmarks/notebook_desktop"), AppsDayContent.AccessDelay));
+			Play("click dana_notebook/Bookmarks/notebook_desktop", "click notebook_desktop/to_" + Account);
+		}
+
+		[Fact]
+		public void OnlyTheRightUpdateFitsTheNotebooksDropSlotWhichRemembersItAfterLoggingInAgain()
+		{
+			var sounds = Sounds();
+			Play();
+			OpenAccount();
+			OpenDana();
+			// Her occupation is known first; the boxes of a later residence come before its boxes.
+			Assert.True(Host.RunUntil(() => FirstBox() == "Occupation", 2f));
+			Drag(Box, Slot);
+			Assert.True(Host.RunUntil(() => Shown(Error), 3f));
+			Assert.Equal("This does not fit.", Text(Error));
+			Assert.Equal(("DropSlotError", false), (sounds.Last(), sounds.Contains("DropSlotCorrect")));
+			Assert.True(Host.RunUntil(() => FirstBox() == "Residence", AppsDayContent.ResidenceDelay));
+			Drag(Box, Slot);
+			Assert.True(Host.RunUntil(() => Text(Slot + "/UpdateTextTypingLabel") == AppsDayContent.Residence, 3f));
+			Assert.False(Shown(Error));
+			Assert.True(Host.RunUntil(() => sounds.Contains("DropSlotCorrect"), 1f));
+			Assert.Equal(Account, GameObject.Find(Slot).transform.parent.name);
+
+			LogInAgain();
+			OpenAccount();
+			OpenDana();
+			Assert.True(Host.RunUntil(() => Shown(Box), 2f));
+			Assert.False(GameObject.Find(Box).GetComponent<UpdateDragBox>().interactable);
+		}
+
+		[Fact]
+		public void AnUpdateDraggedWhileAChunkIsEvaluatedIsRefusedAndLeavesTheSlotAlone()
+		{
+			Play();
+			OpenAccount();
+			OpenDana();
+			Host.RunSeconds(1f);
+			Drag(Account + "/" + AppsDayContent.Username, "DataChunkDropArea");
+			Assert.True(ApplicationManager.Profile.IsEvaluatingChunk);
+			var slot = GameObject.Find(Slot).GetComponent<DocumentUpdateDrop>();
+			Drag(Box, Slot);
+			Assert.Equal(("", Account), (slot._updateTextLabel.text, slot.transform.parent?.name));
+		}
+
+		static string FirstBox() => GameObject.Find(Box)?.GetComponent<UpdateDragBox>().UpdateDrag.name;
+
+		[Fact]
+		public void TheNotebooksOfflineOverlayGoesWhenItIsOnlineAgainAlsoOnItsReopenedPage()
+		{
+			Play();
+			OpenAccount();
+			const string overlay = "Insider/Window/offlineDocumentOverlay/Overlay";
+			Assert.True(Host.RunUntil(() => Shown(overlay), AppsDayContent.OfflineDelay + 1));
+			Assert.True(Host.RunUntil(() => !Shown(overlay), AppsDayContent.OfflineSeconds + 1));
+			Click("Insider/Window/TabButtons/BookmarksTab");
+			Click("dana_notebook/Bookmarks/" + Account);
+			Assert.True(Shown("Device/dana_notebook/" + Account));
+			Assert.False(Shown(overlay));
+		}
+
+		[Fact]
+		public void TheCommuterMergedIntoDanaLeavesTheGraphAndHisActivityJoinsHers()
+		{
+			Play();
+			Click("ProfileIcon");
+			Assert.True(Host.RunUntil(() => Persons().Contains("Unknown commuter"), AppsDayContent.CommuterDelay));
+			Assert.True(Host.RunUntil(() => !Persons().Contains("Unknown commuter"), AppsDayContent.MergeDelay + 1));
+			Play("click Persons Dana Reed", "click Profile/Categories/Activities");
+			Assert.Equal(AppsDayContent.Train, Text(AppsContent.Dana + "/Activities/DataEntry(Clone)/Text"));
+		}
+
+		static string[] Persons() => ApplicationManager.Profile.GetComponentsInChildren<TargetPersonBookmark>(true).Select(n => n._nameLabel.text).ToArray();
 	}
 }

@@ -303,11 +303,13 @@ namespace Game.Tests
 			LogIn();
 			DayTests.StartDay(1);
 			string save = Path.Combine(SaveFolder, "profile1.isg");
-			File.Delete(save);
 			Application.isEditor = true;
 			try
 			{
-				Play("key Escape", "click ingameMenuUI/quitButton");
+				// The in-game menu pauses the day, so nothing else saves while it is open.
+				Play("key Escape");
+				File.Delete(save);
+				Play("click ingameMenuUI/quitButton");
 				Assert.StartsWith("Quit ", Text("MenuPopUp/ElementsParent/TitleLabel"));
 				Click("NoButton");
 				Assert.False(File.Exists(save));
