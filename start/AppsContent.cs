@@ -169,7 +169,7 @@ public static class AppsContent
             s.Data.DragTextEndIndex.SetTextIndex(GameScene.Language, Narrative.Length - 1);
         });
         var drop = b.Add<UpdateDropRepeatableState>("Narrative dropped", s => { s.DropId = Orwell.Applications.Influencer.INFLUENCER_DROP_SLOT_ID + 0; s.CorrectUpdateProfile = narrative._objectId; });
-        FlowBuilder.Chain(followers, narrative, drop, b.Add<DocumentUpdatedState>("On the news", s => s.OldDocumentId = s.NewDocumentId = "website_news_dana"),
+        FlowBuilder.Chain(followers, narrative, drop, Documents.Update(b, Documents.Station, Documents.StationDana),
             b.Add<InfluencerFollowerCountState>("More followers", s => s.AddCount = 3500),
             b.Add<InfluencerThesisState>("Thesis", s => s.ThesisText = "Dana Reed is a danger to the city."));
         return followers;

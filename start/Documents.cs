@@ -15,8 +15,10 @@ using UnityEngine.UI;
 public static class Documents
 {
     public const string Home = "website_news_home", Council = "website_news_council", Blog = "website_blog_ben";
+    public const string Council2 = "website_news_council_2", Council3 = "website_news_council_3";
+    public const string Station = "website_news_station", StationDana = "website_news_station_dana";
     public const string Anna = "CHAR_ANNA", Ben = "CHAR_BEN";
-    public const float ContentHeight = 2000f, ParagraphHeight = 200f;
+    public const float ContentHeight = 2000f, ParagraphHeight = 200f, UpdateDelay = 30f;
 
     /// <summary>Presences: id, name, pages: id, name, paragraphs (one at index 6 lies below the first screen).</summary>
     static readonly (string id, string name, (string id, string name, string[] text)[] pages)[] Presences =
@@ -36,6 +38,25 @@ public static class Documents
             (Council, "Council report", new[]
             {
                 "The council met at <t id=\"council_met\" ago=\"120\">07:30 AM</t>. <l id=\"" + Home + "\">Back to the front page</l>.",
+            }),
+            (Council2, "Council report: the archive closes", new[]
+            {
+                "The council met at <t id=\"council_met\" ago=\"120\">07:30 AM</t>. <l id=\"" + Home + "\">Back to the front page</l>.",
+                "It decided to close the city archive.",
+            }),
+            (Council3, "Council report: the archive stays", new[]
+            {
+                "The council met at <t id=\"council_met\" ago=\"120\">07:30 AM</t>. <l id=\"" + Home + "\">Back to the front page</l>.",
+                "It decided to close the city archive. Corrected at <t id=\"council_corrected\" ago=\"0\">09:30 AM</t>: the archive stays open.",
+            }),
+            (Station, "Station closed", new[]
+            {
+                "The police closed the station at <t id=\"station_closed\" ago=\"30\">08:45 AM</t> after a bomb threat.",
+            }),
+            (StationDana, "Station closed: a witness", new[]
+            {
+                "The police closed the station at <t id=\"station_closed\" ago=\"30\">08:45 AM</t> after a bomb threat.",
+                AppsContent.Narrative,
             }),
         }),
         ("presence_blog", "Town Blog", new[]
@@ -62,12 +83,14 @@ public static class Documents
 
     /// <summary>Day one's part of the story: after the given state, the front page's bookmark; a moment later Anna
     /// becomes a target person; the websites' data chunks are unlocked, each with the profile updates that submitting it
-    /// applies.</summary>
+    /// applies; later the council report is updated, and then updated again.</summary>
     public static void Flow(FlowBuilder b, FlowState after)
     {
         var bookmark = b.Add<NewBookmarkState>("Bookmark " + Home, s => s.DocumentId = Home);
         FlowBuilder.Chain(after, bookmark, b.Add<DelayState>("A moment later", d => d.Seconds = 2),
             b.Add<NewPersonState>("Anna", s => s.PersonId = Anna), b.Add<NewTargetPersonState>("Anna is a target", s => s.PersonId = Anna));
+        FlowBuilder.Chain(bookmark, b.Add<DelayState>("Council later", d => d.Seconds = UpdateDelay), Update(b, Council, Council2),
+            b.Add<DelayState>("Council corrected later", d => d.Seconds = UpdateDelay), Update(b, Council, Council3));
         foreach (var (chunk, updates) in Chunks)
         {
             var state = b.Add<NewDataChunkState>("Chunk " + chunk, s => { s.ChunkId = chunk; s.FirstPersonInUpdates = Anna; });
@@ -82,6 +105,10 @@ public static class Documents
                 }), direction: FlowStateConnection.DirectionType.Submerge);
         }
     }
+
+    /// <summary>A page's update: the page and the links to it lead to the new version from then on.</summary>
+    public static DocumentUpdatedState Update(FlowBuilder b, string oldId, string newId) =>
+        b.Add<DocumentUpdatedState>("Update " + oldId + " to " + newId, s => { s.OldDocumentId = oldId; s.NewDocumentId = newId; });
 
     /// <summary>Builds the websites (under an inactive holder, until the Reader opens them) and imports their texts once
     /// the scene has loaded, when the game's registries exist.</summary>

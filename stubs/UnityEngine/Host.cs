@@ -488,7 +488,7 @@ namespace UnityEngine
                 if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
                 return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
                     || (t.IsValueType && (t.IsSerializable || IsStubType(t)))
-                    || (t.IsClass && t.IsSerializable && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t));
+                    || (t.IsClass && t.IsSerializable && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System"));
             }
 
             // New scripts and assets: strings, lists, arrays and [Serializable] classes are never null.

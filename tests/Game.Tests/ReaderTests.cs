@@ -81,6 +81,50 @@ namespace Game.Tests
 			Assert.Contains(Documents.Council, saved.VisitedHyperLinkTargetIds);
 		}
 
+		static string Clock() => TimeTool.Instance.GetCurrentTime().ToString("hh:mm tt", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+		static string[] Captions() => GameObject.Find("Reader/Window/Tabs/Bookmarks").GetComponentsInChildren<Orwell.Applications.Presenter.WebsiteBookmark>().Select(b => b._caption.text).ToArray();
+
+		// The council report is updated twice on the clock; the player uploads a chunk in between, so the clock moves.
+		[Fact]
+		public void AnUpdatedPageTakesOverItsBookmarkAndLinksKeepsItsTimestampsAndStaysAfterLoggingInAgain()
+		{
+			LogIn();
+			const string forward = "click modalUi/forwardImageButton", read = "click " + Documents.Home + "/Text1 Read the council report";
+			Play(forward, "wait 1", forward, "wait 1", forward, "click Bookmarks Front page", read, "wait " + Documents.UpdateDelay, "click " + Header + "/BookmarksTab");
+			Assert.Contains("Council report: the archive closes", Captions());
+			string updated = Clock();
+			Play("click Bookmarks the archive closes");
+			Assert.Equal("Council report: the archive closes", Address);
+			Play("click " + Documents.Council2 + "/Text0 Back to the front page", read);
+			Assert.Equal("Council report: the archive closes", Address);
+			var met = Page(Documents.Council2).RelativeTimestamps[0];
+			string council = "The council met at " + Span(met.TextField, met.StampStartIndex, met.StampLength) + ". <link=\"" + Documents.Home + "\">";
+
+			Play("click " + Header + "/Back", "click ProfileIcon", "click Persons Anna Adler", "drag " + Documents.Home + "/Text3 Profile/DataChunkDropArea a colleague");
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Solved: Upload one data chunk on day 1", 20f));
+			// The upload brings the news, with the server offline until the player clicks the messages away.
+			Play(forward);
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(" has lost the connection to the main server.") == true, AppsContent.NewsDelay + 1));
+			Play(forward);
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "The connection to the main server has been re-established.", 3f));
+			Play(forward, "click " + Header + "/BookmarksTab");
+			Assert.True(Host.RunUntil(() => Captions().Contains("Council report: the archive stays"), Documents.UpdateDelay));
+			Assert.NotEqual(updated, Clock());
+			string corrected = "It decided to close the city archive. Corrected at " + Clock() + ": the archive stays open.";
+			Play("click Bookmarks the archive stays");
+			Assert.Equal("Council report: the archive stays", Address);
+			Assert.StartsWith(council, Text(Documents.Council3, 0).text);
+			Assert.Equal(corrected, Text(Documents.Council3, 1).text);
+
+			Play("key Escape", "click ingameMenuUI/toMainMenuButton", "click YesButton", "wait 8");
+			LogInFromMenu();
+			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame && !SaveGameManager.Instance.IsApplyingPostLoadingMeasures, 20f));
+			Play("click ReaderIcon", "click Bookmarks Front page", read);
+			Assert.Equal("Council report: the archive stays", Address);
+			Assert.StartsWith(council, Text(Documents.Council3, 0).text);
+			Assert.Equal(corrected, Text(Documents.Council3, 1).text);
+		}
+
 		[Fact]
 		public void AChunkIsDiscoveredOnceInViewShowsItsColoursAndOpensItsInfoWindowOnClick()
 		{

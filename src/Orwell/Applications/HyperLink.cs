@@ -241,9 +241,9 @@ namespace Orwell.Applications
                 Documents.Document d = Cosmos.GetInstance().GetGenericDocument(_documentLinkId);
                 if (d != null)
                 {
-                    // Registered under the resolved document's _id rather than the raw link
-                    // string, so prefixed and plain ids land in the same group.
-                    AddLink(d._id, this);
+                    // Registered under the resolved document's base id, where the group lookups
+                    // look, so prefixed, plain and updated ids land in the same group.
+                    AddLink(d.BaseId, this);
                 }
                 else
                 {

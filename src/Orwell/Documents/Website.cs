@@ -41,7 +41,7 @@ namespace Orwell.Documents
         public RelativeTimestamp[] RelativeTimestamps;
 
         [SerializeField]
-        private Dictionary<string, TimeInfo> _timeStampMemory = null;
+        private Dictionary<string, TimeInfo> _timeStampMemory = new Dictionary<string, TimeInfo>();
 
         public bool ContainsSearchField;
 
