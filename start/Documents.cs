@@ -110,8 +110,8 @@ public static class Documents
     public static DocumentUpdatedState Update(FlowBuilder b, string oldId, string newId) =>
         b.Add<DocumentUpdatedState>("Update " + oldId + " to " + newId, s => { s.OldDocumentId = oldId; s.NewDocumentId = newId; });
 
-    /// <summary>Builds the websites (under an inactive holder, until the Reader opens them) and imports their texts once
-    /// the scene has loaded, when the game's registries exist.</summary>
+    /// <summary>Builds the websites (under an inactive holder) and imports their texts once the scene has loaded, when the
+    /// game's registries exist; then the sites wake, as a scene's objects do at load (their links join their groups).</summary>
     public static void Build()
     {
         var holder = new GameObject("Websites");
@@ -156,6 +156,10 @@ public static class Documents
             if (scene.name != holder.scene.name) return;
             SceneManager.sceneLoaded -= import;
             Import(pages, holder);
+            // The import's chunk box drawings have drawn and left, as in a saved scene (their own Destroy comes at the
+            // frame's end: woken before it, they would draw their boxes twice).
+            foreach (var drawing in holder.GetComponentsInChildren<ChunkBoxDrawing>(true)) Object.DestroyImmediate(drawing);
+            holder.SetActive(true);
         };
         SceneManager.sceneLoaded += import;
     }

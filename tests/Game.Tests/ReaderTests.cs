@@ -81,6 +81,29 @@ namespace Game.Tests
 			Assert.Contains(Documents.Council, saved.VisitedHyperLinkTargetIds);
 		}
 
+		// A link wakes with its page at load: a visit recolours it before its page is first opened, and after logging in
+		// again the saved visits flag it.
+		[Fact]
+		public void LinksToAVisitedPageAreVisitedAlsoOnPagesNotYetOpenedAndAfterLoggingInAgain()
+		{
+			LogIn();
+			const string forward = "click modalUi/forwardImageButton";
+			Play(forward, "wait 1", forward, "wait 1", forward, "click Bookmarks Front page", "click " + Documents.Home + "/Text1 Read the council report");
+			TextLink toCouncil = Text(Documents.Home, 1).GetComponents<TextLink>()[0], back = Text(Documents.Council, 0).GetComponent<TextLink>();
+			string visited = "<color=#" + ColorExtension.ColorToHex(Page(Documents.Home)._visitedLinkColor) + ">";
+			Assert.True(back.WasVisited);
+			Assert.Contains(visited + "Back to the front page", back.GetComponent<TMP_Text>().text);
+
+			Play("key Escape", "click ingameMenuUI/toMainMenuButton", "click YesButton", "wait 8");
+			LogInFromMenu();
+			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame && !SaveGameManager.Instance.IsApplyingPostLoadingMeasures, 20f));
+			toCouncil = Text(Documents.Home, 1).GetComponents<TextLink>()[0];
+			back = Text(Documents.Council, 0).GetComponent<TextLink>();
+			Assert.True(toCouncil.WasVisited && back.WasVisited);
+			Assert.Contains(visited + "Read the council report", toCouncil.GetComponent<TMP_Text>().text);
+			Assert.Contains(visited + "Back to the front page", back.GetComponent<TMP_Text>().text);
+		}
+
 		static string Clock() => TimeTool.Instance.GetCurrentTime().ToString("hh:mm tt", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
 		static string[] Captions() => GameObject.Find("Reader/Window/Tabs/Bookmarks").GetComponentsInChildren<Orwell.Applications.Presenter.WebsiteBookmark>().Select(b => b._caption.text).ToArray();
 
