@@ -65,6 +65,7 @@ public static class Documents
             {
                 "I write about our town. <d id=\"data_ben_name\">My name is Ben Berger</d>.",
                 "Comments: <b>closed",
+                "Our town in the news: <l id=\"reader:" + Council + "\">the council report</l>.",
             }),
         }),
     };

@@ -81,6 +81,20 @@ namespace Game.Tests
 			Assert.Contains(Documents.Council, saved.VisitedHyperLinkTargetIds);
 		}
 
+		// A link whose id names the app ("reader:<id>") joins the group of its target's links.
+		[Fact]
+		public void ALinkWithItsAppsPrefixOpensItsTargetAndIsVisitedAndRecolouredWithItsGroup()
+		{
+			LogIn();
+			Play("click Bookmarks Front page", "click " + Documents.Home + "/Text1 the blog", "click " + Documents.Blog + "/Text2 the council report");
+			Assert.Equal("Council report", Address);
+			string visited = "<color=#" + ColorExtension.ColorToHex(Page(Documents.Home)._visitedLinkColor) + ">";
+			var prefixed = Text(Documents.Blog, 2).GetComponent<TextLink>();
+			Assert.True(prefixed.WasVisited);
+			Assert.Contains(visited + "the council report", prefixed.GetComponent<TMP_Text>().text);
+			Assert.Contains(visited + "Read the council report", Text(Documents.Home, 1).text);
+		}
+
 		// A link wakes with its page at load: a visit recolours it before its page is first opened, and after logging in
 		// again the saved visits flag it.
 		[Fact]

@@ -194,7 +194,7 @@ namespace Orwell.Applications
 
             // Recoloring runs before visits are flagged, because it skips links that are already
             // visited.
-            UpdateColorOfLinkGroup(_documentLinkId);
+            UpdateColorOfLinkGroup(_documentLinkId.Substring(_documentLinkId.IndexOf(':') + 1));
             FlagAllLinksToTargetAsVisited();
             string[] linkSplit = _documentLinkId.Split(':');
             // Without a type prefix, the id is tried as a Reader document first and then as an
@@ -238,7 +238,7 @@ namespace Orwell.Applications
         protected virtual void Awake()
         {
             if (!string.IsNullOrEmpty(_documentLinkId)) {
-                Documents.Document d = Cosmos.GetInstance().GetGenericDocument(_documentLinkId);
+                Documents.Document d = Cosmos.GetInstance().GetGenericDocument(_documentLinkId.Substring(_documentLinkId.IndexOf(':') + 1));
                 if (d != null)
                 {
                     // Registered under the resolved document's base id, where the group lookups
