@@ -13,7 +13,7 @@ using static AppsSetup;
 /// </summary>
 public static class AppsContent
 {
-    public const string Chris = "APP_CHRIS", Dana = "APP_DANA";
+    public const string Chris = "CHAR_CHRIS", Dana = "CHAR_DANA";
     public const string ChatId = "chat_dana", CallId = "call_dana";
     public const long MailId = 4711;
     public const float DecryptionDelay = 15, NewsDelay = 10, MessagesDelay = 30;

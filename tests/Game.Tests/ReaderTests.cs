@@ -16,7 +16,7 @@ namespace Game.Tests
 	[Collection("engine")]
 	public class ReaderTests : GameTest
 	{
-		const string View = "Reader/Window/Tabs/Website", Header = "Reader/Window/Header";
+		const string View = "Reader/Window/Tabs/Website", Header = "Reader/Window/Header", Forward = "click modalUi/forwardImageButton";
 
 		static void LogIn()
 		{
@@ -101,8 +101,7 @@ namespace Game.Tests
 		public void LinksToAVisitedPageAreVisitedAlsoOnPagesNotYetOpenedAndAfterLoggingInAgain()
 		{
 			LogIn();
-			const string forward = "click modalUi/forwardImageButton";
-			Play(forward, "wait 1", forward, "wait 1", forward, "click Bookmarks Front page", "click " + Documents.Home + "/Text1 Read the council report");
+			Play(Forward, "wait 1", Forward, "wait 1", Forward, "click Bookmarks Front page", "click " + Documents.Home + "/Text1 Read the council report");
 			TextLink toCouncil = Text(Documents.Home, 1).GetComponents<TextLink>()[0], back = Text(Documents.Council, 0).GetComponent<TextLink>();
 			string visited = "<color=#" + ColorExtension.ColorToHex(Page(Documents.Home)._visitedLinkColor) + ">";
 			Assert.True(back.WasVisited);
@@ -118,6 +117,36 @@ namespace Game.Tests
 			Assert.Contains(visited + "Back to the front page", back.GetComponent<TMP_Text>().text);
 		}
 
+		// The day's upload, from the front page onto Anna's profile: it brings the news, with the server offline until the
+		// player clicks the messages away.
+		static void Upload()
+		{
+			Play("click ProfileIcon", "click Persons Anna Adler", "drag " + Documents.Home + "/Text3 Profile/DataChunkDropArea a colleague");
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Solved: Upload one data chunk on day 1", 20f));
+			Play(Forward);
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(" has lost the connection to the main server.") == true, AppsContent.NewsDelay + 1));
+			Play(Forward);
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "The connection to the main server has been re-established.", 3f));
+			Play(Forward);
+		}
+
+		// Persons are named in the Insider and the Listener as the player knows them: Dana, a target, by her name; Chris,
+		// not yet known, by the name his chats give.
+		[Fact]
+		public void TheInsiderAndTheListenerNamePersonsAsThePlayerKnowsThem()
+		{
+			LogIn();
+			Play(Forward, "wait 1", Forward, "wait 1", Forward, "click InsiderIcon");
+			Assert.Equal("Dana Reed PC", Text(AppsContent.DeviceId + "/nameLabel"));
+			Play("click ReaderIcon", "click Bookmarks Front page");
+			Upload();
+			Assert.True(Host.RunUntil(() => Shown("NoButton"), AppsContent.MessagesDelay));
+			Play("click NoButton", "click ListenerIcon");
+			Assert.Equal("Dana Reed, Chris", Text(AppsContent.ChatId + "/participantsLabel"));
+			Play("click BookmarkList/" + AppsContent.MailId);
+			Assert.Equal(("Dana Reed", "Chris"), (Text("Mail" + AppsContent.MailId + "/From"), Text("Mail" + AppsContent.MailId + "/To")));
+		}
+
 		static string Clock() => TimeTool.Instance.GetCurrentTime().ToString("hh:mm tt", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
 		static string[] Captions() => GameObject.Find("Reader/Window/Tabs/Bookmarks").GetComponentsInChildren<Orwell.Applications.Presenter.WebsiteBookmark>().Select(b => b._caption.text).ToArray();
 
@@ -126,8 +155,8 @@ namespace Game.Tests
 		public void AnUpdatedPageTakesOverItsBookmarkAndLinksKeepsItsTimestampsAndStaysAfterLoggingInAgain()
 		{
 			LogIn();
-			const string forward = "click modalUi/forwardImageButton", read = "click " + Documents.Home + "/Text1 Read the council report";
-			Play(forward, "wait 1", forward, "wait 1", forward, "click Bookmarks Front page", read, "wait " + Documents.UpdateDelay, "click " + Header + "/BookmarksTab");
+			const string read = "click " + Documents.Home + "/Text1 Read the council report";
+			Play(Forward, "wait 1", Forward, "wait 1", Forward, "click Bookmarks Front page", read, "wait " + Documents.UpdateDelay, "click " + Header + "/BookmarksTab");
 			Assert.Contains("Council report: the archive closes", Captions());
 			string updated = Clock();
 			Play("click Bookmarks the archive closes");
@@ -137,14 +166,9 @@ namespace Game.Tests
 			var met = Page(Documents.Council2).RelativeTimestamps[0];
 			string council = "The council met at " + Span(met.TextField, met.StampStartIndex, met.StampLength) + ". <link=\"" + Documents.Home + "\">";
 
-			Play("click " + Header + "/Back", "click ProfileIcon", "click Persons Anna Adler", "drag " + Documents.Home + "/Text3 Profile/DataChunkDropArea a colleague");
-			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Solved: Upload one data chunk on day 1", 20f));
-			// The upload brings the news, with the server offline until the player clicks the messages away.
-			Play(forward);
-			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(" has lost the connection to the main server.") == true, AppsContent.NewsDelay + 1));
-			Play(forward);
-			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "The connection to the main server has been re-established.", 3f));
-			Play(forward, "click " + Header + "/BookmarksTab");
+			Play("click " + Header + "/Back");
+			Upload();
+			Play("click " + Header + "/BookmarksTab");
 			Assert.True(Host.RunUntil(() => Captions().Contains("Council report: the archive stays"), Documents.UpdateDelay));
 			Assert.NotEqual(updated, Clock());
 			string corrected = "It decided to close the city archive. Corrected at " + Clock() + ": the archive stays open.";
