@@ -100,6 +100,7 @@ public static class AppsSetup
         p._occupationLabel = Label("Occupation");
         p._relationshipLabel = Label("Relationship");
         p._portrait = New<Image>("Portrait", page);
+        (p._anonymousPortrait, p._anonymousPortraitFemale) = (Resources.Load<Sprite>("Portraits/profiler_anonymous_portrait"), Resources.Load<Sprite>("Portraits/profiler_anonymous_portrait_female"));
         p._portrait.gameObject.AddComponent<Button>();
         p._arrowButton = New<Button>("PortraitArrow", page).gameObject;
         p._profileImageManager = Node("ProfileImageManager", page).gameObject;

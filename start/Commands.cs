@@ -103,9 +103,10 @@ public static class Commands
         var toggle = t.GetComponent<Toggle>();
         var slider = t.GetComponent<Slider>();
         var audio = t.GetComponent<AudioSource>();
+        var sprite = t.GetComponent<Image>()?.sprite;
         output.WriteLine(indent + t.name + (text != null ? ": \"" + text.Replace("\n", "\\n") + "\"" : "")
             + (t.GetComponent<Button>() != null ? " [button]" : "") + (toggle != null ? " [toggle " + (toggle.isOn ? "on]" : "off]") : "")
-            + (slider != null ? " [slider " + slider.value.ToString(CultureInfo.InvariantCulture) + "]" : "")
+            + (slider != null ? " [slider " + slider.value.ToString(CultureInfo.InvariantCulture) + "]" : "") + (sprite != null ? " [image " + sprite.name + "]" : "")
             + (audio != null && audio.isPlaying ? " [plays " + (audio.clip?.name ?? "a sound") + ", volume " + audio.volume.ToString("0.##", CultureInfo.InvariantCulture) + "]" : ""));
         foreach (Transform child in t) if (child.gameObject.activeSelf) Show(output, child, indent + "  ");
     }

@@ -17,7 +17,7 @@ public static class Documents
     public const string Home = "website_news_home", Council = "website_news_council", Blog = "website_blog_ben";
     public const string Council2 = "website_news_council_2", Council3 = "website_news_council_3";
     public const string Station = "website_news_station", StationDana = "website_news_station_dana";
-    public const string Anna = "CHAR_ANNA", Ben = "CHAR_BEN";
+    public const string Anna = "CHAR_ANNA", Ben = "CHAR_BEN", AnnaPortrait = "anna";
     public const float ContentHeight = 2000f, ParagraphHeight = 200f, UpdateDelay = 30f;
 
     /// <summary>Presences: id, name, pages: id, name, paragraphs (one at index 6 lies below the first screen).</summary>
@@ -76,7 +76,7 @@ public static class Documents
     /// <summary>The chunks and the profile updates that submitting them applies: person, field, data.</summary>
     static readonly (string chunk, (string person, Person.BaseData field, string data)[] updates)[] Chunks =
     {
-        ("data_anna_job", new[] { (Anna, Person.BaseData.Occupation, "Works at the city archive") }),
+        ("data_anna_job", new[] { (Anna, Person.BaseData.Occupation, "Works at the city archive"), (Anna, Person.BaseData.Portrait, AnnaPortrait) }),
         ("data_anna_age", new[] { (Anna, Person.BaseData.DateOfBirth, "34 years old") }),
         ("data_anna_colleague", new[] { (Anna, Person.BaseData.Contacts, "{" + Ben + "}") }),
         ("data_ben_name", new[] { (Anna, Person.BaseData.Relationship, "Colleague of {" + Ben + "}"), (Ben, Person.BaseData.Name, "Ben Berger") }),

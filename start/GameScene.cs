@@ -133,6 +133,11 @@ public static class GameScene
             p.SoundSpectrumVisualizer = Host.NewPrefab("SoundSpectrumVisualizer");
         });
 
+        // The portraits' art, as named blank sprites: the anonymous ones (of the profiler and of its relationship finder), the
+        // commentary's speaker's large and small one, and Anna's own.
+        foreach (var path in new[] { "Portraits/", "PortraitsRelationshipFinder/" }.SelectMany(f => new[] { f + "profiler_anonymous_portrait", f + "profiler_anonymous_portrait_female" })
+            .Concat(new[] { "large/", "small/" }.Select(size => "PortraitsCommentary/" + size + Days.Supervisor)).Append("Portraits/" + Documents.AnnaPortrait))
+            Host.Register(path, MenuScenes.Placeholder(path));
         ReaderSetup.Build(desktop);
         AppsSetup.Build(desktop);
 

@@ -147,6 +147,30 @@ namespace Game.Tests
 			Assert.Equal(("Dana Reed", "Chris"), (Text("Mail" + AppsContent.MailId + "/From"), Text("Mail" + AppsContent.MailId + "/To")));
 		}
 
+		static string Portrait(string path) => GameObject.Find(path).GetComponent<UnityEngine.UI.Image>().sprite?.name;
+
+		// Each portrait is the one the code picks for its place: the commentary's speaker's, the relationship finder's
+		// anonymous one (by its own list of women), the profile's anonymous one by sex, and a person's own once known.
+		[Fact]
+		public void EachPlaceShowsThePortraitTheCodePicksForIt()
+		{
+			LogIn();
+			Assert.True(Host.RunUntil(() => Shown("modalUi/forwardImageButton"), 15f));
+			Play(Forward);
+			Assert.True(Host.RunUntil(() => Text("modalUi/commentTextModal") == "Good morning. This is day 1.", 5f));
+			Assert.Equal("PortraitsCommentary/large/" + Days.Supervisor, Portrait("modalUi/commentImageModal"));
+			Play(Forward, "wait 1", Forward, "wait 3", "click ProfileIcon");
+			Assert.All(GameObject.Find("Graph/Persons").GetComponentsInChildren<TargetPersonBookmark>(), node =>
+				Assert.Equal("PortraitsRelationshipFinder/profiler_anonymous_portrait", Portrait(node.name + "/portrait")));
+			Play("click Graph/Persons Dana Reed");
+			Assert.Equal("Portraits/profiler_anonymous_portrait_female", Portrait("Profile/Window/Tabs/Profile/Portrait"));
+			Play("click Profile/Window/TabButtons/RelationshipTab", "click Graph/Persons Anna Adler");
+			Assert.Equal("Portraits/profiler_anonymous_portrait", Portrait("Profile/Window/Tabs/Profile/Portrait"));
+
+			Play("click Bookmarks Front page", "wait 2", "drag " + Documents.Home + "/Text2 Profile/DataChunkDropArea city archive", "wait 15");
+			Assert.Equal("Portraits/" + Documents.AnnaPortrait, Portrait("Profile/Window/Tabs/Profile/Portrait"));
+		}
+
 		static string Clock() => TimeTool.Instance.GetCurrentTime().ToString("hh:mm tt", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
 		static string[] Captions() => GameObject.Find("Reader/Window/Tabs/Bookmarks").GetComponentsInChildren<Orwell.Applications.Presenter.WebsiteBookmark>().Select(b => b._caption.text).ToArray();
 
