@@ -182,7 +182,7 @@ public static class AppsContent
     static FlowState Decryption(FlowBuilder b) => b.Add<InsiderDocumentUpdateState>("Diary decrypted",
         s => { s.RemoveDocuments = new List<string> { Diary }; s.AddDocuments = new List<string> { DiaryDecrypted }; });
 
-    static FlowState Ticker(FlowBuilder b) => b.Add<NewTickerReportState>("Ticker", s => s.Text = "Station closed after a bomb threat");
+    static FlowState Ticker(FlowBuilder b) => b.Add<NewTickerReportState>("Ticker", s => { s.Text = "Station closed after a bomb threat"; s.DocumentId = Documents.Station; });
 
     /// <summary>A chat or call and its messages below it, one after the other.</summary>
     static NewChatState Chat(FlowBuilder b, string id, Orwell.Applications.Listener.CommunicationType type, string owner, string to,

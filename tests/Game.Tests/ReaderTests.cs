@@ -17,6 +17,8 @@ namespace Game.Tests
 	public class ReaderTests : GameTest
 	{
 		const string View = "Reader/Window/Tabs/Website", Header = "Reader/Window/Header", Forward = "click modalUi/forwardImageButton";
+		// The morning's commentary, clicked through.
+		static readonly string[] Commentary = { Forward, "wait 1", Forward, "wait 1", Forward };
 
 		static void LogIn()
 		{
@@ -101,7 +103,8 @@ namespace Game.Tests
 		public void LinksToAVisitedPageAreVisitedAlsoOnPagesNotYetOpenedAndAfterLoggingInAgain()
 		{
 			LogIn();
-			Play(Forward, "wait 1", Forward, "wait 1", Forward, "click Bookmarks Front page", "click " + Documents.Home + "/Text1 Read the council report");
+			Play(Commentary);
+			Play("click Bookmarks Front page", "click " + Documents.Home + "/Text1 Read the council report");
 			TextLink toCouncil = Text(Documents.Home, 1).GetComponents<TextLink>()[0], back = Text(Documents.Council, 0).GetComponent<TextLink>();
 			string visited = "<color=#" + ColorExtension.ColorToHex(Page(Documents.Home)._visitedLinkColor) + ">";
 			Assert.True(back.WasVisited);
@@ -130,13 +133,27 @@ namespace Game.Tests
 			Play(Forward);
 		}
 
+		// The news ticker's report links to its page: a click opens it in the Reader.
+		[Fact]
+		public void TheTickersLinkOpensItsPageInTheReader()
+		{
+			LogIn();
+			Play(Commentary);
+			Play("click Bookmarks Front page");
+			Upload();
+			Assert.Equal("Station closed after a bomb threat", Text("TickerTool/text"));
+			Play("click TickerTool/docButton");
+			Assert.Equal("Station closed", Address);
+		}
+
 		// Persons are named in the Insider and the Listener as the player knows them: Dana, a target, by her name; Chris,
 		// not yet known, by the name his chats give.
 		[Fact]
 		public void TheInsiderAndTheListenerNamePersonsAsThePlayerKnowsThem()
 		{
 			LogIn();
-			Play(Forward, "wait 1", Forward, "wait 1", Forward, "click InsiderIcon");
+			Play(Commentary);
+			Play("click InsiderIcon");
 			Assert.Equal("Dana Reed PC", Text(AppsContent.DeviceId + "/nameLabel"));
 			Play("click ReaderIcon", "click Bookmarks Front page");
 			Upload();
@@ -180,7 +197,8 @@ namespace Game.Tests
 		{
 			LogIn();
 			const string read = "click " + Documents.Home + "/Text1 Read the council report";
-			Play(Forward, "wait 1", Forward, "wait 1", Forward, "click Bookmarks Front page", read, "wait " + Documents.UpdateDelay, "click " + Header + "/BookmarksTab");
+			Play(Commentary);
+			Play("click Bookmarks Front page", read, "wait " + Documents.UpdateDelay, "click " + Header + "/BookmarksTab");
 			Assert.Contains("Council report: the archive closes", Captions());
 			string updated = Clock();
 			Play("click Bookmarks the archive closes");
