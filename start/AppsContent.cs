@@ -13,7 +13,7 @@ using static AppsSetup;
 /// </summary>
 public static class AppsContent
 {
-    public const string Chris = "APP_CHRIS", Dana = "APP_DANA";
+    public const string Chris = "CHAR_CHRIS", Dana = "CHAR_DANA";
     public const string ChatId = "chat_dana", CallId = "call_dana";
     public const long MailId = 4711;
     public const float DecryptionDelay = 15, NewsDelay = 10, MessagesDelay = 30;
@@ -172,7 +172,7 @@ public static class AppsContent
             s.Data.DragTextEndIndex.SetTextIndex(GameScene.Language, Narrative.Length - 1);
         });
         var drop = b.Add<UpdateDropRepeatableState>("Narrative dropped", s => { s.DropId = Orwell.Applications.Influencer.INFLUENCER_DROP_SLOT_ID + 0; s.CorrectUpdateProfile = narrative._objectId; });
-        FlowBuilder.Chain(followers, narrative, drop, b.Add<DocumentUpdatedState>("On the news", s => s.OldDocumentId = s.NewDocumentId = "website_news_dana"),
+        FlowBuilder.Chain(followers, narrative, drop, Documents.Update(b, Documents.Station, Documents.StationDana),
             b.Add<InfluencerFollowerCountState>("More followers", s => s.AddCount = 3500),
             b.Add<InfluencerThesisState>("Thesis", s => s.ThesisText = "Dana Reed is a danger to the city."));
         return followers;
@@ -185,7 +185,7 @@ public static class AppsContent
     static FlowState Decryption(FlowBuilder b) => b.Add<InsiderDocumentUpdateState>("Diary decrypted",
         s => { s.RemoveDocuments = new List<string> { Diary }; s.AddDocuments = new List<string> { DiaryDecrypted }; });
 
-    static FlowState Ticker(FlowBuilder b) => b.Add<NewTickerReportState>("Ticker", s => s.Text = "Station closed after a bomb threat");
+    static FlowState Ticker(FlowBuilder b) => b.Add<NewTickerReportState>("Ticker", s => { s.Text = "Station closed after a bomb threat"; s.DocumentId = Documents.Station; });
 
     /// <summary>A chat or call and its messages below it, one after the other.</summary>
     static NewChatState Chat(FlowBuilder b, string id, Orwell.Applications.Listener.CommunicationType type, string owner, string to,

@@ -15,8 +15,10 @@ using UnityEngine.UI;
 public static class Documents
 {
     public const string Home = "website_news_home", Council = "website_news_council", Blog = "website_blog_ben";
-    public const string Anna = "CHAR_ANNA", Ben = "CHAR_BEN";
-    public const float ContentHeight = 2000f, ParagraphHeight = 200f;
+    public const string Council2 = "website_news_council_2", Council3 = "website_news_council_3";
+    public const string Station = "website_news_station", StationDana = "website_news_station_dana";
+    public const string Anna = "CHAR_ANNA", Ben = "CHAR_BEN", AnnaPortrait = "anna";
+    public const float ContentHeight = 2000f, ParagraphHeight = 200f, UpdateDelay = 30f;
 
     /// <summary>Presences: id, name, pages: id, name, paragraphs (one at index 6 lies below the first screen).</summary>
     static readonly (string id, string name, (string id, string name, string[] text)[] pages)[] Presences =
@@ -37,6 +39,25 @@ public static class Documents
             {
                 "The council met at <t id=\"council_met\" ago=\"120\">07:30 AM</t>. <l id=\"" + Home + "\">Back to the front page</l>.",
             }),
+            (Council2, "Council report: the archive closes", new[]
+            {
+                "The council met at <t id=\"council_met\" ago=\"120\">07:30 AM</t>. <l id=\"" + Home + "\">Back to the front page</l>.",
+                "It decided to close the city archive.",
+            }),
+            (Council3, "Council report: the archive stays", new[]
+            {
+                "The council met at <t id=\"council_met\" ago=\"120\">07:30 AM</t>. <l id=\"" + Home + "\">Back to the front page</l>.",
+                "It decided to close the city archive. Corrected at <t id=\"council_corrected\" ago=\"0\">09:30 AM</t>: the archive stays open.",
+            }),
+            (Station, "Station closed", new[]
+            {
+                "The police closed the station at <t id=\"station_closed\" ago=\"30\">08:45 AM</t> after a bomb threat.",
+            }),
+            (StationDana, "Station closed: a witness", new[]
+            {
+                "The police closed the station at <t id=\"station_closed\" ago=\"30\">08:45 AM</t> after a bomb threat.",
+                AppsContent.Narrative,
+            }),
         }),
         ("presence_blog", "Town Blog", new[]
         {
@@ -44,6 +65,7 @@ public static class Documents
             {
                 "I write about our town. <d id=\"data_ben_name\">My name is Ben Berger</d>.",
                 "Comments: <b>closed",
+                "Our town in the news: <l id=\"reader:" + Council + "\">the council report</l>.",
             }),
         }),
     };
@@ -54,7 +76,7 @@ public static class Documents
     /// <summary>The chunks and the profile updates that submitting them applies: person, field, data.</summary>
     static readonly (string chunk, (string person, Person.BaseData field, string data)[] updates)[] Chunks =
     {
-        ("data_anna_job", new[] { (Anna, Person.BaseData.Occupation, "Works at the city archive") }),
+        ("data_anna_job", new[] { (Anna, Person.BaseData.Occupation, "Works at the city archive"), (Anna, Person.BaseData.Portrait, AnnaPortrait) }),
         ("data_anna_age", new[] { (Anna, Person.BaseData.DateOfBirth, "34 years old") }),
         ("data_anna_colleague", new[] { (Anna, Person.BaseData.Contacts, "{" + Ben + "}") }),
         ("data_ben_name", new[] { (Anna, Person.BaseData.Relationship, "Colleague of {" + Ben + "}"), (Ben, Person.BaseData.Name, "Ben Berger") }),
@@ -62,12 +84,15 @@ public static class Documents
 
     /// <summary>Day one's part of the story: after the given state, the front page's bookmark; a moment later Anna
     /// becomes a target person; the websites' data chunks are unlocked, each with the profile updates that submitting it
-    /// applies. The day's summary (end) comes after Anna.</summary>
+    /// applies; later the council report is updated, and then updated again. The day's summary (end) comes after Anna
+    /// and after the second update.</summary>
     public static void Flow(FlowBuilder b, FlowState after, FlowState end)
     {
         var bookmark = b.Add<NewBookmarkState>("Bookmark " + Home, s => s.DocumentId = Home);
         FlowBuilder.Chain(after, bookmark, b.Add<DelayState>("A moment later", d => d.Seconds = 2),
             b.Add<NewPersonState>("Anna", s => s.PersonId = Anna), b.Add<NewTargetPersonState>("Anna is a target", s => s.PersonId = Anna), end);
+        FlowBuilder.Chain(bookmark, b.Add<DelayState>("Council later", d => d.Seconds = UpdateDelay), Update(b, Council, Council2),
+            b.Add<DelayState>("Council corrected later", d => d.Seconds = UpdateDelay), Update(b, Council, Council3), end);
         foreach (var (chunk, updates) in Chunks)
         {
             var state = b.Add<NewDataChunkState>("Chunk " + chunk, s => { s.ChunkId = chunk; s.FirstPersonInUpdates = Anna; });
@@ -83,8 +108,12 @@ public static class Documents
         }
     }
 
-    /// <summary>Builds the websites (under an inactive holder, until the Reader opens them) and imports their texts once
-    /// the scene has loaded, when the game's registries exist.</summary>
+    /// <summary>A page's update: the page and the links to it lead to the new version from then on.</summary>
+    public static DocumentUpdatedState Update(FlowBuilder b, string oldId, string newId) =>
+        b.Add<DocumentUpdatedState>("Update " + oldId + " to " + newId, s => { s.OldDocumentId = oldId; s.NewDocumentId = newId; });
+
+    /// <summary>Builds the websites (under an inactive holder) and imports their texts once the scene has loaded, when the
+    /// game's registries exist; then the sites wake, as a scene's objects do at load (their links join their groups).</summary>
     public static void Build()
     {
         var holder = new GameObject("Websites");
@@ -129,6 +158,10 @@ public static class Documents
             if (scene.name != holder.scene.name) return;
             SceneManager.sceneLoaded -= import;
             Import(pages, holder);
+            // The import's chunk box drawings have drawn and left, as in a saved scene (their own Destroy comes at the
+            // frame's end: woken before it, they would draw their boxes twice).
+            foreach (var drawing in holder.GetComponentsInChildren<ChunkBoxDrawing>(true)) Object.DestroyImmediate(drawing);
+            holder.SetActive(true);
         };
         SceneManager.sceneLoaded += import;
     }

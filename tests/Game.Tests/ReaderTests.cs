@@ -16,7 +16,9 @@ namespace Game.Tests
 	[Collection("engine")]
 	public class ReaderTests : GameTest
 	{
-		const string View = "Reader/Window/Tabs/Website", Header = "Reader/Window/Header";
+		const string View = "Reader/Window/Tabs/Website", Header = "Reader/Window/Header", Forward = "click modalUi/forwardImageButton";
+		// The morning's commentary, clicked through.
+		static readonly string[] Commentary = { Forward, "wait 1", Forward, "wait 1", Forward };
 
 		static void LogIn()
 		{
@@ -79,6 +81,151 @@ namespace Game.Tests
 			var saved = SaveGameManager.Instance.GetAllSaveGamesWithPath().First();
 			Assert.True(saved.SessionBookmarks[Documents.Home].WasVisited && saved.SessionBookmarks[Documents.Council].WasVisited);
 			Assert.Contains(Documents.Council, saved.VisitedHyperLinkTargetIds);
+		}
+
+		// A link whose id names the app ("reader:<id>") joins the group of its target's links.
+		[Fact]
+		public void ALinkWithItsAppsPrefixOpensItsTargetAndIsVisitedAndRecolouredWithItsGroup()
+		{
+			LogIn();
+			Play("click Bookmarks Front page", "click " + Documents.Home + "/Text1 the blog", "click " + Documents.Blog + "/Text2 the council report");
+			Assert.Equal("Council report", Address);
+			string visited = "<color=#" + ColorExtension.ColorToHex(Page(Documents.Home)._visitedLinkColor) + ">";
+			var prefixed = Text(Documents.Blog, 2).GetComponent<TextLink>();
+			Assert.True(prefixed.WasVisited);
+			Assert.Contains(visited + "the council report", prefixed.GetComponent<TMP_Text>().text);
+			Assert.Contains(visited + "Read the council report", Text(Documents.Home, 1).text);
+		}
+
+		// A link wakes with its page at load: a visit recolours it before its page is first opened, and after logging in
+		// again the saved visits flag it.
+		[Fact]
+		public void LinksToAVisitedPageAreVisitedAlsoOnPagesNotYetOpenedAndAfterLoggingInAgain()
+		{
+			LogIn();
+			Play(Commentary);
+			Play("click Bookmarks Front page", "click " + Documents.Home + "/Text1 Read the council report");
+			TextLink toCouncil = Text(Documents.Home, 1).GetComponents<TextLink>()[0], back = Text(Documents.Council, 0).GetComponent<TextLink>();
+			string visited = "<color=#" + ColorExtension.ColorToHex(Page(Documents.Home)._visitedLinkColor) + ">";
+			Assert.True(back.WasVisited);
+			Assert.Contains(visited + "Back to the front page", back.GetComponent<TMP_Text>().text);
+
+			Play("key Escape", "click ingameMenuUI/toMainMenuButton", "click YesButton", "wait 8");
+			LogInFromMenu();
+			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame && !SaveGameManager.Instance.IsApplyingPostLoadingMeasures, 20f));
+			toCouncil = Text(Documents.Home, 1).GetComponents<TextLink>()[0];
+			back = Text(Documents.Council, 0).GetComponent<TextLink>();
+			Assert.True(toCouncil.WasVisited && back.WasVisited);
+			Assert.Contains(visited + "Read the council report", toCouncil.GetComponent<TMP_Text>().text);
+			Assert.Contains(visited + "Back to the front page", back.GetComponent<TMP_Text>().text);
+		}
+
+		// The day's upload, from the front page onto Anna's profile: it brings the news, with the server offline until the
+		// player clicks the messages away.
+		static void Upload()
+		{
+			Play("click ProfileIcon", "click Persons Anna Adler", "drag " + Documents.Home + "/Text3 Profile/DataChunkDropArea a colleague");
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "Solved: Upload one data chunk on day 1", 20f));
+			Play(Forward);
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(" has lost the connection to the main server.") == true, AppsContent.NewsDelay + 1));
+			Play(Forward);
+			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal") == "The connection to the main server has been re-established.", 3f));
+			Play(Forward);
+		}
+
+		// The news ticker's report links to its page: a click opens it in the Reader.
+		[Fact]
+		public void TheTickersLinkOpensItsPageInTheReader()
+		{
+			LogIn();
+			Play(Commentary);
+			Play("click Bookmarks Front page");
+			Upload();
+			Assert.Equal("Station closed after a bomb threat", Text("TickerTool/text"));
+			Play("click TickerTool/docButton");
+			Assert.Equal("Station closed", Address);
+		}
+
+		// Persons are named in the Insider and the Listener as the player knows them: Dana, a target, by her name; Chris,
+		// not yet known, by the name his chats give.
+		[Fact]
+		public void TheInsiderAndTheListenerNamePersonsAsThePlayerKnowsThem()
+		{
+			LogIn();
+			Play(Commentary);
+			Play("click InsiderIcon");
+			Assert.Equal("Dana Reed PC", Text(AppsContent.DeviceId + "/nameLabel"));
+			Play("click ReaderIcon", "click Bookmarks Front page");
+			Upload();
+			Assert.True(Host.RunUntil(() => Shown("NoButton"), AppsContent.MessagesDelay));
+			Play("click NoButton", "click ListenerIcon");
+			Assert.Equal("Dana Reed, Chris", Text(AppsContent.ChatId + "/participantsLabel"));
+			Play("click BookmarkList/" + AppsContent.MailId);
+			Assert.Equal(("Dana Reed", "Chris"), (Text("Mail" + AppsContent.MailId + "/From"), Text("Mail" + AppsContent.MailId + "/To")));
+		}
+
+		static string Portrait(string path) => GameObject.Find(path).GetComponent<UnityEngine.UI.Image>().sprite?.name;
+
+		// Each portrait is the one the code picks for its place: the commentary's speaker's, the relationship finder's
+		// anonymous one (by its own list of women), the profile's anonymous one by sex, and a person's own once known.
+		[Fact]
+		public void EachPlaceShowsThePortraitTheCodePicksForIt()
+		{
+			LogIn();
+			Assert.True(Host.RunUntil(() => Shown("modalUi/forwardImageButton"), 15f));
+			Play(Forward);
+			Assert.True(Host.RunUntil(() => Text("modalUi/commentTextModal") == "Good morning. This is day 1.", 5f));
+			Assert.Equal("PortraitsCommentary/large/" + Days.Supervisor, Portrait("modalUi/commentImageModal"));
+			Play(Forward, "wait 1", Forward, "wait 3", "click ProfileIcon");
+			Assert.All(GameObject.Find("Graph/Persons").GetComponentsInChildren<TargetPersonBookmark>(), node =>
+				Assert.Equal("PortraitsRelationshipFinder/profiler_anonymous_portrait", Portrait(node.name + "/portrait")));
+			Play("click Graph/Persons Dana Reed");
+			Assert.Equal("Portraits/profiler_anonymous_portrait_female", Portrait("Profile/Window/Tabs/Profile/Portrait"));
+			Play("click Profile/Window/TabButtons/RelationshipTab", "click Graph/Persons Anna Adler");
+			Assert.Equal("Portraits/profiler_anonymous_portrait", Portrait("Profile/Window/Tabs/Profile/Portrait"));
+
+			Play("click Bookmarks Front page", "wait 2", "drag " + Documents.Home + "/Text2 Profile/DataChunkDropArea city archive", "wait 15");
+			Assert.Equal("Portraits/" + Documents.AnnaPortrait, Portrait("Profile/Window/Tabs/Profile/Portrait"));
+		}
+
+		static string Clock() => TimeTool.Instance.GetCurrentTime().ToString("hh:mm tt", System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+		static string[] Captions() => GameObject.Find("Reader/Window/Tabs/Bookmarks").GetComponentsInChildren<Orwell.Applications.Presenter.WebsiteBookmark>().Select(b => b._caption.text).ToArray();
+
+		// The council report is updated twice on the clock; the player uploads a chunk in between, so the clock moves.
+		[Fact]
+		public void AnUpdatedPageTakesOverItsBookmarkAndLinksKeepsItsTimestampsAndStaysAfterLoggingInAgain()
+		{
+			LogIn();
+			const string read = "click " + Documents.Home + "/Text1 Read the council report";
+			Play(Commentary);
+			Play("click Bookmarks Front page", read, "wait " + Documents.UpdateDelay, "click " + Header + "/BookmarksTab");
+			Assert.Contains("Council report: the archive closes", Captions());
+			string updated = Clock();
+			Play("click Bookmarks the archive closes");
+			Assert.Equal("Council report: the archive closes", Address);
+			Play("click " + Documents.Council2 + "/Text0 Back to the front page", read);
+			Assert.Equal("Council report: the archive closes", Address);
+			var met = Page(Documents.Council2).RelativeTimestamps[0];
+			string council = "The council met at " + Span(met.TextField, met.StampStartIndex, met.StampLength) + ". <link=\"" + Documents.Home + "\">";
+
+			Play("click " + Header + "/Back");
+			Upload();
+			Play("click " + Header + "/BookmarksTab");
+			Assert.True(Host.RunUntil(() => Captions().Contains("Council report: the archive stays"), Documents.UpdateDelay));
+			Assert.NotEqual(updated, Clock());
+			string corrected = "It decided to close the city archive. Corrected at " + Clock() + ": the archive stays open.";
+			Play("click Bookmarks the archive stays");
+			Assert.Equal("Council report: the archive stays", Address);
+			Assert.StartsWith(council, Text(Documents.Council3, 0).text);
+			Assert.Equal(corrected, Text(Documents.Council3, 1).text);
+
+			Play("key Escape", "click ingameMenuUI/toMainMenuButton", "click YesButton", "wait 8");
+			LogInFromMenu();
+			Assert.True(Host.RunUntil(() => !SaveGameManager.Instance.UpdatingGameFromSaveGame && !SaveGameManager.Instance.IsApplyingPostLoadingMeasures, 20f));
+			Play("click ReaderIcon", "click Bookmarks Front page", read);
+			Assert.Equal("Council report: the archive stays", Address);
+			Assert.StartsWith(council, Text(Documents.Council3, 0).text);
+			Assert.Equal(corrected, Text(Documents.Council3, 1).text);
 		}
 
 		[Fact]
