@@ -45,48 +45,15 @@ public static class AppsContent
 
         // Dana's computer: the desktop leads to a folder with a note and an encrypted diary, whose decrypted
         // version is linked from the folder once it is unlocked.
-        var device = New<InsiderDevice>(DeviceId, documents);
-        device._id = DeviceId;
-        device._displayName = "Dana's computer";
-        device.IP = "10.0.0.7";
-        device.Type = InsiderDevice.DeviceType.PC;
-        device._backgroundImage = New<Image>("Background", device.transform);
-        ((RectTransform)device.transform).sizeDelta = new Vector2(1200, Orwell.Applications.Insider.CANVAS_HEIGHT);
-        var pages = device.gameObject.AddComponent<Orwell.Applications.Presenter.TabbedWindowPresenter>();
-        pages._canvas = device.transform;
-        pages._dontDisableTabsOnStart = true;
-        InsiderDocument Page(string id, string name, InsiderDocument.InsiderDocumentType type, string text, params string[] links)
-        {
-            var page = New<InsiderDocument>(id, device.transform);
-            var rect = (RectTransform)page.transform;
-            rect.anchorMin = Vector2.zero;
-            rect.anchorMax = Vector2.one;
-            rect.sizeDelta = Vector2.zero;
-            page._id = id;
-            page._displayName = name;
-            page._device = device;
-            page.InsiderDocType = type;
-            page.LastAlternation = "April 12, 2017";
-            New<TextMeshProUGUI>("Text", page.transform).text = text;
-            foreach (var link in links)
-            {
-                var l = New<DocumentImageButtonLink>("to_" + link, page.transform);
-                l._documentLinkId = link;
-                l.gameObject.SetActive(link != DiaryDecrypted);
-            }
-            pages._tabCanvases.Add(page.transform);
-            cosmos.Add(page, GameScene.Language);
-            return page;
-        }
-        device.Desktop = Page(Desktop, "Desktop", InsiderDocument.InsiderDocumentType.InsiderDesktop, "Dana's desktop", Folder);
-        Page(Folder, "Documents", InsiderDocument.InsiderDocumentType.InsiderFolder, "Documents", Note, Diary, DiaryDecrypted);
-        var note = Page(Note, "Note", InsiderDocument.InsiderDocumentType.InsiderNote, "Buy flowers for the station meeting.");
+        var device = Device(DeviceId, "Dana's computer", "10.0.0.7", InsiderDevice.DeviceType.PC, documents);
+        device.Desktop = Page(cosmos, device, Desktop, "Desktop", InsiderDocument.InsiderDocumentType.InsiderDesktop, "Dana's desktop", Folder);
+        Page(cosmos, device, Folder, "Documents", InsiderDocument.InsiderDocumentType.InsiderFolder, "Documents", Note, Diary, DiaryDecrypted);
+        var note = Page(cosmos, device, Note, "Note", InsiderDocument.InsiderDocumentType.InsiderNote, "Buy flowers for the station meeting.");
         Chunk(note.transform, Birthday, "born May 3");
         Chunk(note.transform, OtherBirthday, "born June 9");
-        Page(Diary, "Diary", InsiderDocument.InsiderDocumentType.InsiderNoteEncrypted, "This document is encrypted.");
-        Page(DiaryDecrypted, "Diary", InsiderDocument.InsiderDocumentType.InsiderNote, "Dear diary, I met Chris today.");
-        FlowBuilder.Set(device, "_documents", pages._tabCanvases.Select(t => (Document)t.GetComponent<InsiderDocument>()).ToList());
-        cosmos.Add(device, GameScene.Language);
+        Page(cosmos, device, Diary, "Diary", InsiderDocument.InsiderDocumentType.InsiderNoteEncrypted, "This document is encrypted.");
+        Page(cosmos, device, DiaryDecrypted, "Diary", InsiderDocument.InsiderDocumentType.InsiderNote, "Dear diary, I met Chris today.");
+        AddDevice(cosmos, device);
 
         // The call's voice-over: a clip per line and the word timings of its first line.
         Host.Register("VoiceOver/" + CallId + "_1", Persistent.BlankClip(CallId + "_1", 2));
@@ -94,6 +61,55 @@ public static class AppsContent
         var timings = ScriptableObject.CreateInstance<VoiceOverTimingsCollectionObject>();
         timings._timings.Add(CallId + "_1", new FloatArray(new[] { 0f, 0.5f, 1f }));
         Host.Register("VoiceOverTimings", timings);
+    }
+
+    /// <summary>A device whose pages are its tabs.</summary>
+    internal static InsiderDevice Device(string id, string name, string ip, InsiderDevice.DeviceType type, Transform parent)
+    {
+        var device = New<InsiderDevice>(id, parent);
+        device._id = id;
+        device._displayName = name;
+        device.IP = ip;
+        device.Type = type;
+        device._backgroundImage = New<Image>("Background", device.transform);
+        ((RectTransform)device.transform).sizeDelta = new Vector2(1200, Orwell.Applications.Insider.CANVAS_HEIGHT);
+        var pages = device.gameObject.AddComponent<Orwell.Applications.Presenter.TabbedWindowPresenter>();
+        pages._canvas = device.transform;
+        pages._dontDisableTabsOnStart = true;
+        return device;
+    }
+
+    /// <summary>A page of the device, with its text and its links (a link to the decrypted diary waits hidden).</summary>
+    internal static InsiderDocument Page(Cosmos cosmos, InsiderDevice device, string id, string name, InsiderDocument.InsiderDocumentType type,
+        string text, params string[] links)
+    {
+        var page = New<InsiderDocument>(id, device.transform);
+        var rect = (RectTransform)page.transform;
+        rect.anchorMin = Vector2.zero;
+        rect.anchorMax = Vector2.one;
+        rect.sizeDelta = Vector2.zero;
+        page._id = id;
+        page._displayName = name;
+        page._device = device;
+        page.InsiderDocType = type;
+        page.LastAlternation = "April 12, 2017";
+        New<TextMeshProUGUI>("Text", page.transform).text = text;
+        foreach (var link in links)
+        {
+            var l = New<DocumentImageButtonLink>("to_" + link, page.transform);
+            l._documentLinkId = link;
+            l.gameObject.SetActive(link != DiaryDecrypted);
+        }
+        device.GetComponent<Orwell.Applications.Presenter.TabbedWindowPresenter>()._tabCanvases.Add(page.transform);
+        cosmos.Add(page, GameScene.Language);
+        return page;
+    }
+
+    /// <summary>Registers the device with its pages.</summary>
+    internal static void AddDevice(Cosmos cosmos, InsiderDevice device)
+    {
+        FlowBuilder.Set(device, "_documents", device.GetComponent<Orwell.Applications.Presenter.TabbedWindowPresenter>()._tabCanvases.Select(t => (Document)t.GetComponent<InsiderDocument>()).ToList());
+        cosmos.Add(device, GameScene.Language);
     }
 
     /// <summary>A text that is one data chunk, sized to its characters so that its centre lies on the chunk.</summary>

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Linq;
 using Orwell.Applications;
-using Orwell.Applications.Presenter;
 using Orwell.Documents;
 using TMPro;
 using UnityEngine;
@@ -32,36 +30,9 @@ public static class AppsDayContent
         // registers the slot's states; once the scene has loaded, the slot is imported and the notebook waits out of
         // sight until the Insider shows it.
         var holder = Node("NotebookContent", desktop);
-        var device = New<InsiderDevice>(Notebook, holder);
-        device._id = Notebook;
-        device._displayName = "Dana's notebook";
-        device.IP = "10.0.0.8";
-        device.Type = InsiderDevice.DeviceType.Notebook;
-        device._backgroundImage = New<Image>("Background", device.transform);
-        ((RectTransform)device.transform).sizeDelta = new Vector2(1200, Insider.CANVAS_HEIGHT);
-        var pages = device.gameObject.AddComponent<TabbedWindowPresenter>();
-        pages._canvas = device.transform;
-        pages._dontDisableTabsOnStart = true;
-        InsiderDocument Page(string id, string name, InsiderDocument.InsiderDocumentType type, string text, string link = null)
-        {
-            var page = New<InsiderDocument>(id, device.transform);
-            var rect = (RectTransform)page.transform;
-            rect.anchorMin = Vector2.zero;
-            rect.anchorMax = Vector2.one;
-            rect.sizeDelta = Vector2.zero;
-            page._id = id;
-            page._displayName = name;
-            page._device = device;
-            page.InsiderDocType = type;
-            page.LastAlternation = "April 12, 2017";
-            New<TextMeshProUGUI>("Text", page.transform).text = text;
-            if (link != null) New<DocumentImageButtonLink>("to_" + link, page.transform)._documentLinkId = link;
-            pages._tabCanvases.Add(page.transform);
-            cosmos.Add(page, GameScene.Language);
-            return page;
-        }
-        device.Desktop = Page(Desktop, "Desktop", InsiderDocument.InsiderDocumentType.InsiderDesktop, "Dana's notebook", Account);
-        var account = Page(Account, "Account", InsiderDocument.InsiderDocumentType.InsiderNote, "Forgot your password? Tell us where you live.");
+        var device = AppsContent.Device(Notebook, "Dana's notebook", "10.0.0.8", InsiderDevice.DeviceType.Notebook, holder);
+        device.Desktop = AppsContent.Page(cosmos, device, Desktop, "Desktop", InsiderDocument.InsiderDocumentType.InsiderDesktop, "Dana's notebook", Account);
+        var account = AppsContent.Page(cosmos, device, Account, "Account", InsiderDocument.InsiderDocumentType.InsiderNote, "Forgot your password? Tell us where you live.");
         var slot = New<Image>(Slot, account.transform);
         slot.rectTransform.sizeDelta = new Vector2(600, 60);
         slot.gameObject.AddComponent<DocumentUpdateDrop>()._dropId = Slot;
@@ -69,8 +40,7 @@ public static class AppsDayContent
         error.text = "This does not fit.";
         error.gameObject.SetActive(false);
         AppsContent.Chunk(account.transform, Username, "user dana_r");
-        FlowBuilder.Set(device, "_documents", pages._tabCanvases.Select(t => (Document)t.GetComponent<InsiderDocument>()).ToList());
-        cosmos.Add(device, GameScene.Language);
+        AppsContent.AddDevice(cosmos, device);
 
         UnityAction<Scene, LoadSceneMode> import = null;
         import = (scene, mode) =>
