@@ -53,6 +53,7 @@ public static class Days
             FlowBuilder.Chain(ChangeWeather(b, weather, degrees, motto), summary);
             if (day == 1) ClockAndUploads(b, talk, solved);
             if (day == 1) Documents.Flow(b, talk, summary);
+            else Documents.LaterDay(b, talk, day);
             if (day == 1) AppsContent.Flow(b, talk, solved, summary);
             MediaContent.Flow(b, talk, day, summary);
             if (day == 3)

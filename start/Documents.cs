@@ -66,6 +66,7 @@ public static class Documents
                 "I write about our town. <d id=\"data_ben_name\">My name is Ben Berger</d>.",
                 "Comments: <b>closed",
                 "Our town in the news: <l id=\"reader:" + Council + "\">the council report</l>.",
+                "<d id=\"data_anna_choir\">Anna sings in my choir</d>. <d id=\"data_anna_garden\">She keeps a garden by the river</d>.",
             }),
         }),
     };
@@ -82,6 +83,13 @@ public static class Documents
         ("data_ben_name", new[] { (Anna, Person.BaseData.Relationship, "Colleague of {" + Ben + "}"), (Ben, Person.BaseData.Name, "Ben Berger") }),
     };
 
+    /// <summary>The chunks that the later days unlock: day 2's, day 3's.</summary>
+    static readonly (string chunk, (string person, Person.BaseData field, string data)[] updates)[] LaterChunks =
+    {
+        ("data_anna_choir", new[] { (Anna, Person.BaseData.Activities, "Sings in a choir") }),
+        ("data_anna_garden", new[] { (Anna, Person.BaseData.Activities, "Keeps a garden by the river") }),
+    };
+
     /// <summary>Day one's part of the story: after the given state, the front page's bookmark; a moment later Anna
     /// becomes a target person; the websites' data chunks are unlocked, each with the profile updates that submitting it
     /// applies; later the council report is updated, and then updated again. The day's summary (end) comes after Anna
@@ -93,19 +101,29 @@ public static class Documents
             b.Add<NewPersonState>("Anna", s => s.PersonId = Anna), b.Add<NewTargetPersonState>("Anna is a target", s => s.PersonId = Anna), end);
         FlowBuilder.Chain(bookmark, b.Add<DelayState>("Council later", d => d.Seconds = UpdateDelay), Update(b, Council, Council2),
             b.Add<DelayState>("Council corrected later", d => d.Seconds = UpdateDelay), Update(b, Council, Council3), end);
-        foreach (var (chunk, updates) in Chunks)
-        {
-            var state = b.Add<NewDataChunkState>("Chunk " + chunk, s => { s.ChunkId = chunk; s.FirstPersonInUpdates = Anna; });
-            FlowBuilder.Connect(bookmark, state);
-            foreach (var (person, field, data) in updates)
-                FlowBuilder.Connect(state, b.Add<UpdateProfileState>("Update " + chunk + " " + person, u =>
-                {
-                    u.PersonId = person;
-                    u.Field = field;
-                    u.Data.value.SetText(GameScene.Language, data);
-                    u.ParentChunkState = state;
-                }), direction: FlowStateConnection.DirectionType.Submerge);
-        }
+        foreach (var (chunk, updates) in Chunks) Chunk(b, bookmark, chunk, updates);
+    }
+
+    /// <summary>A later day's part of the story: after the given state, that day's data chunk is unlocked.</summary>
+    public static void LaterDay(FlowBuilder b, FlowState after, int day)
+    {
+        var (chunk, updates) = LaterChunks[day - 2];
+        Chunk(b, after, chunk, updates);
+    }
+
+    /// <summary>A data chunk unlocked after the given state, with the profile updates that submitting it applies.</summary>
+    static void Chunk(FlowBuilder b, FlowState after, string chunk, (string person, Person.BaseData field, string data)[] updates)
+    {
+        var state = b.Add<NewDataChunkState>("Chunk " + chunk, s => { s.ChunkId = chunk; s.FirstPersonInUpdates = Anna; });
+        FlowBuilder.Connect(after, state);
+        foreach (var (person, field, data) in updates)
+            FlowBuilder.Connect(state, b.Add<UpdateProfileState>("Update " + chunk + " " + person, u =>
+            {
+                u.PersonId = person;
+                u.Field = field;
+                u.Data.value.SetText(GameScene.Language, data);
+                u.ParentChunkState = state;
+            }), direction: FlowStateConnection.DirectionType.Submerge);
     }
 
     /// <summary>A page's update: the page and the links to it lead to the new version from then on.</summary>

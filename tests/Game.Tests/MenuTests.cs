@@ -256,6 +256,8 @@ namespace Game.Tests
 			played.AddConditionMetState(0, 11);
 			played.AddConditionMetState(1, 12);
 			played.AddConditionMetState(2, ProductManager.CurrentProduct.LastGameState);
+			foreach (var chunk in new[] { "data_anna_job", "data_anna_choir", "data_anna_garden" })
+				played.SessionChunks.Add(chunk, new ChunkInfo { WasDiscovered = true, WasSubmitted = true });
 			Boot();
 			SaveGameManager.Instance.SavingSaveGameName = "profile1";
 			SaveGameManager.Instance.SaveSessionToFile(false, played, true);
@@ -281,8 +283,8 @@ namespace Game.Tests
 			Assert.DoesNotContain(new long[] { 11, 12, ProductManager.CurrentProduct.LastGameState }, id => save.HasStateConditionMet(id, ref day));
 		}
 
-		// A later episode keeps the days before it: the rewind finds the later days' flows (their chunk states) where the
-		// game reads them.
+		// A later episode keeps the days before it: the rewind finds the later days' flows where the game reads them, and
+		// removes their chunks (day 2's and day 3's) only.
 		[Fact]
 		public void LoadingALaterEpisodeKeepsTheDaysBeforeIt()
 		{
@@ -292,6 +294,7 @@ namespace Game.Tests
 			var save = Saves()[0];
 			int day = 0;
 			Assert.Equal((true, false), (save.HasStateConditionMet(11, ref day), save.HasStateConditionMet(12, ref day)));
+			Assert.Equal(new[] { "data_anna_job" }, save.SessionChunks.Keys);
 			Assert.DoesNotContain("GetFlowStateCollectionObject", log.ToString());
 		}
 
