@@ -220,7 +220,7 @@ public class RecruiterSelectionWindow : MonoBehaviour
         // visual cleanup
         for (int i = 0; i < _recruiterSlots.Length; i++)
         {
-            _recruiterSlots[i].Shrink();
+            _recruiterSlots[i].Shrink(false);
         }
 
         _initialized = true;

@@ -4,6 +4,8 @@ using Orwell.Applications;
 using Orwell.Documents;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static AppsSetup;
 
@@ -28,8 +30,17 @@ public static class AppsContent
         cosmos.Add(new Person("Chris Stone", Chris, "Chris Stone", "Chris", "", "Chris", "", "Chris", "", false));
         cosmos.Add(new Person("Dana Reed", Dana, "Dana Reed", "Dana", "", "Dana", "", "Dana", "", true));
 
+        // The documents wake with the scene, as a scene's content does, so that their links and chunks are registered
+        // when a save restores them; once the scene has loaded, they wait out of sight until an app shows them.
         var documents = Node("AppDocuments", desktop);
-        documents.gameObject.SetActive(false);
+        UnityAction<Scene, LoadSceneMode> hide = null;
+        hide = (scene, mode) =>
+        {
+            if (scene.name != documents.gameObject.scene.name) return;
+            SceneManager.sceneLoaded -= hide;
+            documents.gameObject.SetActive(false);
+        };
+        SceneManager.sceneLoaded += hide;
         var mail = New<Mail>("Mail" + MailId, documents);
         mail.MailId = MailId;
         mail.ChannelOwnerId = Chris;

@@ -153,10 +153,17 @@ public static class AppsSetup
         Icon(app, desktop, "Influencer").IsUnlocked = false;   // until the day's story unlocks it (AppsDayContent)
         var presenter = New<InfluencerPresenter>("Presenter", window);
         T Widget<T>(string name) where T : Component => Fill(New<T>(name, presenter.transform));
-        presenter._backgroundWidget = Widget<FadeInOutAnimator>("BackgroundWidget").gameObject;
-        presenter._insertDataWidget = Widget<FadeInOutAnimator>("InsertDataWidget").gameObject;
-        presenter._dataInfoWidget = Widget<FadeInOutAnimator>("DataInfoWidget").gameObject;
-        presenter._uploadingWidget = Widget<FadeInOutAnimator>("UploadingWidget").gameObject;
+        // Each widget's animator fades the widget's own graphics, as one group.
+        GameObject Fading(string name)
+        {
+            var fader = Widget<FadeInOutAnimator>(name);
+            fader.AnimationElements.Add(fader.gameObject.AddComponent<FadeInOutAnimatedElement>());
+            return fader.gameObject;
+        }
+        presenter._backgroundWidget = Fading("BackgroundWidget");
+        presenter._insertDataWidget = Fading("InsertDataWidget");
+        presenter._dataInfoWidget = Fading("DataInfoWidget");
+        presenter._uploadingWidget = Fading("UploadingWidget");
         presenter._uploadButton = New<Button>("UploadButton", presenter._dataInfoWidget.transform);
         presenter._uploadButton.gameObject.AddComponent<Image>();
         presenter._updateInfoLabel = New<TextMeshProUGUI>("UpdateInfo", presenter._dataInfoWidget.transform);
@@ -235,6 +242,7 @@ public static class AppsSetup
         {
             var box = Prefab<UpdateDragBox>(name, typeof(Image));
             box.targetGraphic = box.GetComponent<Image>();
+            box.gameObject.SetActive(false);   // turned on where a drop that takes it is visible (UpdateBoxDrawing)
             return box.gameObject;
         }
         updates.UpdateBoxPrefab = UpdateBox("UpdateBox");
@@ -357,6 +365,7 @@ public static class AppsSetup
         var icon = New<ApplicationButton>(name + "Icon", Node("AppIcons", desktop));
         icon._type = (App.AppType)Enum.Parse(typeof(App.AppType), name);
         app._appIconPresenter = Fill(icon);
+        icon._notificationIcon.SetActive(false);
         return app;
     }
 

@@ -71,8 +71,8 @@ public static class Documents
         }),
     };
 
-    /// <summary>The persons the texts name: id, display name (empty: not known yet).</summary>
-    static readonly (string id, string name)[] Persons = { ("CHAR_PLAYER", ""), (Anna, "Anna Adler"), (Ben, "") };
+    /// <summary>The persons the texts name: id, display name (empty: not known yet), female (for the anonymous portrait).</summary>
+    static readonly (string id, string name, bool female)[] Persons = { ("CHAR_PLAYER", "", false), (Anna, "Anna Adler", true), (Ben, "", false) };
 
     /// <summary>The chunks and the profile updates that submitting them applies: person, field, data.</summary>
     static readonly (string chunk, (string person, Person.BaseData field, string data)[] updates)[] Chunks =
@@ -190,7 +190,7 @@ public static class Documents
     static void Import(List<(Website page, string[] text)> pages, GameObject holder)
     {
         var cosmos = Cosmos.GetInstance();
-        foreach (var (id, name) in Persons) cosmos.Add(new Person(id, id, name, name, "", name, "", name, "", false));
+        foreach (var (id, name, female) in Persons) cosmos.Add(new Person(id, id, name, name, "", name, "", name, "", female));
         foreach (var presence in holder.GetComponentsInChildren<OnlinePresence>(true)) cosmos.Add(presence, presence._language);
         foreach (var (page, _) in pages) cosmos.Add(page, page.Language);
         foreach (var (page, text) in pages)

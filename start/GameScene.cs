@@ -88,6 +88,8 @@ public static class GameScene
                     f.AnimationElements.Add(element);
                 }
             foreach (var f in t._teaserFades) f.gameObject.SetActive(false);
+            t._mainMenuButtonCentered.gameObject.AddComponent<Image>();
+            t._mainMenuButtonCenteredFade.AnimationElements.Add(t._mainMenuButtonCentered.gameObject.AddComponent<FadeInOutAnimatedElement>());
             t._mainMenuButtonCentered.gameObject.SetActive(false);
             t._mainMenuButtonLeft.gameObject.SetActive(false);
             t._openShopButton.gameObject.SetActive(false);

@@ -136,6 +136,9 @@ namespace Game.Tests
 		public void InsiderDocumentsOpenAlongTheirPathAndTheDiaryIsReadableOnceDecrypted()
 		{
 			Play();
+			// Only the app that has news shows its badge.
+			Assert.True(Host.RunUntil(() => Shown("InsiderIcon/notificationIcon"), 3f));
+			Assert.False(Shown("ListenerIcon/notificationIcon"));
 			Click("InsiderIcon");
 			Click("device_dana/Bookmarks/dana_desktop");
 			Assert.True(SaveGameManager.Instance.CurrentSession.SessionBookmarks["dana_desktop"].WasVisited);
@@ -151,6 +154,12 @@ namespace Game.Tests
 			Assert.False(Shown("dana_folder/to_dana_diary_encrypted"));
 			Click("dana_folder/to_dana_diary");
 			Assert.Equal("Dear diary, I met Chris today.", Text("dana_diary/Text"));
+
+			// Logged in again, the computer's links and the note's chunks are there before the save restores them.
+			LogInAgain();
+			Assert.NotNull(Cosmos.GetInstance().GetFirstDataChunk(AppsContent.Birthday));
+			Play("click InsiderIcon", "click device_dana/Bookmarks/dana_desktop");
+			Assert.True(GameObject.Find("dana_desktop/to_dana_folder").GetComponent<Orwell.Applications.HyperLink>().WasVisited);
 		}
 
 		static string[] Crumbs() => GameObject.Find("breadcrumbParent").GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
@@ -195,8 +204,8 @@ namespace Game.Tests
 		{
 			Play();
 			Assert.True(Host.RunUntil(() => Shown("InfluencerIcon"), AppsDayContent.UnlockDelay));
-			Click("ProfileIcon");
 			Click("InfluencerIcon");
+			Click("ProfileIcon");
 			Assert.Equal(AppsContent.Narrative, Text("narrativesParent/Narrative(Clone)/Text"));
 			Assert.Equal("12,000", Text("InfluencerPage/followerCountLabel"));
 			Drag("narrativesParent/Narrative(Clone)/InfluencerUpdateBox(Clone)", "UpdateDrop");
@@ -207,6 +216,7 @@ namespace Game.Tests
 			Assert.True(Host.RunUntil(() => Text("InfluencerPage/thesisTextLabel") == "Dana Reed is a danger to the city.", 10f));
 			Assert.InRange(Nodes(), nodes + 3, nodes + 5);
 			Assert.True(Host.RunUntil(() => Text("InfluencerPage/followerCountLabel") == "15,500", 5f));
+			Assert.False(Shown("UploadingWidget") || Shown("DataInfoWidget"));   // faded out and hidden
 			Assert.True(Host.RunUntil(() => Text("TimeTool/timeLabel") == "01:00 AM", 30f));
 		}
 
@@ -275,9 +285,12 @@ namespace Game.Tests
 		public void OnlyTheRightUpdateFitsTheNotebooksDropSlotWhichRemembersItAfterLoggingInAgain()
 		{
 			var sounds = Sounds();
+			var exceptions = new List<string>();
+			Host.Logged += (type, message) => { if (type == LogType.Exception) exceptions.Add(message); };
 			Play();
 			OpenAccount();
 			OpenDana();
+			Assert.Empty(exceptions);   // the update boxes come inactive, each woken once its drag is set
 			// Her occupation is known first; the boxes of a later residence come before its boxes.
 			Assert.True(Host.RunUntil(() => FirstBox() == "Occupation", 2f));
 			Drag(Box, Slot);

@@ -78,6 +78,8 @@ namespace Game.Tests
 		[Fact]
 		public void TheSummaryLeadsToTheNextDayAndAfterTheLastToTheTeaserAndTheMenu()
 		{
+			var faults = new System.Collections.Generic.List<string>();
+			Host.Logged += (type, message) => { if (message.StartsWith("Could not perform animations")) faults.Add(message); };
 			LogIn();
 			EndDay(1);
 			Assert.Equal("Summary Day 1", Text("debriefingUI/summaryDayXLabel"));
@@ -100,6 +102,7 @@ namespace Game.Tests
 			Assert.Equal("To be continued", Text("Teaser3/Text"));
 			Click("mainMenuButtonCentered");
 			Assert.True(Host.RunUntil(InMainMenu, 10f));
+			Assert.Empty(faults);   // the teaser's button fades in its own graphics
 		}
 
 		[Fact]

@@ -182,6 +182,7 @@ namespace Game.Tests
 				Assert.False(SceneManager.GetSceneByName("AptitueTest").isLoaded);
 			}
 			Assert.DoesNotContain("Exception", log.ToString());
+			Assert.DoesNotMatch("'Recruiter[0-9]' is inactive", log.ToString());   // the window's clean-up shrinks its slots at once
 		}
 
 		[Fact]

@@ -182,7 +182,7 @@ namespace Game.Tests
 			Play("click Graph/Persons Dana Reed");
 			Assert.Equal("Portraits/profiler_anonymous_portrait_female", Portrait("Profile/Window/Tabs/Profile/Portrait"));
 			Play("click Profile/Window/TabButtons/RelationshipTab", "click Graph/Persons Anna Adler");
-			Assert.Equal("Portraits/profiler_anonymous_portrait", Portrait("Profile/Window/Tabs/Profile/Portrait"));
+			Assert.Equal("Portraits/profiler_anonymous_portrait_female", Portrait("Profile/Window/Tabs/Profile/Portrait"));
 
 			Play("click Bookmarks Front page", "wait 2", "drag " + Documents.Home + "/Text2 Profile/DataChunkDropArea city archive", "wait 15");
 			Assert.Equal("Portraits/" + Documents.AnnaPortrait, Portrait("Profile/Window/Tabs/Profile/Portrait"));
@@ -198,7 +198,11 @@ namespace Game.Tests
 			LogIn();
 			const string read = "click " + Documents.Home + "/Text1 Read the council report";
 			Play(Commentary);
-			Play("click Bookmarks Front page", read, "wait " + Documents.UpdateDelay, "click " + Header + "/BookmarksTab");
+			// The blog's prefixed link to the report counts as unvisited under the report's id until the report is read.
+			Assert.Contains(Documents.Council, Page(Documents.Blog).UnvisitedLinks);
+			Play("click Bookmarks Front page", read);
+			Assert.DoesNotContain(Documents.Council, Page(Documents.Blog).UnvisitedLinks);
+			Play("wait " + Documents.UpdateDelay, "click " + Header + "/BookmarksTab");
 			Assert.Contains("Council report: the archive closes", Captions());
 			string updated = Clock();
 			Play("click Bookmarks the archive closes");

@@ -272,7 +272,7 @@ namespace Orwell.Applications
         {
             if(_document != null)
             {
-                _document.RegisterUnvisitedLink(_documentLinkId);    
+                _document.RegisterUnvisitedLink(_documentLinkId.Substring(_documentLinkId.IndexOf(':') + 1));    
             }
         }
 
@@ -281,15 +281,16 @@ namespace Orwell.Applications
             if(_document != null)
             {
                 // Unregisters under the resolved id when the link resolves to a document,
-                // otherwise under the raw link string.
-                Document document = Cosmos.GetInstance().GetDocument(_documentLinkId);
+                // otherwise under the link's id without its app prefix.
+                string documentId = _documentLinkId.Substring(_documentLinkId.IndexOf(':') + 1);
+                Document document = Cosmos.GetInstance().GetDocument(documentId);
                 if(document != null)
                 {
                     _document.UnregisterOneUnvisitedLink(document._id);    
                 }
                 else
                 {
-                    _document.UnregisterOneUnvisitedLink(_documentLinkId);    
+                    _document.UnregisterOneUnvisitedLink(documentId);    
                 }
             }
         }
