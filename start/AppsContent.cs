@@ -4,8 +4,6 @@ using Orwell.Applications;
 using Orwell.Documents;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static AppsSetup;
 
@@ -33,14 +31,7 @@ public static class AppsContent
         // The documents wake with the scene, as a scene's content does, so that their links and chunks are registered
         // when a save restores them; once the scene has loaded, they wait out of sight until an app shows them.
         var documents = Node("AppDocuments", desktop);
-        UnityAction<Scene, LoadSceneMode> hide = null;
-        hide = (scene, mode) =>
-        {
-            if (scene.name != documents.gameObject.scene.name) return;
-            SceneManager.sceneLoaded -= hide;
-            documents.gameObject.SetActive(false);
-        };
-        SceneManager.sceneLoaded += hide;
+        AtLoad(documents.gameObject, () => documents.gameObject.SetActive(false));
         var mail = New<Mail>("Mail" + MailId, documents);
         mail.MailId = MailId;
         mail.ChannelOwnerId = Chris;

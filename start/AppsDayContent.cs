@@ -3,8 +3,6 @@ using Orwell.Applications;
 using Orwell.Documents;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static AppsSetup;
 
@@ -42,15 +40,11 @@ public static class AppsDayContent
         AppsContent.Chunk(account.transform, Username, "user dana_r");
         AppsContent.AddDevice(cosmos, device);
 
-        UnityAction<Scene, LoadSceneMode> import = null;
-        import = (scene, mode) =>
+        AtLoad(holder.gameObject, () =>
         {
-            if (scene.name != holder.gameObject.scene.name) return;
-            SceneManager.sceneLoaded -= import;
             FileImportTools.PopulateTextAndImages(new List<IInteractiveElement> { new DropSlotParagraph { DropSlotId = Slot } }, account.gameObject, false);
             holder.gameObject.SetActive(false);
-        };
-        SceneManager.sceneLoaded += import;
+        });
     }
 
     /// <summary>After the morning commentary: Dana's notebook is accessed, with its chunk, and her occupation is known,

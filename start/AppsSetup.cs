@@ -5,6 +5,8 @@ using Orwell.Applications;
 using Orwell.Applications.Presenter;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -409,5 +411,18 @@ public static class AppsSetup
         foreach (var other in c.GetComponents<Component>()) Host.FillReferences(other);
         set?.Invoke(c);
         return c;
+    }
+
+    /// <summary>Runs <paramref name="then"/> once, when the scene that holds <paramref name="holder"/> has loaded.</summary>
+    internal static void AtLoad(GameObject holder, Action then)
+    {
+        UnityAction<Scene, LoadSceneMode> once = null;
+        once = (scene, mode) =>
+        {
+            if (scene.name != holder.scene.name) return;
+            SceneManager.sceneLoaded -= once;
+            then();
+        };
+        SceneManager.sceneLoaded += once;
     }
 }

@@ -3,8 +3,6 @@ using System.Linq;
 using Orwell.Documents;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -170,18 +168,14 @@ public static class Documents
         // Puts the player's name (and every other person's known name) into the websites' texts.
         new GameObject("DocumentPlayerNameReplacer").AddComponent<DocumentPlayerNameReplacer>()._replaceWithinWebsites = pages.Select(p => p.page._id).ToList();
 
-        UnityAction<Scene, LoadSceneMode> import = null;
-        import = (scene, mode) =>
+        AppsSetup.AtLoad(holder, () =>
         {
-            if (scene.name != holder.scene.name) return;
-            SceneManager.sceneLoaded -= import;
             Import(pages, holder);
             // The import's chunk box drawings have drawn and left, as in a saved scene (their own Destroy comes at the
             // frame's end: woken before it, they would draw their boxes twice).
             foreach (var drawing in holder.GetComponentsInChildren<ChunkBoxDrawing>(true)) Object.DestroyImmediate(drawing);
             holder.SetActive(true);
-        };
-        SceneManager.sceneLoaded += import;
+        });
     }
 
     /// <summary>What the editor's import did: registers persons and documents, turns each paragraph's marked-up text
