@@ -13,6 +13,21 @@ public class InfluencerUpdateDrop : UpdateDrop
         return gameObject.activeInHierarchy && ApplicationManager.GetInstance().IsOpened(ApplicationManager.Influencer);
     }
 
+    /// <summary>
+    /// Enabled beside an open Profile, the slot shows the boxes of the narratives it waits for; a
+    /// Profile opened later draws them itself while the slot is visible.
+    /// </summary>
+    private void OnEnable()
+    {
+        if (ApplicationManager.GetInstance().IsOpened(ApplicationManager.Profile))
+        {
+            foreach (UpdateDropRepeatableState state in CorrectDropStates)
+            {
+                ApplicationManager.Profile.OnUpdateDropWaitingForInfluencerUpdateDrop(state.CorrectUpdateProfile);
+            }
+        }
+    }
+
     protected override void HighlightArea(bool b)
     {
         _image.color = b ? COLOR_WHILE_DRAGGING : Color.white;

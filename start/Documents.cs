@@ -62,7 +62,6 @@ public static class Documents
             (Blog, "Blog", new[]
             {
                 "I write about our town. <d id=\"data_ben_name\">My name is Ben Berger</d>.",
-                "Comments: <b>closed",
                 "Our town in the news: <l id=\"reader:" + Council + "\">the council report</l>.",
                 "<d id=\"data_anna_choir\">Anna sings in my choir</d>. <d id=\"data_anna_garden\">She keeps a garden by the river</d>.",
             }),

@@ -204,8 +204,8 @@ namespace Game.Tests
 		{
 			Play();
 			Assert.True(Host.RunUntil(() => Shown("InfluencerIcon"), AppsDayContent.UnlockDelay));
-			Click("InfluencerIcon");
 			Click("ProfileIcon");
+			Click("InfluencerIcon");
 			Assert.Equal(AppsContent.Narrative, Text("narrativesParent/Narrative(Clone)/Text"));
 			Assert.Equal("12,000", Text("InfluencerPage/followerCountLabel"));
 			Drag("narrativesParent/Narrative(Clone)/InfluencerUpdateBox(Clone)", "UpdateDrop");

@@ -51,8 +51,8 @@ namespace Game.Tests
 			Assert.Equal("data_anna_job", Text(Documents.Home, 2).GetComponent<TextDataChunk>().Id);
 			Assert.Equal("data_anna_age", Text(Documents.Home, 6).GetComponent<TextDataChunk>().Id);
 
-			// A malformed paragraph stays as written, with the parser's error.
-			Assert.Equal("Comments: <b>closed", Text(Documents.Blog, 1).text);
+			// A malformed paragraph gives no contents, only the parser's error.
+			Assert.Null(FileImportTools.ParseXmlTextContents("Comments: <b>closed"));
 			Assert.Contains(errors, e => e.StartsWith("Error reading xml: 'Comments: <b>closed'"));
 		}
 
@@ -88,10 +88,10 @@ namespace Game.Tests
 		public void ALinkWithItsAppsPrefixOpensItsTargetAndIsVisitedAndRecolouredWithItsGroup()
 		{
 			LogIn();
-			Play("click Bookmarks Front page", "click " + Documents.Home + "/Text1 the blog", "click " + Documents.Blog + "/Text2 the council report");
+			Play("click Bookmarks Front page", "click " + Documents.Home + "/Text1 the blog", "click " + Documents.Blog + "/Text1 the council report");
 			Assert.Equal("Council report", Address);
 			string visited = "<color=#" + ColorExtension.ColorToHex(Page(Documents.Home)._visitedLinkColor) + ">";
-			var prefixed = Text(Documents.Blog, 2).GetComponent<TextLink>();
+			var prefixed = Text(Documents.Blog, 1).GetComponent<TextLink>();
 			Assert.True(prefixed.WasVisited);
 			Assert.Contains(visited + "the council report", prefixed.GetComponent<TMP_Text>().text);
 			Assert.Contains(visited + "Read the council report", Text(Documents.Home, 1).text);
