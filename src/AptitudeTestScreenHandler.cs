@@ -348,6 +348,10 @@ public class AptitudeTestScreenHandler : Reader
 			MainMenuScreenHandler.Instance.CreateProfile_Master.SetActive(false);
 			break;
 		}
+		if (newView == AptitudeTestScreenHandler.AptitudeTestView.None)
+		{
+			MainMenuScreenHandler.Instance.CreateProfile_Master.SetActive(false);
+		}
 		yield break;
 	}
 
