@@ -123,6 +123,7 @@ public class AtmoController : MonoBehaviour
     private int _stingersWaiting = 0;
     private double _nextEventTime;
     private int _currentAtmoLayer = 0;
+    private double[] _atmoRowStartTimes = new double[2];
 
     private AudioSource[,] _atmoSources;
 
@@ -316,7 +317,7 @@ public class AtmoController : MonoBehaviour
         {
             if (_atmoSources[atmoLayer, i] != null)
             {
-                _atmoSources[atmoLayer, i].Play();
+                _atmoSources[atmoLayer, i].PlayScheduled(_atmoRowStartTimes[atmoLayer]);
             }
         }
     }
@@ -677,17 +678,18 @@ public class AtmoController : MonoBehaviour
             // The row is filled from the ignorance layer table. Any piece that is not an ignorance
             // atmo falls back to table index 0 and logs an error.
             SetAtmoLayers(_currentAtmoLayer, (MusicPiece)_currentAtmo);
+            _atmoRowStartTimes[_currentAtmoLayer] = _nextEventTime;
             PlayAtmoLayers(_currentAtmoLayer);
-            // PlayScheduled comes after the Play call that PlayAtmoWhenLoaded starts. That call
-            // waits at least one frame, so its Play on the row may still come after this.
+            // PlayAtmoWhenLoaded schedules the row for this same start time once its clips are
+            // loaded, so a late load does not start the row early.
             PlayAtmoLayersScheduled(_currentAtmoLayer, _nextEventTime);
             // This flips between rows 0 and 1.
             _currentAtmoLayer = 1 - _currentAtmoLayer;
 
-            // The restart timing is measured from now, not from _nextEventTime, so each pass
-            // begins about one second earlier than a full restart interval after the last one.
+            // The restart timing is measured from the scheduled start of this pass, or from now
+            // if that time has already gone by, so passes follow each other seamlessly.
             // _atmoRestartTimings must have an entry for every value _currentAtmo can take.
-            _nextEventTime = AudioSettings.dspTime + _atmoRestartTimings[_currentAtmo];
+            _nextEventTime = System.Math.Max(_nextEventTime, AudioSettings.dspTime) + _atmoRestartTimings[_currentAtmo];
         }
     }
 
