@@ -247,9 +247,9 @@ public class AudioPlayer : MonoBehaviour
             var clip = GetClip(eventname);
             if (clip != null)
             {
-                // PlayOneShot takes the volume as a scale, so the current setting is passed
-                // explicitly.
-                _audioSource.PlayOneShot(clip, GetCurrentSoundVolume());
+                // PlayOneShot takes the volume as a scale of the source volume, which already
+                // holds the current setting, so the full scale is passed.
+                _audioSource.PlayOneShot(clip, 1f);
                 Debug.Log("Playing oneshot audio: " + eventname +", clip: " + clip.name + ", vol: " + GetCurrentSoundVolume());
             }
             else
