@@ -337,6 +337,8 @@ public abstract class DataChunk : MonoBehaviour, IBeginDragHandler, IEndDragHand
 	/// </summary>
 	private bool ChunkIsVisible()
 	{
+		if (_document == null)
+			return false;
 		RectTransform parentScreen = null;
 		if (_document._documentType == Document.DocumentType.Website || _document._documentType == Document.DocumentType.WebsiteHeader)
 		{
