@@ -70,12 +70,11 @@ public class DynamicVerticalGrid : MonoBehaviour
 		float height = 0;
 		for (int i = 0; i < transform.childCount; ++i)
 		{
-			// Unlike the layout loop, this has no null check. A child without a RectTransform
-			// throws here.
+			// Like the layout loop, a child without a RectTransform is skipped.
 			RectTransform rt = transform.GetChild(i).GetComponent<RectTransform>();
 
 			// For each active child...
-			if (rt.gameObject.activeSelf)
+			if (rt != null && rt.gameObject.activeSelf)
 			{
 				// ...add their -height-
 				height += rt.sizeDelta.y;
