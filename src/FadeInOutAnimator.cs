@@ -71,7 +71,7 @@ public class FadeInOutAnimator : MonoBehaviour
         }
 
         //Instantly alter the alpha (if fade in set to 0 if out set it to default), otherwise we get an ugly superfluous flash
-        SetAlphaOfAllElements(fadeIn, fadeIn ? 0 : specificStartIndex, endIndex);
+        SetAlphaOfAllElements(fadeIn, specificStartIndex, endIndex);
 
         List<Graphic> allGraphics = new List<Graphic>();
         for (int i = specificStartIndex; i < endIndex; i++)
@@ -119,7 +119,7 @@ public class FadeInOutAnimator : MonoBehaviour
         }
 
         //Instantly alter the alpha (if fade in set to 0 if out set it to default), otherwise we get an ugly superfluous flash
-        SetAlphaOfAllElements(fadeIn, fadeIn ? 0 : specificStartIndex, endIndex);
+        SetAlphaOfAllElements(fadeIn, specificStartIndex, endIndex);
 
         //Wait for the delay before the fade animation starts
         yield return new WaitForSeconds(delayTime);
