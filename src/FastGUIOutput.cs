@@ -20,13 +20,17 @@ public class FastGUIOutput : MonoBehaviour {
     }
 
     public GameObject GetObject(int key) {
-        // An unknown key gives index -1, and setting at -1 throws.
+        // An unknown key gives index -1, and nothing is set.
         SetHasMatchingObjectInScene(key, true);
         return null;
     }
 
     void SetHasMatchingObjectInScene(int key, bool b) {
-        _hasMatchingObjectInScene[GetIndex(key)] = b;
+        int index = GetIndex(key);
+        if (index == -1) {
+            return;
+        }
+        _hasMatchingObjectInScene[index] = b;
     }
 
     public void Reset() {
