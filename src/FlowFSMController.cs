@@ -426,8 +426,11 @@ public class FlowFSMController : MonoBehaviour {
 
 	public void TickAllFSMs()
 	{
-		// Tick already ticks the additional machines, so they are ticked twice here.
-		Tick();
+		// The main machine is ticked here; the additional machines are ticked in the loop below.
+		if(_fsm != null)
+		{
+			_fsm.Tick ();
+		}
 		
 		for (int i = 0; i < _additionalFSMs.Count; i++)
 		{
