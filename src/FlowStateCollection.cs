@@ -167,6 +167,7 @@ public class FlowData
 	public static FlowStateConnection GetFlowStateConnection (int flow, long from, long to)
 	{
 		var allFlowStates = FlowData.GetAllImportedFlowStates(flow);
+		if(allFlowStates == null) return null;
 		return GetFlowStateConnection(allFlowStates, from, to);
 	}
 }
