@@ -23,6 +23,18 @@ public class IncrementValueAnimation : MonoBehaviour {
         SetText(mText.text);
     }
 
+    private void OnEnable() {
+        if (mCountingRoutine == null && CurrentValue < TotalValue)
+            mCountingRoutine = StartCoroutine(CountToTotalAnimation());
+    }
+
+    private void OnDisable() {
+        if (mCountingRoutine != null) {
+            StopCoroutine(mCountingRoutine);
+            mCountingRoutine = null;
+        }
+    }
+
     public void ShowLabel() {
         mText.enabled = true;
     }
