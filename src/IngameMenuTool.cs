@@ -282,6 +282,7 @@ public class IngameMenuTool : MonoBehaviour
 
 		if(existingObjective == null){
 			Debug.LogError("SetObjectiveCompleted: you are trying to mark an objective as completed, but it was destroyed beforehand");
+			return;
 		}
 
 		// The portrait is carried over only if it was visible on the open entry.
