@@ -29,6 +29,7 @@ public class MainMenuSettings : MonoBehaviour
         // ChangeMasterVolume, so the music and sound settings share one value.
         SoundSlider.value=SettingsHandler.GetSavedMusicVolume();
         VoiceOverVolumeSlider.value=SettingsHandler.GetSavedVoiceOverVolume();
+        AudioListener.volume=SoundSlider.value;
 
         bool state=SettingsHandler.GetSavedFullscreenToggleState();
 

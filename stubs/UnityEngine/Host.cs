@@ -378,6 +378,7 @@ namespace UnityEngine
             SceneManager.ClearEvents();
             Time.time = Time.unscaledTime = 0; Time.frameCount = 0; Time.timeScale = 1f;
             Screen.fullScreen = true;
+            AudioListener.volume = 1f;
             Debug.logger.logEnabled = true;
         }
 

@@ -60,12 +60,14 @@ namespace Game.Tests
 			Assert.Equal((true, 1), (Screen.fullScreen, PlayerPrefs.GetInt("WindowToggle")));
 			Click("Settings/Windowed");
 			Assert.Equal((false, 0), (Screen.fullScreen, PlayerPrefs.GetInt("WindowToggle")));
-			// The next start opens in the saved window mode.
+			Play("click Settings/SoundDown", "click Settings/SoundDown", "click Settings/SoundDown", "click Settings/SoundDown");
+			// The next start opens in the saved window mode, with the sound off as saved, though the slider starts at that value.
 			Host.Reset();
 			Program.Setup(Folder);
 			BootWith();
 			Click("SettingsButton");
 			Assert.Equal((false, true), (Screen.fullScreen, GameObject.Find("Settings/Windowed").GetComponent<UnityEngine.UI.Toggle>().isOn));
+			Assert.Equal(0f, AudioListener.volume);
 		}
 
 		class Near : System.Collections.Generic.IEqualityComparer<(float, float)>
