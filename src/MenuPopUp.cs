@@ -146,13 +146,16 @@ public class MenuPopUp : MonoBehaviour
 
     private void StartTextCycling(PopUpStrings strings)
     {
+        // A cycle left over from an earlier call is stopped, so two cycles never write to the
+        // same label.
+        if (_currentSwitchTextRoutine != null)
+        {
+            StopCoroutine(_currentSwitchTextRoutine);
+            _currentSwitchTextRoutine = null;
+        }
+
         if (strings.DialogueRow2Texts != null)
         {
-            // A cycle left over from an earlier call is stopped, so two cycles never write to the
-            // same label.
-            if (_currentSwitchTextRoutine != null)
-                StopCoroutine(_currentSwitchTextRoutine);
-
             _currentSwitchTextRoutine = StartCoroutine(SwitchText(DialogueRow2Label, strings.DialogueRow2SwitchDelay, strings.DialogueRow2Texts, 0));
         }
     }
