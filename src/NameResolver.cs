@@ -310,7 +310,7 @@ public class NameResolver : MonoBehaviour
 				// Assumes the stored span still matches the field's current text. Any other edit
 				// to that text puts the span out of step.
 				int nameChangementOffset = UpdateName (occurrence, ref t);
-				AdjustIndices (occurrence._textField, occurrence._startIndex + occurrence._length, nameChangementOffset);
+				AdjustIndices (occurrence._textField, occurrence._startIndex + Math.Max (occurrence._length - nameChangementOffset, 1), nameChangementOffset);
 				occurrence._textField.text = t;
 			}
 		}
@@ -324,7 +324,7 @@ public class NameResolver : MonoBehaviour
 			// Matches arrive in ascending index order, so each replacement moves the later spans
 			// before they are processed. Turning "{CHAR_A}, {CHAR_B}" into "Bob, {CHAR_B}" moves
 			// the second start from 10 to 5.
-			AdjustIndices (occurrences, occurrence._startIndex + occurrence._length, lengthDifference);
+			AdjustIndices (occurrences, occurrence._startIndex + Math.Max (occurrence._length - lengthDifference, 1), lengthDifference);
 			changed = true;
 		}
 

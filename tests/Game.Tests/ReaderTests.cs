@@ -36,8 +36,8 @@ namespace Game.Tests
 		{
 			var errors = new List<string>();
 			Host.Logged += (type, message) => { if (type == LogType.Error) errors.Add(message); };
-			LogIn();
-			Play("click Bookmarks Front page");
+			GameTest.LogIn(new SaveGame { PlayerName = "Alexandra Montgomery" });   // a name longer than its tag and the words up to the next tag
+			Play("click ReaderIcon", "click Bookmarks Front page");
 			Assert.Equal("Front page", Address);
 			Assert.Equal("Posted at 09:15 AM. This story is developing.", Text(Documents.Home, 0).text);
 			var stamp = Assert.Single(Page(Documents.Home).RelativeTimestamps);
@@ -46,7 +46,7 @@ namespace Game.Tests
 			Assert.Equal("developing", Span(changeable.TextField, changeable.StartIndex, changeable.Length));
 
 			var names = Text(Documents.Home, 1);
-			Assert.StartsWith("Our reporter Alex met Anna Adler and Unknown at the town hall. <link=\"" + Documents.Council + "\">", names.text);
+			Assert.StartsWith("Our reporter Alexandra Montgomery met Anna Adler and Unknown at the town hall. <link=\"" + Documents.Council + "\">", names.text);
 			Assert.Equal(new[] { Documents.Council, Documents.Blog }, names.GetComponents<TextLink>().Select(l => l._documentLinkId));
 			Assert.Equal("data_anna_job", Text(Documents.Home, 2).GetComponent<TextDataChunk>().Id);
 			Assert.Equal("data_anna_age", Text(Documents.Home, 6).GetComponent<TextDataChunk>().Id);
