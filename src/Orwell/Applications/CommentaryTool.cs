@@ -74,12 +74,22 @@ namespace Orwell.Applications
 
         public void BlockCommentaries(bool b)
         {
-            // Blocking also drops queued commentaries. Ones registered later are completed at
-            // once, without being shown.
+            // Blocking also completes queued commentaries without showing them. Ones registered
+            // later are completed at once, without being shown.
             _blockNewComments = b;
             if (b)
             {
+                List<NewCommentaryState> dropped = new List<NewCommentaryState>(_commentarySequences);
                 _commentarySequences.Clear();
+                foreach (NewCommentaryState droppedState in dropped)
+                {
+                    droppedState.OnAllMessagesExecuted();
+                }
+                if (dropped.Count > 0)
+                {
+                    TimeManager.Resume(TimeManager.TimeType.UploadTime);
+                    FlowFSMController.GetInstance().Tick();
+                }
             }
         }
 
