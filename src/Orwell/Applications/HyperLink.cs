@@ -94,7 +94,7 @@ namespace Orwell.Applications
         public static void RedirectLinks(string oldTargetDocument, Documents.Document newTargetDocument)
         {
             // Does nothing if the old target is not a known document. A null entry or a null
-            // Document in the list is logged and then still dereferenced.
+            // Document in the list is logged and then skipped.
             Documents.Document d = Cosmos.GetInstance().GetGenericDocument(oldTargetDocument);
             if (d == null)
             {
@@ -109,10 +109,12 @@ namespace Orwell.Applications
                     if (links[i] == null)
                     {
                         Debug.LogError("links[i] == null");
+                        continue;
                     }
                     if (links[i].Document == null)
                     {
                         Debug.LogError("links[i].Document == null, links[i]: " + links[i]);
+                        continue;
                     }
                     links[i].Document.RegisterNewLinkTarget(d._id, newTargetDocument._id);
                 }
