@@ -431,6 +431,7 @@ namespace Orwell.Applications
                 if (HasBookmarkForDocument(oldDocId))
                 {
                     Debug.LogErrorFormat("UpdateBookmark: HasBookmarkForDocument ... removing old '{0}' and adding new document {1}", oldDocId, newDocData._documentID);
+                    RemoveBookmark(oldDocId);
                     AddBookmark(newDocData, true, true);
                 }
                 else
@@ -443,7 +444,7 @@ namespace Orwell.Applications
         /// <summary>
         /// Replays the bookmark changes queued while a save game was loading. Removals run first,
         /// so a document that was both removed and re-added ends up with its new bookmark. The
-        /// queues are not cleared here, so calling this a second time replays the same operations.
+        /// queues are cleared afterwards, so a later load starts with empty queues.
         /// </summary>
         public void UpdateBookmarksAfterRestoringFromSaves()
         {
@@ -471,6 +472,9 @@ namespace Orwell.Applications
                     Debug.LogError("UpdateBookmarksAfterRestoringFromSaves: either the doc is null or it's device.");
                 }
             }
+
+            RemoveBookmarksAfterLoadingSavegame.Clear();
+            AddBookmarksAfterLoadingSavegame.Clear();
         }
 
         public void RemoveBookmark(string documentId) 
