@@ -555,7 +555,7 @@ namespace Orwell.Applications
 
             // Self fast-forwarding chats progress without being opened. StartChatProgress sets
             // WasSequenceStarted, so a later OpenChat will not start them again.
-            if (newChat.UseFastForwardMode)
+            if (newChat.UseFastForwardMode && !newChatBookmark.WasSequenceStarted)
             {
                 StartChatProgress(newChatBookmark, newChat.Id, newChatBookmark._isCall, true);
             }
