@@ -366,7 +366,9 @@ namespace Orwell.Applications
 						ProfilePresenter._portrait.GetComponent<Button>().enabled = true;
 						
 						// we need to do this manually, as no UpdateProfileState is send through
-						NotifyPortraitChange(person.Id, entries[0].Text, person.DefaultPortraitRelationshipBookmark);
+						if(portraitbuttonInteractable) {
+							NotifyPortraitChange(person.Id, entries[0].Text, person.DefaultPortraitRelationshipBookmark);
+						}
 					}
 
 					// Contacts and Relationship changes rebuild the person's graph edges from the
