@@ -206,7 +206,7 @@ namespace Orwell.Applications
 			// second check clamps it so the window never runs past the bottom of the content.
 			if (_currentWebsite.HasMasterPage() ||
 				_currentWebsite.SubPages.Contains(_websitePreviouslyOpened) ||
-				(_currentWebsite.DontUpdateScrollbar && _websitePreviouslyOpened.DontUpdateScrollbar))
+				(_currentWebsite.DontUpdateScrollbar && _websitePreviouslyOpened != null && _websitePreviouslyOpened.DontUpdateScrollbar))
 			{
 				_currentWebsite._onlinePresence.transform.localPosition = new Vector3(_currentWebsite._onlinePresence.transform.localPosition.x, height, _currentWebsite._onlinePresence.transform.localPosition.z);
 				RectTransform rt = _currentWebsite._onlinePresence.transform as RectTransform;
