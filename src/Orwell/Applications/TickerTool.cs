@@ -35,6 +35,7 @@ namespace Orwell.Applications
         private float _weatherPos;
         public bool _animating = false;
         private bool _tickerActive;
+        private int _tickerShowId;
         public float _moveDistanceWaether = 600;
 
         private void Awake()
@@ -115,6 +116,7 @@ namespace Orwell.Applications
 
         IEnumerator HideWeatherAndShowTicker(string text, string documentId, bool isHot)
         {
+            var showId = ++_tickerShowId;
             yield return new WaitForSeconds(_tickerDelay);
 
             // Waits for any slide-back tween from ShowWeather before this routine claims
@@ -169,7 +171,10 @@ namespace Orwell.Applications
             // Auto-hide. With the defaults the ticker appears about 0.5 + 0.6 + 0.6 s after the
             // request and stays visible for 0.6 + 5 s.
             yield return new WaitForSeconds(_tickerDisplayDuration);
-            HideTicker();
+            if (showId == _tickerShowId)
+            {
+                HideTicker();
+            }
         }
 
         void MoveWeather(float value)
