@@ -309,7 +309,8 @@ namespace Orwell.Documents
             }
 
             _loadingAsset = true;
-            using (var www = WWW.LoadFromCacheOrDownload("file:///" + Application.dataPath + "/AssetBundles/" + AssetBundleMapper._assetBundleIdentifier + "/" + _onlinePresence.name, _manifest.GetAssetBundleHash(_onlinePresence.name)))
+            var bundleName = AssetBundleMapper.GetSymbolicBundleName(_onlinePresence._id);
+            using (var www = WWW.LoadFromCacheOrDownload("file:///" + Application.dataPath + "/AssetBundles/" + AssetBundleMapper._assetBundleIdentifier + "/" + bundleName, _manifest.GetAssetBundleHash(bundleName)))
             {
                 yield return www;
                 if (!string.IsNullOrEmpty(www.error))
@@ -321,10 +322,19 @@ namespace Orwell.Documents
                 // Images are hidden before Unload(true) destroys the sprites they show.
                 for (int i = 0; i < _imageAssets.Length; i++)
                 {
-                    _imageAssets[i].Hide();
+                    if (_imageAssets[i] != null)
+                    {
+                        _imageAssets[i].Hide();
+                    }
                 }
 
                 www.assetBundle.Unload(true);
+                _assetBundles.Remove(_onlinePresence.name);
+                _imagesPopulated = false;
+                if (_onlinePresence.Header != null)
+                {
+                    _onlinePresence.Header._imagesPopulated = false;
+                }
             }
             // Deletes cached bundle files that are not in use.
             Caching.CleanCache();
@@ -340,7 +350,7 @@ namespace Orwell.Documents
         {
             int chunkCount;
 
-            if (_excludeHeader)
+            if (_excludeHeader || _onlinePresence.Header == null)
             {
                 chunkCount = UndiscoveredChunkCount + UnvisitedLinkCount;
             }
@@ -363,7 +373,7 @@ namespace Orwell.Documents
         {
             int chunkCount;
 
-            if (_excludeHeader)
+            if (_excludeHeader || _onlinePresence.Header == null)
             {
                 chunkCount = UnprocessedChunkCount;
             }
@@ -385,7 +395,7 @@ namespace Orwell.Documents
         {
             int chunkCount;
 
-            if (_excludeHeader)
+            if (_excludeHeader || _onlinePresence.Header == null)
             {
                 chunkCount = IgnoredChunkCount;
             }
