@@ -950,6 +950,8 @@ namespace Orwell.Saving
             // Both the serialized mirrors and the live collections are cleared, so the day stays
             // empty whether it is read next through the dictionaries or through the mirrors.
             DayData[day].ExecutedStates.Clear();
+            if (ExecutedStateCount != null)
+                ExecutedStateCount[day] = -1;
             DayData[day]._sessionStateIds.Clear();
             DayData[day]._sessionStateInfos = new StateInfo[0];
             DayData[day].Events = new EventInfo[0];
@@ -966,6 +968,8 @@ namespace Orwell.Saving
         public void RemoveWebsiteInsiderBookmarksBeyondDay(int rewindToDay)
         {
             string insiderbookmarkId = string.Empty;
+            if (_bookmarkFoundPresenceIds == null || _bookmarkFoundInfos == null)
+                return;
             for (int i = 0; i < _bookmarkFoundPresenceIds.Count; i++)
             {
                 int dayFound = _bookmarkFoundInfos[i];
