@@ -311,11 +311,13 @@ public class Person {
 
     public void AddData(BaseData field, DataEntry data) {
 
-        // The arrays are created lazily on the first add, with one slot per BaseData value.
-        if (_baseData == null || _baseData.Length == 0) {
-            int length = Enum.GetNames(typeof(BaseData)).Length;
-            _baseData = new DataEntryList[length];
-            _categoryIsDirty = new bool[length];
+        // The arrays are created lazily on the first add, or extended, with one slot per BaseData value.
+        int length = Enum.GetNames(typeof(BaseData)).Length;
+        if (_baseData == null || _baseData.Length < length) {
+            Array.Resize(ref _baseData, length);
+        }
+        if (_categoryIsDirty == null || _categoryIsDirty.Length < _baseData.Length) {
+            Array.Resize(ref _categoryIsDirty, _baseData.Length);
         }
 
         int index = (int)field;
@@ -370,6 +372,9 @@ public class Person {
         // Every entry with a matching update id is removed, not just the first.
         _baseData[index].Entries.RemoveAll(x => x.updateStateId == updateStateId);
 
+        if (_categoryIsDirty == null || _categoryIsDirty.Length < _baseData.Length) {
+            Array.Resize(ref _categoryIsDirty, _baseData.Length);
+        }
         _categoryIsDirty[index] = true;
     }
 
