@@ -70,6 +70,9 @@ public class RecruiterSelectionWindow : MonoBehaviour
         // Needs at least one more slot than save games, because the "None" slot is placed at index
         // numSaveGames.
         _recruiterSaveGames = SaveGameManager.Instance.GetAllSaveGamesWithPath(ProductManager.KEEPING_AN_EYE);
+        // Only as many save games as leave room for the "None" slot are listed.
+        if (_recruiterSaveGames.Count >= _recruiterSlots.Length)
+            _recruiterSaveGames = _recruiterSaveGames.GetRange(0, _recruiterSlots.Length - 1);
         int numSaveGames = _recruiterSaveGames.Count;
 
         // also set one empty slot for anonymous
