@@ -27,6 +27,7 @@ public class ScaleImageAnimation : MonoBehaviour
 
 	private Coroutine mScaleAnimation;
 	private Coroutine mAlphaAnimation;
+	private Coroutine mContinuousAnimation;
 
 	public AudioEvent SoundOnStart = AudioEvent.IngameMenuClose;
 	public AudioEvent SoundOnFrequency = AudioEvent.IngameMenuClose;
@@ -90,13 +91,18 @@ public class ScaleImageAnimation : MonoBehaviour
 		else
 		{
 			ContinuousAnimationRunning = true;
-			StartCoroutine(ContinuousAnimation());
+			mContinuousAnimation = StartCoroutine(ContinuousAnimation());
 		}
 	}
 
 	public void StopAnimation()
 	{
 		ContinuousAnimationRunning = false;
+		if (mContinuousAnimation != null)
+		{
+			StopCoroutine(mContinuousAnimation);
+			mContinuousAnimation = null;
+		}
 		Reset();
 
 		//we always want the sourceImage inactive after this, so we need to do it now
