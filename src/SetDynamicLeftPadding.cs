@@ -21,11 +21,10 @@ public class SetDynamicLeftPadding : MonoBehaviour
 
     void LateUpdate()
     {
-        // All three checks must pass before the padding is recalculated, and the last one holds
-        // only after DeleteAfterNextUpdate has been called.
-        if (!this.transform.hasChanged) return;
-        if (_rightSideLayout.preferredWidth == _recentPreferredWidth) return;
-        if (!_deleteAfterNextUpdate) return;
+        // The padding is recalculated when the transform or the right side's preferred width has changed;
+        // after DeleteAfterNextUpdate has been called the component is removed at the end of this frame.
+        if (_deleteAfterNextUpdate) Destroy(this);
+        if (!this.transform.hasChanged && _rightSideLayout.preferredWidth == _recentPreferredWidth) return;
         
         // Forces layout rebuilds so preferredWidth reflects the current content before it is read.
         Canvas.ForceUpdateCanvases();
@@ -37,7 +36,7 @@ public class SetDynamicLeftPadding : MonoBehaviour
         _parentLayout.padding.left = (int) leftPadding;
         _parentLayout.CalculateLayoutInputHorizontal();
         _parentLayout.SetLayoutHorizontal();
-        // Cleared so the next frame skips the work until the transform changes again.
+        // Cleared so the next frame skips the work until the transform or the width changes again.
         this.transform.hasChanged = false;
     }
 }
