@@ -27,10 +27,11 @@ public class SettingsButton : MonoBehaviour, IPointerClickHandler
         if (GameConfiguration.IsExhibitionMode()) return;
 		if (view == MainMenuScreenHandler.MainMenuView.ProfileView)
 		{
-			// The fade-in starts only when the button is hidden, so repeated view events start no
-			// duplicate fades.
-			if (!gameObject.activeSelf)
+			// The fade-in starts only when the button is hidden or fading out, so repeated view events
+			// start no duplicate fades.
+			if (!gameObject.activeSelf || !mImage.raycastTarget)
 			{
+				StopAllCoroutines();
 				gameObject.SetActive(true);
 				mImage.raycastTarget = true;
 				StartCoroutine(FadeButton(true, 0.3f));
