@@ -41,6 +41,7 @@ public class SpectrumVisualizer : MonoBehaviour
 			Debug.LogError("No bars found or detected bar amount not equal to parameter: BarsAmount. Do SpectrumVisualizer -> Component context menu -> Update bars");
 		}
 		_source = CallVoiceOverController.Instance._podcastVOAudioSource;
+		mMinimumBarSize = BarImage.rectTransform.sizeDelta.y;
 	}
 
 	public void StopAnimation()

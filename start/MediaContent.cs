@@ -92,11 +92,12 @@ public static class MediaContent
 
     static GameObject Image(Transform page, string name) => ReaderSetup.UI(name, page, 100, 100, typeof(Image)).gameObject;
 
-    /// <summary>The spectrum's prefab: a visualizer over its bars.</summary>
+    /// <summary>The spectrum's prefab: a visualizer over its bars, the first of them its template.</summary>
     static void Spectrum(GameObject prefab)
     {
         var visualizer = prefab.AddComponent<RectTransform>().gameObject.AddComponent<SpectrumVisualizer>();
         visualizer.BarsAmount = 4;
         for (int i = 0; i < visualizer.BarsAmount; i++) ReaderSetup.UI("bar" + (i + 1), prefab.transform, 10, 10, typeof(Image));
+        visualizer.BarImage = prefab.GetComponentInChildren<Image>(true);
     }
 }
