@@ -16,6 +16,11 @@ public class SteamBrowser
     public RawImage _canvas;
     protected CallResult<HTML_BrowserReady_t> _browserReadyCallback;
     private Callback<HTML_BrowserReady_t> _onBrowserReadyCallback;
+    private Callback<HTML_StartRequest_t> _startRequestCallback;
+    private Callback<HTML_NeedsPaint_t> _needsPaintCallback;
+    private Callback<HTML_FinishedRequest_t> _finishedRequestCallback;
+    private Callback<HTML_SearchResults_t> _searchResultsCallback;
+    private Texture2D _paintedTexture;
     private UnityAction _onHTMLSearchSuccess;
     private UnityAction _onHTMLSearchResults;
 
@@ -72,6 +77,10 @@ public class SteamBrowser
         // Creating the browser is asynchronous; the target URL is loaded only once the ready
         // result arrives.
         _browserReadyCallback = CallResult<HTML_BrowserReady_t>.Create(OnBrowserReady);
+        _startRequestCallback = Callback<HTML_StartRequest_t>.Create(OnStartRequest);
+        _needsPaintCallback = Callback<HTML_NeedsPaint_t>.Create(OnBrowserNeedsPaint);
+        _finishedRequestCallback = Callback<HTML_FinishedRequest_t>.Create(OnPageLoadedCallback);
+        _searchResultsCallback = Callback<HTML_SearchResults_t>.Create(OnHTMLSearchResults);
         var handle = SteamHTMLSurface.CreateBrowser(_browserCount.ToString(), null);
         _browserReadyCallback.Set(handle);
         _browserCount++;
@@ -122,9 +131,10 @@ public class SteamBrowser
             return;
         }
 
-        // Only URLs containing "steam", in any case, are allowed to load; the rest are denied and
-        // logged.
-        if (callback.pchURL.ToLower().Contains("steam"))
+        // Only URLs whose host contains "steam", in any case, are allowed to load; the rest are
+        // denied and logged.
+        Uri requestUri;
+        if (Uri.TryCreate(callback.pchURL, UriKind.Absolute, out requestUri) && requestUri.Host.ToLower().Contains("steam"))
         {
             SteamHTMLSurface.AllowStartRequest(m_unBrowserHandle, true);
         }
@@ -168,6 +178,11 @@ public class SteamBrowser
             Marshal.Copy(callback.pBGRA, textureRaw, 0, size);
             texture.LoadRawTextureData(textureRaw);
             texture.Apply();
+            if (_paintedTexture != null)
+            {
+                UnityEngine.Object.Destroy(_paintedTexture);
+            }
+            _paintedTexture = texture;
             _canvas.texture = texture;
             _lastPaint = Time.time;
         }

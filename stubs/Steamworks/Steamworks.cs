@@ -1,6 +1,6 @@
 // Stand-in for Steamworks.NET (start-up, remote storage, user stats, HTML surface, call results): Steam is never running here, so
 // every call refuses: the API does not start, no file is written or found, no stat or achievement is read or granted, no browser
-// is made, no call result arrives.
+// is made, no call result or callback arrives.
 using System;
 
 namespace Steamworks
@@ -67,7 +67,11 @@ namespace Steamworks
         public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null) { }
     }
 
-    public sealed class Callback<T> { }
+    public sealed class Callback<T>
+    {
+        public delegate void DispatchDelegate(T param);
+        public static Callback<T> Create(DispatchDelegate func) => new Callback<T>();
+    }
 
     public struct HTML_BrowserReady_t { public HHTMLBrowser unBrowserHandle; }
     public struct HTML_StartRequest_t { public HHTMLBrowser unBrowserHandle; public string pchURL; }
