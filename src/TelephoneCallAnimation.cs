@@ -232,10 +232,10 @@ public class TelephoneCallAnimation : MonoBehaviour
                 {
                     mObjectMoving = false;
 
-                    // StopCoroutine is called on this component, while the coroutine was started
-                    // on ApplicationManager.Listener. The actual stop comes from clearing
-                    // mObjectMoving on the line above.
-                    StopCoroutine(mMovementCoroutine);
+                    // StopCoroutine is called on ApplicationManager.Listener, where the coroutine
+                    // was started, so the marker stops even though the content movement below
+                    // sets mObjectMoving again.
+                    ApplicationManager.Listener.StopCoroutine(mMovementCoroutine);
 
                     mMovementCoroutine = null;
 
