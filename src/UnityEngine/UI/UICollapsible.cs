@@ -184,8 +184,10 @@ namespace UnityEngine.UI
 
             var count = GetActiveChildrenWithHeight();
             // This negative spacing pulls the rows up over one another. Example: height 300, 4
-            // children, spacing 20 gives -((300 - 80) / 3) = -73.33. With one counted child the
-            // divisor is zero, and the float result is infinite or NaN.
+            // children, spacing 20 gives -((300 - 80) / 3) = -73.33. With one counted child there
+            // is no gap between rows, so the current minimum spacing is kept.
+            if (count == 1)
+                return m_MinSpacing;
             return -((m_RectTransform.sizeDelta.y - (count * m_GridLayout.SpacingY)) / (count - 1));
         }
 
