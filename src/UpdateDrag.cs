@@ -58,7 +58,7 @@ public abstract class UpdateDrag : MonoBehaviour {
 			InfluencerUpateDrags = new Dictionary<long, UpdateDrag>();
 		}
 		UpdateDrag ud = GetInfluencerUpdateDrag (profileUpdateId);
-		if (ud == null) {
+		if (!InfluencerUpateDrags.ContainsKey (profileUpdateId)) {
 			InfluencerUpateDrags.Add (profileUpdateId, updateDrag);
 			Debug.Log ("Saving an influencer drag reference with id: " + profileUpdateId + ", updateDrag: " + updateDrag);
 		} else {
