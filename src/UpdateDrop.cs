@@ -45,6 +45,8 @@ public abstract class UpdateDrop : MonoBehaviour, IDropHandler, IPointerEnterHan
 
 	private Transform _parent;
 
+	private bool _isAboveOverlay = false;
+
 	public bool _becameVisible = false;
 	
 	protected abstract bool IsVisible();
@@ -71,7 +73,7 @@ public abstract class UpdateDrop : MonoBehaviour, IDropHandler, IPointerEnterHan
 	/// visible does not clear another's claim.
 	/// </summary>
 	private void MarkDropAsInvisible() {
-		if (_becameVisible) {
+		if (_becameVisible && _currentlyVisibleDrop == this) {
 			if(_currentlyVisibleDrop != null && _currentlyVisibleDrop is DocumentUpdateDrop) {
 				(_currentlyVisibleDrop as DocumentUpdateDrop).StopUpload();
 			}
@@ -193,10 +195,16 @@ public abstract class UpdateDrop : MonoBehaviour, IDropHandler, IPointerEnterHan
 	private static Dictionary<string, List<UpdateDrop>> Instances = new Dictionary<string, List<UpdateDrop>>();
 
 	/// <summary>
-	/// Removes the whole list for the id, including other drops that share it.
+	/// Removes this drop from the list for its id, and the list once no drop shares it.
 	/// </summary>
 	private void OnDestroy() {
-		Instances.Remove (_dropId);
+		List<UpdateDrop> updateDrops;
+		if (Instances.TryGetValue (_dropId, out updateDrops)) {
+			updateDrops.Remove (this);
+			if (updateDrops.Count == 0) {
+				Instances.Remove (_dropId);
+			}
+		}
 	}
 
 	public static List<UpdateDrop> GetUpdateDrops(string dropId) {
@@ -279,6 +287,9 @@ public abstract class UpdateDrop : MonoBehaviour, IDropHandler, IPointerEnterHan
 			Instances.Add(_dropId, updateDrops);
 		}
 		updateDrops.Add (this);
+		if (_currentlyVisibleDrop != null) {
+			_currentlyVisibleDrop._becameVisible = false;
+		}
 		_currentlyVisibleDrop = null;
 	}
 
@@ -350,10 +361,12 @@ public abstract class UpdateDrop : MonoBehaviour, IDropHandler, IPointerEnterHan
 			transform.SetParent(OverlayReparentTarget.transform);
 			transform.SetAsLastSibling();
 			TimeManager.Pause(TimeManager.TimeType.UploadTime);
-		} else {
+			_isAboveOverlay = true;
+		} else if (_isAboveOverlay) {
 			transform.SetParent(_parent);
 			transform.SetSiblingIndex(_siblingIndex);
 			TimeManager.Resume(TimeManager.TimeType.UploadTime);
+			_isAboveOverlay = false;
 		}
 	}
 
