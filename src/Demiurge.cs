@@ -122,7 +122,7 @@ public class Demiurge : MonoBehaviour
 		// Clears the flag that RestartGame and EnterMainMenu set before leaving the scene.
 		OrwellFlowFSM.PauseAllFlows = false;
 
-		// BUG-1170 These times needed to be reset in case of an exception in a sav
+		// These times needed to be reset in case an exception happened during a save
 		UploadTimeDimension.PauseRequestCount = 0;
 		VoiceOverTimeDimension.PauseRequestCount = 0;
 
@@ -190,7 +190,7 @@ public class Demiurge : MonoBehaviour
 		OrwellFlowFSM.PauseAllFlows = true;
 		yield return new WaitForSeconds (1.3f);
 
-		// Flows needs to be resetted before the documents will be unloaded, because MainFlow could have references on asset bundles (BUG-549)
+		// Flows needs to be resetted before the documents will be unloaded, because MainFlow could have references on asset bundles
 		yield return FlowFSMController.GetInstance().ResetCurrentFlows();
 
 		Website.UnloadAllAssetBundles ();
@@ -212,12 +212,12 @@ public class Demiurge : MonoBehaviour
 		// An opt-out overrides the caller's request for the wishlist scene.
 		loadWishlistScene = loadWishlistScene && !WishlistScreenManager.IsWhistlistScreenOptedOut ();
 
-		// isSceneDemiurge is true when no Demiurge is found. The session is saved only when one
+		// demiurgeMissing is true when no Demiurge is found. The session is saved only when one
 		// exists.
-		bool isSceneDemiurge = GetInstance () == null;
-		bool isSceneGame = !isSceneDemiurge;
+		bool demiurgeMissing = GetInstance () == null;
+		bool hasDemiurge = !demiurgeMissing;
 
-		if (isSceneGame && SaveGameManager.Instance != null) {
+		if (hasDemiurge && SaveGameManager.Instance != null) {
 			SaveGameManager.Instance.SaveSessionToFile ( false, null, true ); // session needs to been saved before the game will be resetted
 		}
 
@@ -339,9 +339,9 @@ public class Demiurge : MonoBehaviour
 			// the first transition is i. e. login into ai, we may skip the insider intro settings: glitch was already set to 0.0 using main menu glitch
 			if (ProductManager.IsKeepingAnEye && FlowFSMController.GetInstance ().CurrentFlowIndex == 4 ) {
 				// glitch camera insider intro settings
-				GlitchEffect g = _glitchCamera.GetComponentsInChildren<GlitchEffect> () [0];
+				GlitchEffect glitchEffect = _glitchCamera.GetComponentsInChildren<GlitchEffect> () [0];
 
-				if (g != null ) {
+				if (glitchEffect != null ) {
 					_glitchCamera.GetComponentsInChildren<GlitchEffect> ()[0].intensity = 0.14f;
 				}
 			}
