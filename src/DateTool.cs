@@ -34,7 +34,7 @@ public class DateTool : MonoBehaviour {
 	public void IncreaseDayIndex()
 	{
 		// The label text is the source of truth for the current date; parsing depends on it
-		// holding a date the current culture can read, as written by line 366.
+		// holding a date the current culture can read, as written below (`MMMM dd, yyyy`).
 		DateTime d = DateTime.Parse (_dateLabel.text);
 		d = d.AddDays (1);
 		// DateIndex only counts advances; it is not checked against the five-entry table.
