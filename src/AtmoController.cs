@@ -122,7 +122,7 @@ public class AtmoController : MonoBehaviour
 
     private int _stingersWaiting = 0;
     private double _nextEventTime;
-    private int _currentAtmoLayer = 0;
+    private int _currentAtmoRow = 0;
     private double[] _atmoRowStartTimes = new double[2];
 
     private AudioSource[,] _atmoSources;
@@ -289,63 +289,63 @@ public class AtmoController : MonoBehaviour
         }
     }
 
-    void PlayAtmoLayers(int atmoLayer)
+    void PlayAtmoLayers(int row)
     {
         for (int i = 0; i < _maxCountConcurrentAtmoLayers; ++i)
         {
-            if (_atmoSources[atmoLayer, i] != null && _atmoSources[atmoLayer, i].clip != null)
+            if (_atmoSources[row, i] != null && _atmoSources[row, i].clip != null)
             {
-                _atmoSources[atmoLayer, i].clip.LoadAudioData();
+                _atmoSources[row, i].clip.LoadAudioData();
             }
         }
 
-        StartCoroutine(PlayAtmoWhenLoaded(atmoLayer));
+        StartCoroutine(PlayAtmoWhenLoaded(row));
     }
 
-    IEnumerator PlayAtmoWhenLoaded(int atmoLayer)
+    IEnumerator PlayAtmoWhenLoaded(int row)
     {
         for (int j = 0; j < _maxCountConcurrentAtmoLayers; ++j) {
-            if (_atmoSources[atmoLayer, j] != null && _atmoSources[atmoLayer, j].clip != null) {
+            if (_atmoSources[row, j] != null && _atmoSources[row, j].clip != null) {
                 // Play waits until every assigned clip has finished loading, so all layers start
                 // together.
-                while (_atmoSources[atmoLayer, j].clip.loadState != AudioDataLoadState.Loaded) {
+                while (_atmoSources[row, j].clip.loadState != AudioDataLoadState.Loaded) {
                     yield return null;
                 }
             }
         }
         for (int i = 0; i < _maxCountConcurrentAtmoLayers; ++i)
         {
-            if (_atmoSources[atmoLayer, i] != null)
+            if (_atmoSources[row, i] != null)
             {
-                _atmoSources[atmoLayer, i].PlayScheduled(_atmoRowStartTimes[atmoLayer]);
+                _atmoSources[row, i].PlayScheduled(_atmoRowStartTimes[row]);
             }
         }
     }
 
-    void StopAtmoLayers(int atmoLayer)
+    void StopAtmoLayers(int row)
     {
         for (int i = 0; i < _maxCountConcurrentAtmoLayers; ++i)
         {
-            if (_atmoSources[atmoLayer, i] != null)
+            if (_atmoSources[row, i] != null)
             {
-                _atmoSources[atmoLayer, i].Stop();
+                _atmoSources[row, i].Stop();
             }
         }
     }
 
-    void SetAtmoLayers(int atmoLayer, MusicPiece atmoClip) {
+    void SetAtmoLayers(int row, MusicPiece piece) {
         for (int i = 0; i < _maxCountConcurrentAtmoLayers; ++i) {
-            _atmoSources[atmoLayer, i].clip = GetAtmoLayerClip(atmoClip, i);
+            _atmoSources[row, i].clip = GetAtmoLayerClip(piece, i);
         }
     }
 
-    void PlayAtmoLayersScheduled(int atmoLayer, double time)
+    void PlayAtmoLayersScheduled(int row, double time)
     {
         for (int i = 0; i < _maxCountConcurrentAtmoLayers; ++i)
         {
-            if (_atmoSources[atmoLayer, i] != null)
+            if (_atmoSources[row, i] != null)
             {
-                _atmoSources[atmoLayer, i].PlayScheduled(time);
+                _atmoSources[row, i].PlayScheduled(time);
             }
         }
     }
@@ -677,14 +677,14 @@ public class AtmoController : MonoBehaviour
         {
             // The row is filled from the ignorance layer table. Any piece that is not an ignorance
             // atmo falls back to table index 0 and logs an error.
-            SetAtmoLayers(_currentAtmoLayer, (MusicPiece)_currentAtmo);
-            _atmoRowStartTimes[_currentAtmoLayer] = _nextEventTime;
-            PlayAtmoLayers(_currentAtmoLayer);
+            SetAtmoLayers(_currentAtmoRow, (MusicPiece)_currentAtmo);
+            _atmoRowStartTimes[_currentAtmoRow] = _nextEventTime;
+            PlayAtmoLayers(_currentAtmoRow);
             // PlayAtmoWhenLoaded schedules the row for this same start time once its clips are
             // loaded, so a late load does not start the row early.
-            PlayAtmoLayersScheduled(_currentAtmoLayer, _nextEventTime);
+            PlayAtmoLayersScheduled(_currentAtmoRow, _nextEventTime);
             // This flips between rows 0 and 1.
-            _currentAtmoLayer = 1 - _currentAtmoLayer;
+            _currentAtmoRow = 1 - _currentAtmoRow;
 
             // The restart timing is measured from the scheduled start of this pass, or from now
             // if that time has already gone by, so passes follow each other seamlessly.
@@ -1028,17 +1028,17 @@ public class AtmoController : MonoBehaviour
     {
         yield return new WaitForSeconds(0.12f);
 
-        float startVolume = _voiceOverAudioSource.panStereo;
-        float targetVolume = left ? -0.5f : 0.5f;
+        float startPan = _voiceOverAudioSource.panStereo;
+        float targetPan = left ? -0.5f : 0.5f;
 
-        float fadeDuration = 0.017f;
+        float panDuration = 0.017f;
 
         float elapsedTime = 0f;
 
-        while (elapsedTime < fadeDuration)
+        while (elapsedTime < panDuration)
         {
             elapsedTime += Time.deltaTime;
-            _voiceOverAudioSource.panStereo = Mathf.Lerp(startVolume, targetVolume, elapsedTime / fadeDuration);
+            _voiceOverAudioSource.panStereo = Mathf.Lerp(startPan, targetPan, elapsedTime / panDuration);
             yield return null;
         }
     }
