@@ -115,18 +115,18 @@ public class ChunkBoxDrawing : MonoBehaviour {
         Vector3 tr = Vector3.zero;
         Vector3 br = Vector3.zero;
 
-        var minLineTop = float.NegativeInfinity; // upper is bigger, so this is max for all lines
+        var maxLineTop = float.NegativeInfinity; // upper is bigger, so this is max for all lines
         var minLineBottom = float.PositiveInfinity; // lower is smaller, so this is min for all lines
 
-        TMP_CharacterInfo ci;
+        TMP_CharacterInfo previousCharInfo;
 
         for (int k = 0; k < linkInfo.linkTextLength; k++) {
             var linkIndex = linkInfo.linkTextfirstCharacterIndex + k;
             var currentCi = text.textInfo.characterInfo[linkIndex];
             // Previous character of the link (or the same one at k == 0); its right edge ends a
             // box when the current character has already wrapped to the next line.
-            var lastCiIndex = k > 0 ? linkIndex - 1 : linkIndex;
-            ci = text.textInfo.characterInfo[lastCiIndex];
+            var previousCharIndex = k > 0 ? linkIndex - 1 : linkIndex;
+            previousCharInfo = text.textInfo.characterInfo[previousCharIndex];
 
             var lineNumber = currentCi.lineNumber;
 
@@ -135,7 +135,7 @@ public class ChunkBoxDrawing : MonoBehaviour {
             bool visible = (linkIndex <= text.maxVisibleCharacters && currentCi.lineNumber <= text.maxVisibleLines && !(text.overflowMode == TextOverflowModes.Page && currentCi.pageNumber + 1 != text.pageToDisplay));
 
             // update maximum line height
-            minLineTop = Mathf.Max(minLineTop, currentCi.ascender);
+            maxLineTop = Mathf.Max(maxLineTop, currentCi.ascender);
             minLineBottom = Mathf.Min(minLineBottom, currentCi.descender);
 
             if (!box && visible) {
@@ -150,12 +150,12 @@ public class ChunkBoxDrawing : MonoBehaviour {
 
                     box = false;
 
-                    tl = textTransform.TransformPoint(tl.x, minLineTop, 0);
+                    tl = textTransform.TransformPoint(tl.x, maxLineTop, 0);
                     bl = textTransform.TransformPoint(bl.x, minLineBottom, 0);
-                    tr = textTransform.TransformPoint(currentCi.topRight.x, minLineBottom, 0);
-                    br = textTransform.TransformPoint(currentCi.topRight.x, minLineTop, 0);
+                    br = textTransform.TransformPoint(currentCi.topRight.x, minLineBottom, 0);
+                    tr = textTransform.TransformPoint(currentCi.topRight.x, maxLineTop, 0);
 
-                    CreateBox(bl, tl, br, tr, linkInfo);
+                    CreateBox(bl, tl, tr, br, linkInfo);
 
                     Debug.LogWarning("link has only one char!");
                 }
@@ -165,25 +165,25 @@ public class ChunkBoxDrawing : MonoBehaviour {
                                                            // last character of link
             box = false;
 
-            tl = textTransform.TransformPoint(tl.x, minLineTop, 0);
+            tl = textTransform.TransformPoint(tl.x, maxLineTop, 0);
             bl = textTransform.TransformPoint(bl.x, minLineBottom, 0);
-            tr = textTransform.TransformPoint(currentCi.topRight.x, minLineBottom, 0);
-            br = textTransform.TransformPoint(currentCi.topRight.x, minLineTop, 0);
+            br = textTransform.TransformPoint(currentCi.topRight.x, minLineBottom, 0);
+            tr = textTransform.TransformPoint(currentCi.topRight.x, maxLineTop, 0);
 
-            CreateBox(bl, tl, br, tr, linkInfo);
+            CreateBox(bl, tl, tr, br, linkInfo);
             } else if (box && lineNumber != text.textInfo.characterInfo[linkIndex + 1].lineNumber) {
                 // last character of link in line
                 box = false;
 
-                tl = textTransform.TransformPoint(tl.x, minLineTop, 0);
+                tl = textTransform.TransformPoint(tl.x, maxLineTop, 0);
                 bl = textTransform.TransformPoint(bl.x, minLineBottom, 0);
-                tr = textTransform.TransformPoint(ci.topRight.x, minLineBottom, 0);
-                br = textTransform.TransformPoint(ci.topRight.x, minLineTop, 0);
+                br = textTransform.TransformPoint(previousCharInfo.topRight.x, minLineBottom, 0);
+                tr = textTransform.TransformPoint(previousCharInfo.topRight.x, maxLineTop, 0);
 
-                CreateBox(bl, tl, br, tr, linkInfo);
+                CreateBox(bl, tl, tr, br, linkInfo);
 
                 // Reset so the next line's box height comes only from that line's characters.
-                minLineTop = float.NegativeInfinity;
+                maxLineTop = float.NegativeInfinity;
                 minLineBottom = float.PositiveInfinity;
             }
         }
@@ -197,13 +197,13 @@ public class ChunkBoxDrawing : MonoBehaviour {
         if (documentInParent != null && documentInParent.Length > 0) {
             if (documentInParent[0] is Chat) {
                 // we are inside a chat
-                float k = ResolutionManager.Instance.GetCurrentUIScaling();
+                float uiScale = ResolutionManager.Instance.GetCurrentUIScaling();
                 // For example, a UI scaling of 2 gives 10 units above and to the right, and 6
                 // below.
-                float x = 5.0f * k;
-                tl = new Vector3(tl.x, tl.y + x, tl.z);
-                bl = new Vector3(bl.x, bl.y - 3f * k, bl.z);
-                br = new Vector3(br.x + x, br.y - 3f * k, br.z);
+                float padding = 5.0f * uiScale;
+                tl = new Vector3(tl.x, tl.y + padding, tl.z);
+                bl = new Vector3(bl.x, bl.y - 3f * uiScale, bl.z);
+                br = new Vector3(br.x + padding, br.y - 3f * uiScale, br.z);
             } else {
                 tl = new Vector3(tl.x - 5f, tl.y + 10f, tl.z);
                 bl = new Vector3(bl.x - 5f, bl.y, bl.z);
@@ -221,8 +221,7 @@ public class ChunkBoxDrawing : MonoBehaviour {
             return;
         }
 
-        var conflictingChunks = textDataChunk.HasConflictingDataChunks();
-        if (conflictingChunks) {
+        if (textDataChunk.HasConflictingDataChunks()) {
             chunkBox = Instantiate(ContentImportPrefabs.Instance._chunkBoxConflicting);
         } else {
             chunkBox = Instantiate(ContentImportPrefabs.Instance._chunkBoxNormal);
