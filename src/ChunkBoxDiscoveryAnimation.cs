@@ -12,9 +12,9 @@ public class ChunkBoxDiscoveryAnimation : MonoBehaviour
 
     public RectTransform _rect;
 
-    private Vector2 _origWidth;
+    private Vector2 _origSize;
 
-    private Vector2 _targetVector;
+    private Vector2 _targetSize;
 
     public bool PerformingWidthLerp;
 
@@ -22,7 +22,7 @@ public class ChunkBoxDiscoveryAnimation : MonoBehaviour
 
     private float _rate;
 
-    private float _i;
+    private float _lerpProgress;
 
     private Selectable _selectable;
 
@@ -68,9 +68,9 @@ public class ChunkBoxDiscoveryAnimation : MonoBehaviour
 
     void Initialize()
     {
-        _i = 0;
+        _lerpProgress = 0;
 
-        _origWidth = Rect.sizeDelta;
+        _origSize = Rect.sizeDelta;
         // The box starts collapsed to zero width with its height kept. _reverse = true marks that
         // collapsed state, so a first forward launch passes the direction check.
         Rect.sizeDelta = new Vector2(0, Rect.sizeDelta.y);
@@ -88,7 +88,7 @@ public class ChunkBoxDiscoveryAnimation : MonoBehaviour
         if (PerformingWidthLerp)
         {
             // Disabling mid-animation snaps to the target and finishes the animation.
-            Rect.sizeDelta = _targetVector;
+            Rect.sizeDelta = _targetSize;
             AnimationEnded();
         }
     }
@@ -98,12 +98,12 @@ public class ChunkBoxDiscoveryAnimation : MonoBehaviour
 
         if (PerformingWidthLerp)
         {
-            if (_i < 1)
+            if (_lerpProgress < 1)
             {
-                _i += Time.deltaTime * _rate;
+                _lerpProgress += Time.deltaTime * _rate;
                 // Lerping from the current size with a growing t eases out. It reaches 1 after
                 // _time seconds.
-                Rect.sizeDelta = Vector2.Lerp(Rect.sizeDelta, _targetVector, _i);
+                Rect.sizeDelta = Vector2.Lerp(Rect.sizeDelta, _targetSize, _lerpProgress);
             }
             else
             {
@@ -185,11 +185,11 @@ public class ChunkBoxDiscoveryAnimation : MonoBehaviour
 
         _reverse = reverse;
 
-        _targetVector = reverse ? new Vector2(0, _origWidth.y) : _origWidth;
+        _targetSize = reverse ? new Vector2(0, _origSize.y) : _origSize;
 
         if (!instant)
         {
-            _i = 0;
+            _lerpProgress = 0;
 
             // A random 0.5–1.5 s per box staggers their finish.
             _time = Random.Range(0.5f, 1.5f);
@@ -199,7 +199,7 @@ public class ChunkBoxDiscoveryAnimation : MonoBehaviour
         }
         else
         {
-            Rect.sizeDelta = _targetVector;
+            Rect.sizeDelta = _targetSize;
 
             if (_reverse)
             {
