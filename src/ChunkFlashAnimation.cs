@@ -16,7 +16,7 @@ public class ChunkFlashAnimation : MonoBehaviour
 
     private float _time;
 
-    private float _i;
+    private float _lerpProgress;
 
     private float _rate;
 
@@ -69,16 +69,16 @@ public class ChunkFlashAnimation : MonoBehaviour
 
         if (PerformingLerp)
         {
-            if (_i < 1)
+            if (_lerpProgress < 1)
             {
-                _i += Time.deltaTime * _rate;
-                SetSelectableColorMultiplier(Mathf.Lerp(_selectable.colors.colorMultiplier, _toMultiplier, _i));
+                _lerpProgress += Time.deltaTime * _rate;
+                SetSelectableColorMultiplier(Mathf.Lerp(_selectable.colors.colorMultiplier, _toMultiplier, _lerpProgress));
             }
             else
             {
                 if (!_toFlashDone)
                 {
-                    _i = 0;
+                    _lerpProgress = 0;
 
                     _time = FlashToNormalTime;
                     _rate = 1 / _time;
@@ -87,7 +87,7 @@ public class ChunkFlashAnimation : MonoBehaviour
                 }
                 else
                 {
-                    _i = 0;
+                    _lerpProgress = 0;
                     // The next flash is timed from the end of the fade-back, giving cycles of
                     // about 0.1 + 4 + 3 s.
                     _lastTimeStamp = Time.time;
