@@ -142,9 +142,9 @@ public class Cosmos : MonoBehaviour
     /// </summary>
     private void FlagAlreadyDiscoveredChunksOnUpdatedDocument(string oldDocId, string newDocId) {
         DataChunk[] oldChunks =
-         ((Document) GetDocuments()[oldDocId]).GetComponentsInChildren<DataChunk>(true);
+         GetDocuments()[oldDocId].GetComponentsInChildren<DataChunk>(true);
         DataChunk[] newChunks =
-         ((Document) GetDocuments()[newDocId]).GetComponentsInChildren<DataChunk>(true);
+         GetDocuments()[newDocId].GetComponentsInChildren<DataChunk>(true);
 
         for(int i = 0; i < oldChunks.Length; i++) {
             DataChunk oldChunk = oldChunks[i];
@@ -248,29 +248,29 @@ public class Cosmos : MonoBehaviour
         Debug.Log("Cosmos: Adding a person with id '" + text.Id + "'.");
         try
         {
-            ChangeableTextData allChunks;
+            ChangeableTextData allTexts;
             // Several ChangeableText components can share one id; a null slot in the list is
             // reused before the list grows, so the list keeps its length when a destroyed text is
             // replaced.
-            if (_changeableTexts.TryGetValue(text.Id, out allChunks))
+            if (_changeableTexts.TryGetValue(text.Id, out allTexts))
             {
-                for (int i = 0; i < allChunks._texts.Count; i++)
+                for (int i = 0; i < allTexts._texts.Count; i++)
                 {
-                    if (allChunks._texts[i] == null)
+                    if (allTexts._texts[i] == null)
                     {
-                        allChunks._texts[i] = text;
+                        allTexts._texts[i] = text;
                         return;
                     }
                 }
                 // only if there is no currently null object
-                allChunks._texts.Add(text);
+                allTexts._texts.Add(text);
             }
             else
             {
-                allChunks = new ChangeableTextData();
-                allChunks._texts = new List<ChangeableText>();
-                allChunks._texts.Add(text);
-                _changeableTexts.Add(text.Id, allChunks); 
+                allTexts = new ChangeableTextData();
+                allTexts._texts = new List<ChangeableText>();
+                allTexts._texts.Add(text);
+                _changeableTexts.Add(text.Id, allTexts); 
             }
         }
         catch (ArgumentNullException)
@@ -990,10 +990,10 @@ public class Cosmos : MonoBehaviour
 	
     public List<ChangeableText> GetChangeableText(string id)
     {
-        ChangeableTextData chunks = null;
+        ChangeableTextData textData = null;
         try
         {
-            if (!_changeableTexts.TryGetValue(id, out chunks))
+            if (!_changeableTexts.TryGetValue(id, out textData))
             {
                 Debug.LogWarning("Cosmos: Couldn't find a ChangeableText with id: " + id);
                 return null;
@@ -1005,7 +1005,7 @@ public class Cosmos : MonoBehaviour
             return null;
         }
 		
-		return chunks._texts;
+		return textData._texts;
     }
 
     private DictionaryStringInsiderDocument GetInsiderDocuments(GameLanguage.Type language)
