@@ -186,15 +186,15 @@ public abstract class DataChunk : MonoBehaviour, IBeginDragHandler, IEndDragHand
 		SetDocument();
 
 		NewDataChunkState unlockState = null;
-		int unlockBookmarkIndex = -1;
-		if (Cosmos.GetInstance().IsChunkUnlockRequested(_id, out unlockState, out unlockBookmarkIndex))
+		int unlockRequestedAtFlowIndex = -1;
+		if (Cosmos.GetInstance().IsChunkUnlockRequested(_id, out unlockState, out unlockRequestedAtFlowIndex))
 		{
 			Debug.Log("unlock was requested, unlocking chunk with id: " + _id);
 			Unlock(unlockState);
-			// If the chunk was unlocked by a bookmark other than the current flow index and was
-			// never submitted, it is shown as expired and inserted. Passing true to
+			// If the unlock was requested at a flow index other than the current one and the chunk
+			// was never submitted, it is shown as expired and inserted. Passing true to
 			// MarkChunkInserted also drops it from the ignored count.
-			if (unlockBookmarkIndex != FlowFSMController.GetInstance().CurrentFlowIndex && !WasSubmitted)
+			if (unlockRequestedAtFlowIndex != FlowFSMController.GetInstance().CurrentFlowIndex && !WasSubmitted)
 			{
 				HasExpired = true;
 				MarkChunkInserted(true);
@@ -634,10 +634,10 @@ public abstract class DataChunk : MonoBehaviour, IBeginDragHandler, IEndDragHand
 			{
 				for (int j = 0; j < conflictingChunks.Count; ++j)
 				{
-					DataChunk ct = conflictingChunks[j];
-					if (ct != null && ct.WasDiscovered)
+					DataChunk conflictingChunk = conflictingChunks[j];
+					if (conflictingChunk != null && conflictingChunk.WasDiscovered)
 					{
-						Debug.LogError("conflicting chunk: " + ct + ", chunk.WasDiscovered: " + ct.WasDiscovered + ", chunk.Document.IsReachableByBookmarks(): " + ct.Document.IsReachableByBookmarks());
+						Debug.LogError("conflicting chunk: " + conflictingChunk + ", chunk.WasDiscovered: " + conflictingChunk.WasDiscovered + ", chunk.Document.IsReachableByBookmarks(): " + conflictingChunk.Document.IsReachableByBookmarks());
 						return true;
 					}
 				}
