@@ -38,26 +38,26 @@ public class DataChunkDropSlot : MonoBehaviour, IDropHandler, IPointerEnterHandl
 
     public void OnDrop(PointerEventData eventData)
     {
-        DragChunkTool draggedChunk;
+        DragChunkTool dragTool;
         GameObject pointerDrag;
         // A selected object means the event came from the drag tool's child, so the tool is looked
         // up on its parent. Otherwise it sits on pointerDrag itself.
         if (eventData.selectedObject != null)
         {
             pointerDrag = eventData.selectedObject;
-            draggedChunk = pointerDrag.transform.parent.GetComponent<DragChunkTool>();
+            dragTool = pointerDrag.transform.parent.GetComponent<DragChunkTool>();
         }
         else
         {
             pointerDrag = eventData.pointerDrag;
-            draggedChunk = pointerDrag.transform.GetComponent<DragChunkTool>();
+            dragTool = pointerDrag.transform.GetComponent<DragChunkTool>();
         }
-        if (draggedChunk == null)
+        if (dragTool == null)
         {
             Debug.LogWarning("draggedChunk is null.");
             return;
         }
         
-        string dataChunkId = draggedChunk.DataChunkDragged.Id;
+        string dataChunkId = dragTool.DataChunkDragged.Id;
     }
 }
