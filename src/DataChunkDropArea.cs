@@ -59,9 +59,9 @@ using Orwell.Applications;
             }
         }
 
-        private bool IsCorrectDropArea(DragChunkTool chunk)
+        private bool IsCorrectDropArea(DragChunkTool dragTool)
         {
-            if (chunk == null)
+            if (dragTool == null)
             {                
                 return false;
             }
