@@ -116,10 +116,10 @@ public class DocumentPlayerNameReplacer : MonoBehaviour
         if (player != null)
         {
             // -1 means no portrait index, and then no Portrait data is added.
-            var profileNumber = _saveGame != null ? _saveGame.PlayerPortrait : -1;
-            if (profileNumber != -1)
+            var portraitIndex = _saveGame != null ? _saveGame.PlayerPortrait : -1;
+            if (portraitIndex != -1)
             {
-                player.AddData(Person.BaseData.Portrait, profileNumber.ToString());
+                player.AddData(Person.BaseData.Portrait, portraitIndex.ToString());
             }
 
             if (_saveGame != null && Orwell.Saving.SaveGameManager.HasCustomPortrait(_saveGame))
