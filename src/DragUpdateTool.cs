@@ -66,7 +66,7 @@ public class DragUpdateTool : DragTool, IDataChunkDragHandler {
 		IDataChunkDragHandler dragHandler = GetDragHandler ();
 		if (dragHandler.CanBeginDrag ())
 		{				
-			bool tooltService;
+			bool showTooltip;
 
 			if (ApplicationManager.GetInstance ().IsOpened (ApplicationManager.Influencer) ) {
 				// No drag starts while the influencer is uploading, and no icon is created.
@@ -83,15 +83,15 @@ public class DragUpdateTool : DragTool, IDataChunkDragHandler {
 				ApplicationManager.Influencer.GetPresenter ().ReadyAnimation.LaunchSizeAnimation (false, false);				
 				m_DraggingIcon = GameObject.Instantiate (_dragInfluencerIconPrefab);
 
-				tooltService = false;
+				showTooltip = false;
 			}
 			else {
 				m_DraggingIcon = GameObject.Instantiate (_dragIconPrefab);
-				tooltService = true;
+				showTooltip = true;
 			}
 
 			BeginDrag (eventData);
-			ShowDropUI (true, tooltService);
+			ShowDropUI (true, showTooltip);
 
 			// Reset after ShowDropUI so a slot can only mark the drop during this drag.
 			DroppedOntoSlot = false;
@@ -122,37 +122,37 @@ public class DragUpdateTool : DragTool, IDataChunkDragHandler {
 
 	private void HighlightActiveDrops(bool b)
 	{	
-		int diff = _maskPool.Count;
+		int poolSize = _maskPool.Count;
 
 		if (b) {
 			var images = UpdateDrop.GetActiveDropImages ();
 
-			RectTransform rt, go;
+			RectTransform dropRect, mask;
 
 			int activeCount = images.Count;
 			// Grows the pool only; a zero or negative difference makes the loop run zero times,
 			// and masks are never removed.
-			CreateMaskObjects (activeCount - diff);
+			CreateMaskObjects (activeCount - poolSize);
 
 
 			for (int i = 0; i < activeCount; i++) {
 				
-				go = _maskPool [i];
-				rt =  images[i].transform as RectTransform;
+				mask = _maskPool [i];
+				dropRect =  images[i].transform as RectTransform;
 
 				// Offsets by -5, +5 and grows by 20 on each axis; for a 100x40 drop this gives a
 				// 120x60 mask.
-				go.position = new Vector2( rt.position.x - 5, rt.position.y + 5);
-				go.sizeDelta = new Vector2( rt.sizeDelta.x + 20, rt.sizeDelta.y + 20);
-				go.transform.localScale = rt.localScale ;
+				mask.position = new Vector2( dropRect.position.x - 5, dropRect.position.y + 5);
+				mask.sizeDelta = new Vector2( dropRect.sizeDelta.x + 20, dropRect.sizeDelta.y + 20);
+				mask.transform.localScale = dropRect.localScale ;
 
-				go.GetComponent<Image> ().enabled = true;
+				mask.GetComponent<Image> ().enabled = true;
 			}
 
 
 		} else {
 			// Hides every pooled mask, including ones left over from a larger earlier highlight.
-			for (int i = 0; i < diff; i++) {
+			for (int i = 0; i < poolSize; i++) {
 				_maskPool [i].GetComponent<Image> ().enabled = false;
 			} 
 		}
