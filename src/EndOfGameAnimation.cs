@@ -75,8 +75,7 @@ public class EndOfGameAnimation : MonoBehaviour {
     private void Start()
     {
         mAudioSource = GetComponent<AudioSource>();
-        AudioSource audioSource = mAudioSource;
-        if(audioSource == null)
+        if(mAudioSource == null)
         {
             Debug.LogError(this.ToString() + ": Please attach an audio source.");
         }
@@ -161,8 +160,8 @@ public class EndOfGameAnimation : MonoBehaviour {
         SetVolume();
 
         // White with zero alpha, so fades lerp only the alpha and do not pass through grey.
-        Color clear = Color.white;
-        clear.a = 0;
+        Color transparentWhite = Color.white;
+        transparentWhite.a = 0;
 
         StartCoroutine(PlaySound(EndMusic, 0.0f, false));
         CursorController.GetInstance().ShowCursor(false);
@@ -187,7 +186,7 @@ public class EndOfGameAnimation : MonoBehaviour {
         yield return new WaitForSeconds(7.0f);
         OrwellLogo.SetActive(false);
         OrwellLogoStatic.SetActive(true);
-        StartCoroutine(FadeImage(Color.white, clear, OrwellLogoStatic.GetComponent<Image>(), 0.3f));
+        StartCoroutine(FadeImage(Color.white, transparentWhite, OrwellLogoStatic.GetComponent<Image>(), 0.3f));
 
 
         // Skipping becomes possible only once the static logo is showing; before this point Escape
@@ -195,24 +194,24 @@ public class EndOfGameAnimation : MonoBehaviour {
         mCreditsSkipable = true;
         yield return new WaitForSeconds(0.5f);
         BWBackgroundImage.gameObject.SetActive(true);
-        StartCoroutine(FadeImage(clear, Color.white, BWBackgroundImage, 1.75f,
+        StartCoroutine(FadeImage(transparentWhite, Color.white, BWBackgroundImage, 1.75f,
                                  true));
         yield return new WaitForSeconds(1.7f);
 
         OSLogo.SetActive(true);
-        StartCoroutine(FadeImage(clear, Color.white, OSLogo.GetComponent<Image>(), 0.3f));
+        StartCoroutine(FadeImage(transparentWhite, Color.white, OSLogo.GetComponent<Image>(), 0.3f));
         yield return new WaitForSeconds(6.0f);
-        StartCoroutine(FadeImage(Color.white, clear, OSLogo.GetComponent<Image>(), 0.3f));
+        StartCoroutine(FadeImage(Color.white, transparentWhite, OSLogo.GetComponent<Image>(), 0.3f));
 
         yield return new WaitForSeconds(0.72f);
         SALogo.SetActive(true);
-        StartCoroutine(FadeImage(clear, Color.white, SALogo.GetComponent<Image>(), 0.3f));
+        StartCoroutine(FadeImage(transparentWhite, Color.white, SALogo.GetComponent<Image>(), 0.3f));
         yield return new WaitForSeconds(3.0f);
         Credits.SetActive(true);
 
         StartCoroutine(MoveCredits());
         yield return new WaitForSeconds(2.7f);
-        StartCoroutine(FadeImage(Color.white, clear, SALogo.GetComponent<Image>(), 0.3f));
+        StartCoroutine(FadeImage(Color.white, transparentWhite, SALogo.GetComponent<Image>(), 0.3f));
 
         // The credits are expected to be built so that child 0 is the last entry to scroll into
         // view.
@@ -454,7 +453,7 @@ public class EndOfGameAnimation : MonoBehaviour {
     /// The document is opened without the delay whenever delaySeconds is not positive; the offset
     /// below is added each time, assuming the document content is a new object.
     /// </summary>
-    private System.Collections.IEnumerator OpenWebsiteFromSequence(int imageIndex, float delaySeconds = -1)
+    private System.Collections.IEnumerator OpenWebsiteFromSequence(int sequenceIndex, float delaySeconds = -1)
     {
         if (delaySeconds > 0)
         {
@@ -462,9 +461,9 @@ public class EndOfGameAnimation : MonoBehaviour {
         }
         Orwell.Applications.ApplicationManager.GetInstance().OpenApplication(Orwell.Applications.App.AppType.Reader);
 
-        if (_websiteInSequence != null && _websiteInSequence.Count > imageIndex)
+        if (_websiteInSequence != null && _websiteInSequence.Count > sequenceIndex)
         {
-            Orwell.Applications.ApplicationManager.Reader.OpenDocument(_websiteInSequence[imageIndex], true);
+            Orwell.Applications.ApplicationManager.Reader.OpenDocument(_websiteInSequence[sequenceIndex], true);
             Orwell.Applications.ApplicationManager.Reader.ClearHistory();
         }
         else
