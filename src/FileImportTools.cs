@@ -635,7 +635,7 @@ public static class FileImportTools
     /// </summary>
     public static void PopulateDropSlotContent(DropSlotParagraph slot, GameObject websiteGO, ref GameObject additionalObjectsContainer, bool addFlowLayout, bool useDummies)
     {
-        Transform go = websiteGO.transform.Find(slot.DropSlotId);
+        Transform slotTransform = websiteGO.transform.Find(slot.DropSlotId);
         Transform errorLabel = websiteGO.transform.Find("txt_error_" + slot.DropSlotId);
         // The reference font is taken from the parent of the page, not the page itself. When none
         // is found, the defaults are black at 40.
@@ -657,10 +657,10 @@ public static class FileImportTools
             fontSize = 40f;
         }
 
-        GameObject indexerChild;
-        if (go != null)
+        GameObject slotObject;
+        if (slotTransform != null)
         {
-            indexerChild = go.gameObject;
+            slotObject = slotTransform.gameObject;
         }
         else if (useDummies)
         {
@@ -672,18 +672,18 @@ public static class FileImportTools
                 float y = GetSmallestYInChildren(websiteGO.transform) - 120.0f; // default margin for upper text
                 additionalObjectsContainer = CreateElementContainer("no txt_ label found", websiteGO, new Vector3(0, y, 0), READER_UI_DIMENSION_X);
             }
-            indexerChild = CreateDummyImage(slot.DropSlotId, additionalObjectsContainer);
+            slotObject = CreateDummyImage(slot.DropSlotId, additionalObjectsContainer);
         }
         else
         {
             return;
         }
 
-        AddDropSlot(indexerChild, font, fontSize, drawColor, errorLabel, slot.DropSlotId);
+        AddDropSlot(slotObject, font, fontSize, drawColor, errorLabel, slot.DropSlotId);
 
         if (addFlowLayout)
         {
-            AddVerticalFloatLayoutTools(indexerChild);
+            AddVerticalFloatLayoutTools(slotObject);
         }
     }
 
@@ -692,11 +692,11 @@ public static class FileImportTools
     /// </summary>
     public static void PopulateImageContent(ImageParagraph image, GameObject websiteGO, ref GameObject additionalObjectsContainer, bool addFlowLayout, bool useDummies, bool createChunksAndLinks)
     {
-        Transform go = websiteGO.transform.Find(image.ImageId);
+        Transform imageTransform = websiteGO.transform.Find(image.ImageId);
         GameObject imgObj;
-        if (go != null)
+        if (imageTransform != null)
         {
-            imgObj = go.gameObject;
+            imgObj = imageTransform.gameObject;
         }
         else if (useDummies)
         {
