@@ -197,9 +197,9 @@ public class FlowFSMController : MonoBehaviour {
 		
 		// While replaying a savegame, expiry and version saving are skipped, because the save
 		// already holds that state.
-		var overwriteSaveGame = SaveGameManager.Instance.UpdatingGameFromSaveGame;
+		var replayingSaveGame = SaveGameManager.Instance.UpdatingGameFromSaveGame;
 		// Disable all datachunks of the last flow, since they have now expired.
-		if(!overwriteSaveGame)
+		if(!replayingSaveGame)
 		{
 		    // Runs before the index increment, so it expires the chunks of the flow that just
 		    // ended; on the first call the index is -1 and nothing happens.
@@ -210,7 +210,7 @@ public class FlowFSMController : MonoBehaviour {
 		
 		// Checked after the increment, so it guards the Flows lookup against running past the last
 		// configured flow.
-		if(!overwriteSaveGame && NotAllFlowsDone())
+		if(!replayingSaveGame && NotAllFlowsDone())
 		{
 			FlowOptions Flow = Flows[_currentFlowIndex];
 
