@@ -21,9 +21,7 @@ public static class FlowObjectUtility
         string currentProductPath = ProductManager.CurrentProduct.ResourcesPath;
         // Joins with "/" so the result is the product's resources path followed by
         // "/Resources/Flows/".
-        string productFlowPath = currentProductPath + "/" + FLOWS_FOLDER;
-
-        return productFlowPath;
+        return currentProductPath + "/" + FLOWS_FOLDER;
     }
 
     //Logs/
@@ -31,9 +29,7 @@ public static class FlowObjectUtility
     {        
         string currentProductFlowPath = GetCurrentProductFlowPath();
         // FLOWS_FOLDER already ends in "/", so the log path ends in "Resources/Flows/Logs".
-        string productLogPath = currentProductFlowPath + IMPORT_LOG_FOLDER;
-
-        return productLogPath;
+        return currentProductFlowPath + IMPORT_LOG_FOLDER;
     }
     
     public static T CreateFlowStateAsset<T>(string name, string folderName) where T: FlowState
