@@ -218,7 +218,7 @@ public class FlowTraversalHelper
 		_traveller.NextAndUpdate(_scope[i], _traversalFlags);
 		// The scope is rebuilt after each move, so any index i is only valid for the current node.
 		_scope.Clear();
-		_traveller.GetTargets(_scope as List<Access.Interop.Native.Reference>);
+		_traveller.GetTargets(_scope);
 		
 		return lastId;
 	}
