@@ -51,8 +51,8 @@ public class ForceDirectedGraphRenderer : AbstractRenderer
 		float length = Mathf.Sqrt((Mathf.Abs(iPos2.y - iPos1.y) * Mathf.Abs(iPos2.y - iPos1.y)) + (Mathf.Abs(iPos2.x - iPos1.x) * Mathf.Abs(iPos2.x - iPos1.x)));
 		rt.sizeDelta = new Vector2(length, 10);
 
-		float ratio = Mathf.Atan2((iPos2.y - iPos1.y), (iPos2.x - iPos1.x)) * 180 / Mathf.PI;
-		rt.eulerAngles = new Vector3(0, 0, ratio);
+		float angleDegrees = Mathf.Atan2((iPos2.y - iPos1.y), (iPos2.x - iPos1.x)) * 180 / Mathf.PI;
+		rt.eulerAngles = new Vector3(0, 0, angleDegrees);
 	}
 	
 	protected override void drawNode(Node iNode, AbstractVector iPos)
