@@ -14,7 +14,7 @@ public class ImageDiscoveryAnimation : MonoBehaviour
 
     private float _time;
     private float _rate;
-    private float _i;
+    private float _lerpProgress;
 
     private bool _firstLerpDone;
     private bool _secondLerpDone;
@@ -25,18 +25,18 @@ public class ImageDiscoveryAnimation : MonoBehaviour
     {
         if (PerformingSizeLerp)
         {
-            if (_i < 1)
+            if (_lerpProgress < 1)
             {
-                _i += Time.deltaTime * _rate;
-                // Lerps from the current size each frame with a rising i. This eases toward
-                // _lerpSize and lands on it once i reaches 1.
-                transform.GetComponent<RectTransform>().sizeDelta = Vector2.Lerp(transform.GetComponent<RectTransform>().sizeDelta, _lerpSize, _i);
+                _lerpProgress += Time.deltaTime * _rate;
+                // Lerps from the current size each frame with a rising _lerpProgress. This eases toward
+                // _lerpSize and lands on it once _lerpProgress reaches 1.
+                transform.GetComponent<RectTransform>().sizeDelta = Vector2.Lerp(transform.GetComponent<RectTransform>().sizeDelta, _lerpSize, _lerpProgress);
             }
             else
             {
                 if (!_firstLerpDone)
                 {
-                    _i = 0.0f;
+                    _lerpProgress = 0.0f;
                     _lerpSize = _origSize;
 
                     _time = SecondLerpTime;
@@ -70,7 +70,7 @@ public class ImageDiscoveryAnimation : MonoBehaviour
         _lerpSize = _firstSize;
         transform.GetComponent<RectTransform>().sizeDelta = _imageSize;
 
-        _i = 0.0f;
+        _lerpProgress = 0.0f;
         _firstLerpDone = false;
         
         PerformingSizeLerp = true;
