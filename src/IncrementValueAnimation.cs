@@ -68,15 +68,15 @@ public class IncrementValueAnimation : MonoBehaviour {
         // by 1. Each wait is TimeBetweenNumbers divided by the remaining gap, so steps get slower
         // near the end. For example, going from 0 to 100, the value steps by 8 up to 96; the gap
         // of 4 is within 10, so it then counts 97 to 100.
-        bool mSetEndValues = false;
-        bool mTimeWasPaused = false;
+        bool countingByOnes = false;
+        bool timeWasPaused = false;
         float timePaused = 0;
         float timeUnpaused = 0;
         float totalTimePaused = 0;
         while (CurrentValue < TotalValue) {
-            if (UploadTimeDimension.Pause && !mTimeWasPaused) {
+            if (UploadTimeDimension.Pause && !timeWasPaused) {
                 timePaused = Time.time;
-                mTimeWasPaused = true;
+                timeWasPaused = true;
             }
 
             // Counting stops while UploadTimeDimension.Pause is set. totalTimePaused is only
@@ -84,13 +84,13 @@ public class IncrementValueAnimation : MonoBehaviour {
             while (UploadTimeDimension.Pause)
                 yield return null;
 
-            if (!UploadTimeDimension.Pause && mTimeWasPaused) {
+            if (!UploadTimeDimension.Pause && timeWasPaused) {
                 timeUnpaused = Time.time;
                 totalTimePaused += timeUnpaused - timePaused;
-                mTimeWasPaused = false;
+                timeWasPaused = false;
             }
 
-            if (!mSetEndValues)
+            if (!countingByOnes)
                 CurrentValue = Mathf.Min(CurrentValue + 8, TotalValue);
             else
                 CurrentValue += 1;
@@ -99,7 +99,7 @@ public class IncrementValueAnimation : MonoBehaviour {
 
             int diff = TotalValue - CurrentValue;
             if (diff <= TotalValue * 0.1f)
-                mSetEndValues = true;
+                countingByOnes = true;
 
             float wait = TimeBetweenNumbers / (diff <= 0 ? 1 : diff);
             yield return new WaitForSeconds(wait);
