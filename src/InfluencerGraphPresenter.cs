@@ -232,7 +232,7 @@ public class InfluencerGraphPresenter : MonoBehaviour
 
 	public IEnumerator DrawExtendingGraphEdgeRoutine(int minuteDuration, long influencerGraphDocumentNodeId, string targetDocumentId)
 	{
-		var node = _extendedEdgeCount;
+		var nodeIndex = _extendedEdgeCount;
 
 		// save all reparent line object for creation animation
 		_lineMaskObjects = new List<Transform>();
@@ -243,27 +243,27 @@ public class InfluencerGraphPresenter : MonoBehaviour
 		_extendedEdgeCount++;
 
 		Debug.LogError("DrawExtendingGraphEdge: " + minuteDuration + ", influencerGraphDocumentNodeId: " + influencerGraphDocumentNodeId);
-		Debug.LogError("animating line: " + _centerNodeEdges[node].gameObject.name);
+		Debug.LogError("animating line: " + _centerNodeEdges[nodeIndex].gameObject.name);
 		var duration = GetRealTimeDuration(minuteDuration) / 2;
 		
 		// first tier one node
 		yield return StartCoroutine(
 			ExtendLineAnimation(
-				_edges[node][0].transform as RectTransform, 
+				_edges[nodeIndex][0].transform as RectTransform, 
 				duration,
-				Nodes[node].Data.obj, 
+				Nodes[nodeIndex].Data.obj, 
 				false
 			)
 		);
 
 		// all subnodes of the tier 1 node
-		for (int i = 1; i < _edges[node].Count; i++)
+		for (int i = 1; i < _edges[nodeIndex].Count; i++)
 		{
 			yield return StartCoroutine(
 				ExtendLineAnimation(
-					_edges[node][i].transform as RectTransform, 
+					_edges[nodeIndex][i].transform as RectTransform, 
 					duration,
-					_subnodes[node][i - 1], 
+					_subnodes[nodeIndex][i - 1], 
 					false
 				)
 			);
@@ -274,7 +274,7 @@ public class InfluencerGraphPresenter : MonoBehaviour
 	{
 		// The edge index is read before _extendedEdgeCount is incremented, so each started routine
 		// claims the next tier-1 node in creation order.
-		var node = _extendedEdgeCount;
+		var nodeIndex = _extendedEdgeCount;
 
 		// save all reparent line object for creation animation
 		_lineMaskObjects = new List<Transform>();
@@ -294,13 +294,13 @@ public class InfluencerGraphPresenter : MonoBehaviour
 		if (_extendingLineAnimations == null)
 			_extendingLineAnimations = new List<Coroutine>();
 
-        // Nodes[node] lines up with _edges[node] only because each tier-1 node is added to Nodes
-        // in the same loop step that fills _edges[node].
+        // Nodes[nodeIndex] lines up with _edges[nodeIndex] only because each tier-1 node is added to Nodes
+        // in the same loop step that fills _edges[nodeIndex].
         Coroutine animationRoutine = StartCoroutine(
 			ExtendLineAnimation(
-				_edges[node][0].transform as RectTransform, 
+				_edges[nodeIndex][0].transform as RectTransform, 
 				duration,
-				Nodes[node].Data.obj, 
+				Nodes[nodeIndex].Data.obj, 
 				false
 			)
 		);
@@ -309,10 +309,10 @@ public class InfluencerGraphPresenter : MonoBehaviour
         yield return animationRoutine;
 
         // start number animation
-        Nodes[node].Data.obj.GetComponent<InfluencerNewsWebsiteNode>().StartAnimation();
+        Nodes[nodeIndex].Data.obj.GetComponent<InfluencerNewsWebsiteNode>().StartAnimation();
 
 		// all subnodes of the tier 1 node
-		for (int i = 1; i < _edges[node].Count; i++)
+		for (int i = 1; i < _edges[nodeIndex].Count; i++)
 		{
             minuteDuration = Random.Range(10, 96);
 
@@ -320,9 +320,9 @@ public class InfluencerGraphPresenter : MonoBehaviour
 
             animationRoutine = StartCoroutine(
 				ExtendLineAnimation(
-					_edges[node][i].transform as RectTransform,
+					_edges[nodeIndex][i].transform as RectTransform,
 					duration,
-					_subnodes[node][i-1],
+					_subnodes[nodeIndex][i-1],
 					false
 				)
 			);
@@ -331,7 +331,7 @@ public class InfluencerGraphPresenter : MonoBehaviour
             yield return animationRoutine;
 
             // start number animation
-            _subnodes[node][i-1].GetComponent<InfluencerNewsWebsiteNode>().StartAnimation();
+            _subnodes[nodeIndex][i-1].GetComponent<InfluencerNewsWebsiteNode>().StartAnimation();
 		}
 	}
 
@@ -464,8 +464,8 @@ public class InfluencerGraphPresenter : MonoBehaviour
 		Node subNode = mGraph.CreateNode(data);
 		subNode.Pinned = true;
 
-		var subEdgePrefab = Instantiate(EdgePrefab, NodeParent);
-		subEdgePrefab.transform.SetAsFirstSibling();
+		var subEdge = Instantiate(EdgePrefab, NodeParent);
+		subEdge.transform.SetAsFirstSibling();
 
 		// connectedToNode indexes Nodes, which lines up with tier-1 index i only while the hub is
 		// kept out of Nodes.
@@ -473,29 +473,29 @@ public class InfluencerGraphPresenter : MonoBehaviour
 		
 		_subnodes[connectedToNode].Add(subNodeObj.gameObject);
 
-		Edges.Add(edgeToSubNode, subEdgePrefab);
+		Edges.Add(edgeToSubNode, subEdge);
 		// Pinned during setup so the physics does not move the node before its edge exists.
 		subNode.Pinned = false;
 
-		return subEdgePrefab;
+		return subEdge;
 	}
 
 	private GameObject CreateNode(WebsiteNodeType nodeType, string documentId = "", bool subNode = false)
 	{
 		// create node and set initial position to base node
-		InfluencerNewsWebsiteNode nodePrefab;
+		InfluencerNewsWebsiteNode nodeObject;
 
 		if (nodeType != WebsiteNodeType.Social)
-			nodePrefab = Instantiate(WebsiteNodePrefab, NodeParent);
+			nodeObject = Instantiate(WebsiteNodePrefab, NodeParent);
 		else
-			nodePrefab = Instantiate(SocialNodePrefab, NodeParent);
+			nodeObject = Instantiate(SocialNodePrefab, NodeParent);
 		
-		nodePrefab.transform.SetAsFirstSibling();
+		nodeObject.transform.SetAsFirstSibling();
 
-		nodePrefab.transform.localPosition = Vector3.zero;
+		nodeObject.transform.localPosition = Vector3.zero;
 
 		NodeData data = new NodeData() { 
-			obj = nodePrefab.gameObject,
+			obj = nodeObject.gameObject,
 			initialPostion = new FDGVector3(0, 0, 0),
 			mass = (Nodes.Count == 0) ? 7 : 1
 		};
@@ -503,17 +503,17 @@ public class InfluencerGraphPresenter : MonoBehaviour
 		Node node = mGraph.CreateNode(data);
 		node.Pinned = true;
 
-		GameObject edgePrefab = Instantiate(EdgePrefab, NodeParent);
-		edgePrefab.transform.SetAsFirstSibling();
+		GameObject edgeObject = Instantiate(EdgePrefab, NodeParent);
+		edgeObject.transform.SetAsFirstSibling();
 
-		_centerNodeEdges.Add(edgePrefab);
+		_centerNodeEdges.Add(edgeObject);
 
-		GameObject subEdgePrefab = null;
+		GameObject subEdgeObject = null;
 		
 		switch (nodeType)
 		{
 			case WebsiteNodeType.Blabber:
-				nodePrefab.GetComponent<Image>().sprite = BlabberSprite;
+				nodeObject.GetComponent<Image>().sprite = BlabberSprite;
 
 				break;
 
@@ -534,24 +534,24 @@ public class InfluencerGraphPresenter : MonoBehaviour
 		if (!subNode && !string.IsNullOrEmpty(documentId))
 		{
 			// this is a document node - set the document link id
-			nodePrefab.gameObject.SetActive(false);
+			nodeObject.gameObject.SetActive(false);
 
-			var documentLink = nodePrefab.GetComponent<DocumentImageButtonLink>();
+			var documentLink = nodeObject.GetComponent<DocumentImageButtonLink>();
 			documentLink._documentLinkId = documentId;
 
 			// make sure the link is enabled - do not remove this - the documentlink does not activate itself on canvas activation
-			nodePrefab.gameObject.SetActive(true);
+			nodeObject.gameObject.SetActive(true);
 		}
 
 		Nodes.Add(node);
-		Edges.Add(edge, edgePrefab);
+		Edges.Add(edge, edgeObject);
 
 		if (edgeToSubNode != null)
-			Edges.Add(edgeToSubNode, subEdgePrefab);
+			Edges.Add(edgeToSubNode, subEdgeObject);
 
 		node.Pinned = false;
 
-		return edgePrefab;
+		return edgeObject;
 	}
 
 	private void UpdatePhysicsValues()
