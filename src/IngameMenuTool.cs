@@ -113,7 +113,7 @@ public class IngameMenuTool : MonoBehaviour
 		if(show)
 		{
 			bool debriefingOpen = ApplicationManager.LogoutTool.DebriefingCurrentlyOpen;
-			bool logoutIsRunning = FlowFSMController.GetInstance().IsLoading;
+			bool flowIsLoading = FlowFSMController.GetInstance().IsLoading;
 			bool modalOpen = ApplicationManager.CommentaryTool.IsModalWindowOpened();
 			bool popUpOpen = MenuPopUp.Instance.IsPopUpActive;
 			bool fadingToNextDay = ApplicationManager.LogoutTool.FadingToNextDay;
@@ -121,7 +121,7 @@ public class IngameMenuTool : MonoBehaviour
 			// Opening is refused while any other full-screen flow owns input (debriefing, loading,
 			// modal, pop-up, day fade, save restore, cutscene); closing is never blocked, so ESC
 			// can always dismiss the menu.
-			if(debriefingOpen || logoutIsRunning || modalOpen || popUpOpen || fadingToNextDay || SaveGameManager.Instance.UpdatingGameFromSaveGame || ingameCutsceneIsRunning){
+			if(debriefingOpen || flowIsLoading || modalOpen || popUpOpen || fadingToNextDay || SaveGameManager.Instance.UpdatingGameFromSaveGame || ingameCutsceneIsRunning){
 				return;
 			}
 		}
@@ -221,7 +221,7 @@ public class IngameMenuTool : MonoBehaviour
 	/// </summary>
 	private ObjectiveIngameMenuEntry CreateNewObjective(string headerText, string objectiveText, string personId)
 	{
-		GameObject go = (GameObject) GameObject.Instantiate(ContentImportPrefabs.Instance._newObjectiveIngameMenuEntry);
+		GameObject go = GameObject.Instantiate(ContentImportPrefabs.Instance._newObjectiveIngameMenuEntry);
 		// Takes the first entry component, searching inactive children too, so the prefab may keep
 		// it on a disabled child.
 		ObjectiveIngameMenuEntry newEntry = go.GetComponentsInChildren<ObjectiveIngameMenuEntry>(true)[0];
@@ -249,7 +249,7 @@ public class IngameMenuTool : MonoBehaviour
 	/// </summary>
 	private ObjectiveIngameMenuEntry CreateCompletedObjective(string headerText, string objectiveText, Sprite personPortrait, string personId)
 	{
-		GameObject go = (GameObject) GameObject.Instantiate(ContentImportPrefabs.Instance._completedObjectiveIngameMenuEntry);
+		GameObject go = GameObject.Instantiate(ContentImportPrefabs.Instance._completedObjectiveIngameMenuEntry);
 		ObjectiveIngameMenuEntry newEntry = go.GetComponentsInChildren<ObjectiveIngameMenuEntry>(true)[0];
 		
 		newEntry._objectiveHeaderLabel.text = headerText;
