@@ -34,8 +34,8 @@ public class InsiderDocumentBookmark : Bookmark
     {
         // Only the part after the first colon is saved as the document id. If there is no colon,
         // IndexOf returns -1, so Substring(0) keeps the whole link id.
-        int documentLinkIndex = _link._documentLinkId.IndexOf(":");
-        string documentId = _link._documentLinkId.Substring(documentLinkIndex + 1);
+        int colonIndex = _link._documentLinkId.IndexOf(":");
+        string documentId = _link._documentLinkId.Substring(colonIndex + 1);
         SaveGameManager.Instance.UpdateSessionBookmarkVisitedState(documentId, App.AppType.Insider, true);
     }
 
