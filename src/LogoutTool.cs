@@ -152,9 +152,9 @@ public class LogoutTool : MonoBehaviour
 		if(FadingToNextDay || FadingToTeaserScreen)
 			return;
 		
-		//we want to show the teaser screen only when the next flow has a different main quest appnunition thing...
-		bool teaserDay = !FlowFSMController.GetInstance().CurrentFlowIsLastinSequence();
-		if(teaserDay)
+		//the teaser screen is shown only after the last flow in the sequence; otherwise the game fades to the next day
+		bool hasNextDay = !FlowFSMController.GetInstance().CurrentFlowIsLastinSequence();
+		if(hasNextDay)
 		{
 			StartOverlayTransitionToNextDay();
 		}
@@ -169,12 +169,12 @@ public class LogoutTool : MonoBehaviour
 	{
 		// A flow that is not last may leave to the main menu; the last one always goes to the
 		// teaser instead.
-		bool relevant_flow = !FlowFSMController.GetInstance().CurrentFlowIsLastinSequence();
+		bool hasNextDay = !FlowFSMController.GetInstance().CurrentFlowIsLastinSequence();
 		
 		if(FadingToNextDay || FadingToTeaserScreen)
 			return;
 			
-		if(relevant_flow)
+		if(hasNextDay)
 		{
 			if (Demiurge.GetInstance().HasMainMenuScene()) {
 				// Without a pop-up instance there is no confirmation and the main menu opens at
@@ -282,11 +282,11 @@ public class LogoutTool : MonoBehaviour
 	{
 		var flowOptions = FlowFSMController.GetInstance().GetCurrentFlowOptions();
 		bool inFastForwardMode = flowOptions._fastForwardMode;
-		bool done = flowOptions._stopAtFlowEnd;
+		bool stopAtFlowEnd = flowOptions._stopAtFlowEnd;
 
 		// In fast-forward mode the logout button is offered only on the last flow in the sequence
 		// or where the flow is set to stop.
-		if(!inFastForwardMode || FlowFSMController.GetInstance().CurrentFlowIsLastinSequence() || done){
+		if(!inFastForwardMode || FlowFSMController.GetInstance().CurrentFlowIsLastinSequence() || stopAtFlowEnd){
 
 			_logoutToDebriefing.gameObject.SetActive(true);
 
