@@ -159,16 +159,16 @@ public class MainMenuScreenHandler : MonoBehaviour
                         // Intro: the background fades in after 3.5 s and its elements fade in one
                         // by one from 3.8 s; OnMainMenuFirstStartEnded fires only when the last
                         // element has finished.
-                        StartCoroutine(((Transform)ProfileView.transform.GetChild(0)).GetComponents<FadeInOutAnimator>()[0].FadeAllAtOnce(true,0.3f,3.5f));
-                        StartCoroutine(((Transform)ProfileView.transform.GetChild(0)).GetComponents<FadeInOutAnimator>()[1].FadeAllOneByOne(true,0.3f,3.8f,delegate() 
+                        StartCoroutine(ProfileView.transform.GetChild(0).GetComponents<FadeInOutAnimator>()[0].FadeAllAtOnce(true,DEFAULT_TRANSITION_TIME,3.5f));
+                        StartCoroutine(ProfileView.transform.GetChild(0).GetComponents<FadeInOutAnimator>()[1].FadeAllOneByOne(true,DEFAULT_TRANSITION_TIME,3.8f,delegate() 
                         {
                             OnMainMenuFirstStartEnded.Invoke();
                         }));
                     }
                     else
                     {
-                        StartCoroutine(((Transform)ProfileView.transform.GetChild(0)).GetComponents<FadeInOutAnimator>()[0].FadeAllAtOnce(true,DEFAULT_TRANSITION_TIME,DEFAULT_TRANSITION_TIME,null,0,1));
-                        StartCoroutine(((Transform)ProfileView.transform.GetChild(0)).GetComponents<FadeInOutAnimator>()[1].FadeAllAtOnce(true,DEFAULT_TRANSITION_TIME,DEFAULT_TRANSITION_TIME));
+                        StartCoroutine(ProfileView.transform.GetChild(0).GetComponents<FadeInOutAnimator>()[0].FadeAllAtOnce(true,DEFAULT_TRANSITION_TIME,DEFAULT_TRANSITION_TIME,null,0,1));
+                        StartCoroutine(ProfileView.transform.GetChild(0).GetComponents<FadeInOutAnimator>()[1].FadeAllAtOnce(true,DEFAULT_TRANSITION_TIME,DEFAULT_TRANSITION_TIME));
                     }
                 }
 
@@ -340,9 +340,9 @@ if(animate)
 
                 if(animate)
                 {
-                    StartCoroutine(((Transform)ProfileView.transform.GetChild(0)).GetComponents<FadeInOutAnimator>()[1].FadeAllAtOnce(false,DEFAULT_TRANSITION_TIME));
+                    StartCoroutine(ProfileView.transform.GetChild(0).GetComponents<FadeInOutAnimator>()[1].FadeAllAtOnce(false,DEFAULT_TRANSITION_TIME));
                     
-                    yield return StartCoroutine(((Transform)ProfileView.transform.GetChild(0)).GetComponents<FadeInOutAnimator>()[0].FadeAllAtOnce(false,DEFAULT_TRANSITION_TIME,0,null,0,1));
+                    yield return StartCoroutine(ProfileView.transform.GetChild(0).GetComponents<FadeInOutAnimator>()[0].FadeAllAtOnce(false,DEFAULT_TRANSITION_TIME,0,null,0,1));
                 }
 
                 ProfileView.gameObject.SetActive(false);
