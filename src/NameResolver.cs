@@ -142,13 +142,13 @@ public class NameResolver : MonoBehaviour
 
 		// Person keys stay in NamesToBeUpdated even when their list ends up empty.
 		for (int i = 0; i < NamesToBeUpdated.Count; i++) {
-			List<NameOccurrence> person = occurrences.ElementAt (i);
+			List<NameOccurrence> personOccurrences = occurrences.ElementAt (i);
 
 			// Walks backwards so that removing an entry does not skip the next one.
-			for (int j = person.Count - 1; j >= 0; j--) {
-				NameOccurrence occurrence = person [j];
+			for (int j = personOccurrences.Count - 1; j >= 0; j--) {
+				NameOccurrence occurrence = personOccurrences [j];
 				if (occurrence._textField == text) {
-					person.Remove (occurrence);
+					personOccurrences.Remove (occurrence);
 				}
 			}
 		}
@@ -183,21 +183,21 @@ public class NameResolver : MonoBehaviour
 	/// Updates the name.
 	/// </summary>
 	/// <returns>The length difference.</returns>
-	int UpdateName (NameOccurrence o, ref string text, Dictionary<string, string> additionalNameKnowledge = null)
+	int UpdateName (NameOccurrence occurrence, ref string text, Dictionary<string, string> additionalNameKnowledge = null)
 	{
 		// Replacing "{CHAR_X}" (8 characters) with "Bob" (3) keeps _startIndex, sets _length to 3
 		// and returns -5.
-		text = text.Remove (o._startIndex, o._length);
+		text = text.Remove (occurrence._startIndex, occurrence._length);
 
-		string knownName = GetKnownName (o._personId, additionalNameKnowledge, o._docType);
+		string knownName = GetKnownName (occurrence._personId, additionalNameKnowledge, occurrence._docType);
 
-		text = text.Insert (o._startIndex, knownName);
+		text = text.Insert (occurrence._startIndex, knownName);
 
-		o._currentNameText = knownName;
-		int oldLength = o._length;
-		o._length = knownName.Length;
+		occurrence._currentNameText = knownName;
+		int oldLength = occurrence._length;
+		occurrence._length = knownName.Length;
 
-		int lengthDifference = o._length - oldLength;
+		int lengthDifference = occurrence._length - oldLength;
 
 		return lengthDifference;
 	}
@@ -306,12 +306,12 @@ public class NameResolver : MonoBehaviour
 		List<NameOccurrence> occurrences;
 		if (NamesToBeUpdated.TryGetValue (personId, out occurrences)) {
 			foreach (var occurrence in occurrences) {
-				string t = occurrence._textField.text;
+				string text = occurrence._textField.text;
 				// Assumes the stored span still matches the field's current text. Any other edit
 				// to that text puts the span out of step.
-				int nameChangementOffset = UpdateName (occurrence, ref t);
+				int nameChangementOffset = UpdateName (occurrence, ref text);
 				AdjustIndices (occurrence._textField, occurrence._startIndex + Math.Max (occurrence._length - nameChangementOffset, 1), nameChangementOffset);
-				occurrence._textField.text = t;
+				occurrence._textField.text = text;
 			}
 		}
 	}
