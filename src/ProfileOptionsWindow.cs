@@ -96,8 +96,7 @@ public class ProfileOptionsWindow : MonoBehaviour
         _profileNumber.text = "Profile 0" + _currentProfileSlot.GetProfilSlotNumber();
         _profileName.text = _currentProfileSlot.AttachedSaveGame.PlayerName;
 
-        var portrait = SaveGameManager.GetPortrait(_currentProfileSlot.AttachedSaveGame);
-        _profilePortrait.sprite = portrait;
+        _profilePortrait.sprite = SaveGameManager.GetPortrait(_currentProfileSlot.AttachedSaveGame);
 
         _profileDayOnDuty.text = "Days on duty: " + dayOnDuty;
         _profileOrwellID.text = "Orwell-ID: " + UIProfileSlot.GetOrwellId(_currentProfileSlot.AttachedSaveGame.PlayerName);
