@@ -256,10 +256,10 @@ public class ProfilerProfilePresenter : MonoBehaviour
 			// Person.BaseData. So the offset must equal the position of Appearance in
 			// Person.BaseData, with the same order as this enum. The first button then maps to
 			// Appearance (7), which GetCategoryIndexForMultipleEntryData turns back into button 0.
-			int local_i = i + 7; // This is a hack ... the actual number greater that 6
+			int baseDataValue = i + (int)Person.BaseData.Appearance; // This is a hack ... the actual number greater that 6
 
 			_dataCatagoriesButtons[i].onClick.RemoveAllListeners();
-			_dataCatagoriesButtons[i].onClick.AddListener( ()=> { e(local_i); } );
+			_dataCatagoriesButtons[i].onClick.AddListener( ()=> { e(baseDataValue); } );
 
 			// Buttons start non-interactable. GetFirstNonEmptyDataCategory and
 			// CreateEntriesForCategory enable each one only when its category has entries.
@@ -372,38 +372,38 @@ public class ProfilerProfilePresenter : MonoBehaviour
 		//////////////
 		// Background Texture
 		//////////////
-		var playerImage = _dataCatagoriesButtons[previousCatButtonIndex].GetComponent<Image>();
+		var categoryButtonImage = _dataCatagoriesButtons[previousCatButtonIndex].GetComponent<Image>();
 		
 		// When the same button is pressed again the reset is skipped. Otherwise it would be
 		// restyled inactive and then active again.
 		if (previousCatButtonIndex != _currentDataCategory)
 		{
 			// Make previous button act as normal button
-			playerImage.sprite = _dataCategoryBackground;
+			categoryButtonImage.sprite = _dataCategoryBackground;
 			// Fade out BG of normal button
-			playerImage.color = _inactiveIconBGColor;
+			categoryButtonImage.color = _inactiveIconBGColor;
 			// Keep the shapre
-			playerImage.type = Image.Type.Simple;
-			playerImage.SetNativeSize();
+			categoryButtonImage.type = Image.Type.Simple;
+			categoryButtonImage.SetNativeSize();
 			// Set normal image and white icon
 			_dataCatagoriesButtons[previousCatButtonIndex].enabled = true;
 			_dataCategoriesIcons[previousCatButtonIndex].color = _inactiveIconColor;
 		}
 
-		playerImage = _dataCatagoriesButtons[selectedButtonIndex].GetComponent<Image>();
+		categoryButtonImage = _dataCatagoriesButtons[selectedButtonIndex].GetComponent<Image>();
 
-		playerImage.sprite = _activeIconSprite;
+		categoryButtonImage.sprite = _activeIconSprite;
 	
 		// In case of jump in time
-		var tmpAlpha = playerImage.color.a;
-		playerImage.color = tmpAlpha != 0 ? _activeIconColor : new Color(_activeIconColor.r, _activeIconColor.g, _activeIconColor.b, 0);
-		playerImage.type = Image.Type.Sliced;
-		(playerImage.transform as RectTransform).sizeDelta = new Vector2(125, (playerImage.transform as RectTransform).sizeDelta.y);
+		var buttonAlpha = categoryButtonImage.color.a;
+		categoryButtonImage.color = buttonAlpha != 0 ? _activeIconColor : new Color(_activeIconColor.r, _activeIconColor.g, _activeIconColor.b, 0);
+		categoryButtonImage.type = Image.Type.Sliced;
+		(categoryButtonImage.transform as RectTransform).sizeDelta = new Vector2(125, (categoryButtonImage.transform as RectTransform).sizeDelta.y);
 
 		// The Button component on the selected bookmark is disabled so clicking the active
 		// category does nothing.
 		_dataCatagoriesButtons[selectedButtonIndex].enabled = false;
-		_dataCategoriesIcons[selectedButtonIndex].color = tmpAlpha !=0 ? Color.white : new Color(1,1,1,tmpAlpha);
+		_dataCategoriesIcons[selectedButtonIndex].color = buttonAlpha !=0 ? Color.white : new Color(1,1,1,buttonAlpha);
 
 		// Each button is 110 units lower than the previous one, starting at -1210. For example
 		// button 3 puts the line edges at -1210 - 330 = -1540 before AnimateCategoryLine tweens
@@ -701,8 +701,7 @@ public class ProfilerProfilePresenter : MonoBehaviour
 		var draggableNodes = _personalDataUIParent.GetComponentsInChildren<DocumentUpdateDrag>();
 		for (var i = 0; i < draggableNodes.Length; i++)
 		{
-			var updateGO = draggableNodes[i];
-			updateGO.ShowBackgroundBoxes(b, instantly);
+			draggableNodes[i].ShowBackgroundBoxes(b, instantly);
 		}
 	}
 
@@ -1021,9 +1020,7 @@ public class ProfilerProfilePresenter : MonoBehaviour
 
 		if (toolIconAnimators != null && toolIconAnimators.Length >= 1)
 		{
-			var toolIconAnimator = toolIconAnimators[0];
-
-			toolIconAnimator.PlayBlazeAnimation();
+			toolIconAnimators[0].PlayBlazeAnimation();
 		}
 	}
 
@@ -1197,9 +1194,9 @@ public class ProfilerProfilePresenter : MonoBehaviour
 				if (portraitData[i].Text == imageName)
 				{
 					// Swap element at 0 and current position
-					var tmp = portraitData[i];
+					var selectedPortraitEntry = portraitData[i];
 					person.GetData(Person.BaseData.Portrait).RemoveAt(i);
-					person.GetData(Person.BaseData.Portrait).Insert(0, tmp);
+					person.GetData(Person.BaseData.Portrait).Insert(0, selectedPortraitEntry);
 				}
 			}
 			
