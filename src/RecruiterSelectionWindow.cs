@@ -37,10 +37,10 @@ public class RecruiterSelectionWindow : MonoBehaviour
         if (Instance == null)
             Instance = this;
 
-        GetEpisodeSlots();
+        InitializeRecruiterSlots();
     }
 
-    void GetEpisodeSlots()
+    void InitializeRecruiterSlots()
     {
         // available episodes
         _recruiterSlots = GetComponentsInChildren<UIEpisodeSlot>(true);
@@ -75,11 +75,11 @@ public class RecruiterSelectionWindow : MonoBehaviour
             _recruiterSaveGames = _recruiterSaveGames.GetRange(0, _recruiterSlots.Length - 1);
         int numSaveGames = _recruiterSaveGames.Count;
 
-        // also set one empty slot for anonymous
-        int emptySlots = _recruiterSlots.Length - 1;
+        // all slots but one can hold a save game; one is kept back for the "None" (anonymous) slot
+        int saveGameSlotCount = _recruiterSlots.Length - 1;
 
         // activate Ui element for the exact amount of save games found
-        for (int i = 0; i < emptySlots; i++)
+        for (int i = 0; i < saveGameSlotCount; i++)
         {
             // Slots past the number of save games stay in this loop unchanged; they are hidden
             // further down.
@@ -87,8 +87,8 @@ public class RecruiterSelectionWindow : MonoBehaviour
             {
                 Debug.LogErrorFormat("Found recruiter savegames named '{0}'", _recruiterSaveGames[i].PlayerName);
 
-                var interestingSlot = _recruiterSlots[i];
-                interestingSlot.gameObject.SetActive(true);
+                var slot = _recruiterSlots[i];
+                slot.gameObject.SetActive(true);
 
                 // set portrait
                 var eye_portrait = SaveGameManager.GetEyePortrait(_recruiterSaveGames[i]);
@@ -96,8 +96,8 @@ public class RecruiterSelectionWindow : MonoBehaviour
                 // "Profile" label set.
                 if (eye_portrait != null)
                 {
-                    interestingSlot.gameObject.GetComponent<Image>().sprite = eye_portrait;
-                    interestingSlot.SetEpisodeLabel("Profile " + (i + 1));
+                    slot.gameObject.GetComponent<Image>().sprite = eye_portrait;
+                    slot.SetEpisodeLabel("Profile " + (i + 1));
                 }
             }
 
@@ -110,7 +110,7 @@ public class RecruiterSelectionWindow : MonoBehaviour
         _recruiterSlots[numSaveGames].SetEpisodeLabel("None");
 
         // the rest will be disabled
-        for (int i = numSaveGames + 1; i < emptySlots + 1; i++)
+        for (int i = numSaveGames + 1; i < saveGameSlotCount + 1; i++)
         {
             _recruiterSlots[i].gameObject.SetActive(false);
         }
@@ -151,11 +151,11 @@ public class RecruiterSelectionWindow : MonoBehaviour
 
         SelectedRecruiter = episode;
 
-        UpdateSelectedEpisodeLabel();
-        UpdateLoadEpisodeButton();
+        UpdateSelectedRecruiterInfo();
+        UpdateConfirmButton();
     }
 
-    void UpdateSelectedEpisodeLabel()
+    void UpdateSelectedRecruiterInfo()
     {
         if (HasRecruiterSelected())
         {
@@ -187,7 +187,7 @@ public class RecruiterSelectionWindow : MonoBehaviour
         }
     }
 
-    void UpdateLoadEpisodeButton()
+    void UpdateConfirmButton()
     {
         _confirmRecruiterSelectionButton.interactable = SelectedRecruiter != null;
     }
