@@ -73,7 +73,7 @@ public class TargetPersonBookmark : MonoBehaviour, IPointerEnterHandler, IPointe
         }
     }
 
-    FloatTween GetInfo(float startFloat, float targetFloat, UnityEngine.Events.UnityAction<float> callback)
+    FloatTween CreateFloatTween(float startFloat, float targetFloat, UnityEngine.Events.UnityAction<float> callback)
     {
         var floatTween = new FloatTween { duration = _transitionDuration, startFloat = startFloat, targetFloat = targetFloat };
         floatTween.AddOnChangedCallback(callback);
