@@ -169,7 +169,6 @@ public static class TextureTools {
         }
         Rect myRect = new Rect(0, 0, tex.width, tex.height);
         // The pivot is centred, and 100 pixels map to one world unit.
-        Sprite mySprite = Sprite.Create(tex, myRect, new Vector2(0.5f, 0.5f), 100);
-        return mySprite;
+        return Sprite.Create(tex, myRect, new Vector2(0.5f, 0.5f), 100);
     }
 }
