@@ -151,8 +151,7 @@ public class UpdateBoxDrawing : MonoBehaviour {
             if (this.UpdateDrag != null)
             {
                 dragBox.UpdateDrag = UpdateDrag;
-                int boxIndex = UpdateDrag.AddBackgroundBox(dragBox);
-                dragBox.BoxIndex = boxIndex;
+                dragBox.BoxIndex = UpdateDrag.AddBackgroundBox(dragBox);
             }
 
             // Boxes are only turned on when a matching drop target is visible; otherwise they keep
