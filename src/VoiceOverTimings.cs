@@ -35,17 +35,17 @@ public class VoiceOverTimings
     private const string OBJECT_PATH = @"Resources_Ignorance\Resources\";
     private const string OBJECT_NAME = "VoiceOverTimings";
 
-    private static VoiceOverTimingsCollectionObject Obj
+    private static VoiceOverTimingsCollectionObject TimingsObject
     {
         get
         {
             // Retries the load on every access while the asset is missing.
-            if (_obj == null)
+            if (_timingsObject == null)
             {
                 LoadTimingsObject();
             }
 
-            return _obj;
+            return _timingsObject;
         }
     }
 
@@ -54,7 +54,7 @@ public class VoiceOverTimings
     /// </summary>
     public static float GetTiming(string messageOrPodcastId, int word, out bool hasTiming)
     {
-        if (Obj == null)
+        if (TimingsObject == null)
         {
             hasTiming = false;
             return 0;
@@ -62,7 +62,7 @@ public class VoiceOverTimings
 
         FloatArray floatArray;
         // Missing ids and indexes past the end both report hasTiming false and return 0.
-        if (Obj._timings.TryGetValue(messageOrPodcastId, out floatArray) && word < floatArray._values.Length)
+        if (TimingsObject._timings.TryGetValue(messageOrPodcastId, out floatArray) && word < floatArray._values.Length)
         {
             hasTiming = true;
             return floatArray._values[word];
@@ -75,11 +75,11 @@ public class VoiceOverTimings
 
     private static void LoadTimingsObject()
     {
-        if (_obj == null)
+        if (_timingsObject == null)
         {
-            _obj = Resources.Load<VoiceOverTimingsCollectionObject>(OBJECT_NAME);
+            _timingsObject = Resources.Load<VoiceOverTimingsCollectionObject>(OBJECT_NAME);
         }
     }
 
-    private static VoiceOverTimingsCollectionObject _obj;
+    private static VoiceOverTimingsCollectionObject _timingsObject;
 }
