@@ -22,7 +22,7 @@ namespace UnityEngine.UI
         private RectTransform m_RectTransform;
 
         private Toggle m_Toggle;
-        private UnityEngine.UI.Extensions.FlowLayoutGroup m_GridLayout;
+        private UnityEngine.UI.Extensions.FlowLayoutGroup m_FlowLayout;
 
         [SerializeField] private float m_TransitionDuration = 0.3f;
 
@@ -49,11 +49,11 @@ namespace UnityEngine.UI
         {
             if (this.m_FloatTweenRunnerSpacing == null)
                 this.m_FloatTweenRunnerSpacing = new UnityEngine.UI.Extensions.Tweens.TweenRunner<UnityEngine.UI.Extensions.Tweens.FloatTween>();
-            this.m_FloatTweenRunnerSpacing.Init((MonoBehaviour)this);
+            this.m_FloatTweenRunnerSpacing.Init(this);
 
             if (this.m_FloatTweenRunnerScaling == null)
                 this.m_FloatTweenRunnerScaling = new UnityEngine.UI.Extensions.Tweens.TweenRunner<UnityEngine.UI.Extensions.Tweens.FloatTween>();
-            this.m_FloatTweenRunnerScaling.Init((MonoBehaviour)this);
+            this.m_FloatTweenRunnerScaling.Init(this);
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace UnityEngine.UI
         protected virtual void Awake()
         {
             m_RectTransform = transform as RectTransform;
-            m_GridLayout = gameObject.GetComponent<UnityEngine.UI.Extensions.FlowLayoutGroup>();
+            m_FlowLayout = gameObject.GetComponent<UnityEngine.UI.Extensions.FlowLayoutGroup>();
             m_Toggle = gameObject.GetComponent<Toggle>();
             if (m_Toggle != null)
             {
@@ -84,11 +84,11 @@ namespace UnityEngine.UI
         /// </summary>
         protected virtual void OnValidate()
         {
-            UnityEngine.UI.Extensions.FlowLayoutGroup gridLayout = gameObject.GetComponent<UnityEngine.UI.Extensions.FlowLayoutGroup>();
+            UnityEngine.UI.Extensions.FlowLayoutGroup flowLayout = gameObject.GetComponent<UnityEngine.UI.Extensions.FlowLayoutGroup>();
             RectTransform rt = m_RectTransform;
-            if (gridLayout != null && rt != null)
+            if (flowLayout != null && rt != null)
             {
-                gridLayout.SpacingY = m_CurrentState == State.Expanded ? m_MaxSpacing : m_MinSpacing;
+                flowLayout.SpacingY = m_CurrentState == State.Expanded ? m_MaxSpacing : m_MinSpacing;
                 rt.localScale = new Vector3(rt.localScale.x, m_CurrentState == State.Expanded ? m_MaxScaling : m_MinScaling, rt.localScale.z);
 
                 var graphics = GetComponentsInChildren<Graphic>();
@@ -119,15 +119,15 @@ namespace UnityEngine.UI
         /// <param name="state">The state for the component to transition to.</param>
         public void TransitionToState(State state)
         {
-            if (m_GridLayout == null || m_RectTransform == null)
+            if (m_FlowLayout == null || m_RectTransform == null)
                 return;
 
             m_CurrentState = state;
 
             if (state == State.Expanded)
             {
-                StartTween(m_GridLayout.SpacingX, GetExpandedHeight(true), true);
-                StartTween(m_RectTransform.localScale.y, GetExpandedHeight(false), false);
+                StartTween(m_FlowLayout.SpacingX, GetExpandedValue(true), true);
+                StartTween(m_RectTransform.localScale.y, GetExpandedValue(false), false);
 
                 var graphics = GetComponentsInChildren<Graphic>();
                 foreach (var target in graphics)
@@ -142,7 +142,7 @@ namespace UnityEngine.UI
                 m_MinSpacing = GetMinSpacing();
                 // If spacing already sits at the minimum, the tween starts from the maximum
                 // instead, so it still runs its full course.
-                StartTween(m_GridLayout.SpacingY == m_MinSpacing ? m_MaxSpacing : m_GridLayout.SpacingY, m_MinSpacing, true);
+                StartTween(m_FlowLayout.SpacingY == m_MinSpacing ? m_MaxSpacing : m_FlowLayout.SpacingY, m_MinSpacing, true);
                 // Same fallback for scale: a panel already at zero scale tweens down from full
                 // scale.
                 StartTween(m_RectTransform.localScale.y == m_MinScaling ? m_MaxScaling : m_RectTransform.localScale.y, m_MinScaling, false);
@@ -188,25 +188,26 @@ namespace UnityEngine.UI
             // is no gap between rows, so the current minimum spacing is kept.
             if (count == 1)
                 return m_MinSpacing;
-            return -((m_RectTransform.sizeDelta.y - (count * m_GridLayout.SpacingY)) / (count - 1));
+            return -((m_RectTransform.sizeDelta.y - (count * m_FlowLayout.SpacingY)) / (count - 1));
         }
 
         /// <summary>
-        /// Method to get the next height or width.
+        /// Returns the expanded target value: the maximum spacing if spacing is true, otherwise the maximum
+        /// scaling (the minimum if the flow layout or RectTransform is missing).
         /// </summary>
-        protected float GetExpandedHeight(bool spacing)
+        protected float GetExpandedValue(bool spacing)
         {
             // The field is set to the minimum and then restored before returning, so the layout is
             // unchanged on exit. The result is always the maximum spacing or scale.
             if (spacing)
             {
-                if (m_GridLayout == null)
+                if (m_FlowLayout == null)
                     return m_MinSpacing;
 
-                var oldSpacing = m_GridLayout.SpacingY;
-                m_GridLayout.SpacingY = m_MinSpacing;
+                var oldSpacing = m_FlowLayout.SpacingY;
+                m_FlowLayout.SpacingY = m_MinSpacing;
                 float newSpacing = m_MaxSpacing;
-                m_GridLayout.SpacingY = oldSpacing;
+                m_FlowLayout.SpacingY = oldSpacing;
                 return newSpacing;
 
             }
@@ -253,10 +254,10 @@ namespace UnityEngine.UI
 
         protected void SetChangeSpacing(float value)
         {
-            if (m_GridLayout == null)
+            if (m_FlowLayout == null)
                 return;
 
-            m_GridLayout.SpacingY = value;
+            m_FlowLayout.SpacingY = value;
         }
 
         protected void SetChangeScaling(float value)
@@ -320,7 +321,7 @@ namespace UnityEngine.UI
             }
             else
             {
-                m_GridLayout.SpacingY = m_MaxSpacing;
+                m_FlowLayout.SpacingY = m_MaxSpacing;
                 m_RectTransform.localScale = new Vector3(m_RectTransform.localScale.x, m_MaxScaling, m_RectTransform.localScale.z);
 
                 foreach (var currTrans in GetComponentInChildren<Transform>(true))
