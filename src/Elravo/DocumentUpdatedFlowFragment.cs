@@ -60,7 +60,7 @@ namespace Elravo
 		{
 			// Looks up by the flow fragment class id only, so any flow fragment with this name
 			// matches regardless of template.
-			ObjectHandle = Access.Repository.GetObjectByName(65521, aName);
+			ObjectHandle = Access.Repository.GetObjectByName(ClassId, aName);
 			if(ObjectHandle == null)
 			{
 				throw new Exception(String.Format("Object {0} could not be found.", aName));

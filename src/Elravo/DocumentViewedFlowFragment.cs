@@ -55,7 +55,7 @@ namespace Elravo
 		public DocumentViewedFlowFragment(string aName)
 		{
 			// Matches on class id and name only; the template of the found object is not checked.
-			ObjectHandle = Access.Repository.GetObjectByName(65521, aName);
+			ObjectHandle = Access.Repository.GetObjectByName(ClassId, aName);
 			if(ObjectHandle == null)
 			{
 				throw new Exception(String.Format("Object {0} could not be found.", aName));

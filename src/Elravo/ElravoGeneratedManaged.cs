@@ -307,7 +307,7 @@ namespace Elravo
         /// </summary>
         public NewBookmarkFlowFragment(string aName)
         {
-            this.ObjectHandle = Access.Repository.GetObjectByName(0xfff1, aName);
+            this.ObjectHandle = Access.Repository.GetObjectByName(ClassId, aName);
             if (this.ObjectHandle == null)
             {
                 throw new Exception(string.Format("Object {0} could not be found.", aName));
@@ -516,7 +516,7 @@ namespace Elravo
         /// </summary>
         public NewChatDialogue(string aName)
         {
-            this.ObjectHandle = Access.Repository.GetObjectByName(0xffd1, aName);
+            this.ObjectHandle = Access.Repository.GetObjectByName(ClassId, aName);
             if (this.ObjectHandle == null)
             {
                 throw new Exception(string.Format("Object {0} could not be found.", aName));
@@ -712,7 +712,7 @@ namespace Elravo
         {
             // The name is looked up across class 0xfff1, so it can match any flow fragment, not
             // only a debriefing entry.
-            this.ObjectHandle = Access.Repository.GetObjectByName(0xfff1, aName);
+            this.ObjectHandle = Access.Repository.GetObjectByName(ClassId, aName);
             if (this.ObjectHandle == null)
             {
                 throw new Exception(string.Format("Object {0} could not be found.", aName));
@@ -902,7 +902,7 @@ namespace Elravo
         {
             // This looks up the object by name within class 0xffd1, which includes chat dialogues
             // as well as mails.
-            this.ObjectHandle = Access.Repository.GetObjectByName(0xffd1, aName);
+            this.ObjectHandle = Access.Repository.GetObjectByName(ClassId, aName);
             if (this.ObjectHandle == null)
             {
                 throw new Exception(string.Format("Object {0} could not be found.", aName));

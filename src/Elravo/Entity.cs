@@ -77,7 +77,7 @@ namespace Elravo
 		{
 			// Name lookup is scoped to the entity class id, so names only need to be unique within
 			// that class.
-			ObjectHandle = Access.Repository.GetObjectByName(65518, aName);
+			ObjectHandle = Access.Repository.GetObjectByName(ClassId, aName);
 			if(ObjectHandle == null)
 			{
 				throw new Exception(String.Format("Object {0} could not be found.", aName));

@@ -60,7 +60,7 @@ namespace Elravo
 		{
 			// Searches by class id only, so a flow fragment with another template but the same
 			// name can be returned.
-			ObjectHandle = Access.Repository.GetObjectByName(65521, aName);
+			ObjectHandle = Access.Repository.GetObjectByName(ClassId, aName);
 			if(ObjectHandle == null)
 			{
 				throw new Exception(String.Format("Object {0} could not be found.", aName));

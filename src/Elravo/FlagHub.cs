@@ -53,7 +53,7 @@ namespace Elravo
 		public FlagHub(string aName)
 		{
 			// Lookup scoped to the hub class id, so the template is not checked.
-			ObjectHandle = Access.Repository.GetObjectByName(65295, aName);
+			ObjectHandle = Access.Repository.GetObjectByName(ClassId, aName);
 			if(ObjectHandle == null)
 			{
 				throw new Exception(String.Format("Object {0} could not be found.", aName));

@@ -86,7 +86,7 @@ namespace Elravo
 		public FlowFragment(string aName)
 		{
 			// Any flow fragment with this name matches, whatever its template.
-			ObjectHandle = Access.Repository.GetObjectByName(65521, aName);
+			ObjectHandle = Access.Repository.GetObjectByName(ClassId, aName);
 			if(ObjectHandle == null)
 			{
 				throw new Exception(String.Format("Object {0} could not be found.", aName));

@@ -21,10 +21,6 @@ namespace Elravo
     [GenerateMemberIds]
     public class Hub : IHub
     {
-        /// <summary>
-        /// Class id 0xFF0F is also passed as a literal to GetObjectByName in the name constructor,
-        /// so a change here must be made in both places.
-        /// </summary>
         public const ushort ClassId = 65295; // 0xFF0F
 
         #region Member ClassIds
@@ -86,7 +82,7 @@ namespace Elravo
         {
             // The lookup is scoped to class 0xFF0F, so a name that belongs to an object of another
             // class is not found here.
-            this.ObjectHandle = Repository.GetObjectByName(0xFF0F, aName);
+            this.ObjectHandle = Repository.GetObjectByName(ClassId, aName);
             
             if (this.ObjectHandle == null)
                 throw new Exception(string.Format("Object {0} could not be found.", aName));

@@ -76,7 +76,7 @@ namespace Elravo
         public IfElseCondition(string aName)
         {
             // The name lookup is scoped to class 0xFFCD; the template id plays no part in it.
-            this.ObjectHandle = Repository.GetObjectByName(0xFFCD, aName);
+            this.ObjectHandle = Repository.GetObjectByName(ClassId, aName);
             
             if (this.ObjectHandle == null)
                 throw new Exception(string.Format("Object {0} could not be found.", aName));

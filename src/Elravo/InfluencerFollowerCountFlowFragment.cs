@@ -75,7 +75,7 @@ namespace Elravo
         {
             // The lookup is by class 0xFFF1 only, so a name shared with another flow fragment type
             // can resolve to a fragment of a different template.
-            this.ObjectHandle = Repository.GetObjectByName(0xFFF1, aName);
+            this.ObjectHandle = Repository.GetObjectByName(ClassId, aName);
             
             if (this.ObjectHandle == null)
                 throw new Exception(string.Format("Object {0} could not be found.", aName));

@@ -74,7 +74,7 @@ namespace Elravo
         {
             // The lookup is by class 0xFFF1 only, so the name alone decides which flow fragment is
             // returned, whatever its template.
-            this.ObjectHandle = Repository.GetObjectByName(0xFFF1, aName);
+            this.ObjectHandle = Repository.GetObjectByName(ClassId, aName);
             
             if (this.ObjectHandle == null)
                 throw new Exception(string.Format("Object {0} could not be found.", aName));

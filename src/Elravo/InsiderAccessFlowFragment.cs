@@ -73,7 +73,7 @@ namespace Elravo
         {
             // The lookup is by class 0xFFF1 only; a name resolving to a flow fragment with another
             // template is not rejected here.
-            this.ObjectHandle = Repository.GetObjectByName(0xFFF1, aName);
+            this.ObjectHandle = Repository.GetObjectByName(ClassId, aName);
             
             if (this.ObjectHandle == null)
                 throw new Exception(string.Format("Object {0} could not be found.", aName));
