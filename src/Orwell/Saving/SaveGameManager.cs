@@ -99,11 +99,11 @@ namespace Orwell.Saving
         public void AddSubmittedChunkToSession(String chunkID)
         {
             Dictionary<String, ChunkInfo> sessionChunks = CurrentSession.SessionChunks;
-            ChunkInfo tmpChunkInfo;
-            if (sessionChunks.TryGetValue(chunkID, out tmpChunkInfo))
+            ChunkInfo chunkInfo;
+            if (sessionChunks.TryGetValue(chunkID, out chunkInfo))
             {
-                tmpChunkInfo.WasSubmitted = true;
-                sessionChunks[chunkID] = tmpChunkInfo;
+                chunkInfo.WasSubmitted = true;
+                sessionChunks[chunkID] = chunkInfo;
             }
             else
             {
@@ -201,10 +201,10 @@ namespace Orwell.Saving
             }
             else
             {
-                DirectoryInfo path1 = GetDefaultLocalSavegamePath();
-                if (!path1.Exists)
+                DirectoryInfo saveFolder = GetDefaultLocalSavegamePath();
+                if (!saveFolder.Exists)
                 {
-                    path1.Create();
+                    saveFolder.Create();
                 }
                 String savegameFilenameWithExt = GetDefaultLocalSavegamePath().FullName + SavingSaveGameName;
                 if (!savegameFilenameWithExt.EndsWith(fileExt))
@@ -241,11 +241,11 @@ namespace Orwell.Saving
                 for (int i = 0; i < bookmarkIdsReader.Count; ++i)
                 {
                     String id = bookmarkIdsReader[i];
-                    BookmarkInfo tmpBookmarkInfo;
-                    if (sessionBookmarks.TryGetValue(id, out tmpBookmarkInfo))
+                    BookmarkInfo bookmarkInfo;
+                    if (sessionBookmarks.TryGetValue(id, out bookmarkInfo))
                     {
-                        tmpBookmarkInfo.Index = i;
-                        sessionBookmarks[id] = tmpBookmarkInfo;
+                        bookmarkInfo.Index = i;
+                        sessionBookmarks[id] = bookmarkInfo;
                     }
                     else
                     {
@@ -260,11 +260,11 @@ namespace Orwell.Saving
                 for (int i = 0; i < bookmarkIdsInsider.Count; ++i)
                 {
                     String id = bookmarkIdsInsider[i];
-                    BookmarkInfo tmpBookmarkInfo;
-                    if (sessionBookmarks.TryGetValue(id, out tmpBookmarkInfo))
+                    BookmarkInfo bookmarkInfo;
+                    if (sessionBookmarks.TryGetValue(id, out bookmarkInfo))
                     {
-                        tmpBookmarkInfo.Index = i;
-                        sessionBookmarks[id] = tmpBookmarkInfo;
+                        bookmarkInfo.Index = i;
+                        sessionBookmarks[id] = bookmarkInfo;
                     }
                     else
                     {
@@ -484,12 +484,12 @@ namespace Orwell.Saving
             if (CurrentSession != null)
             {
                 Dictionary<String, BookmarkInfo> sessionBookmarks = CurrentSession.SessionBookmarks;
-                BookmarkInfo tmpBookmarkInfo;
-                if (sessionBookmarks.TryGetValue(bookmarkID, out tmpBookmarkInfo))
+                BookmarkInfo bookmarkInfo;
+                if (sessionBookmarks.TryGetValue(bookmarkID, out bookmarkInfo))
                 {
-                    tmpBookmarkInfo.AppType = (int)appType;
-                    tmpBookmarkInfo.WasVisited = visitedState;
-                    sessionBookmarks[bookmarkID] = tmpBookmarkInfo; //updated struct values are discarded, when state is not overwritten.
+                    bookmarkInfo.AppType = (int)appType;
+                    bookmarkInfo.WasVisited = visitedState;
+                    sessionBookmarks[bookmarkID] = bookmarkInfo; //updated struct values are discarded, when state is not overwritten.
                 }
                 else
                 {
@@ -995,11 +995,11 @@ namespace Orwell.Saving
         public void AddDiscoveredChunkToSessionChunks(String id)
         {
             Dictionary<String, ChunkInfo> sessionChunks = CurrentSession.SessionChunks;
-            ChunkInfo tmpChunkInfo;
-            if (sessionChunks.TryGetValue(id, out tmpChunkInfo))
+            ChunkInfo chunkInfo;
+            if (sessionChunks.TryGetValue(id, out chunkInfo))
             {
-                tmpChunkInfo.WasDiscovered = true;
-                sessionChunks[id] = tmpChunkInfo;
+                chunkInfo.WasDiscovered = true;
+                sessionChunks[id] = chunkInfo;
             }
             else
             {
@@ -1026,11 +1026,11 @@ namespace Orwell.Saving
         public void FlagChunkAsIgnored(String id, Boolean ignoreState)
         {
             Dictionary<String, ChunkInfo> sessionChunks = CurrentSession.SessionChunks;
-            ChunkInfo tmpChunkInfo;
-            if (sessionChunks.TryGetValue(id, out tmpChunkInfo))
+            ChunkInfo chunkInfo;
+            if (sessionChunks.TryGetValue(id, out chunkInfo))
             {
-                tmpChunkInfo.IsIgnored = ignoreState;
-                sessionChunks[id] = tmpChunkInfo;
+                chunkInfo.IsIgnored = ignoreState;
+                sessionChunks[id] = chunkInfo;
             }
             else
             {
@@ -1268,12 +1268,12 @@ namespace Orwell.Saving
 
             ApplicationManager.Profile.Open();
 
-            String firstUpdatedPersons = chunk.ChunkState.GetFirstUpdatedPerson();
-            if (String.IsNullOrEmpty(firstUpdatedPersons))
+            String firstUpdatedPersonId = chunk.ChunkState.GetFirstUpdatedPerson();
+            if (String.IsNullOrEmpty(firstUpdatedPersonId))
             {
                 return;
             }
-            ApplicationManager.Profile.OpenProfile(firstUpdatedPersons);
+            ApplicationManager.Profile.OpenProfile(firstUpdatedPersonId);
 
 
             Debug.LogError("RestoreChunkCurrentlyUploading: " + CurrentSession.ChunkCurrentlyUploading);
@@ -1513,7 +1513,7 @@ namespace Orwell.Saving
 
         private void AdaptAptitudeTestFlagsFromSaveGame(SaveGame from, ref SaveGame to)
         {
-            Int64[] ativesteTestStatesWhichMustExist = new Int64[]{
+            Int64[] aptitudeTestStatesWhichMustExist = new Int64[]{
                 939841525,
                 3450794602,
                 2399970945,
@@ -1547,9 +1547,9 @@ namespace Orwell.Saving
             };
 
             Int32 day = 0;
-            for (Int32 i = 0; i < ativesteTestStatesWhichMustExist.Length; ++i)
+            for (Int32 i = 0; i < aptitudeTestStatesWhichMustExist.Length; ++i)
             {
-                Int64 stateId = ativesteTestStatesWhichMustExist[i];
+                Int64 stateId = aptitudeTestStatesWhichMustExist[i];
                 if (from.HasStateConditionMet(stateId, ref day))
                 {
                     UInt16 outcome = from.RequestIfElseOutcome(stateId);
