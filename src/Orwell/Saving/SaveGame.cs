@@ -295,7 +295,7 @@ namespace Orwell.Saving
             bool dayDataExists;
             try
             {
-                List<long> test = info.GetValue("ExecutedStates0", typeof(List<long>)) as List<long>;
+                info.GetValue("ExecutedStates0", typeof(List<long>));
                 dayDataExists = true;
             }
             catch (System.Runtime.Serialization.SerializationException e)
@@ -824,14 +824,14 @@ namespace Orwell.Saving
         public List<EventInfo> GetGameEvents()
         {
             int days = ProductManager.CurrentProduct.GamedayCount;
-            List<EventInfo> r = new List<EventInfo>();
+            List<EventInfo> events = new List<EventInfo>();
             
             for (int i = 0; i < days; i++)
             {
-                r.AddRange(SessionEvents[i]);
+                events.AddRange(SessionEvents[i]);
             }
 
-            return r;
+            return events;
         }
 
         public System.Collections.Generic.List<string> GetAllBookmarksByAppType(Applications.App.AppType type, bool sortByIndex = true)
