@@ -396,8 +396,7 @@ namespace Orwell.Saving
             PreviousStepButton.gameObject.SetActive(true);
 
             PreviousStepButton.onClick.RemoveAllListeners();
-            UnityEngine.Events.UnityAction del = delegate { OpenProfileCreationStep1(true); };
-            PreviousStepButton.onClick.AddListener(del);
+            PreviousStepButton.onClick.AddListener(delegate { OpenProfileCreationStep1(true); });
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(ProceedToProfileCreationStep3);
@@ -446,8 +445,7 @@ namespace Orwell.Saving
             PreviousStepButton.gameObject.SetActive(true);
 
             PreviousStepButton.onClick.RemoveAllListeners();
-            UnityEngine.Events.UnityAction del = delegate { OpenProfileCreationStep2(true); };
-            PreviousStepButton.onClick.AddListener(del);
+            PreviousStepButton.onClick.AddListener(delegate { OpenProfileCreationStep2(true); });
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(FinishProfileCreation);
@@ -476,7 +474,7 @@ namespace Orwell.Saving
                 {
                     StopCoroutine(mMissingPortraitAnimationCoroutine);
                 }
-                mMissingPortraitAnimationCoroutine = StartCoroutine(FadeInMissingProfilePortraitAnimation(3.0f));
+                mMissingPortraitAnimationCoroutine = StartCoroutine(FadeOutMissingProfilePortraitAnimation(3.0f));
                 portraitMissing = true;
             }
             // A name is treated as missing whenever this returns null or empty, so names this call
@@ -711,7 +709,7 @@ namespace Orwell.Saving
 
             HideErrorLabel();
             MainMenuScreenHandler.Instance.CloseCurrentMenu(true);
-            ActiveAptitudeTestSceneRoutine(animated);
+            OpenAptitudeTestStep1Menu(animated);
 
             Orwell.Applications.ApplicationManager appManager = Orwell.Applications.ApplicationManager.GetInstance();
             if (appManager != null)
@@ -720,7 +718,7 @@ namespace Orwell.Saving
             }
         }
 
-        private void ActiveAptitudeTestSceneRoutine(bool animated)
+        private void OpenAptitudeTestStep1Menu(bool animated)
         {
             AptitudeTestScreenHandler.Instance.OpenMenu(AptitudeTestScreenHandler.AptitudeTestView.AptitudeTest_Step1, animated, false);
         }
@@ -728,8 +726,7 @@ namespace Orwell.Saving
         private void OpenAptitudeTestStep2(bool animated)
         {
             PreviousStepButton.onClick.RemoveAllListeners();
-            UnityEngine.Events.UnityAction del = delegate { OpenAptitudeTestStep1(true); };
-            PreviousStepButton.onClick.AddListener(del);
+            PreviousStepButton.onClick.AddListener(delegate { OpenAptitudeTestStep1(true); });
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(ProceedToAptitudeTestStep3);
@@ -741,8 +738,7 @@ namespace Orwell.Saving
         private void OpenAptitudeTestStep3(bool animated)
         {
             PreviousStepButton.onClick.RemoveAllListeners();
-            UnityEngine.Events.UnityAction del = delegate { OpenAptitudeTestStep2(true); };
-            PreviousStepButton.onClick.AddListener(del);
+            PreviousStepButton.onClick.AddListener(delegate { OpenAptitudeTestStep2(true); });
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(ProceedToAptitudeTestStep4);
@@ -754,8 +750,7 @@ namespace Orwell.Saving
         private void OpenAptitudeTestStep4(bool animated)
         {
             PreviousStepButton.onClick.RemoveAllListeners();
-            UnityEngine.Events.UnityAction del = delegate { OpenAptitudeTestStep3(true); };
-            PreviousStepButton.onClick.AddListener(del);
+            PreviousStepButton.onClick.AddListener(delegate { OpenAptitudeTestStep3(true); });
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(ProceedToAptitudeTestStep5);
@@ -767,8 +762,7 @@ namespace Orwell.Saving
         private void OpenAptitudeTestStep5(bool animated)
         {
             PreviousStepButton.onClick.RemoveAllListeners();
-            UnityEngine.Events.UnityAction del = delegate { OpenAptitudeTestStep4(true); };
-            PreviousStepButton.onClick.AddListener(del);
+            PreviousStepButton.onClick.AddListener(delegate { OpenAptitudeTestStep4(true); });
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(ProceedToAptitudeTestStep6);
@@ -780,8 +774,7 @@ namespace Orwell.Saving
         private void OpenAptitudeTestStep6(bool animated)
         {
             PreviousStepButton.onClick.RemoveAllListeners();
-            UnityEngine.Events.UnityAction del = delegate { OpenAptitudeTestStep5(true); };
-            PreviousStepButton.onClick.AddListener(del);
+            PreviousStepButton.onClick.AddListener(delegate { OpenAptitudeTestStep5(true); });
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(ProceedToAptitudeTestStep7);
@@ -793,8 +786,7 @@ namespace Orwell.Saving
         private void OpenAptitudeTestStep7(bool animated)
         {
             PreviousStepButton.onClick.RemoveAllListeners();
-            UnityEngine.Events.UnityAction del = delegate { OpenAptitudeTestStep6(true); };
-            PreviousStepButton.onClick.AddListener(del);
+            PreviousStepButton.onClick.AddListener(delegate { OpenAptitudeTestStep6(true); });
 
             NextStepButton.onClick.RemoveAllListeners();
             NextStepButton.onClick.AddListener(ProceedToAptitudeTestStep8);
@@ -1259,10 +1251,10 @@ namespace Orwell.Saving
         }
 
         /// <summary>
-        /// Despite the name, this fades the hint out: it starts fully white and ends transparent
+        /// Fades the hint out: it starts fully white and ends transparent
         /// after `time` seconds. The handle is cleared when done, so it is not stopped again.
         /// </summary>
-        private IEnumerator FadeInMissingProfilePortraitAnimation(float time)
+        private IEnumerator FadeOutMissingProfilePortraitAnimation(float time)
         {
             float i = 0.0f;
             float rate = 1.0f / time;
