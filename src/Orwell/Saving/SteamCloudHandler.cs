@@ -36,12 +36,12 @@ namespace Orwell.Saving
             if (SteamManager.Initialized && Steamworks.SteamRemoteStorage.FileExists(savegameName))
             {
                 int size = Steamworks.SteamRemoteStorage.GetFileSize(savegameName);
-                byte[] sesh = new byte[size];
-                Steamworks.SteamRemoteStorage.FileRead(savegameName, sesh, size);
+                byte[] sessionBytes = new byte[size];
+                Steamworks.SteamRemoteStorage.FileRead(savegameName, sessionBytes, size);
 
                 try
                 {
-                    SaveGame session = SteamCloudReadWrite.ByteArrayToObject(sesh) as SaveGame;
+                    SaveGame session = SteamCloudReadWrite.ByteArrayToObject(sessionBytes) as SaveGame;
                     session.OnAfterDeserialize();
 
                     UnityEngine.Debug.Log("Savegame read from steam cloud");
@@ -185,10 +185,10 @@ namespace Orwell.Saving
             {
                 for (int i = 4; i > 0; i--)
                 {
-                    string saveGameNameTemp = SaveGameManager.SAVEGAME_DEFAULT_NAME + i;
-                    if (Steamworks.SteamRemoteStorage.FileExists(saveGameNameTemp + ProductManager.CurrentProduct.SAVEGAME_ABBREVIATION))
+                    string saveGameName = SaveGameManager.SAVEGAME_DEFAULT_NAME + i;
+                    if (Steamworks.SteamRemoteStorage.FileExists(saveGameName + ProductManager.CurrentProduct.SAVEGAME_ABBREVIATION))
                     {
-                        DeleteSavegame(saveGameNameTemp);
+                        DeleteSavegame(saveGameName);
                         return;
                     }
                 }
