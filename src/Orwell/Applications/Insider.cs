@@ -324,9 +324,9 @@ namespace Orwell.Applications
 
             // Encrypted documents and folders are not bookmarked automatically when opened. Every
             // other type gets a bookmark, and duplicates are ignored by AddBookmark.
-            bool blindInsteadOfPreviewIcon = !IsEncryptedDocument(_currentDocument.InsiderDocType);
-            bool folderOrHistoryEntry = !(_currentDocument.InsiderDocType == InsiderDocument.InsiderDocumentType.InsiderFolder); // too many false positives
-            if (blindInsteadOfPreviewIcon && folderOrHistoryEntry)
+            bool isNotEncrypted = !IsEncryptedDocument(_currentDocument.InsiderDocType);
+            bool isNotFolder = !(_currentDocument.InsiderDocType == InsiderDocument.InsiderDocumentType.InsiderFolder); // too many false positives
+            if (isNotEncrypted && isNotFolder)
             {
                 AddBookmark(_currentDocument);
             }
