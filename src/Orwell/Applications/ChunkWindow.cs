@@ -354,21 +354,21 @@ namespace Orwell.Applications
         
         void CreateVerticalLine(ColorScheme colorScheme)
         {
-            GameObject horizontalLine;
+            GameObject verticalLine;
 
             switch (colorScheme)
             {
                 case ColorScheme.ProfileUpdate:
-                    horizontalLine = Instantiate(ContentImportPrefabs.Instance._verticalLinePersonSeperatorProfileUpdate);
+                    verticalLine = Instantiate(ContentImportPrefabs.Instance._verticalLinePersonSeperatorProfileUpdate);
                     break;
 
                 default:
-                    horizontalLine = Instantiate(ContentImportPrefabs.Instance._verticalLinePersonSeperator);
+                    verticalLine = Instantiate(ContentImportPrefabs.Instance._verticalLinePersonSeperator);
                     break;
 
             }
 
-            ReparentBeneathContainer(horizontalLine, _dataContainer);
+            ReparentBeneathContainer(verticalLine, _dataContainer);
         }
 
         public void AddTargetPersonDataColumn(ColorScheme colorScheme)
@@ -479,8 +479,8 @@ namespace Orwell.Applications
 
 
 
-            var portraitLabel = row.GetComponentInChildren<TextMeshProUGUI>();
-            portraitLabel.text = nameStringWithLineBreaks;
+            var nameLabel = row.GetComponentInChildren<TextMeshProUGUI>();
+            nameLabel.text = nameStringWithLineBreaks;
 
             return row;
         }
@@ -501,8 +501,8 @@ namespace Orwell.Applications
                     break;
             }
 
-            var portraitLabel = row.GetComponentInChildren<TextMeshProUGUI>();
-            portraitLabel.text = personName;
+            var nameLabel = row.GetComponentInChildren<TextMeshProUGUI>();
+            nameLabel.text = personName;
             return row;
         }
 
@@ -538,15 +538,15 @@ namespace Orwell.Applications
 
             GameObject row = Instantiate(prefab);
             
-            var windowSprite = GetSpriteForDataField(category);
+            var categoryIcon = GetSpriteForDataField(category);
 
             // Index 1 skips the first Image, so the prefab must keep the icon as its second Image,
             // counting inactive children.
-            var personWindowIcon = row.GetComponentsInChildren<UnityEngine.UI.Image>(true)[1];
-            personWindowIcon.sprite = windowSprite;
+            var categoryIconImage = row.GetComponentsInChildren<UnityEngine.UI.Image>(true)[1];
+            categoryIconImage.sprite = categoryIcon;
 
-            var contactLabel = row.GetComponentsInChildren<TextMeshProUGUI>(true)[0];
-            contactLabel.text = text;
+            var dataLabel = row.GetComponentsInChildren<TextMeshProUGUI>(true)[0];
+            dataLabel.text = text;
 
             _bottomElementsColorScheme = colorScheme;
 
@@ -631,10 +631,10 @@ namespace Orwell.Applications
 
         void AddChunkCountText(GameObject row, int unknownConflictCount)
         {
-            TMPro.TextMeshProUGUI nameLabel = row.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true)[0];
+            TMPro.TextMeshProUGUI footerLabel = row.GetComponentsInChildren<TMPro.TextMeshProUGUI>(true)[0];
             // The prefab text holds a "0" placeholder; every "0" is replaced, so any other zero in
             // the text would change too.
-            string newText = nameLabel.text.Replace("0", unknownConflictCount.ToString());
+            string newText = footerLabel.text.Replace("0", unknownConflictCount.ToString());
 
             // English plural fix-up is applied to the already-built text; counts of 0 or 1 keep
             // the singular wording.
@@ -644,7 +644,7 @@ namespace Orwell.Applications
                 newText = newText.Replace("was", "were");
             }
                 
-            nameLabel.text = newText;
+            footerLabel.text = newText;
         }
 
         void SaveLayoutElement(GameObject obj)
