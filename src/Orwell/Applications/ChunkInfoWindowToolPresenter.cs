@@ -68,13 +68,12 @@ namespace Orwell.Applications
 				Person updated = Cosmos.GetInstance ().GetPerson (key);
 				if (!updated.IsUnlocked || string.IsNullOrEmpty (updated.GetNameData ()))
 				{
-					UpdateProfileState nameUpdate = GetNameUpdates (chunkStateClicked.ChunkState.GetProfileUpdatesForPerson (key), key);
+					UpdateProfileState nameUpdate = GetFirstNameUpdate (chunkStateClicked.ChunkState.GetProfileUpdatesForPerson (key), key);
 					if (nameUpdate != null)
 					{
-						string newName = nameUpdate.Data.Text;
 						// Add throws on a duplicate key, but each key comes once from the
 						// dictionary being walked, so no duplicate can reach it.
-						newNames.Add (key, newName);
+						newNames.Add (key, nameUpdate.Data.Text);
 					}
 				}
 			}
@@ -109,7 +108,7 @@ namespace Orwell.Applications
 			if (_currentWindowUI != null)
 				DestroyWindow ();
 			
-			var window = (GameObject)Instantiate (_windowPrefab);
+			var window = Instantiate (_windowPrefab);
 			window.transform.SetParent (ToolTip.Instance.transform);
 			window.transform.localScale = Vector3.one;
 			window.transform.localPosition = Vector3.zero;
@@ -364,7 +363,7 @@ namespace Orwell.Applications
 			var windowBounds = new List<Vector2> ();
 
 			// Integer division, so any corners beyond a multiple of four are ignored.
-			int chunkViewportCount = chunkBounds.Length / 4;
+			int chunkLineCount = chunkBounds.Length / 4;
 
 			if (!aboveChunk)
 			{
@@ -379,7 +378,7 @@ namespace Orwell.Applications
 					windowBounds.Add (chunkBounds [3]); // bottom left (first)
 				} 
 
-				for (int i = 1; i < chunkViewportCount; i++) // from top to bottom
+				for (int i = 1; i < chunkLineCount; i++) // from top to bottom
 				{
 					if (chunkBounds [i * 4 + 2].x >= topRight.x)
 					{
@@ -396,7 +395,7 @@ namespace Orwell.Applications
 				windowBounds.Add (bottomRight);
 				windowBounds.Add (bottomLeft);
 				windowBounds.Add (topLeft);
-				for (int i = chunkViewportCount - 1; i > 0; i--)
+				for (int i = chunkLineCount - 1; i > 0; i--)
 				{
 					windowBounds.Add (chunkBounds [i * 4]);
 					windowBounds.Add (chunkBounds [i * 4 + 1]);
@@ -405,14 +404,14 @@ namespace Orwell.Applications
 			{
 				// When the window is above, the outline starts from the last (bottom) chunk line
 				// and climbs upward.
-				windowBounds.Add (chunkBounds [(chunkViewportCount - 1) * 4 + 1]); // top right (first)
-				windowBounds.Add (chunkBounds [(chunkViewportCount - 1) * 4]); // top left (first)
-				windowBounds.Add (chunkBounds [(chunkViewportCount - 1) * 4 + 3]); // bottom left (first)
-				if (chunkBounds [(chunkViewportCount - 1) * 4 + 2].x > topRight.x)
+				windowBounds.Add (chunkBounds [(chunkLineCount - 1) * 4 + 1]); // top right (first)
+				windowBounds.Add (chunkBounds [(chunkLineCount - 1) * 4]); // top left (first)
+				windowBounds.Add (chunkBounds [(chunkLineCount - 1) * 4 + 3]); // bottom left (first)
+				if (chunkBounds [(chunkLineCount - 1) * 4 + 2].x > topRight.x)
 				{
-					windowBounds.Add (chunkBounds [(chunkViewportCount - 1) * 4 + 2]); // bottom right (first)
+					windowBounds.Add (chunkBounds [(chunkLineCount - 1) * 4 + 2]); // bottom right (first)
 				}
-				for (int i = chunkViewportCount - 2; i >= 0; i--) // from bottom to top
+				for (int i = chunkLineCount - 2; i >= 0; i--) // from bottom to top
 				{
 					if (chunkBounds [i * 4 + 2].x >= topRight.x)
 					{
@@ -429,7 +428,7 @@ namespace Orwell.Applications
 				windowBounds.Add (topRight);
 				windowBounds.Add (topLeft);
 				windowBounds.Add (bottomLeft);
-				for (int i = 0; i < chunkViewportCount - 1; i++)
+				for (int i = 0; i < chunkLineCount - 1; i++)
 				{
 					if (chunkBounds [i * 4].x <= bottomLeft.x)
 					{
@@ -475,7 +474,7 @@ namespace Orwell.Applications
 		/// <summary>
 		/// Returns the first name update for personId, or null if there is none.
 		/// </summary>
-		private UpdateProfileState GetNameUpdates (List<UpdateProfileState> updates, string personId)
+		private UpdateProfileState GetFirstNameUpdate (List<UpdateProfileState> updates, string personId)
 		{
 			foreach (var update in updates)
 			{
