@@ -268,7 +268,7 @@ namespace Orwell.Applications.Presenter
             _lastBubblesInChat[chatId] = entry;
         }
 
-        private void SaveLatestProtocolMessage(string chatId, GameObject line)
+        private void SaveLatestProtocolLine(string chatId, GameObject line)
         {
             GameObject latestLine = null;
             if (!_lastLinesInChat.TryGetValue(chatId, out latestLine))
@@ -453,17 +453,17 @@ namespace Orwell.Applications.Presenter
             CallMessageTopEntry entry = null;
             if (chatMessageLeftSided)
             {
-                GameObject gameObject = Instantiate(_bubbleTopLeft);
+                GameObject bubbleObject = Instantiate(_bubbleTopLeft);
                 // Assumes the prefab holds a CallMessageTopEntry; [0] throws otherwise. Adding the
                 // same chatId twice throws.
-                entry = gameObject.GetComponentsInChildren<CallMessageTopEntry>(true)[0];
+                entry = bubbleObject.GetComponentsInChildren<CallMessageTopEntry>(true)[0];
 
                 _leftTopBubbles.Add(chatId, entry);
             }
             else
             {
-                GameObject gameObject = Instantiate(_bubbleTopRight);
-                entry = gameObject.GetComponentsInChildren<CallMessageTopEntry>(true)[0];
+                GameObject bubbleObject = Instantiate(_bubbleTopRight);
+                entry = bubbleObject.GetComponentsInChildren<CallMessageTopEntry>(true)[0];
 
                 _rightTopBubbles.Add(chatId, entry);
             }
@@ -608,7 +608,7 @@ namespace Orwell.Applications.Presenter
             newLineObject.transform.SetSiblingIndex(4);
             newLineObject.transform.localScale = Vector3.one;
 
-            SaveLatestProtocolMessage(chatId, newLineObject);
+            SaveLatestProtocolLine(chatId, newLineObject);
         }
 
         private void CopyBubbleContents(ChatMessageEntry to, ChatMessageEntry from)
@@ -724,11 +724,9 @@ namespace Orwell.Applications.Presenter
             // s shows as "02:05", with hours dropped.
             float timeInSeconds = Time.time - _startingTimes[chatId];
             System.TimeSpan t = System.TimeSpan.FromSeconds(timeInSeconds);
-            string formatedTime = string.Format("{0:D2}:{1:D2}",
+            return string.Format("{0:D2}:{1:D2}",
                 t.Minutes,
                 t.Seconds);
-
-            return formatedTime;
         }
     }
 }
