@@ -191,9 +191,9 @@ namespace Orwell.Applications
             // Chats are looked up first by string id. Mails are keyed by long, so the fallback
             // requires the id to be numeric; a non-numeric id that is not a chat makes
             // Convert.ToInt64 throw before the error log is reached.
-            if (_chatsCreated.TryGetValue(id, out Chat chatBookmark))
+            if (_chatsCreated.TryGetValue(id, out Chat chat))
 	        {
-                OpenChat(id, chatBookmark._isCall, fastForwardMode);
+                OpenChat(id, chat._isCall, fastForwardMode);
 	        }
 	        else if (_mailsCreated.TryGetValue(Convert.ToInt64(id), out Mail mail))
 	        {
@@ -218,7 +218,7 @@ namespace Orwell.Applications
 			{
 			    ApplicationManager.GetInstance().OpenApplication(AppType.Listener);
 			}
-			if (!_chatsCreated.TryGetValue(chatId, out Chat chatBookmark))
+			if (!_chatsCreated.TryGetValue(chatId, out Chat chat))
 			{
 		        Debug.LogWarning("Listener: Trying to open a chat which wasn't created.");
 		        return;
@@ -228,7 +228,7 @@ namespace Orwell.Applications
 		    // fast-forwarding, the chat is progressed but not shown and not marked viewed.
 		    if (!loadingSaveGameOrFastForwardMode)
 		    {
-                chatBookmark.WasViewed = true;
+                chat.WasViewed = true;
 		        _isChatVisible = true;
 
                 //only show chatpresenter button in normalmode (not during saveGame loading to prevent flickering)		  
@@ -270,9 +270,9 @@ namespace Orwell.Applications
 
 		    // The sequence starts only once per chat. Reopening an already started chat just
 		    // brings it into view.
-		    if (!chatBookmark.WasSequenceStarted)
+		    if (!chat.WasSequenceStarted)
 		    {
-		        StartChatProgress(chatBookmark, chatId, isCall, loadingSaveGameOrFastForwardMode);
+		        StartChatProgress(chat, chatId, isCall, loadingSaveGameOrFastForwardMode);
 
                 ChatBookmarkPresenter.StopBookmarkNotificationAnimation(chatId);
 		       
@@ -468,7 +468,7 @@ namespace Orwell.Applications
 
         public void AddChat(NewChatState newChat, bool openChat)
         {
-            FlowOptions flow = FlowFSMController.GetInstance().GetCurrentFlowOptions();
+            FlowOptions flowOptions = FlowFSMController.GetInstance().GetCurrentFlowOptions();
 
             if (_chatSequences == null)
                 _chatSequences = new List<NewChatState>();
@@ -477,7 +477,7 @@ namespace Orwell.Applications
 
             // A duplicate chat id is ignored, so bookmarks and presenter objects are never created
             // twice.
-            if (_chatsCreated.TryGetValue(newChat.Id, out Chat newChatBookmark))
+            if (_chatsCreated.TryGetValue(newChat.Id, out Chat chat))
             {
                 Debug.LogWarning("Trying to create a new chat which was already created. Aborting.");
                 return;
@@ -505,16 +505,16 @@ namespace Orwell.Applications
 
 			// The Chat document comes from Cosmos and must already exist for this id. The day
 			// index is copied onto the state so messages are drawn under the right day.
-			newChatBookmark = Cosmos.GetInstance().GetChat(newChat.Id);
-            newChatBookmark.ChatState = newChat;
+			chat = Cosmos.GetInstance().GetChat(newChat.Id);
+            chat.ChatState = newChat;
 
-		    newChatBookmark.ChatState._dayIndex = newChatBookmark._dayIndex;
+		    chat.ChatState._dayIndex = chat._dayIndex;
 
-		    newChatBookmark.BookmarkCreated = true;
-		    newChatBookmark.IsIncomingChat = overhearing;
-		    newChatBookmark.Date = ApplicationManager.DateTool.GetDate("MMM dd");
+		    chat.BookmarkCreated = true;
+		    chat.IsIncomingChat = overhearing;
+		    chat.Date = ApplicationManager.DateTool.GetDate("MMM dd");
 
-            _chatsCreated.Add(newChat.Id, newChatBookmark);
+            _chatsCreated.Add(newChat.Id, chat);
             _notificationBookmarkTab.SetActive(true);
 
             if (HasIconPresenter())
@@ -533,7 +533,7 @@ namespace Orwell.Applications
 
 			// In fast-forward the bookmark animation and sound are skipped. The chat is opened
 			// silently instead so that it gets marked seen and its sequence starts.
-			if (!flow._fastForwardMode)
+			if (!flowOptions._fastForwardMode)
             {
                 ChatBookmarkPresenter.PlayBookmarkNotificationAnimation(newChat.Id);
 
@@ -550,18 +550,18 @@ namespace Orwell.Applications
             }
             else
             {
-                OpenChat(newChat.Id, newChatBookmark._isCall, true);
+                OpenChat(newChat.Id, chat._isCall, true);
             }
 
             // Self fast-forwarding chats progress without being opened. StartChatProgress sets
             // WasSequenceStarted, so a later OpenChat will not start them again.
-            if (newChat.UseFastForwardMode && !newChatBookmark.WasSequenceStarted)
+            if (newChat.UseFastForwardMode && !chat.WasSequenceStarted)
             {
-                StartChatProgress(newChatBookmark, newChat.Id, newChatBookmark._isCall, true);
+                StartChatProgress(chat, newChat.Id, chat._isCall, true);
             }
 			if (openChat)
 			{
-				OpenChat(newChat.Id, newChatBookmark._isCall, true);
+				OpenChat(newChat.Id, chat._isCall, true);
 			}
 			else
 			{
@@ -574,7 +574,7 @@ namespace Orwell.Applications
 				    {
 				        PauseUploadTime();
 				    }
-					ShowTuneInPrompt(newChatBookmark);
+					ShowTuneInPrompt(chat);
 					// saves SavePoint in SaveGameManager
 					SaveGameManager.Instance.SavePromptedCall(newChat.Id);
 				}
@@ -682,15 +682,15 @@ namespace Orwell.Applications
 			}
         }
 
-		private void CheckAndAdvanceTime(Chat chatState)
+		private void CheckAndAdvanceTime(Chat chat)
 		{
-			if (chatState == null)
+			if (chat == null)
 			{
 				Debug.LogError("There is an error: you are trying to resume the upload time but the referenced chat is null.");
 			}
 			else
 			{
-				if (chatState.AdvancesClockAfterCompletion)
+				if (chat.AdvancesClockAfterCompletion)
 				{
 				    if (TimeTool.Instance != null)
 				        TimeTool.Instance.AddTimeSteps(1);
@@ -1123,7 +1123,7 @@ namespace Orwell.Applications
             if (document._documentType == Documents.Document.DocumentType.Mail)
 	        {
 	            // When no mail is current this falls through and returns false.
-	            if (document as Orwell.Documents.Mail is Orwell.Documents.Mail mailDoc)
+	            if (document is Orwell.Documents.Mail mailDoc)
 	            {
 	                if (_currentMailId != null)
 	                {
@@ -1133,7 +1133,7 @@ namespace Orwell.Applications
 	        }
 	        else if (document._documentType == Documents.Document.DocumentType.Chat)
 	        {
-	            if (document as Orwell.Documents.Chat is Orwell.Documents.Chat chatDoc)
+	            if (document is Orwell.Documents.Chat chatDoc)
 	            {
 	                if (_currentCommunicationId != null)
 	                {
