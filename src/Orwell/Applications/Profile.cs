@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Logger = UnityEngine.Debug;
 
 using Orwell.Applications.Presenter;
 using Orwell.Saving;
@@ -162,7 +161,7 @@ namespace Orwell.Applications
 		public IEnumerator UnlockPersonDelayed(string personId) {
 			var person = Cosmos.GetInstance().GetPerson(personId);
 			if (person == null) {
-				Logger.LogError("UnlockPersonDelayed: no such person named '" + personId + "'");
+				Debug.LogError("UnlockPersonDelayed: no such person named '" + personId + "'");
 				yield break;
 			}
 
@@ -177,7 +176,7 @@ namespace Orwell.Applications
 		public void UnlockPersonInstant(Person person) {
 			// Unlocking is idempotent; a second call for the same person only logs and returns.
 			if(person.IsUnlocked) {
-				Logger.Log("Skipping unlocking already unlocked person '" + person.Id + "'.");
+				Debug.Log("Skipping unlocking already unlocked person '" + person.Id + "'.");
 				return;
 			}
 
@@ -229,8 +228,8 @@ namespace Orwell.Applications
 			RelationshipPresenter.CenterPerson(person, true);
 		}
 
-		public void OpenProfile(string person) {
-			OpenProfile(Cosmos.GetInstance().GetPerson(person));
+		public void OpenProfile(string personId) {
+			OpenProfile(Cosmos.GetInstance().GetPerson(personId));
 		}
 
 		public void OpenProfile(Person person) {
@@ -251,7 +250,7 @@ namespace Orwell.Applications
 			// newly opened profile.
 			var playerWithOutline = GameObject.FindGameObjectsWithTag("Player");
 			foreach (var player in playerWithOutline) {
-				Logger.LogError("destroying obj with player tag");
+				Debug.LogError("destroying obj with player tag");
 				Destroy(player.GetComponent<UnityEngine.UI.Outline>());
 				player.tag = "Untagged";
 			}
@@ -271,7 +270,7 @@ namespace Orwell.Applications
 			// The tab switch and unviewed cleanup above still run for the already-displayed
 			// person; only the presenter refresh below is skipped.
 			if(person == _currentPerson) {
-				Logger.Log("OpenPerson: this person is already displayed.");
+				Debug.Log("OpenPerson: this person is already displayed.");
 				return;
 			}
 
@@ -446,7 +445,7 @@ namespace Orwell.Applications
 
 			Person person =  Cosmos.GetInstance().GetPerson(state.PersonId);
 			if(person == null) {
-				Logger.LogError("ApplyProfileUpdateInstant: no such person within cosmos: " + state.PersonId);
+				Debug.LogError("ApplyProfileUpdateInstant: no such person within cosmos: " + state.PersonId);
 				return;
 			}
 
@@ -612,8 +611,7 @@ namespace Orwell.Applications
 		}
 
 		public void SetTargetPerson(Person person) {
-			bool isRecruiterSelectionMode = false; 
-			isRecruiterSelectionMode = RecruiterSelectionWindow.Instance != null;
+			bool isRecruiterSelectionMode = RecruiterSelectionWindow.Instance != null;
 			if (isRecruiterSelectionMode) {
 				person.IsUnlocked = true;
 			}
