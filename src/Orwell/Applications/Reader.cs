@@ -99,13 +99,13 @@ namespace Orwell.Applications
 			atp._tabButtons[1].onClick.AddListener(PlayCurrentDocumentMusic);
 		}
 
-		public void SetUpChunkTooltipClosingEvents(UnityEngine.Events.UnityAction closingEvent2)
+		public void SetUpChunkTooltipClosingEvents(UnityEngine.Events.UnityAction closingEvent)
 		{
 			// subscribe close window event for scrollrect in website
-			((_appPresenter as TabbedWindowPresenter)._tabCanvases[1].GetComponentsInChildren<ScrollRect>(true)[0] as ScrollRect).onValueChanged.AddListener(ApplicationManager.ChunkInfoWindowTool.CloseWindow);
+			(_appPresenter as TabbedWindowPresenter)._tabCanvases[1].GetComponentsInChildren<ScrollRect>(true)[0].onValueChanged.AddListener(ApplicationManager.ChunkInfoWindowTool.CloseWindow);
 
 			// subscribe close window event method for tab button
-			(_appPresenter as TabbedWindowPresenter)._tabButtons[0].onClick.AddListener(closingEvent2);
+			(_appPresenter as TabbedWindowPresenter)._tabButtons[0].onClick.AddListener(closingEvent);
 		}
 
 		public override void Open()
@@ -171,14 +171,14 @@ namespace Orwell.Applications
 
 			FlowFSMController.GetInstance().Tick();
 
-			// Local height is captured before ShowTabContent, which can reset it, so it can be
+			// The local y position is captured before ShowTabContent, which can reset it, so it can be
 			// restored below for subpage navigation.
-			var height = _currentWebsite._onlinePresence.transform.localPosition.y;
+			var presenceLocalY = _currentWebsite._onlinePresence.transform.localPosition.y;
 
 			// ShowTabContent has to be done after changes to localpos are finished ... otherwise window will be resetted
 			(_contentPresenter as TabbedWindowPresenter).ShowTabContent(tabIndex, !isSubPage, forceOpen);
 
-			DynamicBanner[] banners = _currentWebsite._onlinePresence.Header.gameObject.GetComponentsInChildren<DynamicBanner>(true) as DynamicBanner[];
+			DynamicBanner[] banners = _currentWebsite._onlinePresence.Header.gameObject.GetComponentsInChildren<DynamicBanner>(true);
 
 			foreach (DynamicBanner db in banners)
 			{
@@ -208,7 +208,7 @@ namespace Orwell.Applications
 				_currentWebsite.SubPages.Contains(_websitePreviouslyOpened) ||
 				(_currentWebsite.DontUpdateScrollbar && _websitePreviouslyOpened != null && _websitePreviouslyOpened.DontUpdateScrollbar))
 			{
-				_currentWebsite._onlinePresence.transform.localPosition = new Vector3(_currentWebsite._onlinePresence.transform.localPosition.x, height, _currentWebsite._onlinePresence.transform.localPosition.z);
+				_currentWebsite._onlinePresence.transform.localPosition = new Vector3(_currentWebsite._onlinePresence.transform.localPosition.x, presenceLocalY, _currentWebsite._onlinePresence.transform.localPosition.z);
 				RectTransform rt = _currentWebsite._onlinePresence.transform as RectTransform;
 				if (rt.localPosition.y + WebsitePresenter.GetWindowHeight() > rt.sizeDelta.y)
 				{
@@ -327,7 +327,7 @@ namespace Orwell.Applications
 			if (_currentWebsite != null)
 			{
 				// stop the triggered animation
-				DynamicBanner[] banners = _currentWebsite._onlinePresence.Header.gameObject.GetComponentsInChildren<DynamicBanner>(true) as DynamicBanner[];
+				DynamicBanner[] banners = _currentWebsite._onlinePresence.Header.gameObject.GetComponentsInChildren<DynamicBanner>(true);
 
 				foreach (DynamicBanner db in banners)
 				{
@@ -392,7 +392,7 @@ namespace Orwell.Applications
 
 		private List<ReaderBookmarkData> GetUnviewedBookmarks(string documentId)
 		{
-			List<ReaderBookmarkData> tempList = new List<ReaderBookmarkData>();
+			List<ReaderBookmarkData> unviewedMatches = new List<ReaderBookmarkData>();
 			if (_unviewedBookmarks != null)
 			{
 				foreach (ReaderBookmarkData rbd in _unviewedBookmarks)
@@ -401,12 +401,12 @@ namespace Orwell.Applications
 					// updated page also clears the bookmark of its base page.
 					if (rbd._documentID.Equals(documentId) || Cosmos.GetInstance().GetDocument(rbd._documentID).BaseId.Equals(documentId))
 					{
-						tempList.Add(rbd);
+						unviewedMatches.Add(rbd);
 					}
 				}
 			}
 
-			return tempList;
+			return unviewedMatches;
 		}
 
 		/// <summary>
