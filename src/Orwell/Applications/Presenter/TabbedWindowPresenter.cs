@@ -414,8 +414,8 @@ namespace Orwell.Applications.Presenter
             // 400 and the bottom edge lines up.
             if (contentY + scrollerHeight > contentHeight)
             {
-                float newHeight = contentHeight - scrollerHeight;
-                contentTransform.anchoredPosition = new Vector2(contentTransform.anchoredPosition.x, newHeight);
+                float clampedY = contentHeight - scrollerHeight;
+                contentTransform.anchoredPosition = new Vector2(contentTransform.anchoredPosition.x, clampedY);
             }
         }
 
