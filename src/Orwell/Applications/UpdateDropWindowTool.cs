@@ -62,7 +62,7 @@ namespace Orwell.Applications
 
         private bool SetWindowPosition(GameObject window, Vector2[] dropBounds, float width)
         {
-            bool revealArrow = false;
+            bool isAboveDrop = false;
 
             var windowPos = new Vector2(dropBounds[0].x, dropBounds[0].y);
 
@@ -76,11 +76,11 @@ namespace Orwell.Applications
                                        ToolTip.Instance.currentYScaleFactor;
 
                 windowPos.y += _tooltipRealHeight + realDropHeight;
-                revealArrow = true;
+                isAboveDrop = true;
             }
 
             // The window needs a child named "arrow".
-            window.transform.Find("arrow").localEulerAngles = revealArrow ? new Vector3(0, 0, 180) : Vector3.zero;
+            window.transform.Find("arrow").localEulerAngles = isAboveDrop ? new Vector3(0, 0, 180) : Vector3.zero;
 
             window.transform.position = windowPos;
 
@@ -88,7 +88,7 @@ namespace Orwell.Applications
             // local units.
             window.transform.localPosition = new Vector3(window.transform.localPosition.x + width * 0.5f, window.transform.localPosition.y);
 
-            return revealArrow;
+            return isAboveDrop;
         }
 
         public void CloseWindow()
