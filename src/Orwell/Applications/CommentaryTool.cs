@@ -308,7 +308,7 @@ namespace Orwell.Applications
 		/// Holds the _objectId of the last commentary that resumed upload time, so each commentary
 		/// resumes it at most once.
 		/// </summary>
-		private long _resumeTimeForComment;
+		private long _commentaryIdThatResumedTime;
 
         public IEnumerator ShowCommentaryLineRoutine(NewCommentaryLineState comment, NewCommentaryState commentary)
         {
@@ -332,9 +332,9 @@ namespace Orwell.Applications
                     FlowEventManager.GetInstance().ShowCounterInUI(false);
                     _presenter.PrioritizeCommentInHeader(true);
                     ShowOverlay(false);
-					if (_resumeTimeForComment != commentary._objectId){
+					if (_commentaryIdThatResumedTime != commentary._objectId){
 						TimeManager.Resume(TimeManager.TimeType.UploadTime);
-						_resumeTimeForComment = commentary._objectId;
+						_commentaryIdThatResumedTime = commentary._objectId;
 					}
                     _pausedCommentWaitsForInteraction = true;
                 }
@@ -370,9 +370,9 @@ namespace Orwell.Applications
                 _presenter.ShowModalUi(false);
                 ShowOverlay(false);
                 _presenter.CloseLog();
-				if (_resumeTimeForComment != commentaryState._objectId){
+				if (_commentaryIdThatResumedTime != commentaryState._objectId){
 					TimeManager.Resume(TimeManager.TimeType.UploadTime);
-					_resumeTimeForComment = commentaryState._objectId;
+					_commentaryIdThatResumedTime = commentaryState._objectId;
 				}
                 yield return new WaitForSeconds(_timeBetweenSequences);
                 _sequenceIsRunning = false;
