@@ -653,7 +653,7 @@ namespace Orwell.Saving
                     FlagSavedUpdatesAsDropped();
                     ApplicationManager.Insider.UpdateBookmarksAfterRestoringFromSaves();
                     ApplicationManager.Reader.BookmarkPresenter.SortOnlinePresencesViaList(CurrentSession.GetAllBookmarksByAppType(App.AppType.Reader));
-                    ApplicationManager.Insider.BookmarkPresenter.SortOnlinePresencesViaList(CurrentSession.GetAllBookmarksByAppType(App.AppType.Insider));
+                    ApplicationManager.Insider.BookmarkPresenter.SortBookmarksViaList(CurrentSession.GetAllBookmarksByAppType(App.AppType.Insider));
                 }
                 ResetTimeAdvancingStates();
 

@@ -220,7 +220,7 @@ namespace Orwell.Applications.Presenter
         /// <summary>
         /// Restores a saved order: the first id ends up on top, its device too.
         /// </summary>
-        public void SortOnlinePresencesViaList(List<string> documentIds)
+        public void SortBookmarksViaList(List<string> documentIds)
         {
             for (int i = documentIds.Count - 1; i >= 0; i--)
             {
