@@ -187,9 +187,7 @@ namespace Orwell.Applications.Presenter
         public List<string> GetWebsiteIdsOfCurrentBookmarksSortedBySiblingIndex()
         {
             List<string> websiteIds = new List<string>();
-            List<string> opIds = OnlinePresenceEntries.Keys.ToList();
-            // Sorting re-reads the keys, so the list assigned on the line above is replaced.
-            opIds = OnlinePresenceEntries.Keys.ToList().OrderBy(x => OnlinePresenceEntries[x].transform.GetSiblingIndex()).ToList();
+            List<string> opIds = OnlinePresenceEntries.Keys.ToList().OrderBy(x => OnlinePresenceEntries[x].transform.GetSiblingIndex()).ToList();
             for (int i = 0; i < opIds.Count; i++)
             {
                 string key = opIds[i];
