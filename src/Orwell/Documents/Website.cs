@@ -451,14 +451,14 @@ namespace Orwell.Documents
             {
                 var timeStampToUse = timeStamp;
 
-                var timestamp = RelativeTimestamps[i];
+                var relativeTimestamp = RelativeTimestamps[i];
 
                 // Timestamps without an id always show the current or restored time and are never
                 // remembered.
-                if (!string.IsNullOrEmpty(timestamp.Id))
+                if (!string.IsNullOrEmpty(relativeTimestamp.Id))
                 {
                     TimeInfo timeInfo;
-                    if (timeStampMemory.TryGetValue(timestamp.Id, out timeInfo))
+                    if (timeStampMemory.TryGetValue(relativeTimestamp.Id, out timeInfo))
                     {
                         // A remembered id keeps its first clock time, which overrides the save
                         // game time.
@@ -470,7 +470,7 @@ namespace Orwell.Documents
                         timeInfo.Hour = timeStampToUse.Hour;
                         timeInfo.Minute = timeStampToUse.Minute;
 
-                        timeStampMemory.Add(timestamp.Id, timeInfo);
+                        timeStampMemory.Add(relativeTimestamp.Id, timeInfo);
                     }
                 }
 
