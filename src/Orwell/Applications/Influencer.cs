@@ -228,26 +228,26 @@ namespace Orwell.Applications
         {
             string slotId = INFLUENCER_DROP_SLOT_ID + uploadNumber;
             Debug.Log("deactivating drags of slot (id: " + slotId + ")");
-            List<UpdateDrop> tmpUpdateDrops = UpdateDrop.GetUpdateDrops(slotId);
+            List<UpdateDrop> slotDrops = UpdateDrop.GetUpdateDrops(slotId);
             // Exactly one drop has to be registered under a slot id; with none or several, nothing
             // is deactivated and only an error is logged.
-            if(tmpUpdateDrops == null || tmpUpdateDrops.Count != 1)
+            if(slotDrops == null || slotDrops.Count != 1)
             {
                 Debug.LogError("There are no or more than one updateDrops registered but there should exactly be one (id: '" + slotId + "'.");
             }
             else
             {
-                for (int i = 0; i < tmpUpdateDrops[0].CorrectDropStates.Count; i++)
+                for (int i = 0; i < slotDrops[0].CorrectDropStates.Count; i++)
                 {
-                    Debug.LogWarning("deactivating drop for update: " + tmpUpdateDrops[0].CorrectDropStates[i].name + ", id: " + tmpUpdateDrops[0].CorrectDropStates[i].CorrectUpdateProfile );
+                    Debug.LogWarning("deactivating drop for update: " + slotDrops[0].CorrectDropStates[i].name + ", id: " + slotDrops[0].CorrectDropStates[i].CorrectUpdateProfile );
                     // Remembering each correct update against this slot marks it as used, so it
                     // can't be dropped again.
-                    UpdateDrop.RememberUpdateDrop(tmpUpdateDrops[0].CorrectDropStates[i].CorrectUpdateProfile, slotId);
-                    UpdateDrag tmpUpdateDrag = UpdateDrag.GetInfluencerUpdateDrag(tmpUpdateDrops[0].CorrectDropStates[i].CorrectUpdateProfile);
-                    Debug.LogWarning("updating color on updates: " + tmpUpdateDrag);
-                    if(tmpUpdateDrag != null)
+                    UpdateDrop.RememberUpdateDrop(slotDrops[0].CorrectDropStates[i].CorrectUpdateProfile, slotId);
+                    UpdateDrag updateDrag = UpdateDrag.GetInfluencerUpdateDrag(slotDrops[0].CorrectDropStates[i].CorrectUpdateProfile);
+                    Debug.LogWarning("updating color on updates: " + updateDrag);
+                    if(updateDrag != null)
                     {
-                        tmpUpdateDrag.UpdateBoxColors(true);
+                        updateDrag.UpdateBoxColors(true);
                     }
                 }
             }
