@@ -95,17 +95,17 @@ namespace Orwell.Applications
 			// Tab 0 holds bookmarks and tab 1 the website, so music stops on the bookmark tab and
 			// resumes on the website tab.
 			SwipeTabbedPresenter atp = _appPresenter as SwipeTabbedPresenter;
-			atp._tabButtons[0].onClick.AddListener(StopCurrentDocumentMusic);
-			atp._tabButtons[1].onClick.AddListener(PlayCurrentDocumentMusic);
+			atp._tabButtons[(int)Tab.Bookmarks].onClick.AddListener(StopCurrentDocumentMusic);
+			atp._tabButtons[(int)Tab.Content].onClick.AddListener(PlayCurrentDocumentMusic);
 		}
 
 		public void SetUpChunkTooltipClosingEvents(UnityEngine.Events.UnityAction closingEvent)
 		{
 			// subscribe close window event for scrollrect in website
-			(_appPresenter as TabbedWindowPresenter)._tabCanvases[1].GetComponentsInChildren<ScrollRect>(true)[0].onValueChanged.AddListener(ApplicationManager.ChunkInfoWindowTool.CloseWindow);
+			(_appPresenter as TabbedWindowPresenter)._tabCanvases[(int)Tab.Content].GetComponentsInChildren<ScrollRect>(true)[0].onValueChanged.AddListener(ApplicationManager.ChunkInfoWindowTool.CloseWindow);
 
 			// subscribe close window event method for tab button
-			(_appPresenter as TabbedWindowPresenter)._tabButtons[0].onClick.AddListener(closingEvent);
+			(_appPresenter as TabbedWindowPresenter)._tabButtons[(int)Tab.Bookmarks].onClick.AddListener(closingEvent);
 		}
 
 		public override void Open()
@@ -113,7 +113,7 @@ namespace Orwell.Applications
 			// close window when open Reader
 			ApplicationManager.ChunkInfoWindowTool.CloseWindow();
 			// play music, close tooltips, ...
-			if ((_appPresenter as SwipeTabbedPresenter)._currentTabIndex == 1 && _currentWebsite != null)
+			if ((_appPresenter as SwipeTabbedPresenter)._currentTabIndex == (int)Tab.Content && _currentWebsite != null)
 			{
 				PlayCurrentDocumentMusic();
 			}
@@ -123,7 +123,7 @@ namespace Orwell.Applications
 		public override void Close()
 		{
 			// stop music, ...
-			if ((_appPresenter as SwipeTabbedPresenter)._currentTabIndex == 1)
+			if ((_appPresenter as SwipeTabbedPresenter)._currentTabIndex == (int)Tab.Content)
 			{
 				StopCurrentDocumentMusic();
 			}
@@ -260,7 +260,7 @@ namespace Orwell.Applications
 			}
 
 			SwipeTabbedPresenter tp = _appPresenter as SwipeTabbedPresenter;
-			if (tp._currentTabIndex != 1)
+			if (tp._currentTabIndex != (int)Tab.Content)
 			{
 				return false;
 			}
@@ -290,14 +290,14 @@ namespace Orwell.Applications
 			Debug.Log("Reader, OpenDocument with id: " + documentID);
 
 			SwipeTabbedPresenter tp = _appPresenter as SwipeTabbedPresenter;
-			tp.ShowTabContent(1, true, false);
+			tp.ShowTabContent((int)Tab.Content, true, false);
 			// Offline, the tab is still opened and its button shown the first time, but no page is
 			// loaded.
 			if (!ApplicationManager.GetInstance().ConnectedToOrwellServer)
 			{
 				if (_currentWebsite == null)
 				{
-					tp.ShowTabButton(1);
+					tp.ShowTabButton((int)Tab.Content);
 				}
 				return;
 			}
@@ -356,7 +356,7 @@ namespace Orwell.Applications
 			{
 				if (_currentWebsite == null)
 				{
-					tp.ShowTabButton(1);
+					tp.ShowTabButton((int)Tab.Content);
 				}
 				else {
 					WebsitePresenter.CloseContent(_currentWebsite._onlinePresence._gameObjectUI.transform);
@@ -552,7 +552,7 @@ namespace Orwell.Applications
 					}
 				}
 
-				PlayNewEventInTabAndIconAnimation(0);
+				PlayNewEventInTabAndIconAnimation((int)Tab.Bookmarks);
 				BookmarkPresenter.PlayBookmarkNotificationAnimation(bookmark);
 			}
 			SaveGameManager sgm = SaveGameManager.Instance;
@@ -636,7 +636,7 @@ namespace Orwell.Applications
 					}
 				}
 				_notificationBookmarkTab.SetActive(true);
-				PlayNewEventInTabAndIconAnimation(0);
+				PlayNewEventInTabAndIconAnimation((int)Tab.Bookmarks);
 				BookmarkPresenter.PlayBookmarkNotificationAnimation(b);
 			}
 
@@ -707,7 +707,7 @@ namespace Orwell.Applications
 
 		public float GetWebsiteWindowHeight()
 		{
-			return (GetComponent<TabbedWindowPresenter>()._tabCanvases[1] as RectTransform).sizeDelta.y;
+			return (GetComponent<TabbedWindowPresenter>()._tabCanvases[(int)Tab.Content] as RectTransform).sizeDelta.y;
 		}
 
 		/// <summary>
