@@ -113,11 +113,11 @@ namespace Orwell.Applications
         private void SetUpChunkTooltipClosingEvents()
         {
             //hide popup when scrolling (on the insider canvas scrollbar)
-            ScrollRect[] sr = (_appPresenter as TabbedWindowPresenter)._tabCanvases[1].GetComponentsInChildren<ScrollRect>(true);
+            ScrollRect[] sr = (_appPresenter as TabbedWindowPresenter)._tabCanvases[(int)Tab.Content].GetComponentsInChildren<ScrollRect>(true);
             sr[0].onValueChanged.AddListener(OnScrolling);
 
             //hide popup when switching from reader tab to journal tab
-            (_appPresenter as TabbedWindowPresenter)._tabButtons[0].onClick.AddListener(ApplicationManager.ChunkInfoWindowTool.CloseWindow);
+            (_appPresenter as TabbedWindowPresenter)._tabButtons[(int)Tab.Bookmarks].onClick.AddListener(ApplicationManager.ChunkInfoWindowTool.CloseWindow);
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Orwell.Applications
             }
 
             SwipeTabbedPresenter stp = _appPresenter as SwipeTabbedPresenter;
-            if (stp._currentTabIndex != 1) 
+            if (stp._currentTabIndex != (int)Tab.Content) 
             {
                 return false;
             }
@@ -233,7 +233,7 @@ namespace Orwell.Applications
             }
 
             _notificationBookmarkTab.SetActive(true);
-            PlayNewEventInTabAndIconAnimation(0);  
+            PlayNewEventInTabAndIconAnimation((int)Tab.Bookmarks);  
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace Orwell.Applications
             }
 
             _notificationBookmarkTab.SetActive(true);
-            PlayNewEventInTabAndIconAnimation(0);
+            PlayNewEventInTabAndIconAnimation((int)Tab.Bookmarks);
         }
 
         private bool IsDocumentOnDeviceCurrentlyOpen(string deviceId) 
@@ -579,7 +579,7 @@ namespace Orwell.Applications
             }
 
 			_notificationBookmarkTab.SetActive(true);
-			PlayNewEventInTabAndIconAnimation(0);
+			PlayNewEventInTabAndIconAnimation((int)Tab.Bookmarks);
 
             BookmarkPresenter.PlayBookmarkNotificationAnimation(b);
         }
@@ -676,7 +676,7 @@ namespace Orwell.Applications
                     }
                 }
                 _notificationBookmarkTab.SetActive(true);               
-                PlayNewEventInTabAndIconAnimation(0);
+                PlayNewEventInTabAndIconAnimation((int)Tab.Bookmarks);
 
                 BookmarkPresenter.PlayBookmarkNotificationAnimation(b);
             }
@@ -721,7 +721,7 @@ namespace Orwell.Applications
             Debug.Log("Insider, OpenDocument with id: " + documentID);
 
             SwipeTabbedPresenter stp = _appPresenter as SwipeTabbedPresenter;
-            stp.ShowTabContent(1, true, false);
+            stp.ShowTabContent((int)Tab.Content, true, false);
 
             // Without a server connection only the reader tab is shown. The reader tab button is
             // revealed only if no document was ever opened, and no document is loaded.
@@ -729,7 +729,7 @@ namespace Orwell.Applications
             {
                 if (_currentDocument == null) 
                 {
-                    stp.ShowTabButton(1 /*tabIndex*/);
+                    stp.ShowTabButton((int)Tab.Content);
                 }
                 return;
             }
@@ -775,7 +775,7 @@ namespace Orwell.Applications
 
                 if (_currentDocument == null) 
                 {
-                    stp.ShowTabButton(1 /*tabIndex*/);
+                    stp.ShowTabButton((int)Tab.Content);
                 }
                 else 
                 {
