@@ -155,7 +155,7 @@ namespace Orwell.Applications
             // used for chats.
             scroller.onValueChanged.AddListener(ApplicationManager.ChunkInfoWindowTool.CloseWindow);
 
-            (_appPresenter as TabbedWindowPresenter)._tabButtons[0].onClick.AddListener(ApplicationManager.ChunkInfoWindowTool.CloseWindow);
+            (_appPresenter as TabbedWindowPresenter)._tabButtons[(int)Tab.Bookmarks].onClick.AddListener(ApplicationManager.ChunkInfoWindowTool.CloseWindow);
         }
 
 	    private void OnScrollingChat(Vector2 v)
@@ -236,8 +236,8 @@ namespace Orwell.Applications
                 // The communication tab button appears only the first time any chat, call or mail
                 // is opened.
                 if (NoCommunicationOpenedYet())
-		            tabbedPresenter.ShowTabButton(1);
-                tabbedPresenter.ShowTabContent(1);
+		            tabbedPresenter.ShowTabButton((int)Tab.Content);
+                tabbedPresenter.ShowTabContent((int)Tab.Content);
 
 		        // While offline, the tab switches but no communication becomes current. The method
 		        // returns before the chat is marked seen or its sequence is started.
@@ -353,11 +353,11 @@ namespace Orwell.Applications
             mail.WasViewed = true;
 
             if (NoCommunicationOpenedYet())
-                (_appPresenter as TabbedWindowPresenter).ShowTabButton(1);
+                (_appPresenter as TabbedWindowPresenter).ShowTabButton((int)Tab.Content);
 
             _tabHeader.SetDocumentIconAndText(CommunicationType.Mail);
             _communicationPresenter.ShowTabContent(1);
-            (_appPresenter as TabbedWindowPresenter).ShowTabContent(1);
+            (_appPresenter as TabbedWindowPresenter).ShowTabContent((int)Tab.Content);
 
             // As with chats, going offline leaves the mail tab visible but does not record the
             // mail as current or mark its bookmark as seen.
@@ -455,7 +455,7 @@ namespace Orwell.Applications
 		            }
 		        }
 
-		        PlayNewEventInTabAndIconAnimation(0);
+		        PlayNewEventInTabAndIconAnimation((int)Tab.Bookmarks);
 			}
 		    else
 		    {
@@ -529,7 +529,7 @@ namespace Orwell.Applications
                 }
             }
 
-            PlayNewEventInTabAndIconAnimation(0);
+            PlayNewEventInTabAndIconAnimation((int)Tab.Bookmarks);
 
 			// In fast-forward the bookmark animation and sound are skipped. The chat is opened
 			// silently instead so that it gets marked seen and its sequence starts.
@@ -1116,7 +1116,7 @@ namespace Orwell.Applications
 	        }
             SwipeTabbedPresenter tabbedPresenter = _appPresenter as SwipeTabbedPresenter;
 	        // Documents count as visible only while the communication tab (index 1) is shown.
-	        if (tabbedPresenter._currentTabIndex != 1)
+	        if (tabbedPresenter._currentTabIndex != (int)Tab.Content)
 	        {
 	            return false;
 	        }
