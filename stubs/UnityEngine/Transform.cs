@@ -96,9 +96,9 @@ namespace UnityEngine
         public void SetSiblingIndex(int index)
         {
             if (_parent == null) return;
-            _children_Move(_parent._children, Mathf.Clamp(index, 0, _parent._children.Count - 1));
+            MoveWithin(_parent._children, Mathf.Clamp(index, 0, _parent._children.Count - 1));
         }
-        void _children_Move(List<Transform> list, int index) { list.Remove(this); list.Insert(Math.Min(index, list.Count), this); }
+        void MoveWithin(List<Transform> list, int index) { list.Remove(this); list.Insert(Math.Min(index, list.Count), this); }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
     }
