@@ -25,7 +25,7 @@ namespace UnityEngine
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
         public static float PingPong(float t, float length) => length - Abs(Repeat(t, length * 2f) - length);
-        internal static string F(float f) => f.ToString("F2", CultureInfo.InvariantCulture);
+        internal static string Format(float f) => f.ToString("F2", CultureInfo.InvariantCulture);
     }
 
     public struct Vector2 : IEquatable<Vector2>
@@ -49,7 +49,7 @@ namespace UnityEngine
         public bool Equals(Vector2 o) => x.Equals(o.x) && y.Equals(o.y);
         public override bool Equals(object o) => o is Vector2 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y);
-        public override string ToString() => $"({Mathf.F(x)}, {Mathf.F(y)})";
+        public override string ToString() => $"({Mathf.Format(x)}, {Mathf.Format(y)})";
     }
 
     public struct Vector3 : IEquatable<Vector3>
@@ -74,7 +74,7 @@ namespace UnityEngine
         public bool Equals(Vector3 o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z);
         public override bool Equals(object o) => o is Vector3 v && Equals(v);
         public override int GetHashCode() => HashCode.Combine(x, y, z);
-        public override string ToString() => $"({Mathf.F(x)}, {Mathf.F(y)}, {Mathf.F(z)})";
+        public override string ToString() => $"({Mathf.Format(x)}, {Mathf.Format(y)}, {Mathf.Format(z)})";
     }
 
     public struct Vector4
@@ -86,7 +86,7 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Vector4(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
         }
-        public override string ToString() => $"({Mathf.F(x)}, {Mathf.F(y)}, {Mathf.F(z)}, {Mathf.F(w)})";
+        public override string ToString() => $"({Mathf.Format(x)}, {Mathf.Format(y)}, {Mathf.Format(z)}, {Mathf.Format(w)})";
     }
 
     public struct Quaternion
@@ -138,7 +138,7 @@ namespace UnityEngine
             var t = Vector3.Cross(u, v) * 2f;
             return v + t * q.w + Vector3.Cross(u, t);
         }
-        public override string ToString() => $"({Mathf.F(x)}, {Mathf.F(y)}, {Mathf.F(z)}, {Mathf.F(w)})";
+        public override string ToString() => $"({Mathf.Format(x)}, {Mathf.Format(y)}, {Mathf.Format(z)}, {Mathf.Format(w)})";
     }
 
     public struct Rect
@@ -153,7 +153,7 @@ namespace UnityEngine
         public float yMin => Math.Min(y, y + height);
         public float yMax => Math.Max(y, y + height);
         public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-        public override string ToString() => $"(x:{Mathf.F(x)}, y:{Mathf.F(y)}, width:{Mathf.F(width)}, height:{Mathf.F(height)})";
+        public override string ToString() => $"(x:{Mathf.Format(x)}, y:{Mathf.Format(y)}, width:{Mathf.Format(width)}, height:{Mathf.Format(height)})";
     }
 
     public struct Bounds
