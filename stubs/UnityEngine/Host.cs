@@ -52,8 +52,7 @@ namespace UnityEngine
         /// <summary>Loads the first scene at once and makes it the active one, as the player does at start.</summary>
         public static void LoadFirstScene(string name)
         {
-            var scene = Load(name, LoadSceneMode.Single);
-            SetActiveScene(scene);
+            SetActiveScene(Load(name, LoadSceneMode.Single));
         }
 
         internal static AsyncOperation QueueLoad(string name, LoadSceneMode mode)
