@@ -17,8 +17,8 @@ public static class Persistent
         new GameObject("SaveGameManager", typeof(SaveGameManager));
         new GameObject("SaveGameChanges", typeof(SaveGameChanges));
         var sounds = new GameObject("AudioPlayer", typeof(AudioSource)).AddComponent<AudioPlayer>();
-        foreach (var clip in typeof(AudioPlayer).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
-            clip.SetValue(sounds, BlankClip(clip.Name, 1));
+        foreach (var clipField in typeof(AudioPlayer).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+            clipField.SetValue(sounds, BlankClip(clipField.Name, 1));
 
         var atmo = new GameObject("AtmoController").AddComponent<AtmoController>();
         Host.FillReferences(atmo);
