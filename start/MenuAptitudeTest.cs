@@ -40,12 +40,12 @@ public static class MenuAptitudeTest
         }), direction: FlowStateConnection.DirectionType.Submerge);
         states.Add(b.Add<WaitState>("Wait for an upload", s => { s.NumberOfActions = 1; s.CountDataChunksOnly = true; }));
         FlowBuilder.Chain(states.ToArray());
-        Host.Register("Flows/StartingNodes/" + FlowId, b.Collection(FlowId, -1));
+        Host.Register(FlowObjectUtility.FLOWS_STARTING_NODES_FOLDER + FlowId, b.Collection(FlowId, -1));
     }
 
     public static void Build()
     {
-        var flow = Resources.Load<FlowStateCollectionObject>("Flows/StartingNodes/" + FlowId);
+        var flow = Resources.Load<FlowStateCollectionObject>(FlowObjectUtility.FLOWS_STARTING_NODES_FOLDER + FlowId);
         var controller = new GameObject("FlowFSMController").AddComponent<FlowFSMController>();
         FlowBuilder.Set(controller, "_flowConfiguration", new List<FlowOptions> { new FlowOptions { _name = FlowId, _flowStateCollectionObject = flow } });
         Host.FillReferences(controller.gameObject.AddComponent<FlowEventManager>());
@@ -92,7 +92,7 @@ public static class MenuAptitudeTest
             window._tabButtons.Add(Btn(tab + "Tab", window._canvas, tab));
         }
         web._websiteParent.SetParent(window._tabCanvases[1], false);
-        ((RectTransform)web._websiteParent).sizeDelta = new Vector2(ReaderSetup.Width, ReaderSetup.ViewHeight);
+        web._websiteParent.sizeDelta = new Vector2(ReaderSetup.Width, ReaderSetup.ViewHeight);
         web._websiteParent.gameObject.AddComponent<ScrollRect>().verticalScrollbar = Add<Scrollbar>("Scrollbar", web._websiteParent);
         foreach (var overlay in new Component[] { web._offlineDocumentOverlay, web._noConnectionToOrwellOverlay, web.LoadingBar }) overlay.gameObject.SetActive(false);
         web._blurDocumentOverlay.SetActive(false);
