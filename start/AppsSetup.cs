@@ -41,7 +41,7 @@ public static class AppsSetup
         var communication = app._communicationPresenter = New<TabbedWindowPresenter>("CommunicationPresenter", tabs[1]);
         communication._canvas = communication.transform;
         communication._dontDisableTabsOnStart = true;
-        Transform Scroller(string name)
+        RectTransform Scroller(string name)
         {
             var canvas = Node(name, communication.transform);
             communication._tabCanvases.Add(canvas);
@@ -86,7 +86,7 @@ public static class AppsSetup
 
         var mail = app.GetComponent<MailPresenter>();
         mail._canvas = communication._tabCanvases[1];
-        mail._mailParent = (RectTransform)mailContent;
+        mail._mailParent = mailContent;
         Tidy(app, window);
     }
 
