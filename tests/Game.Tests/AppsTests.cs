@@ -17,7 +17,7 @@ namespace Game.Tests
 	{
 		internal const string Forward = "modalUi/forwardImageButton", Prompt = "ElementsParent/DialogueRow1Label", Lost = " has lost the connection to the main server.";
 
-		static void Play()
+		static void StartTheDay()
 		{
 			LogIn();
 			Morning();
@@ -79,7 +79,7 @@ namespace Game.Tests
 		// The day's upload and the news, then Dana's mail and her chat's prompt.
 		static void Messages()
 		{
-			Play();
+			StartTheDay();
 			Upload();
 			Reconnect();
 			Assert.True(Host.RunUntil(() => Text(Prompt) == "Dana Reed messaging Chris Stone", AppsContent.MessagesDelay));
@@ -91,8 +91,8 @@ namespace Game.Tests
 			Messages();
 			Click("NoButton");
 			Click("ListenerIcon");
-			Click("BookmarkList/4711");
-			Assert.Equal("See you at noon at the station.", Text("Mail/Scroll/Content/Mail4711/Text"));
+			Click("BookmarkList/" + AppsContent.MailId);
+			Assert.Equal("See you at noon at the station.", Text("Mail/Scroll/Content/Mail" + AppsContent.MailId + "/Text"));
 		}
 
 		[Fact]
@@ -135,7 +135,7 @@ namespace Game.Tests
 		[Fact]
 		public void InsiderDocumentsOpenAlongTheirPathAndTheDiaryIsReadableOnceDecrypted()
 		{
-			Play();
+			StartTheDay();
 			// Only the app that has news shows its badge.
 			Assert.True(Host.RunUntil(() => Shown("InsiderIcon/notificationIcon"), 3f));
 			Assert.False(Shown("ListenerIcon/notificationIcon"));
@@ -167,7 +167,7 @@ namespace Game.Tests
 		[Fact]
 		public void AChunkDroppedOnTheTargetsProfileIsEvaluatedAndUploadedOnTheClock()
 		{
-			Play();
+			StartTheDay();
 			OpenNote();
 			OpenDana();
 			Assert.True(Cosmos.GetInstance().GetPerson(AppsContent.Dana).IsTarget);
@@ -194,7 +194,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheTickerShowsTheNewsReport()
 		{
-			Play();
+			StartTheDay();
 			Upload();
 			Assert.True(Host.RunUntil(() => Text("TickerTool/text") == "Station closed after a bomb threat", AppsContent.NewsDelay + 1));
 		}
@@ -202,7 +202,7 @@ namespace Game.Tests
 		[Fact]
 		public void ANarrativeDroppedOnTheInfluencerUploadsGrowsTheNewsAndWinsFollowers()
 		{
-			Play();
+			StartTheDay();
 			Assert.True(Host.RunUntil(() => Shown("InfluencerIcon"), AppsDayContent.UnlockDelay));
 			Click("ProfileIcon");
 			Click("InfluencerIcon");
@@ -239,7 +239,7 @@ namespace Game.Tests
 		[Fact]
 		public void WhileTheServerIsOfflineTheWallpaperIsGreyAndInsiderDocumentsDoNotOpen()
 		{
-			Play();
+			StartTheDay();
 			Upload();
 			Assert.True(Host.RunUntil(() => Text("modalUi/objectiveTextModal")?.EndsWith(Lost) == true, AppsContent.NewsDelay + 1));
 			var wallpaper = ApplicationManager.GetInstance()._wallpaper;
@@ -271,14 +271,14 @@ namespace Game.Tests
 			Assert.True(Shown("InfluencerIcon"));
 		}
 
-		const string Account = "notebook_account", Slot = Account + "/" + AppsDayContent.Slot, Error = Account + "/txt_error_" + AppsDayContent.Slot,
+		const string Slot = AppsDayContent.Account + "/" + AppsDayContent.Slot, Error = AppsDayContent.Account + "/txt_error_" + AppsDayContent.Slot,
 			Box = "Profile/Window/Tabs/Profile/UpdateBox(Clone)";
 
 		static void OpenAccount()
 		{
 			Click("InsiderIcon");
 			Assert.True(Host.RunUntil(() => Shown("dana_notebook/Bookmarks/notebook_desktop"), AppsDayContent.AccessDelay));
-			Play("click dana_notebook/Bookmarks/notebook_desktop", "click notebook_desktop/to_" + Account);
+			Play("click dana_notebook/Bookmarks/notebook_desktop", "click notebook_desktop/to_" + AppsDayContent.Account);
 		}
 
 		[Fact]
@@ -287,7 +287,7 @@ namespace Game.Tests
 			var sounds = Sounds();
 			var exceptions = new List<string>();
 			Host.Logged += (type, message) => { if (type == LogType.Exception) exceptions.Add(message); };
-			Play();
+			StartTheDay();
 			OpenAccount();
 			OpenDana();
 			Assert.Empty(exceptions);   // the update boxes come inactive, each woken once its drag is set
@@ -302,7 +302,7 @@ namespace Game.Tests
 			Assert.True(Host.RunUntil(() => Text(Slot + "/UpdateTextTypingLabel") == AppsDayContent.Residence, 3f));
 			Assert.False(Shown(Error));
 			Assert.True(Host.RunUntil(() => sounds.Contains("DropSlotCorrect"), 1f));
-			Assert.Equal(Account, GameObject.Find(Slot).transform.parent.name);
+			Assert.Equal(AppsDayContent.Account, GameObject.Find(Slot).transform.parent.name);
 
 			LogInAgain();
 			OpenAccount();
@@ -314,15 +314,15 @@ namespace Game.Tests
 		[Fact]
 		public void AnUpdateDraggedWhileAChunkIsEvaluatedIsRefusedAndLeavesTheSlotAlone()
 		{
-			Play();
+			StartTheDay();
 			OpenAccount();
 			OpenDana();
 			Host.RunSeconds(1f);
-			Drag(Account + "/" + AppsDayContent.Username, "DataChunkDropArea");
+			Drag(AppsDayContent.Account + "/" + AppsDayContent.Username, "DataChunkDropArea");
 			Assert.True(ApplicationManager.Profile.IsEvaluatingChunk);
 			var slot = GameObject.Find(Slot).GetComponent<DocumentUpdateDrop>();
 			Drag(Box, Slot);
-			Assert.Equal(("", Account), (slot._updateTextLabel.text, slot.transform.parent?.name));
+			Assert.Equal(("", AppsDayContent.Account), (slot._updateTextLabel.text, slot.transform.parent?.name));
 		}
 
 		static string FirstBox() => GameObject.Find(Box)?.GetComponent<UpdateDragBox>().UpdateDrag.name;
@@ -330,21 +330,21 @@ namespace Game.Tests
 		[Fact]
 		public void TheNotebooksOfflineOverlayGoesWhenItIsOnlineAgainAlsoOnItsReopenedPage()
 		{
-			Play();
+			StartTheDay();
 			OpenAccount();
 			const string overlay = "Insider/Window/offlineDocumentOverlay/Overlay";
 			Assert.True(Host.RunUntil(() => Shown(overlay), AppsDayContent.OfflineDelay + 1));
 			Assert.True(Host.RunUntil(() => !Shown(overlay), AppsDayContent.OfflineSeconds + 1));
 			Click("Insider/Window/TabButtons/BookmarksTab");
-			Click("dana_notebook/Bookmarks/" + Account);
-			Assert.True(Shown("Device/dana_notebook/" + Account));
+			Click("dana_notebook/Bookmarks/" + AppsDayContent.Account);
+			Assert.True(Shown("Device/dana_notebook/" + AppsDayContent.Account));
 			Assert.False(Shown(overlay));
 		}
 
 		[Fact]
 		public void TheCommuterMergedIntoDanaLeavesTheGraphAndHisActivityJoinsHers()
 		{
-			Play();
+			StartTheDay();
 			Click("ProfileIcon");
 			Assert.True(Host.RunUntil(() => Persons().Contains("Unknown commuter"), AppsDayContent.CommuterDelay));
 			Assert.True(Host.RunUntil(() => !Persons().Contains("Unknown commuter"), AppsDayContent.MergeDelay + 1));
