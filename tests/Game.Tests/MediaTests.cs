@@ -17,7 +17,7 @@ namespace Game.Tests
 		const string PodcastPage = MediaContent.PodcastPage, Forward = "click modalUi/forwardImageButton";
 
 		// Logs in again from the menu and waits until the save is replayed.
-		static void LogIn()
+		static void LogInAgain()
 		{
 			LogInFromMenu();
 			Replayed();
@@ -29,7 +29,7 @@ namespace Game.Tests
 		// Logs in to a saved profile and clicks the morning's commentary away; the station's bookmarks come meanwhile.
 		static void StartTheDay()
 		{
-			GameTest.LogIn();
+			LogIn();
 			Replayed();
 			Play(Forward, "wait 1", Forward, "wait 1", Forward, "wait " + MediaContent.BookmarksDelay);
 		}
@@ -53,7 +53,7 @@ namespace Game.Tests
 			Assert.Equal(MediaContent.Transcript, Text(PodcastPage + "/Text2"));
 
 			Play("key Escape", "click ingameMenuUI/toMainMenuButton", "click YesButton", "wait 8");
-			LogIn();
+			LogInAgain();
 			Assert.True(GameEventManager.Instance.DidEventOccur(GameEventManager.EventType.PodcastCompleted, MediaContent.Podcast));
 			Play("click ReaderIcon", "click Reader/Window/Header/BookmarksTab", "click Bookmarks Podcast");
 			Assert.Equal(MediaContent.Transcript, Text(PodcastPage + "/Text2"));
