@@ -192,7 +192,7 @@ namespace Game.Tests
 		{
 			BootWith();
 			CreateUpToTheRecruiters();
-			for (int step = 1; step <= 8; step++)
+			for (int step = 1; step <= MenuAptitudeTest.Steps; step++)
 			{
 				Click("CreateProfile_Master/Next");
 				Host.RunSeconds(1f);
