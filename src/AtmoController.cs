@@ -83,6 +83,9 @@ public class AtmoController : MonoBehaviour
     /// </summary>
     public float[] _targetAtmoLayerVolume;
 
+    // The layer gains of the atmo that fades out, used in place of the new ones until it is silent.
+    float[] _fadingOutAtmoLayerVolume;
+
     private static AtmoController _instance;
 
     public float _maxAtmoVolume = 0.85f;
@@ -372,7 +375,7 @@ public class AtmoController : MonoBehaviour
             {
                 if (_atmoSources[j, i] != null)
                 {
-                    _atmoSources[j, i].volume = volume * _targetAtmoLayerVolume[i];
+                    _atmoSources[j, i].volume = volume * (_fadingOutAtmoLayerVolume ?? _targetAtmoLayerVolume)[i];
                 }
             }
         }
@@ -473,7 +476,11 @@ public class AtmoController : MonoBehaviour
         bool canPlay = _currentMusicType == MusicType.None || _currentMusicType == MusicType.Atmo;
 
         if (resetLayerVolumes) {
-            // Every layer starts silent, so callers must fade layers in with FadeAtmoLayer.
+            // Every layer starts silent, so callers must fade layers in with FadeAtmoLayer. An atmo
+            // that is replaced keeps its own gains for its fade-out.
+            if (canPlay) {
+                _fadingOutAtmoLayerVolume = _targetAtmoLayerVolume;
+            }
             _targetAtmoLayerVolume = new float[_maxCountConcurrentAtmoLayers];
         }
 
@@ -489,6 +496,7 @@ public class AtmoController : MonoBehaviour
             _currentMusicType = MusicType.Atmo;
             FadeMainTheme(false);
             yield return StartCoroutine(FadeAtmoMusic(false));
+            _fadingOutAtmoLayerVolume = null;
             StopAllAtmoLayers();
             ResetAllAtmoLayerClips();
         }

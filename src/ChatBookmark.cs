@@ -29,19 +29,18 @@ public class ChatBookmark : Bookmark
     public override void MarkAsUpToDate(bool upToDate)
     {
         base.MarkAsUpToDate(upToDate);
-        _dateLabel.color = _fontColorNotNew;
-        _sessionLabel.color = _fontColorNotNew;
-        _participantsLabel.color = _fontColorNotNew;
 
-        // The background is reset only when up to date, so a running pulse or highlight is kept
-        // for entries that are still new.
+        // Colors and background are reset only when up to date, so a running pulse or highlight
+        // and the new entry's colors are kept for entries that are still new.
         if (upToDate)
         {
+            _dateLabel.color = _fontColorNotNew;
+            _sessionLabel.color = _fontColorNotNew;
+            _participantsLabel.color = _fontColorNotNew;
             _backgroundImage.color = _normalBackgroundColor;
+            _incomingImage.color = _incomingOutcomingIconColorNotNew;
+            _outgoingImage.color = _incomingOutcomingIconColorNotNew;
         }
-
-        _incomingImage.color = _incomingOutcomingIconColorNotNew;
-        _outgoingImage.color = _incomingOutcomingIconColorNotNew;
     }
 
     public void SetIncomingImage(bool incoming)

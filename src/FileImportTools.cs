@@ -44,7 +44,6 @@ public static class FileImportTools
     public static List<TextContent> ParseXmlTextContents(string s)
     {
         List<TextContent> textContents = new List<TextContent>();
-        TextContent txtContent = null;
 
         // Every '&' is escaped before parsing, so entity references in the source text are not
         // decoded by the XML parser. The same escaping is reversed on each extracted text.
@@ -60,6 +59,7 @@ public static class FileImportTools
         foreach (XmlNode node in doc.DocumentElement.ChildNodes)
         {
             string txt;
+            TextContent txtContent = null;
             switch (node.NodeType)
             {
                 case XmlNodeType.Text:
@@ -82,12 +82,12 @@ public static class FileImportTools
                         node.ReadSecondXmlAttribute(ref att2Key, ref att2Val);
                         // For a timestamp, the attribute named "id" supplies the id, and the other
                         // attribute supplies the reference value, whichever order they appear in.
-                        // If the first attribute is missing, attKey stays null and ToLower throws.
-                        string refVal = attKey.ToLower() == "id" ? attVal : att2Val;
+                        // Without attributes both stay null.
+                        string refVal = attKey?.ToLower() == "id" ? attVal : att2Val;
                         // This is the mirror of the line above: when the first attribute is "id",
                         // its value comes from the second attribute slot, otherwise from the
                         // first.
-                        string id = attKey.ToLower() == "id" ? att2Val : attVal;
+                        string id = attKey?.ToLower() == "id" ? att2Val : attVal;
                         txtContent = new TextContentTimeStamp(txt, refVal, id);
                     }
                     else if (nodeName == PODCAST_TEXT_TAG_TOKEN) //a podcast text (either transcript or subtitle)
@@ -148,9 +148,7 @@ public static class FileImportTools
                     }
                     break;
             }
-            // txtContent keeps its value from the previous node, so an image tag or an unknown tag
-            // adds the previous content a second time. The warning is logged only when nothing has
-            // been parsed yet.
+            // An image tag or an unknown tag gives no content, only the warning.
             if (txtContent != null)
             {
                 textContents.Add(txtContent);

@@ -232,7 +232,11 @@ namespace Game.Tests
 			Host.RunSeconds(10f);
 			Assert.Empty(ApplicationManager.Listener.GetComponentsInChildren<Orwell.Applications.Presenter.ChatMessageEntry>(true));
 			Click("ListenerIcon");
+			// Unopened, its bookmark keeps the new entry's colours; opened, it takes those of a visited one.
+			var bookmark = GameObject.Find("BookmarkList/" + AppsContent.ChatId).GetComponent<ChatBookmark>();
+			Assert.NotEqual(bookmark._fontColorNotNew, bookmark._dateLabel.color);
 			Click("BookmarkList/" + AppsContent.ChatId);
+			Assert.Equal(bookmark._fontColorNotNew, bookmark._dateLabel.color);
 			Assert.True(Host.RunUntil(() => Text(AppsContent.ChatId + "/BubbleRight(Clone)/Message/Text") == "Not yet, what happened?", 15f));
 		}
 

@@ -81,6 +81,16 @@ namespace Game.Tests
 			Play("click " + MediaContent.TunePage + "/tune_stop", "wait 6.5");
 			Assert.False(tune.isPlaying);
 			Assert.Equal(Full, Atmo().volume, 3);
+
+			// The next day's atmo, with its first layer, as the flow plays it: the old atmo fades out from where it
+			// stands, then the new one fades in.
+			var atmo = AtmoController.GetInstance();
+			atmo.PlayMusicPiece(AtmoController.MusicPiece.IgnoranceAtmoDayTwo);
+			atmo.FadeAtmoLayer(AtmoController.AtmoLayer.Day2Layer1, true);
+			Assert.InRange(Atmo().volume, Full * 0.9f, Full);
+			Play("wait 10");
+			Assert.Equal("atmo1", Atmo().clip.name);
+			Assert.Equal(Full, Atmo().volume, 3);
 		}
 
 		[Fact]

@@ -54,6 +54,9 @@ namespace Game.Tests
 			// A malformed paragraph gives no contents, only the parser's error.
 			Assert.Null(FileImportTools.ParseXmlTextContents("Comments: <b>closed"));
 			Assert.Contains(errors, e => e.StartsWith("Error reading xml: 'Comments: <b>closed'"));
+			// A timestamp without attributes is read, and an image tag after it adds no content.
+			var contents = FileImportTools.ParseXmlTextContents("At <t>noon</t><i id=\"map\"/> we met.");
+			Assert.Equal(new[] { "At ", "noon", " we met." }, contents.Select(c => c.GetRawText()));
 		}
 
 		[Fact]
